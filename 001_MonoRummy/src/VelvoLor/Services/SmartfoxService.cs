@@ -2149,7 +2149,7 @@ namespace VelvoLor.Services
             {
 
                  SFSObject sfso = new SFSObject();
-                 smartfox.Send(new ExtensionRequest(MonoRummy.Constants.KEEPALIVEREQUEST, sfso));
+                 smartfox.Send(new ExtensionRequest(Constants.KEEPALIVEREQUEST, sfso));
                  // The counter is checked before it is incremented. The first request after a
                  // reset therefore logs nothing. Every later tick with no response in between logs
                  // one KeepAlive_Missed event, carrying the number of requests still unanswered.
