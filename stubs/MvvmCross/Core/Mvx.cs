@@ -14,6 +14,18 @@ namespace MvvmCross.Platform.Core
     }
 }
 
+namespace MvvmCross.Platform.Platform
+{
+    public static class MvxTrace
+    {
+        /// <summary>Trace lines go to the standard error stream, as a device log would.</summary>
+        public static void Trace(string message, params object[] args)
+        {
+            Console.Error.WriteLine("mvx: " + (args.Length == 0 ? message : message + " " + string.Join(" ", args)));
+        }
+    }
+}
+
 namespace MvvmCross.Platform
 {
     public static class Mvx
@@ -84,7 +96,7 @@ namespace MvvmCross.Platform
 
         public static void Trace(string message, params object[] args)
         {
-            Console.Error.WriteLine("mvx: " + (args.Length == 0 ? message : message + " " + string.Join(" ", args)));
+            MvvmCross.Platform.Platform.MvxTrace.Trace(message, args);
         }
     }
 }
