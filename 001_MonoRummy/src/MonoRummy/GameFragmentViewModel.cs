@@ -2,7 +2,6 @@ using common;
 using MonoRummy.Global;
 using MonoRummy.Messenger;
 using MonoRummy.Messenger.Gameplay;
-using MonoRummy.Model.Lobby;
 using MonoRummy.Services;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Plugins.Messenger;

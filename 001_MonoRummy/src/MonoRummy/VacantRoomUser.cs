@@ -1,10 +1,8 @@
-using SFS2X.Entities;
 
 namespace MonoRummy
 {
     /// <summary>
-    /// VacantRoomUser has the same shape as RoomUsers, and the SFS2X.Entities import is not used by
-    /// it.
+    /// VacantRoomUser has the same shape as RoomUsers.
     /// </summary>
     public class VacantRoomUser
     {

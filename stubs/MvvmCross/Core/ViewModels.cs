@@ -89,6 +89,14 @@ namespace MvvmCross.Core.ViewModels
         }
     }
 
+    /// <summary>The app object: Setup creates it and calls Initialize, where it registers its services.</summary>
+    public abstract class MvxApplication
+    {
+        public virtual void Initialize()
+        {
+        }
+    }
+
     public interface IMvxCommand : ICommand
     {
         void RaiseCanExecuteChanged();

@@ -4,7 +4,6 @@ using System.Threading;
 using MonoRummy.Handler;
 using MonoRummy.ViewModels;
 using rummy;
-using SmartFoxClientAPI.Protocol;
 using MonoRummy.Model.Cashier;
 using MonoRummy.Model.rummy;
 

@@ -13,8 +13,6 @@ using MonoRummy.Messenger;
 using MvvmCross.Platform.Core;
 using System.Net.Http;
 using System.Collections.Generic;
-using Org.Json;
-using MonoRummy.Resources;
 using System.Net.Http.Headers;
 
 namespace MonoRummy.ViewModels

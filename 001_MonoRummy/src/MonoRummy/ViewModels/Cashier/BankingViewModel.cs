@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Input;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 using MonoRummy.Messanger;
 
 namespace MonoRummy.ViewModels.Cashier

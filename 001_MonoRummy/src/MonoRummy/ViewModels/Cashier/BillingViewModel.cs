@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 using MonoRummy.Messanger;
 
 namespace MonoRummy.ViewModels.Cashier

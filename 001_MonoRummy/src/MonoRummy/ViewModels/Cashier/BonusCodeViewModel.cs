@@ -5,7 +5,7 @@ using System.Threading;
 using MvvmCross.Plugins.Messenger;
 using MonoRummy.Services;
 using MonoRummy.Global;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 using MonoRummy.Messanger;
 
 namespace MonoRummy.ViewModels.Cashier

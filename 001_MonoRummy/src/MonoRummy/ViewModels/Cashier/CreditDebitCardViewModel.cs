@@ -6,7 +6,7 @@ using MonoRummy.Services;
 using System;
 using System.Collections.Generic;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 using MonoRummy.Messanger;
 
 namespace MonoRummy.ViewModels.Cashier

@@ -5,7 +5,7 @@ using MonoRummy.Services;
 using System;
 using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 using MonoRummy.Global;
 
 namespace MonoRummy.ViewModels.Cashier

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 using MonoRummy.Global;
 using MonoRummy.Model.Cashier;
 using MonoRummy.Messanger;

@@ -3,7 +3,7 @@ using MvvmCross.Platform;
 using MvvmCross.Platform.Platform;
 using MonoRummy.Services;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 using MonoRummy.Global;
 
 namespace MonoRummy.ViewModels.Cashier

@@ -4,7 +4,7 @@ using MvvmCross.Platform.Platform;
 using MonoRummy.Services;
 using System.Collections.Generic;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Helper;
+using MonoRummy.Helpers;
 
 namespace MonoRummy.ViewModels.Cashier
 {
