@@ -163,7 +163,7 @@ namespace MonoRummy.Handler
             model.OnExitRoomResponse();
         }
 
-        // The server sends no event for these, so the view model has no step for them.
+        // SmartfoxService raises none of these, and the view model has no step for them.
         public void OnRoomData() { }
         public void OnLoyalityEarned() { }
         public void OnRebuyInfo() { }

@@ -367,7 +367,7 @@ namespace  MonoRummy.Helpers
                     var provider = CultureInfo.InvariantCulture;
                     provider = new CultureInfo("en-US");
                     GlobalApp.Current.ServerDateTime = DateTime.ParseExact(result.Trim(), "yyyy-MM-dd HH:mm:ss", provider);
-                    GlobalApp.Current.ServerDateTime.AddSeconds(15);
+                    GlobalApp.Current.ServerDateTime = GlobalApp.Current.ServerDateTime.AddSeconds(15);
                     // The timer is created only once. Later calls just reset ServerDateTime and
                     // let the same timer keep ticking. A dueTime of 0 makes the first tick run at
                     // once.

@@ -20,7 +20,8 @@ namespace MonoRummy.Messanger
     }
 
     /// <summary>
-    /// A cashier request found the web token expired; type names the request, to send it again with a new token.
+    /// A cashier request found the web token expired; type names the request, to send it again
+    /// with a new token.
     /// </summary>
     public class ServerTokenExpiredMessage : MvxMessage
     {
