@@ -14,7 +14,7 @@ namespace Velvolor.Android {
 			}
 		}
 		
-		public class Drawable {
+		public partial class Drawable {
 			
 			// aapt resource value: 0x7f020000
 			public const int abc_ab_share_pack_mtrl_alpha = 2130837504;
