@@ -45,6 +45,21 @@ namespace GameServers
 
         public TourneyConfig Config { get; }
         public Room Lobby { get; }
+        public string Status { get { return status; } }
+        public int Registered { get { return entrants.Count; } }
+        public DateTime StartTime { get { return At(Config.StartAfter); } }
+        public DateTime RegisterTime { get { return At(Config.RegisterAfter); } }
+        public DateTime EndTime { get; private set; }
+
+        /// <summary>The paid ranks: rank, player and prize.</summary>
+        public IEnumerable<(int Rank, string Name, int Prize)> Winners
+        {
+            get
+            {
+                return entrants.Where(e => e.Rank >= 1 && e.Rank <= Config.Prizes.Count).OrderBy(e => e.Rank)
+                    .Select(e => (e.Rank, e.Player.Name, Config.Prizes[e.Rank - 1]));
+            }
+        }
         public float Multiplier { get { return Config.Levels.Count == 0 ? 1 : Config.Levels[Math.Min(level, Config.Levels.Count) - 1]; } }
 
         public bool IsRegistered(Player player)
@@ -481,6 +496,7 @@ namespace GameServers
             var ended = new SFSObject();
             ended.PutUtfString("roomName", table.Room.Name);
             table.Room.Ext(Cmd.ENDEDRESPONSE, ended);
+            EndTime = DateTime.Now;
             SetStatus("Completed");
         }
 

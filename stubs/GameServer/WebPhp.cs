@@ -74,9 +74,13 @@ namespace GameServers
             routes["api/tourney/status"] = f =>
             {
                 var tourney = TourneyOf(f["config_id"]);
-                return tourney == null ? null : Xml("GameConfigStatus", "GameConfigId", TourneyStatus(tourney), "MttEnd", "");
+                return tourney == null ? null : Xml("GameConfigStatus", "GameConfigId", tourney.Status, "MttEnd", EndText(tourney));
             };
-            routes["api/tourney/winners"] = f => TourneyOf(f["config_id"]) == null ? null : new XElement("Winners", "");
+            routes["api/tourney/winners"] = f =>
+            {
+                var tourney = TourneyOf(f["config_id"]);
+                return tourney == null ? null : new XElement("Winners", string.Concat(tourney.Winners.Select(w => w.Rank + "|" + w.Name + "|" + w.Prize + "\n")));
+            };
             routes["api/tourney/action"] = f =>
             {
                 var player = PlayerOf(f);
@@ -352,17 +356,9 @@ namespace GameServers
             return Zone.Tourneys.FirstOrDefault(t => t.Config.ConfigId.ToString(Invariant) == configId);
         }
 
-        /// <summary>A time given in game seconds after the start, as a local time.</summary>
-        private DateTime TourneyTime(int seconds)
+        private static string EndText(Tourney tourney)
         {
-            return webStarted.AddSeconds(seconds * TimeScale).ToLocalTime();
-        }
-
-        /// <summary>Announced, Registering or Started, told from the tourney's times.</summary>
-        private string TourneyStatus(Tourney tourney)
-        {
-            DateTime now = DateTime.Now;
-            return now < TourneyTime(tourney.Config.RegisterAfter) ? "Announced" : now < TourneyTime(tourney.Config.StartAfter) ? "Registering" : "Started";
+            return tourney.Status == "Completed" ? tourney.EndTime.ToString("dd MMM yyyy HH:mm", Invariant) : "";
         }
 
         private object TourneyList(WebForm f)
@@ -378,10 +374,10 @@ namespace GameServers
         {
             var c = tourney.Config;
             const string format = "MM/dd/yyyy HH:mm:ss";
-            return Xml("game", "Id", c.ConfigId, "Remarks", c.Name, "UserCount", Store.Players.Count(tourney.IsRegistered), "Gametype", "POINTS",
-                "GametVariant", "MTT", "Prize", c.Prizes.Sum(), "StartDate", TourneyTime(c.StartAfter).ToString(format, Invariant),
-                "MttStatus", TourneyStatus(tourney), "MttEnd", "", "RegStartDate", TourneyTime(c.RegisterAfter).ToString(format, Invariant),
-                "RegEndDate", TourneyTime(c.StartAfter + c.LateRegSeconds).ToString(format, Invariant), "LateReg", c.LateRegSeconds > 0 ? "true" : "false",
+            return Xml("game", "Id", c.ConfigId, "Remarks", c.Name, "UserCount", tourney.Registered, "Gametype", "POINTS",
+                "GametVariant", "MTT", "Prize", c.Prizes.Sum(), "StartDate", tourney.StartTime.ToString(format, Invariant),
+                "MttStatus", tourney.Status, "MttEnd", EndText(tourney), "RegStartDate", tourney.RegisterTime.ToString(format, Invariant),
+                "RegEndDate", tourney.StartTime.AddSeconds(c.LateRegSeconds * TimeScale).ToString(format, Invariant), "LateReg", c.LateRegSeconds > 0 ? "true" : "false",
                 "IsRebuy", c.Rebuy ? "true" : "false", "IsClub", "false", "EntryList", string.Join(",", c.Entries.Select(e => e.Type + ":" + e.Amount)),
                 "Fee", c.Entries.Select(e => e.Amount).FirstOrDefault(), "MaxPlayer", c.MaxPlayers, "PointValue", c.Levels.FirstOrDefault(),
                 "Buyin", c.StartChips, "LateRegPeriod", c.LateRegSeconds / 60, "LateRegCount", "0", "FSTourney", "", "FSBannerApp", "", "FSBannerFlex", "");

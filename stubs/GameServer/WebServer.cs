@@ -51,7 +51,6 @@ namespace GameServers
         private readonly Dictionary<string, Func<WebForm, object>> routes = new Dictionary<string, Func<WebForm, object>>();
         private readonly Random random = new Random();
         private HttpListener http;
-        private DateTime webStarted;
         private bool gatewayPaid;
 
         /// <summary>An SMS the web API sends (mobile number, text), e.g. an OTP. Raised on a web
@@ -79,7 +78,6 @@ namespace GameServers
             AddPhpRoutes();
             AddBankingRoutes();
             AddGatewayRoutes();
-            webStarted = DateTime.UtcNow;
             for (int attempt = 0; http == null; attempt++)
             {
                 var probe = new TcpListener(IPAddress.Loopback, 0);
