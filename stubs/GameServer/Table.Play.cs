@@ -582,6 +582,7 @@ namespace GameServers
             cancelStart = null;
             if (!gameRunning)
                 return;
+            double prize = Prize();
             state = "GameOver";
             gameRunning = false;
             if (Tourney != null)
@@ -591,7 +592,6 @@ namespace GameServers
             }
             var alive = Seats.Where(s => s.Occupied && !s.Out).ToList();
             winner = winner ?? (IsPool ? alive.FirstOrDefault() : alive.OrderByDescending(s => s.Chips).FirstOrDefault());
-            double prize = Prize();
             var winners = split ? alive.Select(s => (seat: s, amount: Math.Floor(prize / alive.Count))).ToList()
                 : winner == null ? new List<(Seat seat, double amount)>() : new List<(Seat seat, double amount)> { (winner, prize) };
             foreach (var (seat, amount) in winners)
