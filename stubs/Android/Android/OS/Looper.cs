@@ -1,0 +1,160 @@
+// Stand-in for Android's Looper and Handler: the UI thread and its message queue. Messages run
+// one at a time, in time order, on the single UI thread.
+using System;
+using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using Android.Runtime;
+using Java.Lang;
+
+namespace Android.OS
+{
+    public sealed class Looper
+    {
+        private sealed class Message
+        {
+            public long Due;
+            public long Seq;
+            public Action Action;
+            public object Owner;
+            public object Token;
+        }
+
+        private static readonly object gate = new object();
+        private static Looper main;
+        private readonly List<Message> queue = new List<Message>();
+        private readonly System.Threading.Thread thread;
+        private long seq;
+        private bool quit;
+
+        private Looper()
+        {
+            thread = new System.Threading.Thread(Loop) { IsBackground = true, Name = "main" };
+        }
+
+        /// <summary>The UI thread's looper, started on first use.</summary>
+        public static Looper MainLooper
+        {
+            get
+            {
+                lock (gate)
+                {
+                    if (main == null)
+                    {
+                        main = new Looper();
+                        main.thread.Start();
+                    }
+                    return main;
+                }
+            }
+        }
+
+        public static Looper MyLooper()
+        {
+            Looper looper = main;
+            return looper != null && looper.IsCurrentThread ? looper : null;
+        }
+
+        public bool IsCurrentThread { get { return System.Threading.Thread.CurrentThread == thread; } }
+
+        /// <summary>Stops the loop; later posts are dropped, as on a dead process.</summary>
+        public void Quit()
+        {
+            lock (queue)
+            {
+                quit = true;
+                queue.Clear();
+                Monitor.PulseAll(queue);
+            }
+        }
+
+        /// <summary>Forgets a stopped main looper so the next use starts a fresh UI thread.</summary>
+        internal static void Restart()
+        {
+            lock (gate)
+            {
+                main?.Quit();
+                main = null;
+            }
+        }
+
+        internal bool Enqueue(Action action, long delayMillis, object owner, object token)
+        {
+            lock (queue)
+            {
+                if (quit)
+                    return false;
+                var m = new Message { Due = System.Environment.TickCount64 + System.Math.Max(0, delayMillis), Seq = seq++, Action = action, Owner = owner, Token = token };
+                int i = queue.FindLastIndex(q => q.Due <= m.Due) + 1;
+                queue.Insert(i, m);
+                Monitor.PulseAll(queue);
+                return true;
+            }
+        }
+
+        /// <summary>Removes the owner's messages; a null token removes them all.</summary>
+        internal void Remove(object owner, object token)
+        {
+            lock (queue)
+                queue.RemoveAll(m => m.Owner == owner && (token == null || Equals(m.Token, token)));
+        }
+
+        private void Loop()
+        {
+            while (true)
+            {
+                Message next;
+                lock (queue)
+                {
+                    while (true)
+                    {
+                        if (quit)
+                            return;
+                        if (queue.Count > 0)
+                        {
+                            long wait = queue[0].Due - System.Environment.TickCount64;
+                            if (wait <= 0)
+                                break;
+                            Monitor.Wait(queue, (int)System.Math.Min(wait, int.MaxValue));
+                        }
+                        else
+                            Monitor.Wait(queue);
+                    }
+                    next = queue[0];
+                    queue.RemoveAt(0);
+                }
+                try
+                {
+                    next.Action();
+                }
+                catch (System.Exception e)
+                {
+                    if (!AndroidEnvironment.RaiseUnhandled(e))
+                        ExceptionDispatchInfo.Capture(e).Throw();
+                }
+            }
+        }
+    }
+
+    public class Handler : Java.Lang.Object
+    {
+        public Handler() : this(Looper.MainLooper)
+        {
+        }
+
+        public Handler(Looper looper)
+        {
+            Looper = looper;
+        }
+
+        public Looper Looper { get; }
+
+        public bool Post(Action action) { return Looper.Enqueue(action, 0, this, action); }
+        public bool Post(IRunnable r) { return Looper.Enqueue(r.Run, 0, this, r); }
+        public bool PostDelayed(Action action, long delayMillis) { return Looper.Enqueue(action, delayMillis, this, action); }
+        public bool PostDelayed(IRunnable r, long delayMillis) { return Looper.Enqueue(r.Run, delayMillis, this, r); }
+        public void RemoveCallbacks(Action action) { Looper.Remove(this, action); }
+        public void RemoveCallbacks(IRunnable r) { Looper.Remove(this, r); }
+        public void RemoveCallbacksAndMessages(Java.Lang.Object token) { Looper.Remove(this, token); }
+    }
+}
