@@ -31,6 +31,7 @@ namespace Android.Util
     {
         public static int Verbose(string tag, string msg) { return Write("V", tag, msg); }
         public static int Debug(string tag, string msg) { return Write("D", tag, msg); }
+        public static int Debug(string tag, string format, params object[] args) { return Write("D", tag, string.Format(format, args)); }
         public static int Info(string tag, string msg) { return Write("I", tag, msg); }
         public static int Warn(string tag, string msg) { return Write("W", tag, msg); }
         public static int Error(string tag, string msg) { return Write("E", tag, msg); }

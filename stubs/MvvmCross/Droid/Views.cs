@@ -304,3 +304,14 @@ namespace MvvmCross.Binding.Droid.Views
         }
     }
 }
+
+namespace MvvmCross.Droid.Support.V4
+{
+    using System.Windows.Input;
+
+    public static class MvxCommandExtensions
+    {
+        /// <summary>Runs a command that takes no parameter.</summary>
+        public static void Execute(this ICommand command) { command.Execute(null); }
+    }
+}

@@ -70,42 +70,54 @@ namespace Android.Gms.Analytics
     }
 }
 
-namespace Android.Gms.Analytics.HitBuilders
+namespace Android.Gms.Analytics
 {
-    public class HitBuilder<T> : Java.Lang.Object where T : HitBuilder<T>
+    /// <summary>Builders of the hits a tracker sends: each hit is its field map.</summary>
+    public class HitBuilders : Java.Lang.Object
     {
-        protected readonly Dictionary<string, string> Fields = new Dictionary<string, string>();
-
-        protected T Put(string key, string value)
+        public class HitBuilder<T> : Java.Lang.Object where T : HitBuilder<T>
         {
-            Fields[key] = value;
-            return (T)this;
+            private readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+
+            protected T Put(string key, string value)
+            {
+                fields[key] = value;
+                return (T)this;
+            }
+
+            public IDictionary<string, string> Build() { return new Dictionary<string, string>(fields); }
         }
 
-        public IDictionary<string, string> Build() { return new Dictionary<string, string>(Fields); }
-    }
-
-    public class EventBuilder : HitBuilder<EventBuilder>
-    {
-        public EventBuilder()
+        public class EventBuilder : HitBuilder<EventBuilder>
         {
-            Put("&t", "event");
+            public EventBuilder()
+            {
+                Put("&t", "event");
+            }
+
+            public EventBuilder SetCategory(string category) { return Put("&ec", category); }
+            public EventBuilder SetAction(string action) { return Put("&ea", action); }
+            public EventBuilder SetLabel(string label) { return Put("&el", label); }
         }
 
-        public EventBuilder SetCategory(string category) { return Put("&ec", category); }
-        public EventBuilder SetAction(string action) { return Put("&ea", action); }
-        public EventBuilder SetLabel(string label) { return Put("&el", label); }
-    }
-
-    public class ExceptionBuilder : HitBuilder<ExceptionBuilder>
-    {
-        public ExceptionBuilder()
+        public class ExceptionBuilder : HitBuilder<ExceptionBuilder>
         {
-            Put("&t", "exception");
+            public ExceptionBuilder()
+            {
+                Put("&t", "exception");
+            }
+
+            public ExceptionBuilder SetDescription(string description) { return Put("&exd", description); }
+            public ExceptionBuilder SetFatal(bool fatal) { return Put("&exf", fatal ? "1" : "0"); }
         }
 
-        public ExceptionBuilder SetDescription(string description) { return Put("&exd", description); }
-        public ExceptionBuilder SetFatal(bool fatal) { return Put("&exf", fatal ? "1" : "0"); }
+        public class AppViewBuilder : HitBuilder<AppViewBuilder>
+        {
+            public AppViewBuilder()
+            {
+                Put("&t", "screenview");
+            }
+        }
     }
 }
 

@@ -112,6 +112,13 @@ namespace Pushwoosh.Notification
         public string BigPictureUrl { get; set; }
         public string CustomData { get; set; }
         public bool Vibration { get; set; }
+
+        /// <summary>The push's payload as JSON, with the SDK's key names.</summary>
+        public Java.Lang.Object ToJson()
+        {
+            var payload = new Dictionary<string, string> { ["title"] = Message, ["header"] = Header, ["b"] = BigPictureUrl, ["u"] = CustomData, ["vib"] = Vibration ? "1" : "0" };
+            return System.Text.Json.JsonSerializer.Serialize(payload);
+        }
     }
 
     public class NotificationServiceExtension : Java.Lang.Object

@@ -59,7 +59,10 @@ namespace Android.App
         public Window Window { get { return window ?? (window = new Window(this)); } }
         public IWindowManager WindowManager { get { return (IWindowManager)GetSystemService(WindowService); } }
         public LayoutInflater LayoutInflater { get { return LayoutInflater.From(this); } }
-        public MenuInflater MenuInflater { get { return new MenuInflater(); } }
+        public MenuInflater MenuInflater { get { return new MenuInflater(this); } }
+
+        /// <summary>The options menu the activity built, or null before its window showed.</summary>
+        internal IMenu OptionsMenu { get; private set; }
         public ComponentName ComponentName { get { return new ComponentName(this, GetType()); } }
 
         public View FindViewById(int id) { return Window.FindViewById(id); }
@@ -118,8 +121,18 @@ namespace Android.App
         {
         }
 
+        /// <summary>The options menu is built again, as a UI message.</summary>
         public void InvalidateOptionsMenu()
         {
+            new Handler(Looper.MainLooper).Post(CreateOptionsMenu);
+        }
+
+        private void CreateOptionsMenu()
+        {
+            if (IsDestroyed)
+                return;
+            var menu = new Menu();
+            OptionsMenu = OnCreateOptionsMenu(menu) ? menu : null;
         }
 
         public bool MoveTaskToBack(bool nonRoot)
@@ -231,6 +244,8 @@ namespace Android.App
             State = ActivityState.Resumed;
             OnResume();
             OnPostResume();
+            if (OptionsMenu == null)
+                InvalidateOptionsMenu();
         }
 
         internal void PerformPause()

@@ -10,6 +10,7 @@ using System.Reflection;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Views;
 
 namespace Android.App
 {
@@ -69,6 +70,9 @@ namespace Android.App
             External = null;
             SharedPreferences.Forget();
         }
+
+        /// <summary>The options menu the activity shows (its items can be chosen through OnOptionsItemSelected), or null.</summary>
+        public static IMenu OptionsMenu(Activity activity) { return activity.OptionsMenu; }
 
         /// <summary>The back key: cancels the front dialog, leaves another app, or goes to the activity.</summary>
         public static void Back()

@@ -219,6 +219,7 @@ namespace Android.App
         }
 
         public DateTime Date { get; private set; }
+        public DatePicker DatePicker { get; } = new DatePicker();
 
         public void Set(DateTime date)
         {

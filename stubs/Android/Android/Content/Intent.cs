@@ -103,7 +103,10 @@ namespace Android.Content
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
         public Intent SetComponent(ComponentName component) { Component = component; return this; }
         public Intent SetClass(Context packageContext, Type type) { Component = new ComponentName(packageContext, type); return this; }
+        public Intent SetClassName(string packageName, string className) { Component = new ComponentName(packageName, className); return this; }
+        public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public void RemoveExtra(string name) { Extras?.Remove(name); }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent AddCategory(string category) { categories.Add(category); return this; }
 

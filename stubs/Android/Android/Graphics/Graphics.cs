@@ -189,6 +189,15 @@ namespace Android.Graphics
         }
     }
 
+    public static class PorterDuff
+    {
+        public enum Mode
+        {
+            SrcAtop = 9,
+            Multiply = 14,
+        }
+    }
+
     public class Rect : Java.Lang.Object
     {
     }
@@ -214,6 +223,14 @@ namespace Android.Graphics.Drawables
 {
     public class Drawable : Java.Lang.Object
     {
+        public void SetCallback(ICallback cb) { }
+        public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
+        public void ClearColorFilter() { }
+
+        public interface ICallback
+        {
+        }
+
         /// <summary>The resource the drawable came from, 0 if none.</summary>
         public int ResourceId { get; internal set; }
 

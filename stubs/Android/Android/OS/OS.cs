@@ -22,6 +22,7 @@ namespace Android.OS
         }
 
         public ICollection<string> KeySet() { return values.Keys; }
+        public bool IsEmpty { get { return values.Count == 0; } }
         public bool ContainsKey(string key) { return values.ContainsKey(key); }
         public void PutAll(Bundle other) { foreach (var kv in other.values) values[kv.Key] = kv.Value; }
         public void Remove(string key) { values.Remove(key); }

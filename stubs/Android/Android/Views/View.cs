@@ -15,6 +15,7 @@ namespace Android.Views
 {
     public interface IViewParent
     {
+        IViewParent Parent { get; }
     }
 
     public interface IViewManager
@@ -54,6 +55,8 @@ namespace Android.Views
         public bool Activated { get; set; }
         public Java.Lang.Object Tag { get; set; }
         public string ContentDescription { get; set; }
+        public bool VerticalScrollBarEnabled { get; set; }
+        public bool HorizontalScrollBarEnabled { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public IViewParent Parent { get; internal set; }
         public View RootView { get { return Parent is View p ? p.RootView : this; } }
@@ -197,6 +200,15 @@ namespace Android.Views
         public void Invalidate()
         {
         }
+
+        /// <summary>No layout pass runs: a view's place is its Left and Top.</summary>
+        public void GetLocationInWindow(int[] location)
+        {
+            location[0] = Left;
+            location[1] = Top;
+        }
+
+        public void GetLocationOnScreen(int[] location) { GetLocationInWindow(location); }
 
         public void RequestLayout()
         {

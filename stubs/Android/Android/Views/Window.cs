@@ -1,7 +1,13 @@
 // Stand-in for Android's Window and WindowManager: the root of an activity's or dialog's views,
 // with its flags and the view that has focus; and the keys, menus and flags of Android.Views.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Android.App;
+using Android.Content.Res;
+using Java.Lang;
 using Android.Content;
 using Android.Graphics.Drawables;
 using Android.OS;
@@ -191,19 +197,79 @@ namespace Android.Views
         IMenuItem FindItem(int id);
         int Size();
         IMenuItem GetItem(int index);
+        IMenuItem Add(string title);
     }
 
     public interface IMenuItem
     {
         int ItemId { get; }
+        ICharSequence TitleFormatted { get; }
+        bool IsVisible { get; }
+        IMenuItem SetTitle(ICharSequence title);
+        IMenuItem SetTitle(string title);
         IMenuItem SetVisible(bool visible);
     }
 
-    /// <summary>Menus have no resource files here: inflating leaves the menu as it is.</summary>
+    /// <summary>An options menu: its items in order.</summary>
+    internal sealed class Menu : Java.Lang.Object, IMenu
+    {
+        private readonly List<IMenuItem> items = new List<IMenuItem>();
+
+        public IMenuItem FindItem(int id) { return items.Find(i => i.ItemId == id); }
+        public int Size() { return items.Count; }
+        public IMenuItem GetItem(int index) { return items[index]; }
+        public IMenuItem Add(string title) { return Add(0, title); }
+
+        internal IMenuItem Add(int id, string title)
+        {
+            var item = new MenuItem(id, title);
+            items.Add(item);
+            return item;
+        }
+
+        private sealed class MenuItem : Java.Lang.Object, IMenuItem
+        {
+            public MenuItem(int id, string title)
+            {
+                ItemId = id;
+                TitleFormatted = new Java.Lang.String(title ?? "");
+            }
+
+            public int ItemId { get; }
+            public ICharSequence TitleFormatted { get; private set; }
+            public bool IsVisible { get; private set; } = true;
+
+            public IMenuItem SetTitle(ICharSequence title) { TitleFormatted = title; return this; }
+            public IMenuItem SetTitle(string title) { return SetTitle(new Java.Lang.String(title)); }
+            public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
+            public override string ToString() { return TitleFormatted.ToString(); }
+        }
+    }
+
+    /// <summary>Reads the app's Resources/menu/<name>.xml: each item's id, title and visibility.</summary>
     public class MenuInflater : Java.Lang.Object
     {
+        private readonly Context context;
+
+        public MenuInflater(Context context)
+        {
+            this.context = context;
+        }
+
         public void Inflate(int menuRes, IMenu menu)
         {
+            string name = ResourceTable.Name("Menu", menuRes) ?? throw new Resources.NotFoundException("Resource ID #0x" + menuRes.ToString("x"));
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", "menu", name + ".xml");
+            if (!File.Exists(file))
+                throw new Resources.NotFoundException("Menu resource " + name + " (Resources/menu/" + name + ".xml) not found");
+            foreach (XElement e in XDocument.Load(file).Descendants().Where(e => e.Name.LocalName == "item"))
+            {
+                var attrs = new XmlAttributeSet(e);
+                string id = attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "id");
+                string title = XmlAttributeSet.ResolveText(context, attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "title"));
+                IMenuItem item = ((Menu)menu).Add(id == null ? 0 : XmlAttributeSet.ResolveId(id), title);
+                item.SetVisible(attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "visible") != "false");
+            }
         }
     }
 }

@@ -57,6 +57,12 @@ namespace Android.Widget
                 o.OnChanged();
         }
 
+        public void NotifyDataSetInvalidated()
+        {
+            foreach (DataSetObserver o in observers.ToArray())
+                o.OnInvalidated();
+        }
+
         public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
         public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
     }
@@ -238,6 +244,7 @@ namespace Android.Widget
             }
 
             public override void OnChanged() { owner.RequestLayoutOfItems(); }
+            public override void OnInvalidated() { owner.RequestLayoutOfItems(); }
         }
 
         public class ItemClickEventArgs : EventArgs
@@ -300,6 +307,8 @@ namespace Android.Widget
         public int DividerHeight { get; set; }
 
         public void SmoothScrollToPosition(int position) { }
+        public void SetSelectionFromTop(int position, int y) { SelectedItemPosition = position; }
+        public void InvalidateViews() { RequestLayoutOfItems(); }
         public void SetSelection(int position) { SelectedItemPosition = position; }
     }
 

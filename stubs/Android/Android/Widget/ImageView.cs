@@ -38,6 +38,13 @@ namespace Android.Widget
         }
     }
 
+    /// <summary>A date picker's bounds, in milliseconds since the epoch.</summary>
+    public class DatePicker : Java.Lang.Object
+    {
+        public long MinDate { get; set; }
+        public long MaxDate { get; set; }
+    }
+
     public class ImageButton : ImageView
     {
         public ImageButton(Context context) : base(context)

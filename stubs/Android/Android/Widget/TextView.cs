@@ -83,6 +83,7 @@ namespace Android.Widget
         public void SetTypeface(Typeface tf) { Typeface = tf; }
         public void SetTypeface(Typeface tf, TypefaceStyle style) { Typeface = tf; }
         public void SetTextSize(ComplexUnitType unit, float size) { TextSize = unit == ComplexUnitType.Px ? size : size * Context.Resources.DisplayMetrics.ScaledDensity; }
+        public void SetImeActionLabel(string label, Android.Views.InputMethods.ImeAction actionId) { }
         public void SetSingleLine(bool singleLine) { }
         public void SetSingleLine() { }
         public void SetAllCaps(bool allCaps) { }

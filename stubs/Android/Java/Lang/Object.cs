@@ -42,6 +42,16 @@ namespace Java.Lang
         public static implicit operator Object(float value) { return new Holder(value); }
         public static implicit operator Object(bool value) { return new Holder(value); }
         public static explicit operator string(Object value) { return value?.ToString(); }
+        public static explicit operator int(Object value) { return System.Convert.ToInt32(Unbox(value)); }
+        public static explicit operator long(Object value) { return System.Convert.ToInt64(Unbox(value)); }
+        public static explicit operator double(Object value) { return System.Convert.ToDouble(Unbox(value)); }
+        public static explicit operator bool(Object value) { return System.Convert.ToBoolean(Unbox(value)); }
+
+        /// <summary>A boxed number comes back out; any other object does not convert, as on a phone.</summary>
+        private static object Unbox(Object value)
+        {
+            return value is Holder h ? h.Instance : throw new InvalidCastException("Unable to convert instance of type " + value?.GetType().Name);
+        }
     }
 
     /// <summary>A .NET value handed to an API that takes a Java object (boxed numbers, list items).</summary>

@@ -21,6 +21,8 @@ namespace Java.Util
 
         public bool HasNextLine { get { return reader.Peek() >= 0; } }
 
+        public void Close() { reader.Dispose(); }
+
         public string NextLine() { return reader.ReadLine() ?? throw new Java.Lang.RuntimeException("No line found"); }
 
         /// <summary>The first match of the pattern in the current line, consumed; null if none.</summary>
