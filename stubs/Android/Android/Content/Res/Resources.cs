@@ -134,7 +134,7 @@ namespace Android.Content.Res
             if (byName != null)
                 return;
             byName = new Dictionary<string, Dictionary<string, int>>(StringComparer.OrdinalIgnoreCase);
-            names = new Dictionary<int, string>();
+            names = new Dictionary<int, string> { [Android.Views.Window.ContentId] = "content" };
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
             {
                 Type[] types;
