@@ -21,19 +21,6 @@ using MvvmCross.Platform.Plugins;
 
 namespace MvvmCross.Core.ViewModels
 {
-    public interface IMvxApplication
-    {
-        void Initialize();
-    }
-
-    /// <summary>The app object: its Initialize registers the app's services.</summary>
-    public abstract class MvxApplication : IMvxApplication
-    {
-        public virtual void Initialize()
-        {
-        }
-    }
-
     public interface IMvxViewModelLoader
     {
         IMvxViewModel LoadViewModel(MvxViewModelRequest request);
@@ -212,14 +199,14 @@ namespace MvvmCross.Droid.Platform
             Mvx.RegisterSingleton<IMvxViewDispatcher>(dispatcher);
             foreach (Type t in GetType().Assembly.GetTypes().Where(t => typeof(IMvxBootstrapAction).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition))
                 ((IMvxBootstrapAction)Activator.CreateInstance(t)).Run();
-            IMvxApplication app = CreateApp();
+            MvxApplication app = CreateApp();
             app.Initialize();
             Mvx.RegisterSingleton(app);
             Mvx.RegisterSingleton(CreateViewPresenter());
             InitializeLastChance();
         }
 
-        protected abstract IMvxApplication CreateApp();
+        protected abstract MvxApplication CreateApp();
 
         protected virtual IMvxAndroidViewPresenter CreateViewPresenter() { return new MvxAndroidViewPresenter(); }
 
