@@ -262,6 +262,8 @@ namespace Android.App
                 return;
             State = ActivityState.Stopped;
             OnStop();
+            if (!IsFinishing)
+                OnSaveInstanceState(new Bundle());
         }
 
         internal void PerformDestroy()

@@ -28,11 +28,24 @@ namespace Android.Support.V4.App
 
     public class NotificationCompat
     {
-        public class Builder : Notification.Builder
+        public class Builder : Java.Lang.Object
         {
-            public Builder(Context context) : base(context)
+            private readonly Notification.Builder builder;
+
+            public Builder(Context context)
             {
+                builder = new Notification.Builder(context);
             }
+
+            public Builder SetContentTitle(string title) { builder.SetContentTitle(title); return this; }
+            public Builder SetContentText(string text) { builder.SetContentText(text); return this; }
+            public Builder SetContentIntent(PendingIntent intent) { builder.SetContentIntent(intent); return this; }
+            public Builder SetAutoCancel(bool autoCancel) { builder.SetAutoCancel(autoCancel); return this; }
+            public Builder SetSmallIcon(int icon) { return this; }
+            public Builder SetLargeIcon(Android.Graphics.Bitmap icon) { return this; }
+            public Builder SetColor(int argb) { return this; }
+            public Builder SetVibrate(long[] pattern) { return this; }
+            public Notification Build() { return builder.Build(); }
         }
     }
 
