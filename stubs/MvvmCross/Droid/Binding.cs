@@ -19,6 +19,7 @@ using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Platform.Converters;
+using MvvmCross.Platform.Platform;
 
 namespace MvvmCross.Binding
 {
@@ -251,11 +252,16 @@ namespace MvvmCross.Binding.BindingContext
             this.mode = mode;
             this.converter = converter;
             this.converterParameter = converterParameter;
-            Type type = target.GetType();
-            targetProperty = type.GetProperties().Where(p => p.Name == targetName && p.CanWrite).OrderBy(p => p.DeclaringType == type ? 0 : 1).FirstOrDefault();
-            if (targetProperty == null && targetName != "Visible" && targetName != "Hidden")
+            Type type = target?.GetType();
+            targetProperty = type?.GetProperties().Where(p => p.Name == targetName && p.CanWrite).OrderBy(p => p.DeclaringType == type ? 0 : 1).FirstOrDefault();
+            targetEvent = targetProperty == null ? type?.GetEvent(targetName) : null;
+            if (type == null || (targetProperty == null && targetEvent == null && targetName != "Visible" && targetName != "Hidden"))
             {
-                targetEvent = type.GetEvent(targetName) ?? throw new ArgumentException("Binding target " + type.Name + " has no property or event " + targetName);
+                MvxTrace.Trace("Failed to create target binding for " + targetName + " on " + (type?.Name ?? "null target"));
+                disposed = true;
+            }
+            else if (targetEvent != null)
+            {
                 Action<object, EventArgs> run = RunCommand;
                 eventHandler = Delegate.CreateDelegate(targetEvent.EventHandlerType, run.Target, run.Method);
                 targetEvent.AddEventHandler(target, eventHandler);
@@ -279,6 +285,8 @@ namespace MvvmCross.Binding.BindingContext
         {
             set
             {
+                if (disposed)
+                    return;
                 dataContext = value;
                 Observe();
                 UpdateTarget();
@@ -289,7 +297,7 @@ namespace MvvmCross.Binding.BindingContext
         {
             disposed = true;
             Unobserve();
-            if (targetEvent != null)
+            if (targetEvent != null && eventHandler != null)
                 targetEvent.RemoveEventHandler(target, eventHandler);
             if (target is EditText edit)
                 edit.AfterTextChanged -= TargetChanged;
@@ -566,7 +574,9 @@ namespace MvvmCross.Binding.Droid.BindingContext
                 Type type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(Types)
                     .FirstOrDefault(t => !t.IsAbstract && typeof(IMvxValueConverter).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null
                         && (t.Name == name || t.Name == name + "Converter" || t.Name == name + "ValueConverter"));
-                c = type == null ? throw new ArgumentException("No value converter named " + name) : (IMvxValueConverter)Activator.CreateInstance(type);
+                c = type == null ? null : (IMvxValueConverter)Activator.CreateInstance(type);
+                if (c == null)
+                    MvxTrace.Trace("No value converter named " + name);
                 found[name] = c;
                 return c;
             }
