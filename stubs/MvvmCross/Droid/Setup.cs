@@ -230,7 +230,7 @@ namespace MvvmCross.Droid.Platform
                     {
                         queue.Enqueue(Assembly.Load(r));
                     }
-                    catch (System.IO.IOException)
+                    catch (Exception e) when (e is System.IO.IOException || e is BadImageFormatException)
                     {
                     }
                 }

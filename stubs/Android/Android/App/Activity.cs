@@ -2,6 +2,7 @@
 // its lifecycle (driven by ActivityThread in Android's order) and the results it hands back.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -111,7 +112,7 @@ namespace Android.App
         /// <summary>Finishes this activity and the ones below it in the task.</summary>
         public void FinishAffinity()
         {
-            foreach (Activity a in ActivityThread.Activities)
+            foreach (Activity a in ActivityThread.Activities.Reverse())
                 a.Finish();
         }
 

@@ -46,7 +46,10 @@ namespace Android.App
         public virtual void Show()
         {
             if (IsShowing)
+            {
+                ActivityThread.AddDialog(this);
                 return;
+            }
             OnCreateViews();
             IsShowing = true;
             ActivityThread.AddDialog(this);
