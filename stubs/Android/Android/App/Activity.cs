@@ -39,6 +39,7 @@ namespace Android.App
         private readonly List<(int RequestCode, Result ResultCode, Intent Data)> results = new List<(int, Result, Intent)>();
         private Window window;
         private bool resultSent;
+        private bool hasFocus;
 
         public Activity()
         {
@@ -247,12 +248,25 @@ namespace Android.App
             OnPostResume();
             if (OptionsMenu == null)
                 InvalidateOptionsMenu();
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                if (State == ActivityState.Resumed && !hasFocus)
+                {
+                    hasFocus = true;
+                    OnWindowFocusChanged(true);
+                }
+            });
         }
 
         internal void PerformPause()
         {
             if (State != ActivityState.Resumed)
                 return;
+            if (hasFocus)
+            {
+                hasFocus = false;
+                OnWindowFocusChanged(false);
+            }
             State = ActivityState.Paused;
             OnPause();
         }
