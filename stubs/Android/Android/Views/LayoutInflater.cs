@@ -114,15 +114,8 @@ namespace Android.Views
         {
             int width = Size(attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_width"));
             int height = Size(attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "layout_height"));
-            switch (parent)
-            {
-                case TableRow _: return new TableRow.LayoutParams(width, height);
-                case TableLayout _: return new TableLayout.LayoutParams(width, height);
-                case LinearLayout _: return new LinearLayout.LayoutParams(width, height);
-                case RelativeLayout _: return new RelativeLayout.LayoutParams(width, height);
-                case FrameLayout _: return new FrameLayout.LayoutParams(width, height);
-                default: return new ViewGroup.MarginLayoutParams(width, height);
-            }
+            var p = new ViewGroup.MarginLayoutParams(width, height);
+            return parent == null ? p : parent.Adapt(p);
         }
 
         private int Size(string value)

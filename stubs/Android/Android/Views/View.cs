@@ -348,8 +348,7 @@ namespace Android.Views
         {
             if (child.Parent != null)
                 throw new IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
-            if (@params != null)
-                child.LayoutParameters = @params;
+            child.LayoutParameters = Adapt(@params);
             child.Parent = this;
             if (index < 0 || index > children.Count)
                 children.Add(child);
@@ -369,6 +368,12 @@ namespace Android.Views
         {
             foreach (View v in children.ToArray())
                 RemoveView(v);
+        }
+
+        /// <summary>Layout params of this group's own kind, made from the given ones as Android does.</summary>
+        internal virtual LayoutParams Adapt(LayoutParams p)
+        {
+            return p ?? new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
         }
 
         private void Detach(View view)
@@ -443,6 +448,8 @@ namespace Android.Views
 
             public MarginLayoutParams(LayoutParams source) : base(source)
             {
+                if (source is MarginLayoutParams m)
+                    SetMargins(m.LeftMargin, m.TopMargin, m.RightMargin, m.BottomMargin);
             }
 
             public int LeftMargin { get; set; }

@@ -44,6 +44,11 @@ namespace Android.Widget
         {
         }
 
+        internal override ViewGroup.LayoutParams Adapt(ViewGroup.LayoutParams p)
+        {
+            return p as LayoutParams ?? new LayoutParams(base.Adapt(p));
+        }
+
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height)
@@ -78,6 +83,11 @@ namespace Android.Widget
         public GravityFlags Gravity { get; set; }
 
         public void SetGravity(GravityFlags gravity) { Gravity = gravity; }
+
+        internal override ViewGroup.LayoutParams Adapt(ViewGroup.LayoutParams p)
+        {
+            return p as LayoutParams ?? new LayoutParams(base.Adapt(p));
+        }
 
         internal override void ReadAttributes(IAttributeSet attrs)
         {
@@ -160,6 +170,11 @@ namespace Android.Widget
 
         public void SetGravity(GravityFlags gravity) { Gravity = gravity; }
 
+        internal override ViewGroup.LayoutParams Adapt(ViewGroup.LayoutParams p)
+        {
+            return p as LayoutParams ?? new LayoutParams(base.Adapt(p));
+        }
+
         public new class LayoutParams : MarginLayoutParams
         {
             private readonly Dictionary<LayoutRules, int> rules = new Dictionary<LayoutRules, int>();
@@ -191,6 +206,11 @@ namespace Android.Widget
 
         public bool StretchAllColumns { get; set; }
 
+        internal override ViewGroup.LayoutParams Adapt(ViewGroup.LayoutParams p)
+        {
+            return p as LayoutParams ?? new LayoutParams(p ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent));
+        }
+
         public new class LayoutParams : LinearLayout.LayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height)
@@ -211,6 +231,11 @@ namespace Android.Widget
 
         public TableRow(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+        }
+
+        internal override ViewGroup.LayoutParams Adapt(ViewGroup.LayoutParams p)
+        {
+            return p as LayoutParams ?? new LayoutParams(base.Adapt(p));
         }
 
         public new class LayoutParams : LinearLayout.LayoutParams
