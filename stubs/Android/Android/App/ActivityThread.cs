@@ -69,6 +69,7 @@ namespace Android.App
             Application = null;
             External = null;
             SharedPreferences.Forget();
+            Android.Runtime.AndroidEnvironment.Forget();
         }
 
         /// <summary>The options menu the activity shows (its items can be chosen through OnOptionsItemSelected), or null.</summary>
@@ -103,6 +104,13 @@ namespace Android.App
         internal static void Show(string kind, string text)
         {
             Shown?.Invoke(kind, text);
+        }
+
+        /// <summary>An exception no handler took: shown as the app's crash, then its process dies.</summary>
+        internal static void Crash(Exception e)
+        {
+            Show("crash", e.ToString());
+            Kill();
         }
 
         internal static void Kill()

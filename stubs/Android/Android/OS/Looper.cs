@@ -1,8 +1,8 @@
 // Stand-in for Android's Looper and Handler: the UI thread and its message queue. Messages run
-// one at a time, in time order, on the single UI thread.
+// one at a time, in time order, on the single UI thread; await on the UI thread comes back to it
+// (its synchronization context posts here), as in Xamarin.Android.
 using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 using Android.Runtime;
 using Java.Lang;
@@ -26,6 +26,7 @@ namespace Android.OS
         private readonly System.Threading.Thread thread;
         private long seq;
         private bool quit;
+        private bool running;
 
         private Looper()
         {
@@ -56,6 +57,16 @@ namespace Android.OS
         }
 
         public bool IsCurrentThread { get { return System.Threading.Thread.CurrentThread == thread; } }
+
+        /// <summary>No message is running or due now (delayed ones may wait), for a host to let the app settle.</summary>
+        public bool IsIdle
+        {
+            get
+            {
+                lock (queue)
+                    return quit || (!running && (queue.Count == 0 || queue[0].Due > System.Environment.TickCount64));
+            }
+        }
 
         /// <summary>Stops the loop; later posts are dropped, as on a dead process.</summary>
         public void Quit()
@@ -101,6 +112,7 @@ namespace Android.OS
 
         private void Loop()
         {
+            SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(this));
             while (true)
             {
                 Message next;
@@ -122,6 +134,7 @@ namespace Android.OS
                     }
                     next = queue[0];
                     queue.RemoveAt(0);
+                    running = true;
                 }
                 try
                 {
@@ -129,10 +142,41 @@ namespace Android.OS
                 }
                 catch (System.Exception e)
                 {
+                    // Unhandled, the app's process dies (the host process goes on).
                     if (!AndroidEnvironment.RaiseUnhandled(e))
-                        ExceptionDispatchInfo.Capture(e).Throw();
+                        Android.App.ActivityThread.Crash(e);
+                }
+                lock (queue)
+                    running = false;
+            }
+        }
+
+        private sealed class LooperSynchronizationContext : SynchronizationContext
+        {
+            private readonly Looper looper;
+
+            public LooperSynchronizationContext(Looper looper)
+            {
+                this.looper = looper;
+            }
+
+            public override void Post(SendOrPostCallback d, object state) { looper.Enqueue(() => d(state), 0, this, null); }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                if (looper.IsCurrentThread)
+                {
+                    d(state);
+                    return;
+                }
+                using (var done = new ManualResetEventSlim())
+                {
+                    if (looper.Enqueue(() => { try { d(state); } finally { done.Set(); } }, 0, this, null))
+                        done.Wait();
                 }
             }
+
+            public override SynchronizationContext CreateCopy() { return this; }
         }
     }
 

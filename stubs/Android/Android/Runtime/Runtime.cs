@@ -78,5 +78,11 @@ namespace Android.Runtime
             handler(null, args);
             return args.Handled;
         }
+
+        /// <summary>Drops the handlers of an app whose process is gone.</summary>
+        internal static void Forget()
+        {
+            UnhandledExceptionRaiser = null;
+        }
     }
 }

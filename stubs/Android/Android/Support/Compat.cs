@@ -213,6 +213,12 @@ namespace Android.Support.V4.View
 
         public void SetCurrentItem(int item) { SetCurrentItem(item, true); }
 
+        /// <summary>Whether the child shows the current page (a screen dump shows only that one).</summary>
+        public bool IsCurrentPage(Android.Views.View child)
+        {
+            return adapter != null && pages.TryGetValue(CurrentItem, out var page) && adapter.IsViewFromObject(child, page);
+        }
+
         private void DataSetChanged()
         {
             foreach (var p in pages.ToList())

@@ -1,0 +1,39 @@
+// Stand-in for the phone's package installer reading the app's AndroidManifest.xml: the package
+// name, version, application class and launcher activity it installs the app with.
+using System.Linq;
+using System.Xml.Linq;
+
+namespace Device
+{
+    public sealed class Manifest
+    {
+        private static readonly XNamespace Android = "http://schemas.android.com/apk/res/android";
+
+        public string Package { get; private set; }
+        public string VersionName { get; private set; }
+        public int VersionCode { get; private set; }
+
+        /// <summary>The application class, or null for a plain Application.</summary>
+        public string ApplicationClass { get; private set; }
+
+        /// <summary>The activity with the MAIN action and the LAUNCHER category.</summary>
+        public string LauncherActivity { get; private set; }
+
+        public static Manifest Read(string path)
+        {
+            XElement root = XDocument.Load(path).Root;
+            XElement application = root.Element("application");
+            XElement launcher = application.Elements("activity").FirstOrDefault(a => a.Elements("intent-filter").Any(f =>
+                f.Elements("action").Any(e => (string)e.Attribute(Android + "name") == "android.intent.action.MAIN")
+                && f.Elements("category").Any(e => (string)e.Attribute(Android + "name") == "android.intent.category.LAUNCHER")));
+            return new Manifest
+            {
+                Package = (string)root.Attribute("package"),
+                VersionName = (string)root.Attribute(Android + "versionName"),
+                VersionCode = (int?)root.Attribute(Android + "versionCode") ?? 0,
+                ApplicationClass = (string)application.Attribute(Android + "name"),
+                LauncherActivity = (string)launcher?.Attribute(Android + "name"),
+            };
+        }
+    }
+}
