@@ -153,7 +153,7 @@ namespace Device
             };
         }
 
-        /// <summary>A class by full name, from the loaded assemblies or those beside this program.</summary>
+        /// <summary>A class by full name, from the loaded assemblies or those beside this program (first those named like its namespace).</summary>
         private static Type FindType(string name)
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
@@ -162,7 +162,11 @@ namespace Device
                 if (t != null)
                     return t;
             }
-            foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+            var files = new List<string>();
+            for (int dot = name.LastIndexOf('.'); dot > 0; dot = name.LastIndexOf('.', dot - 1))
+                files.Add(Path.Combine(AppContext.BaseDirectory, name.Substring(0, dot) + ".dll"));
+            files.AddRange(Directory.GetFiles(AppContext.BaseDirectory, "*.dll"));
+            foreach (string file in files.Where(File.Exists))
             {
                 try
                 {
@@ -170,7 +174,7 @@ namespace Device
                     if (t != null)
                         return t;
                 }
-                catch (BadImageFormatException)
+                catch (Exception e) when (e is BadImageFormatException || e is IOException)
                 {
                 }
             }
@@ -190,8 +194,25 @@ namespace Device
                     || name.StartsWith("Microsoft", StringComparison.Ordinal) || name.StartsWith("Newtonsoft", StringComparison.Ordinal) || name == "netstandard")
                     continue;
                 foreach (AssemblyName r in a.GetReferencedAssemblies())
-                    queue.Enqueue(Assembly.Load(r));
-                foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters))
+                {
+                    try
+                    {
+                        queue.Enqueue(Assembly.Load(r));
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
+                Type[] types;
+                try
+                {
+                    types = a.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
+                foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
