@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V7.App;
 using MvvmCross.Droid.Support.V7.AppCompat;
-using Velvolor.Android.ViewModels.Lobby;
 using Android.Support.V4.App;
 using Android.Support.V7.Widget;
 

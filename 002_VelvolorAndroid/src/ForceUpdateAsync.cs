@@ -7,7 +7,6 @@ using Android.Util;
 using Android.Content;
 using Android.Net;
 using Android.Webkit;
-using Java.Net;
 using MonoRummy;
 
 namespace Velvolor.Android

@@ -20,7 +20,7 @@ using Square.Picasso;
 using App = MonoRummy.App;
 using Android.Gms.Analytics;
 using Com.Appsflyer;
-using Android.Gms.Analytics.HitBuilders;
+using static Android.Gms.Analytics.HitBuilders;
 using MvvmCross.Platform;
 using MvvmCross.Plugins.Messenger;
 using Firebase.Analytics;
@@ -136,7 +136,7 @@ namespace Velvolor.Android
             GoogleAnalytics.GetInstance(this).SetLocalDispatchPeriod(1);
             // Calls GetTracker, which creates and caches the tracker, so the handlers later send
             // through the same instance with these settings.
-            Tracker t = GetTracker(TrackerName.AppTracker);
+            Tracker t = GetTracker(TrackerName.APP_TRACKER);
             t.EnableAutoActivityTracking(true);
             t.EnableExceptionReporting(true);
             // The session timeout is in seconds, so 300 means five minutes.
@@ -231,7 +231,7 @@ namespace Velvolor.Android
                 StackTrace = e.Exception.StackTrace.ToString();
             }
             App.Logger.ReportException(e.Exception, "Game Application UnhandledExceptionRaiser");
-            GetTracker(TrackerName.AppTracker).Send(new ExceptionBuilder()
+            GetTracker(TrackerName.APP_TRACKER).Send(new ExceptionBuilder()
                 .SetDescription(StackTrace)
                 .SetFatal(true)
                 .Build());
@@ -251,7 +251,7 @@ namespace Velvolor.Android
             try
             {
 
-                MonoRummy.App.Logger.WriteToFile(LogTags.push.ToString(), "GameApplication ShowNotification");
+                MonoRummy.App.Logger.WriteToFile(LogTags.PUSHWOOSH.ToString(), "GameApplication ShowNotification");
                 string currentActivityName = CrossCurrentActivity.Current.Activity.Class.SimpleName;
 
                 if (currentActivityName == "LobbyView")

@@ -1,4 +1,3 @@
-using Velvolor.Android.ViewModels;
 
 namespace Velvolor.Android
 {

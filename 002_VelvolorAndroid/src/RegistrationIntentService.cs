@@ -6,7 +6,6 @@ using Android.Util;
 using Android.Support.V4.App;
 
 using System;
-using MonoRummy.Main;
 using MonoRummy.Global;
 
 namespace Velvolor.Android {

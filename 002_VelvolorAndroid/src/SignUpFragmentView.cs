@@ -11,7 +11,6 @@ using Android.Support.V7.App;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using Java.Util.Concurrent;
 using Java.Util.Regex;
 using MonoRummy;
 using MonoRummy.Global;
@@ -22,7 +21,6 @@ using MvvmCross.Plugins.Messenger;
 using MvvmCross.Platform;
 using MonoRummy.Services;
 using MonoRummy.ViewModels;
-using Velvolor.Android.Adaptor;
 using Velvolor.Android.Views;
 using Com.Appsflyer;
 using Android.Provider;
@@ -31,7 +29,6 @@ using Thread = System.Threading.Thread;
 using System.Collections;
 using Android.Support.V4.Content;
 using Android.Support.V4.App;
-using Android.OS.Storage;
 using Android.Preferences;
 
 namespace Velvolor.Android
@@ -143,7 +140,7 @@ namespace Velvolor.Android
                 {
                     GlobalApp.Current.IsUtmSent = prefs.GetBoolean("PackageInfoSent", false);
                 }
-                App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "OnCreateView");
+                App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "OnCreateView");
             }
             return view;
         }
@@ -152,7 +149,7 @@ namespace Velvolor.Android
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "GetWritePermission");
+                App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "GetWritePermission");
                 if (String.IsNullOrEmpty(msg))
                 {
                     // A default explanation is used when the caller passes a null or empty
@@ -231,7 +228,7 @@ namespace Velvolor.Android
         /// </summary>
         public void ShowEmailAccounts()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "ShowEmailAccounts");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "ShowEmailAccounts");
             Account[] accounts = AccountManager.Get(mActivity.ApplicationContext).GetAccountsByType("com.google");
             if (accounts.Length == 0)
             {
@@ -261,7 +258,7 @@ namespace Velvolor.Android
         /// </summary>
         void ExitApp()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "ExitApp");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "ExitApp");
             System.GC.Collect(System.GC.MaxGeneration);
             Java.Lang.Runtime.GetRuntime().Gc();
             global::Android.OS.Process.KillProcess(global::Android.OS.Process.MyPid());
@@ -289,7 +286,7 @@ namespace Velvolor.Android
         }
         void Txttermsuse_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "TxtTermuseClick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "TxtTermuseClick");
             if (FullPopUpContentHolder != null)
             {
                 // The wait overlay stays up until the ShowTermsOfUse message arrives and
@@ -304,7 +301,7 @@ namespace Velvolor.Android
         /// </summary>
         async void GetTandCAsync(ShowTermsOfUse obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "GetTAndCAsync");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "GetTAndCAsync");
             RelativeLayout.LayoutParams layoutparam = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.FillParent, RelativeLayout.LayoutParams.FillParent);
             View content = null;
             content = mActivity.LayoutInflater.Inflate(Resource.Layout.TermsandCondition, null);
@@ -353,7 +350,7 @@ namespace Velvolor.Android
         /// </summary>
         void Txtpassok_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "TxtpassOkCLick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "TxtpassOkCLick");
             if (FullPopUpContentHolder != null)
             {
                 FullPopUpContentHolder.RemoveAllViews();
@@ -377,7 +374,7 @@ namespace Velvolor.Android
         /// </summary>
         void Chkterms_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "ChkTermsClick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "ChkTermsClick");
             if (chkterms.Checked)
             {
                 chkterms.SetButtonDrawable(Resource.Drawable.checkbox_selected);
@@ -393,7 +390,7 @@ namespace Velvolor.Android
         /// </summary>
         private void BtnSignUp_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "BtnSignUpClick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "BtnSignUpClick");
             ((LoginView)mActivity).CloseKeyBoard();
             // Without a network connection no validation runs and only a short toast is shown.
             networkEntity = AppManager.GetDeviceNetwork(mActivity.ApplicationContext);
@@ -528,7 +525,7 @@ namespace Velvolor.Android
 
         private void ErrorMsgVisible(ShowErrorMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "ErrorMsgVisible");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "ErrorMsgVisible");
             if (obj == null)
                 return;
             // register Screen
@@ -542,7 +539,7 @@ namespace Velvolor.Android
 
         void HideLoader(HideViewLoader obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "HideLoader");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "HideLoader");
             if (obj == null)
                 return;
             // Only the "REGISTRATION" screen name marks a completed sign-up; messages for other
@@ -572,7 +569,7 @@ namespace Velvolor.Android
         {
             if (FullPopUpContentHolder != null)
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "ShowEmailExistsPopUp");
+                App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "ShowEmailExistsPopUp");
                 RelativeLayout.LayoutParams layoutparam = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.FillParent, RelativeLayout.LayoutParams.FillParent);
                 View content = null;
                 content = mActivity.LayoutInflater.Inflate(Resource.Layout.EmailForgotPasswordPopUp, null);
@@ -591,7 +588,7 @@ namespace Velvolor.Android
         }
         void Forgotpaasscancel_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "ForGotPassCancelClick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "ForGotPassCancelClick");
             if (FullPopUpContentHolder != null)
             {
                 FullPopUpContentHolder.RemoveAllViews();
@@ -601,14 +598,14 @@ namespace Velvolor.Android
 
         void Forgotpassok_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "ForgotpassokClick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "ForgotpassokClick");
             // Leaves the popup in place; the view model handles navigation to password recovery.
             _LoginViewModel.ShowPasswordRecover.Execute(null);
         }
 
         public override void OnAttach(Context context)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "OnAttach");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "OnAttach");
             // The host must be a LoginView; BtnSignUp_Click casts mActivity back to that type to
             // close the keyboard.
             mActivity = (LoginView)context;
@@ -616,7 +613,7 @@ namespace Velvolor.Android
         }
         public override void OnDestroyView()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "OnDestroyView");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "OnDestroyView");
             // Clears both error texts so they are not shown when the view is built again.
             this._LoginViewModel.SignUpError = string.Empty;
             this._LoginViewModel.LoginError = string.Empty;
@@ -624,7 +621,7 @@ namespace Velvolor.Android
         }
         public override void OnDestroy()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPTRACELOGS.ToString(), "OnDestroy");
+            App.Logger.WriteToFile(GlobalApp.LogTags.SIGNUPFRAGMENT.ToString(), "OnDestroy");
             // Unsubscribing before the base call stops messages from reaching handlers of a
             // destroyed fragment.
             UnregisterMessage();

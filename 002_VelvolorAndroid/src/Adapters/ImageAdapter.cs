@@ -7,7 +7,6 @@ using Android.Widget;
 using Newtonsoft.Json;
 using Velvolor.Android.Utility;
 using Android.Graphics;
-using Com.Squareup.Picasso;
 
 namespace Velvolor.Android.Adapters
 {

@@ -11,7 +11,7 @@ using Newtonsoft;
 using Java.Lang;
 using Newtonsoft.Json;
 using MonoRummy.Global;
-using MonoRummy.App;
+using static MonoRummy.App;
 using Object = Java.Lang.Object;
 
 namespace Velvolor.Android.PushWoosh {
@@ -34,9 +34,9 @@ namespace Velvolor.Android.PushWoosh {
         /// notification is needed; false lets the default flow continue.
         /// </summary>
         protected override bool OnMessageReceived(PushMessage p0) {
-            Logger.WriteToFile(GlobalApp.LogTags.PushLogs.ToString(), "IsAppOnForeground " + IsAppOnForeground.ToString());
+            Logger.WriteToFile(GlobalApp.LogTags.PUSHWOOSH.ToString(), "IsAppOnForeground " + IsAppOnForeground.ToString());
             if (IsAppOnForeground) {
-                Logger.WriteToFile(GlobalApp.LogTags.PushLogs.ToString(), "NotificationServiceExtension OnMessageReceived");
+                Logger.WriteToFile(GlobalApp.LogTags.PUSHWOOSH.ToString(), "NotificationServiceExtension OnMessageReceived");
                 // Posted to the main looper because HandlePush shows UI and carries the MainThread
                 // attribute.
                 new Handler(ApplicationContext.MainLooper).Post(() => {
@@ -49,11 +49,11 @@ namespace Velvolor.Android.PushWoosh {
         }
 
         protected override void StartActivityForPushMessage(PushMessage p0) {
-            Logger.WriteToFile(GlobalApp.LogTags.PushLogs.ToString(), "NotificationServiceExtension StartActivityForPushMessage");
+            Logger.WriteToFile(GlobalApp.LogTags.PUSHWOOSH.ToString(), "NotificationServiceExtension StartActivityForPushMessage");
             // Falls through to starting an activity only when no activity is available to display
             // the push in the app.
             if (!HandlePush(p0)) {
-                Logger.WriteToFile(GlobalApp.LogTags.PushLogs.ToString(), "NotificationServiceExtension StartActivityForPushMessage start activity");
+                Logger.WriteToFile(GlobalApp.LogTags.PUSHWOOSH.ToString(), "NotificationServiceExtension StartActivityForPushMessage start activity");
                 //start the launch activity
                 if (GlobalApp.Current != null && !string.IsNullOrEmpty(GlobalApp.Current.MinimizedActivity)) {
                     string MinimizedActivity = GlobalApp.Current.MinimizedActivity;
@@ -94,7 +94,7 @@ namespace Velvolor.Android.PushWoosh {
         [global::Android.Support.Annotation.MainThread]
         bool HandlePush(PushMessage message) {
             try {
-                Logger.WriteToFile(GlobalApp.LogTags.PushLogs.ToString(), "NotificationServiceExtension HandlePush");
+                Logger.WriteToFile(GlobalApp.LogTags.PUSHWOOSH.ToString(), "NotificationServiceExtension HandlePush");
                 var title = string.Empty;
                 PushwooshJsonEntity test22 = null;
 

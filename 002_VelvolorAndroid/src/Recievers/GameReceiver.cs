@@ -5,28 +5,16 @@ using Android.OS;
 using MonoRummy;
 using Velvolor.Android.Views;
 using Android.Util;
-using MonoRummy.ViewModel;
-using MonoRummy.Interface;
 using Android.App;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.Widget;
 using Android.Views;
-using MonoRummy.Managers;
-using MonoRummy.Config;
-using MonoRummy.Util;
-using MonoRummy.View;
-using MonoRummy.SpecialDealsInterface;
-using MonoRummy.App;
-using MonoRummy.GameInterface;
 using Android.Provider;
 using Android.Media;
 using Java.IO;
 using Android.Telephony;
 using Android.Views.Animations;
-using MonoRummy.Communication;
-using MonoRummy.Managers;
-using MonoRummy.ViewModel.Interface;
 
 namespace Velvolor.Android.Recievers
 {

@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using MonoRummy;
-using MonoRummy.Config;
 using Newtonsoft.Json;
 
 namespace Velvolor.Android.Recievers

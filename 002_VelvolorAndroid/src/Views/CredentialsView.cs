@@ -2,11 +2,7 @@ namespace Velvolor.Android.Views
 {
     using System;
     using MonoRummy;
-    using MonoRummy.Analytics;
-    using MonoRummy.Common;
-    using MonoRummy.Crypto;
     using MonoRummy.Global;
-    using MonoRummy.Presentation;
 
     using Newtonsoft.Json;
 
@@ -19,9 +15,7 @@ namespace Velvolor.Android.Views
     using global::Android.Views;
     using global::Android.Widget;
     using global::Android.Util;
-    using Com.Hockeyapp.Android;
     using System.Collections.Generic;
-    using Java.Security;
     using Hashing = PCLCrypto;
 
     [Activity(

@@ -18,14 +18,14 @@ namespace Velvolor.Android.Views
     using Firebase.Analytics;
     using Firebase.Crash;
     using MonoRummy;
-    using MonoRummy.Common;
     using MonoRummy.Global;
     using MonoRummy.Helpers;
     using MonoRummy.Messanger;
     using MonoRummy.Messenger;
+    using MonoRummy.Messenger.Gameplay;
+    using OnSeatInfo = MonoRummy.Messenger.OnSeatInfo;
     using MonoRummy.Model;
     using MonoRummy.Model.rummy;
-    using MonoRummy.Store;
     using MonoRummy.ViewModels;
     using MvvmCross.Binding.BindingContext;
     using MvvmCross.Droid.Support.V4;

@@ -12,7 +12,6 @@ namespace Velvolor.Android.Views
 	using Firebase.Iid;
 	using MonoRummy;
 	using MonoRummy.Global;
-	using MonoRummy.Log;
 	using Newtonsoft.Json;
 
 	[Activity(Label = "Talrodor Rummy", Theme = "@android:style/Theme.NoTitleBar", Icon = "@drawable/ic_lite", ScreenOrientation = ScreenOrientation.Portrait, ConfigurationChanges = (ConfigChanges.Orientation | ConfigChanges.ScreenLayout | ConfigChanges.ScreenSize))]

@@ -17,7 +17,6 @@ using MonoRummy.Model.Cashier;
 using MonoRummy.ViewModels.Cashier;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
-using MvvmCross.Droid.Shared.Attributes;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Core;
@@ -27,19 +26,11 @@ using static MonoRummy.App;
 using MonoRummy.Messenger;
 using MonoRummy.Model;
 using MonoRummy.Services;
-using Velvolor.Android.Helpers;
-using Velvolor.Android.Receiver;
 using Velvolor.Android.Views.Fragments.LobbyFragments;
-using Velvolor.Android.Views.Fragments.LobbyFragments.ActiveGames;
 using Velvolor.Android.Views.Fragments.LobbyFragments.Cashier;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Dialog;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Game;
 using Velvolor.Android.Views.Fragments.LobbyFragments.History;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Info;
-using Velvolor.Android.Views.Fragments.LobbyFragments.PointRummy;
 using Velvolor.Android.Views.Fragments.LobbyFragments.Redeem;
 using Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Setting;
 using static Android.Support.V7.App.AlertDialog;
 
 namespace Velvolor.Android.Views
@@ -325,7 +316,7 @@ namespace Velvolor.Android.Views
                         btnpopup_ok.Click += Btnpopup_ok_Click;
                     }
 
-                    DismissFragment(BankingState.TRANSACTION_FAILED);
+                    DismissFragment(BankingState.TRANSACTION_RESPONSE_PAGE);
                     break;
                 // This case never waits for a tap: it reloads pending redeems and closes the popup
                 // it just showed, so the alert is never seen.

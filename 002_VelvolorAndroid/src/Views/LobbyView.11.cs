@@ -1,5 +1,4 @@
 using Android.App;
-using Android.App.Job;
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -9,74 +8,31 @@ using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using DeviceRiskManager;
-using Exoplayer;
 using Firebase.Analytics;
 using Java.Interop;
 using MonoRummy;
-using MonoRummy.Commands;
-using MonoRummy.Connection;
-using MonoRummy.Connection.JsonRequest;
-using MonoRummy.Connection.JsonResponse;
-using MonoRummy.Connection.SFS2XBinary;
-using MonoRummy.Connection.SFS2XBinary.BBMX;
-using MonoRummy.Connection.SFS2XBinary.Protocol.General;
-using MonoRummy.Connection.SFS2XBinary.Protocol.Login;
-using MonoRummy.Convertor;
-using MonoRummy.Enums;
-using MonoRummy.ExtraBonus;
 using MonoRummy.Global;
-using MonoRummy.Global.GlobalApp;
-using MonoRummy.Helper;
-using MonoRummy.Interfaces;
-using MonoRummy.Messages;
+using static MonoRummy.Global.GlobalApp;
 using MonoRummy.Messanger;
 using MonoRummy.Messenger;
 using MonoRummy.Model;
 using MonoRummy.Model.Cashier;
-using MonoRummy.OMM;
 using MonoRummy.PG;
-using MonoRummy.Provider;
 using MonoRummy.Services;
-using MonoRummy.SimpleMqtt;
-using MonoRummy.Utils;
 using MonoRummy.ViewModels;
 using MonoRummy.ViewModels.Cashier;
-using MonoRummy.ViewModels.Cashier.History;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Core.Views;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Platform;
-using MvvmCross.Platform.WeakSubscription;
 using Newtonsoft.Json;
-using Velvolor.Android.ConstantData;
-using Velvolor.Android.Helper;
-using Velvolor.Android.Paytm;
-using Velvolor.Android.SimpleMqtt;
-using Velvolor.Android.Util;
-using Velvolor.Android.Views.DialogFragments;
-using Velvolor.Android.Views.DialogFragments.MTT;
-using Velvolor.Android.Views.DialogFragments.Timer;
 using Velvolor.Android.Views.Fragments;
-using Velvolor.Android.Views.Fragments.GamePlay.BonusPoints;
-using Velvolor.Android.Views.Fragments.Introductory;
 using Velvolor.Android.Views.Fragments.LobbyFragments.Cashier;
 using Velvolor.Android.Views.Fragments.LobbyFragments.History;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Leaderboards;
-using Velvolor.Android.Views.Fragments.LobbyFragments.MobileNo;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Mtt;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Profile;
 using Velvolor.Android.Views.Fragments.LobbyFragments.Redeem;
 using Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Settings;
-using Velvolor.Android.Views.Fragments.LobbyFragments.TDS;
-using Velvolor.Android.Views.Fragments.MTT;
-using Velvolor.Android.Views.Fragments.Practice;
-using Velvolor.Android.Views.Fragments.Quit;
-using Velvolor.Android.Widget;
-using Result = MonoRummy.Connection.SFS2XBinary.Protocol.Login.Result;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -110,7 +66,7 @@ namespace Velvolor.Android.Views
         }
         public void OnGoToRedeem(OnGoToRedeemScreenMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToRedeem");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToRedeem");
 
             currentFragment = "Cashier";
             // Passing false with an empty text hides any lobby loader left over from the request
@@ -152,7 +108,7 @@ namespace Velvolor.Android.Views
 
         private void OnGoToRedeemBilling(OnGoToRedeemBillingScreenMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToRedeemBilling");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToRedeemBilling");
             currentFragment = "Cashier";
             RedeemBillingFragmentView redeemBillingFragmentView;
             redeemBillingFragmentView = (RedeemBillingFragmentView)presenter.GetFragment("RedeemBillingFragmentView");
@@ -235,7 +191,7 @@ namespace Velvolor.Android.Views
         }
         public void OnGoToBuyChipsScreen(OnGoToBuyChipsScreenMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToBuyChipsScreen");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToBuyChipsScreen");
             // When a caller sets isNeedClose, the billing screen is removed first so that going
             // back from buy chips does not land on a stale billing screen. Both the removal and
             // the pop are queued by the fragment manager, not done at once.
@@ -290,7 +246,7 @@ namespace Velvolor.Android.Views
         }
         public void OnGoToPaymentMethodsScreen(OnGoToPaymentMethodsScreenMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToPaymentMethodScreen");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToPaymentMethodScreen");
             currentFragment = "Cashier";
             PaymentMethodsFragmentView paymentMethodsFragmentView;
             paymentMethodsFragmentView = (PaymentMethodsFragmentView)presenter.GetFragment("PaymentMethodsFragmentView");
@@ -307,7 +263,7 @@ namespace Velvolor.Android.Views
         }
         public void OnGoToBillingScreen(OnGoToBillingScreenMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToBillingScreen");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToBillingScreen");
             currentFragment = "Cashier";
             BillingFragmentView billingFragmentView;
             billingFragmentView = (BillingFragmentView)presenter.GetFragment("BillingFragmentView");
@@ -324,7 +280,7 @@ namespace Velvolor.Android.Views
         }
         public void OnGoToCardPaymentScreen(GoToCardPaymentScreenMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToCardPaymentScreen");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToCardPaymentScreen");
 
             currentFragment = "Cashier";
             // The view model is constructed before the switch, so it is built even when the
@@ -345,7 +301,7 @@ namespace Velvolor.Android.Views
                     }
                     else
                     {
-                        CreditDebitCardFragmentView _creditDebitCardFragmentView = new CreditDebitCardFragmentView(obj.paymentSDK, CardPaymentType.Credit, obj.currentCardType) { ViewModel = creditDebitViewModel };
+                        CreditDebitCardFragmentView _creditDebitCardFragmentView = new CreditDebitCardFragmentView(obj.paymentSDK, CardPaymentType.CREDIT, obj.currentCardType) { ViewModel = creditDebitViewModel };
                         presenter.ShowFragment(_creditDebitCardFragmentView, true);
                     }
                     break;
@@ -356,7 +312,7 @@ namespace Velvolor.Android.Views
                     }
                     else
                     {
-                        CreditDebitCardFragmentView _creditDebitCardFragmentView = new CreditDebitCardFragmentView(obj.paymentSDK, CardPaymentType.Debit, obj.currentCardType) { ViewModel = creditDebitViewModel };
+                        CreditDebitCardFragmentView _creditDebitCardFragmentView = new CreditDebitCardFragmentView(obj.paymentSDK, CardPaymentType.DEBIT, obj.currentCardType) { ViewModel = creditDebitViewModel };
                         presenter.ShowFragment(_creditDebitCardFragmentView, true);
                     }
                     break;
@@ -365,7 +321,7 @@ namespace Velvolor.Android.Views
 
         public void OnGoToTransactionScreen(OnGoToTransactionScreenMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToTransactionScreen");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToTransactionScreen");
             currentFragment = "Cashier";
             TransactionFragmentView transactionFragmentView;
             transactionFragmentView = (TransactionFragmentView)presenter.GetFragment("TransactionFragmentView");
@@ -422,7 +378,7 @@ namespace Velvolor.Android.Views
 
         public void OnGoToTransactionResponse(GoToTransactionResponseMessage obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "OnGoToTransactionResponse");
+            App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToTransactionResponse");
             currentFragment = "Cashier";
             // The last fragment, such as the card or payment page, is removed before the result is
             // shown. Back from the result then skips the payment form. This must run before the
@@ -619,7 +575,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         public void DismissFragment(BankingState bankingState)
         {
-            if (bankingState == BankingState.PaymentMethodState)
+            if (bankingState == BankingState.PAYMENT_METHODS)
             {
                 CheckFirstDeposit();
             }
@@ -685,7 +641,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.Cashier.ToString(), "ExitTourneyLobby");
+                App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "ExitTourneyLobby");
                 Console.WriteLine("smartfox LobbyView ExitTourneyLobby roomname " + obj.roomName);
                 // All cached tournament games are cleared when a tournament lobby is left,
                 // whichever room obj.roomName names.

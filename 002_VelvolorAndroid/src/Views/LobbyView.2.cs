@@ -19,26 +19,16 @@ namespace Velvolor.Android.Views
     using global::Android.Views.InputMethods;
     using global::Android.Widget;
 
-    using AppsFlyer;
     using HockeyApp;
 
     using Java.Lang;
 
     using MonoRummy;
-    using MonoRummy.API;
-    using MonoRummy.API.DTO_s;
     using MonoRummy.Global;
     using MonoRummy.Helpers;
-    using MonoRummy.Sqlite;
     using MonoRummy.Services;
-    using MonoRummy.ViewModels.Banking;
-    using MonoRummy.ViewModels.Chartboost;
-    using MonoRummy.ViewModels.Lobby;
-    using MonoRummy.AllEntities;
-    using MonoRummy.Entities;
     using MonoRummy.Messanger;
     using MonoRummy.Messenger;
-    using MonoRummy.UserAccount;
 
     using MvvmCross.Core.ViewModels;
     using MvvmCross.Droid.Support.V7.AppCompat;
@@ -48,9 +38,6 @@ namespace Velvolor.Android.Views
 
     using Newtonsoft.Json;
 
-    using Velvolor.Android.MyAdapters;
-    using Velvolor.Android.ViewModels.Chartboost;
-    using Velvolor.Android.Views.Chartboost;
     using Velvolor.Android.Views.Fragments.LobbyFragments;
     using Velvolor.Android.Views.Fragments.LobbyFragments.Cashier;
 
@@ -58,7 +45,6 @@ namespace Velvolor.Android.Views
 
     using Pushwoosh;
 
-    using PushNotificationsReceiver;
 
     using global::Android.Gms.Common;
 

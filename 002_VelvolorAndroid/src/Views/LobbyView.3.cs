@@ -21,7 +21,7 @@ namespace Velvolor.Android.Views
     {
         private void NavigatToAccountFragment(OnAccountApiResponse obj)
         {
-            MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "NavigateToAccountFragment");
+            MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "NavigateToAccountFragment");
             UpdateNavigationBackHeader("ACCOUNT");
             var title = FindViewById<TextView>(Resource.Id.title_lobby);
             // currentFragment records "Account" so other lobby code can tell which screen is
@@ -41,7 +41,7 @@ namespace Velvolor.Android.Views
             // to the UI thread. This lets messenger callbacks call them from any thread.
             RunOnUiThread(() =>
             {
-                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "ShowConfirmationAlerBox");
+                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowConfirmationAlerBox");
                 // The loader is hidden while the popup waits for input. It is shown again only
                 // after the user confirms.
                 OnShowLoader(new LobbyLoaderMessage(this, false, ""));
@@ -89,7 +89,7 @@ namespace Velvolor.Android.Views
         {
             RunOnUiThread(() =>
             {
-                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "ValidateChipsForRoomJoin");
+                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ValidateChipsForRoomJoin");
                 OnShowLoader(new LobbyLoaderMessage(this, false, ""));
                 // Convert.ToInt32 turns a null Buyin into 0 and throws on text that is not a
                 // number.
@@ -174,7 +174,7 @@ namespace Velvolor.Android.Views
 
         private void UpdateUsers(UpdateUserCount obj)
         {
-            MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "UpdateUsers");
+            MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "UpdateUsers");
             // Tourney mode uses its own list, so user-count updates rebind the lobby list only for
             // cash and practice views. A null or empty ChipType skips the rebind.
             if (lobbyFragmentView != null && !string.IsNullOrEmpty(GlobalApp.Current.ChipType) && GlobalApp.Current.ChipType.ToUpper() != "TOURNEY")
@@ -189,7 +189,7 @@ namespace Velvolor.Android.Views
             {
                 try
                 {
-                    MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "NavigateToTourneyLobby");
+                    MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "NavigateToTourneyLobby");
                     TourneyLobbyViewModel vmTt = null;
 
                     // vmTt stays null when no tourney games are loaded. Every later branch checks
@@ -331,7 +331,7 @@ namespace Velvolor.Android.Views
             {
                 RunOnUiThread(() =>
                 {
-                    MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "ShowMessage");
+                    MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowMessage");
                     OnShowLoader(new LobbyLoaderMessage(this, false, string.Empty));
                     var param1 = new RelativeLayout.LayoutParams(-1, -1);
                     View loadPopUp = null;
@@ -388,7 +388,7 @@ namespace Velvolor.Android.Views
             {
                 RunOnUiThread(() =>
                 {
-                    MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "OnMaxRoomJoinPopUp");
+                    MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnMaxRoomJoinPopUp");
                     var param1 = new RelativeLayout.LayoutParams(-1, -1);
                     View loadPopUp = null;
                     loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonAlertPopUp, null);
@@ -413,7 +413,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "RunExplicitGC");
+                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "RunExplicitGC");
                 // Xamarin keeps separate managed and Java heaps. Each one is asked to collect so
                 // that objects referenced across both can be freed.
                 GC.Collect(GC.MaxGeneration);
@@ -429,7 +429,7 @@ namespace Velvolor.Android.Views
         {
             RunOnUiThread(() =>
             {
-                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "ONLogout");
+                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ONLogout");
                 // A logout from the back button ends the whole app. It closes the game view,
                 // removes server listeners, collects garbage, and then kills the process.
                 if (GlobalApp.Current.IsBackPressedLogout)
@@ -480,7 +480,7 @@ namespace Velvolor.Android.Views
         {
             RunOnUiThread(() =>
             {
-                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "ShowRoomJOinConfirmPopUp");
+                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowRoomJOinConfirmPopUp");
                 var param1 = new RelativeLayout.LayoutParams(-1, -1);
                 View loadPopUp = null;
                 loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonPopUp, null);
@@ -554,7 +554,7 @@ namespace Velvolor.Android.Views
         {
             RunOnUiThread(() =>
             {
-                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LobbyViewViews.ToString(), "ShowBankingPopUp");
+                MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowBankingPopUp");
                 var param1 = new RelativeLayout.LayoutParams(-1, -1);
                 View loadPopUp = null;
                 loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonPopUp, null);

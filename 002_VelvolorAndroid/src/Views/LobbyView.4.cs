@@ -22,7 +22,6 @@ using MonoRummy.Messenger;
 using MonoRummy.Model.Cashier;
 using MonoRummy.Services;
 using MonoRummy.ViewModels.Cashier;
-using MonoRummy.Webservice.Model.Cashier;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Platform;
@@ -38,7 +37,7 @@ namespace Velvolor.Android.Views
 
         public void GotoCashier()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "GoTOCashier");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "GoTOCashier");
 
             var txtCurrentUserName = FindViewById<TextView>(Resource.Id.lblsubscreen_header);
             currentFragment = "Cashier";
@@ -46,7 +45,7 @@ namespace Velvolor.Android.Views
             // The same reset as the Cashier menu item, but the payment mode is not cleared here.
             GlobalApp.Current.CurrentApiModel = null;
             GlobalApp.Current.CashierModel = new CashierModel();
-            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BANKING_SCREEN;
+            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BANKING_HOME;
             BankingViewModel bankingViewModel = Mvx.IocConstruct<BankingViewModel>();
             BankingFragmentView banking = new BankingFragmentView() { ViewModel = bankingViewModel };
             presenter.ShowFragment(banking, true);
@@ -78,10 +77,10 @@ namespace Velvolor.Android.Views
         /// </summary>
         public void ShowLobyHeader()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "ShowLobbyHeader");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowLobbyHeader");
 
-            var llnavigationheader = FindViewById<LinearLayout>(MonoRummy.Resource.Id.ll_navigationheader);
-            var ll_lobbyheader = FindViewById<LinearLayout>(MonoRummy.Resource.Id.ll_lobbyheader);
+            var llnavigationheader = FindViewById<LinearLayout>(Resource.Id.ll_navigationheader);
+            var ll_lobbyheader = FindViewById<LinearLayout>(Resource.Id.ll_lobbyheader);
             llnavigationheader.Visibility = ViewStates.Gone;
             ll_lobbyheader.Visibility = ViewStates.Visible;
             toolBar.SetBackgroundColor(global::Android.Graphics.Color.ParseColor("#0A2E3E"));
@@ -96,7 +95,7 @@ namespace Velvolor.Android.Views
         {
 
 
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "UpdateNavigationHeader");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "UpdateNavigationHeader");
             // to show/hide title in the navigation header
             var rlNavigationSubScreen = FindViewById<LinearLayout>(Resource.Id.lyotNavigationHeader);
 
@@ -140,7 +139,7 @@ namespace Velvolor.Android.Views
         #endregion
         void popTillLobbyFragmentView()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "PopTillLobbyFragmentView");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "PopTillLobbyFragmentView");
         }
         #region MenuClick Invoked Method
 
@@ -150,7 +149,7 @@ namespace Velvolor.Android.Views
         /// <param name="title">navigtion menu item title(eg.banking, account)</param>
         public void OnMenuClick(MonoRummy.Messenger.MenuClick obj)
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "OnMenuClick");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnMenuClick");
 
             // Picking the menu item for the screen already shown does nothing, so it does not
             // stack a second copy of the same fragment or repeat its requests.
@@ -203,7 +202,7 @@ namespace Velvolor.Android.Views
                     txtCurrentUserName.Text = "CASHIER";
                     GlobalApp.Current.CurrentApiModel = null;
                     GlobalApp.Current.CashierModel = new CashierModel();
-                    GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BANKING_SCREEN;
+                    GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BANKING_HOME;
                     GlobalApp.Current.PaymentMode = string.Empty;
                     BankingViewModel bankingViewModel = Mvx.IocConstruct<BankingViewModel>();
                     BankingFragmentView banking = new BankingFragmentView() { ViewModel = bankingViewModel };
@@ -256,7 +255,7 @@ namespace Velvolor.Android.Views
         {
             RunOnUiThread(() =>
              {
-                 Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "UpdateNavigationBackHeader");
+                 Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "UpdateNavigationBackHeader");
                  // The header is cleared first, and the lobby tab highlights are removed, so no
                  // lobby tab looks selected behind a side-menu screen.
                  UpdateNavigationHeader(string.Empty, "", "");
@@ -286,7 +285,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         public void MoveToLobby()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "MoveToLobby");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "MoveToLobby");
             // The account balance is requested again each time the lobby comes back, so it
             // reflects any deposit or game played on another screen.
             _LobbyViewModel.SendAccountInfoRequest();
@@ -306,7 +305,7 @@ namespace Velvolor.Android.Views
             {
                 if (MonoRummy.Global.GlobalApp.Current.OpenGames.Count > 0)
                 {
-                    Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "OnRedirection");
+                    Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnRedirection");
                     RunOnUiThread(() =>
                     {
                         var intent = new Intent(ApplicationContext, typeof(GameView));
@@ -321,7 +320,7 @@ namespace Velvolor.Android.Views
 
         private bool IsBankingTransactionProcessing()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "IsBankingTransactionProcessing");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "IsBankingTransactionProcessing");
             bool IsInBankingProcess = false;
             var currentFragment = presenter.GetCurrentFragment();
             // The check is by type name, so renaming TransactionFragmentView quietly turns off the
@@ -337,7 +336,7 @@ namespace Velvolor.Android.Views
 
         private void Imgbackbtn_Click(object sender, EventArgs e)
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "ImgBackBtnClick");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "ImgBackBtnClick");
             CloseKeyBoard();
 
             if (IsBankingTransactionProcessing())
@@ -350,7 +349,7 @@ namespace Velvolor.Android.Views
             if (GlobalApp.Current.IsTransactionResponseFragment)
             {
                 GlobalApp.Current.IsTransactionResponseFragment = false;
-                DismissFragment(BankingState.PROCESSING);
+                DismissFragment(BankingState.TRANSACTION_PAGE);
                 presenter.RemoveLastFragment();
                 LoadDefault();
                 return;
@@ -363,7 +362,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         private void LoadDefault(bool IsWithDraw = false)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LOBBY_VIEW.ToString(), "LoadDefault");
+            Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "LoadDefault");
             var CurrentFragment = presenter.GetCurrentFragment();
             // Despite its name, this flag is true when the tournament lobby is on screen. Then the
             // player leaves the tourney rooms first, and the tournament list is reloaded after the
@@ -441,7 +440,7 @@ namespace Velvolor.Android.Views
         }
         private void OnReconnectionFail(OnReconnectionFailure obj)
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "OnReconnectionFail");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnReconnectionFail");
             // Game screens are closed only while the app is in the foreground. The re-login popup
             // is shown in every case, and it posts to the UI thread, so it does not wait for the
             // background task.
@@ -474,7 +473,7 @@ namespace Velvolor.Android.Views
         {
             RunOnUiThread(() =>
             {
-                Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "ReconnectionFailurePopUp");
+                Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "ReconnectionFailurePopUp");
                 OnShowLoader(new LobbyLoaderMessage(this, false, string.Empty));
                 RelativeLayout.LayoutParams ownParams = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.FillParent, ViewGroup.LayoutParams.FillParent);
                 View bottomAlert = null;
@@ -536,7 +535,7 @@ namespace Velvolor.Android.Views
         }
         private void ShowActiveTablesPopUp(ShowActiveTablesPopUp obj)
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "ShowActiveTablePopUp");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowActiveTablePopUp");
             var rlopenroomholder = FindViewById<RelativeLayout>(Resource.Id.llopenroomsholder);
             // Tapping the active-tables header toggles the panel. Opening it shows the holder only
             // when at least one game is open, but the slots are rebound either way, so they show
@@ -577,7 +576,7 @@ namespace Velvolor.Android.Views
             {
                 try
                 {
-                    Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBY_VIEW.ToString(), "BindOpenTables");
+                    Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.LOBBYVIEW.ToString(), "BindOpenTables");
                     var rlopenroomholder = FindViewById<RelativeLayout>(Resource.Id.llopenroomsholder);
                     // All three slots are reset to the disabled "No Game" state first, so a slot
                     // whose table has closed since the last bind does not keep its old label, tag

@@ -14,39 +14,24 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Views.InputMethods;
 using Android.Widget;
-using AppsFlyer.appsflyersdk;
 using Firebase.Analytics;
 using MonoRummy;
-using MonoRummy.App;
 using MonoRummy.Global;
-using MonoRummy.Global.Request;
-using MonoRummy.Global.Response;
 using MonoRummy.Helpers;
 using MonoRummy.Messenger;
-using MonoRummy.Networking;
-using MonoRummy.Networking.RestClient;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.Views;
 using MvvmCross.Plugins.Messenger;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Velvolor.Android.Country;
-using Velvolor.Android.PushNotification;
-using Velvolor.Android.Views.Fragments.GameFragments;
 using Velvolor.Android.Views.Fragments.LobbyFragments;
 using Plugin.CurrentActivity;
-using PushSDK;
-using static AppsFlyer.appsflyersdk.AppsFlyerLib;
-using static MonoRummy.Networking.HelperService;
 using Action = System.Action;
 using Object = Java.Lang.Object;
 using StringBuilder = System.Text.StringBuilder;
 using HockeyApp;
-using Velvolor.Android.Fabric;
-using Org.Json;
 using Velvolor.Android.Views.Fragments;
-using Velvolor.Android.Views.Fragments.KYCFragment;
 
 namespace Velvolor.Android.Views
 {
@@ -62,7 +47,7 @@ namespace Velvolor.Android.Views
             try
             {
 
-                App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "BlinkOpenTables");
+                App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "BlinkOpenTables");
                 var rlopentables = FindViewById<RelativeLayout>(Resource.Id.rlopentables);
 
                 // The active-tables indicator is updated on every call, even when the panel is
@@ -162,7 +147,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         private void txtopenroom_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "txtopenroomClick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "txtopenroomClick");
             var roomName = (sender as TextView).Tag.ToString();
 
             if (GlobalApp.Current.OpenGames != null && GlobalApp.Current.OpenGames.Count > 0 && GlobalApp.Current.OpenGames.Exists(a => a.RoomName == roomName))
@@ -190,7 +175,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         private void HideOpenTables()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "HideOpenTables");
+            App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "HideOpenTables");
             var rlopentables = FindViewById<RelativeLayout>(Resource.Id.rlopentables);
             rlopentables.Visibility = ViewStates.Invisible;
 
@@ -211,7 +196,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         private void HideReconnectionPopup(OnConnectionResume obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "HideReconnectionPopUp");
+            App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "HideReconnectionPopUp");
             if (GlobalApp.Current.IsLobbyView)
             {
                 RunOnUiThread(() =>
@@ -236,7 +221,7 @@ namespace Velvolor.Android.Views
             {
                 RunOnUiThread(() =>
                 {
-                    App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "ShowReconnectionPopUp");
+                    App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowReconnectionPopUp");
                     // Any loading indicator is hidden first, so it does not sit on top of the
                     // reconnect pop-up.
                     OnShowLoader(new LobbyLoaderMessage(this, false, string.Empty));
@@ -278,7 +263,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         void ShowLogoutPopup()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "ShowLogoutPopUp");
+            App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowLogoutPopUp");
             var rlpotParam = new RelativeLayout.LayoutParams(
              RelativeLayout.LayoutParams.MatchParent,
              RelativeLayout.LayoutParams.MatchParent);
@@ -352,7 +337,7 @@ namespace Velvolor.Android.Views
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             
-            App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "OnCreateOptionMenu");
+            App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnCreateOptionMenu");
             this.MenuInflater.Inflate(Resource.Menu.lobby_view_menu, menu);
             var i = 0;
 
@@ -444,7 +429,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         void OnstartBinding()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "OnStartBinding");
+            App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnStartBinding");
             MonoRummy.Helpers.Utility.GetServerTime();
 
             // This flag must be set here. The reconnect handlers check it and do nothing while it
@@ -596,7 +581,7 @@ namespace Velvolor.Android.Views
                 try
                 {
 
-                    App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "BlinkOpenTables");
+                    App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "BlinkOpenTables");
                     if (GlobalApp.Current.OpenGames != null && GlobalApp.Current.OpenGames.Count > 0 && GlobalApp.Current.OpenGames.Any(a => a.Model.IsMyTurn))
                     {
                         Animation anim = new AlphaAnimation(0.0f, 1.0f);
@@ -648,7 +633,7 @@ namespace Velvolor.Android.Views
             }
             if (obj != null)
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "ShowChangePassword");
+                App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowChangePassword");
                 if (obj.IsVisible)
                 {
                     var pageTitle = FindViewById<TextView>(Resource.Id.tvpagetitle);
@@ -667,7 +652,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         protected override void OnViewModelSet()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "OnViewModelSet");
+            App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnViewModelSet");
             if (GlobalApp.Current.IsFreeRoll)
             {
                 this.SetContentView(Resource.Layout.Lobby_Free);
@@ -698,7 +683,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "UpdateOpenRoomsCount");
+                App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "UpdateOpenRoomsCount");
                 var count = FindViewById<TextView>(Resource.Id.txtotCount);
                 if (GlobalApp.Current.OpenGames != null && GlobalApp.Current.OpenGames.Count > 0)
                 {
@@ -729,7 +714,7 @@ namespace Velvolor.Android.Views
                     Dictionary<string, string> clickParams = new Dictionary<string, string>();
                     clickParams.Add("Room_Name", gameObject.RoomName);
                     clickParams.Add("Is_Lobby", GlobalApp.Current.IsLobbyView.ToString());
-                    App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "InitGameArea");
+                    App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "InitGameArea");
                     _LobbyViewModel.SendLeaveTourneyLobbyRequest.Execute(null);
                     HideOpenTables();
                     var GameActivity = new Intent(this.ApplicationContext, typeof(GameView));
@@ -757,7 +742,7 @@ namespace Velvolor.Android.Views
         {
             RunOnUiThread(() =>
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.Lobbyview.ToString(), "OnShowLoader");
+                App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnShowLoader");
                 var loader = FindViewById<LinearLayout>(Resource.Id.loader);
                 var loadingText = FindViewById<TextView>(Resource.Id.txtLoadingText);
                 loadingText.Text = obj.message;

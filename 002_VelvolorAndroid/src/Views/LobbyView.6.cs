@@ -20,7 +20,6 @@ using MvvmCross.Platform;
 using MvvmCross.Platform.IoC;
 using Velvolor.Android.Views.Fragments;
 using Velvolor.Android.Views.Fragments.LobbyFragments;
-using Org.Json;
 using Pushwoosh;
 using Pushwoosh.Tags;
 using Square.Picasso;
@@ -49,7 +48,7 @@ namespace Velvolor.Android.Views
             if (!string.IsNullOrEmpty(name))
             {
                 param.Add("Room_Name", name);
-                App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "OnAlreadyJoinedRoom " + name);
+                App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "OnAlreadyJoinedRoom " + name);
 
                 // Only a room already listed in OpenGames opens the game screen; an unknown name
                 // is logged and reported but nothing is navigated to.
@@ -82,7 +81,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         public void SetDeafaultSelectedFooter()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "SetDefaultSelectedFooter");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "SetDefaultSelectedFooter");
             _LobbyViewModel.LoadGameList();
 
             if (_LobbyViewModel.accountEntity != null)
@@ -191,7 +190,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         void SetBindings()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "SetBindings");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "SetBindings");
             var set = this.CreateBindingSet<LobbyView, LobbyViewModel>();
             // The four tab layouts must be found here before any click handler or Process method
             // runs, since those use the fields without null checks.
@@ -263,7 +262,7 @@ namespace Velvolor.Android.Views
         /// <param name="e">E.</param>
         void Llactivetables_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "Llactivetablesclick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "Llactivetablesclick");
 
             var currentFragnment = presenter.GetCurrentFragment();
 
@@ -291,7 +290,7 @@ namespace Velvolor.Android.Views
         /// <param name="e">E.</param>
         void Lltourney_Click(object sender, System.EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "lltourneyclick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "lltourneyclick");
             // The loader is shown before the check, so when the confirmation box opens, its cancel
             // button is what hides the loader again.
             OnShowLoader(new LobbyLoaderMessage(this, true, string.Empty));
@@ -312,7 +311,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "processmtt");
+                App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "processmtt");
                 if (lobbyFragmentView != null)
                     lobbyFragmentView.ShowMyTournamentLoader();
 
@@ -421,7 +420,7 @@ namespace Velvolor.Android.Views
         /// <param name="e">E.</param>
         void Llreal_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "llrealclick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "llrealclick");
             OnShowLoader(new LobbyLoaderMessage(this, true, string.Empty));
 
             var currentFragnment = presenter.GetCurrentFragment();
@@ -437,7 +436,7 @@ namespace Velvolor.Android.Views
 
         private void ProcessReal()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "processreal");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "processreal");
             HideShowmenuButton(false);
             // The flag is set before the tab change so the lobby loader can be hidden once the
             // game list is shown.
@@ -519,7 +518,7 @@ namespace Velvolor.Android.Views
         private void ShowTransactionConfirmBox(string From, Velvolor.Android.Views.Fragments.LobbyFragments.Cashier.TransactionFragmentView fragment)
         {
 
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "ShowTransactionConfirmBox");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "ShowTransactionConfirmBox");
             RelativeLayout.LayoutParams lps = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
 
             View popView = null;
@@ -609,7 +608,7 @@ namespace Velvolor.Android.Views
         /// <param name="e">E.</param>
         void Llfreeroll_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "llfreerollclick");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "llfreerollclick");
             OnShowLoader(new LobbyLoaderMessage(this, true, string.Empty));
 
             var currentFragnment = presenter.GetCurrentFragment();
@@ -625,7 +624,7 @@ namespace Velvolor.Android.Views
 
         private void ProcessFreeRoll()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "processfreeroll");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "processfreeroll");
             HideShowmenuButton(false);
             MonoRummy.Global.GlobalApp.Current.IsLobbyHideLaoder = true;
             if (MonoRummy.Global.GlobalApp.Current.TourneyGames.Any())

@@ -14,31 +14,17 @@ using Android.Net;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MonoRummy;
 using Android.Support.V4.View;
-using MonoRummy.Messaging;
-using Android.Support.V4.Widget;
-using MonoRummy.Interface;
-using MonoRummy.Models;
 using Velvolor.Android.Adapters;
 using Android.Support.V7.Widget;
 using Square.Picasso;
 using Plugin.CurrentActivity;
 using Android.Runtime;
-using Com.Pushwoosh;
-using Velvolor.Android.Receivers;
-using MonoRummy.Helper;
 using MonoRummy.Global;
-using Velvolor.Android.Views.Fragments.LobbyFragments.TablesMenu;
-using Velvolor.Android.Views.Fragments.LobbyFragments.CategoryTables;
-using Gcm.Client;
-using Android.Gms.Maps;
 using Com.Appsflyer;
 using Velvolor.Android.Views.Fragments.LobbyFragments;
 using Android.Support.V4.App;
 using Velvolor.Android.Views.Fragments.LobbyFragments.Cashier;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Settings;
-using WebSocket_Server.messages.error;
 using Java.Util;
-using MonoRummy.Global.GlobalEnums;
 
 namespace Velvolor.Android.Views
 {

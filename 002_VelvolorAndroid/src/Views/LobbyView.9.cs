@@ -15,44 +15,26 @@ using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Java.Security;
 using MonoRummy;
 using MonoRummy.Global;
-using MonoRummy.Extra;
-using CAAFramework = ContestsAndAchivements.Infrastructure;
 
 using MvvmCross.Plugins.Messenger;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using Android.Content;
 using MonoRummy.Model;
-using Velvolor.Android.Views.Base;
-using MonoRummy.ViewModel.LobbyViewModel;
 using Velvolor.Android.Views.Fragments.LobbyFragments;
 using Android.Locations;
 using Android.Gms.Common.Apis;
 using Android.Gms.Location;
-using Velvolor.Android.Views.Fragments.LobbyFragments.MyProfile;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Notifications;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Banking;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Tournaments;
 using Velvolor.Android.Views.Fragments.LobbyFragments.Cashier;
 using Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard;
-using MonoRummy.ViewModel.LobbyViewModel.Banking;
 using MonoRummy.Messanger;
 using MonoRummy.Messenger;
-using AFull = AppsFlyer;
-using Xamarin.Android.Net;
-using MonoRummy.ViewModel.LobbyViewModel.Tournaments;
 using Android.Gms.Gcm;
 using Newtonsoft.Json;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Notifications.Inbox;
-using Velvolor.Android.Views.Fragments.LobbyFragments.LocalNotificationShownHistory;
 using Fragment = Android.Support.V4.App.Fragment;
-using Android.Gms.Location.Places.UI;
-using Velvolor.Android.Views.Fragments.LobbyFragments.ReferAndEarn;
 using MonoRummy.Model.rummy;
 using static MonoRummy.Global.GlobalApp;
-using Velvolor.Android.Application;
 using Pushwoosh;
 using Pushwoosh.Notification;
 using Firebase.Crash;
@@ -64,25 +46,25 @@ namespace Velvolor.Android.Views
        
         void OnAccountInfo(OnAccountInfo obj)
         {
-            App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "onAccountInfo");
+            App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "onAccountInfo");
             _LobbyViewModel.OnAccountInfo(obj);
         }
 
         void OnUserCount(OnUserCount obj)
         {
-            App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "onuserCount");
+            App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "onuserCount");
             _LobbyViewModel.UpdateUserCount(obj);
         }
 
         void OnUserJoinedList(UserRoomJoinedList obj)
         {
-            App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "OnUserJoinedList");
+            App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "OnUserJoinedList");
             _LobbyViewModel.OnUserJoinedList(obj);
         }
    
         protected override void OnNewIntent(Intent intent)
         {
-            App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "OnNewIntent");
+            App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "OnNewIntent");
             base.OnNewIntent(intent);
         
         }
@@ -98,7 +80,7 @@ namespace Velvolor.Android.Views
             try
             {
 
-                App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "doOnRegistered");
+                App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "doOnRegistered");
                 GlobalApp.Current.PushWooshRegistrationId = registrationId;
                 SaveLastlogin();
                 System.Console.WriteLine("push woosh device registration id " + registrationId);
@@ -180,7 +162,7 @@ namespace Velvolor.Android.Views
             // NotificationHolderTop must happen on it.
             this.RunOnUiThread(() =>
            {
-               App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "ShowNotification");
+               App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "ShowNotification");
                var ll = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
                var view = LayoutInflater.Inflate(Resource.Layout.lobby_notification_bar, null);
                view.LayoutParameters = ll;
@@ -297,7 +279,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         public async void SaveLastlogin()
         {
-            App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "SaveLastLogin");
+            App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "SaveLastLogin");
             try
             {
                 _LobbyViewModel.SaveLastLogin();
@@ -452,7 +434,7 @@ namespace Velvolor.Android.Views
         }
         public void GetServerAccessToken()
         {
-            App.Logger.WriteToFile(LogTags.LobbyView.ToString(), "GetServerToken");
+            App.Logger.WriteToFile(LogTags.LOBBYVIEW.ToString(), "GetServerToken");
             _LobbyViewModel.GetServerAccessToken();
         }
         #endregion

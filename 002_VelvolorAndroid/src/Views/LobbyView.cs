@@ -17,13 +17,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using System.Net.Http;
-using MonoRummy.App;
+using static MonoRummy.App;
 using static MonoRummy.Global.GlobalApp;
 using Android.Graphics.Drawables;
 using Android.Locations;
 using Android.Gms.Common;
 using Android.Gms.Analytics;
-using Velvolor.Android.Views.Fragments.CashierFragments;
 using Velvolor.Android.PushWoosh;
 using Fragment = Android.Support.V4.App.Fragment;
 using AlertDialog = Android.App.AlertDialog;
@@ -32,17 +31,11 @@ using FragmentManager = Android.Support.V4.App.FragmentManager;
 using Object = Java.Lang.Object;
 using static Android.Views.View;
 using MonoRummy.ViewModels.Cashier;
-using Velvolor.Android.Views.Fragments.LobbyFragments.Active_Tables;
 using System.Runtime;
 using Android.Preferences;
 using Android.Text.Method;
 using Square.Picasso;
-using MonoRummy.Models.Lobby.Mtt;
 using Velvolor.Android.Views.Fragments.LobbyFragments.MTT;
-using MonoRummy.Controllers.LobbyController;
-using Android.Graphics.Drawables.Shapes;
-using Android.Icu.Util;
-using MonoRummy.Models.Lobby.Tables;
 using MvvmCross.Plugins.Messenger;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.Binding.BindingContext;
@@ -256,12 +249,12 @@ namespace Velvolor.Android.Views
                 });
 
                 // Opening the lobby resets the launcher badge count to zero.
-                Pushwoosh.Badge.PushwooshBadge.BadgeNumber = 0;
+                global::Pushwoosh.Badge.PushwooshBadge.BadgeNumber = 0;
                 // The in-app user id is set before the event is posted so that the
                 // "applicationOpened" event is tied to this username.
-                Pushwoosh.InApp.PushwooshInApp.Instance.UserId = MonoRummy.Global.GlobalApp.Current.Username;
+                global::Pushwoosh.InApp.PushwooshInApp.Instance.UserId = MonoRummy.Global.GlobalApp.Current.Username;
 
-                Pushwoosh.InApp.PushwooshInApp.Instance.PostEvent("applicationOpened", new Pushwoosh.Tags.TagsBundle.Builder().PutString("UserName", GlobalApp.Current.Username).Build());
+                global::Pushwoosh.InApp.PushwooshInApp.Instance.PostEvent("applicationOpened", new global::Pushwoosh.Tags.TagsBundle.Builder().PutString("UserName", GlobalApp.Current.Username).Build());
 
                 #endregion  
 
@@ -440,7 +433,7 @@ namespace Velvolor.Android.Views
                 #region //google analytics
 
                 //google analytics code for tracking 
-                Tracker tracker = GameApplication.Current.GetTracker(TrackerName.AppTracker);
+                Tracker tracker = GameApplication.Current.GetTracker(TrackerName.APP_TRACKER);
                 tracker.SetAppName(GlobalApp.Current.ApplicationKey);
 
                 tracker.EnableAutoActivityTracking(true);
@@ -494,13 +487,13 @@ namespace Velvolor.Android.Views
             }
 
 
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnCreate");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnCreate");
 
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnOptionItemSelected");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnOptionItemSelected");
             HideShowmenuButton(true);
             ImmersiveMode();
             RelativeLayout lobbyMenuHolder =
@@ -517,7 +510,7 @@ namespace Velvolor.Android.Views
 
         protected override void OnStart()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnStart");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnStart");
             global::Android.Util.Log.Verbose(MonoRummy.Global.GlobalApp.Current.LogTag, "lobbyview onstart with intent ");
 
             try
@@ -550,7 +543,7 @@ namespace Velvolor.Android.Views
 
         protected override void OnStop()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnStop");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnStop");
 
             System.Console.WriteLine("lobbyview on OnStop working is app in backgroud " + GameApplication.Current.IsAppInBackground.ToString());
 
@@ -563,7 +556,7 @@ namespace Velvolor.Android.Views
         protected override void OnDestroy()
         {
 
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnDestroy");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnDestroy");
             System.Console.WriteLine("lobbyview on OnDestroy working");
 
             // "NOACTIVITY" replaces "LOBBYVIEW" once the activity is destroyed.
@@ -578,7 +571,7 @@ namespace Velvolor.Android.Views
         }
         protected override void OnPause()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "Onpause");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "Onpause");
             // The current activity is cleared only if it is still this instance, so a newer
             // activity that has already registered itself is not unset.
             if (NotificationExtension.CurrentActivity == this)
@@ -598,7 +591,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnResume");
+                Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnResume");
                 // This activity is registered as the target for in-app notifications while it is
                 // in the foreground; OnPause clears it.
                 NotificationExtension.CurrentActivity = this;
@@ -640,14 +633,14 @@ namespace Velvolor.Android.Views
 
         protected override void OnRestart()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnRestart");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnRestart");
             System.Console.WriteLine("lobbyview on OnRestart working");
             base.OnRestart();
         }
 
         public override void OnLowMemory()
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnLowmemory");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnLowmemory");
             RunExplicitGC(); // not calling this when running low on memory will cause crash.
             base.OnLowMemory();
         }
@@ -658,7 +651,7 @@ namespace Velvolor.Android.Views
         /// </summary>
         protected override void OnSaveInstanceState(Bundle outState)
         {
-            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GameActivity.ToString(), "OnSavedInstance");
+            Logger.WriteToFile(MonoRummy.Global.GlobalApp.LogTags.GAMEVIEW.ToString(), "OnSavedInstance");
         }
 
         public override bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e)

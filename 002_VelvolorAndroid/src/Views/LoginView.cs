@@ -143,7 +143,7 @@ namespace Velvolor.Android.Views
                 global::Android.Util.Log.Verbose(GlobalApp.Current.LogTag, "LoginView Oncreate StartLoginFragment");
                 StartLoginFragment();
             }
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnCreate");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnCreate");
         }
 
         protected override void OnStart()
@@ -192,7 +192,7 @@ namespace Velvolor.Android.Views
                         });
                     }
                 }
-                Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnStart");
+                Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnStart");
                 base.OnStart();
             }
             catch (Exception ex)
@@ -208,7 +208,7 @@ namespace Velvolor.Android.Views
         protected override void OnNewIntent(Intent intent)
         {
             base.OnNewIntent(intent);
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnNewIntent");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnNewIntent");
         }
 
         protected override void OnResume()
@@ -216,19 +216,19 @@ namespace Velvolor.Android.Views
             Console.WriteLine("on resume loginview called");
             base.OnResume();
             OverridePendingTransition(0, 0);
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnResume");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnResume");
         }
 
         protected override void OnPause()
         {
             Console.WriteLine("on pause loginview called");
             base.OnPause();
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnPause");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnPause");
         }
 
         protected override void OnSaveInstanceState(Bundle outState)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnSavedInstance");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnSavedInstance");
         }
 
         protected override void OnStop()
@@ -237,13 +237,13 @@ namespace Velvolor.Android.Views
             GlobalApp.Current.MinimizedActivity = "LOGINVIEW";
 
             base.OnStop();
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnStop");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnStop");
 
         }
         protected override void OnRestart()
         {
             base.OnRestart();
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnRestart");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnRestart");
 
         }
         protected override void OnViewModelSet()
@@ -261,7 +261,7 @@ namespace Velvolor.Android.Views
             {
                 ImmersiveMode();
             }
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnConfigurationChange");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnConfigurationChange");
         }
 
         public override void OnWindowFocusChanged(bool hasFocus)
@@ -375,7 +375,7 @@ namespace Velvolor.Android.Views
                 };
                 presenter.RegisterFragmentManager(SupportFragmentManager, loginfragment);
             }
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "StartShowLoginFragment");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "StartShowLoginFragment");
 
         }
 
@@ -383,7 +383,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "GetWritePermission");
+                Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "GetWritePermission");
                 if (string.IsNullOrEmpty(msg))
                 {
                     msg = "To play Adda52rummy, Kindly provide the location permission by clicking on Allow button on next screen. ";
@@ -419,7 +419,7 @@ namespace Velvolor.Android.Views
 
         public override async void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnRequestPermissionResult");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnRequestPermissionResult");
             bool isFine = false;
             switch (requestCode)
             {
@@ -476,7 +476,7 @@ namespace Velvolor.Android.Views
 
         void ExitApp()
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ExitApp");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ExitApp");
             System.GC.Collect(System.GC.MaxGeneration);
             Java.Lang.Runtime.GetRuntime().Gc();
             global::Android.OS.Process.KillProcess(global::Android.OS.Process.MyPid());
@@ -495,7 +495,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "intializeLocationManger");
+                Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "intializeLocationManger");
                 Console.WriteLine("Trying to get location " + DateTime.Now.ToString());
                 _locationManager = (LocationManager)GetSystemService(LocationService);
                 Criteria locationCriteria = new Criteria();
@@ -538,7 +538,7 @@ namespace Velvolor.Android.Views
         }
         void enableLoc()
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "enableLoc");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "enableLoc");
             if (googleApiClient == null)
             {
                 googleApiClient = new GoogleApiClient.Builder(this)
@@ -576,7 +576,7 @@ namespace Velvolor.Android.Views
         }
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnActivityResult");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnActivityResult");
             if (requestCode == 103)
             {
                 if (resultCode == Result.Canceled)
@@ -614,7 +614,7 @@ namespace Velvolor.Android.Views
         {
             if (obj != null)
             {
-                Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowMMDBValidation");
+                Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowMMDBValidation");
                 if (obj._geoIPBlock != null)
                 {
                     Console.WriteLine("MMDBValidation call pop visible " + DateTime.Now.ToString());
@@ -654,7 +654,7 @@ namespace Velvolor.Android.Views
                             if (GetNetWorkStatus().IsNetworkAvailable)
                             {
                                 _LoginViewModel.LoginCommand.Execute(null);
-                                GameApplication.Current.GetTracker(GlobalApp.TrackerName.AppTracker).Send(new HitBuilders.EventBuilder()
+                                GameApplication.Current.GetTracker(GlobalApp.TrackerName.APP_TRACKER).Send(new HitBuilders.EventBuilder()
                                     .SetCategory("Login btn click")
                                     .SetAction("Login Action")
                                     .SetLabel("login label")
@@ -702,7 +702,7 @@ namespace Velvolor.Android.Views
                                     _LoginViewModel.UserName = prefs.GetString("UserName", string.Empty);
                                     _LoginViewModel.Pass = prefs.GetString("Password", string.Empty);
                                     _LoginViewModel.LoginCommand.Execute(null);
-                                    GameApplication.Current.GetTracker(GlobalApp.TrackerName.AppTracker).Send(new HitBuilders.EventBuilder()
+                                    GameApplication.Current.GetTracker(GlobalApp.TrackerName.APP_TRACKER).Send(new HitBuilders.EventBuilder()
                                     .SetCategory("Auto Login")
                                     .SetAction("Auto Login Action")
                                     .SetLabel("login label")
@@ -731,7 +731,7 @@ namespace Velvolor.Android.Views
 
         void LocationRestrictionPopUp(ShowLocationRestrictionPopUp obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "LocationRestrictionPopUp");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "LocationRestrictionPopUp");
             if (obj != null)
             {
                 if (obj._iPBlock != null)
@@ -750,7 +750,7 @@ namespace Velvolor.Android.Views
                         if (IsForLoginClick)
                         {
                             _LoginViewModel.LoginCommand.Execute(null);
-                            GameApplication.Current.GetTracker(GlobalApp.TrackerName.AppTracker).Send(new HitBuilders.EventBuilder()
+                            GameApplication.Current.GetTracker(GlobalApp.TrackerName.APP_TRACKER).Send(new HitBuilders.EventBuilder()
                                 .SetCategory("Login btn click")
                                 .SetAction("Login Action")
                                 .SetLabel("login label")
@@ -785,7 +785,7 @@ namespace Velvolor.Android.Views
 
         void ShowLogin(ShowLoginScreen obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowLogin");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowLogin");
             try
             {
                 if (presenter._fragmentManager == null || presenter._fragmentManager.BackStackEntryCount > 0)
@@ -820,7 +820,7 @@ namespace Velvolor.Android.Views
         {
             if (obj != null)
             {
-                Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "AutoFillUserPass");
+                Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "AutoFillUserPass");
                 if (!string.IsNullOrEmpty(obj.userName) && !string.IsNullOrEmpty(obj.password))
                 {
                     string serverTimeStamp = string.IsNullOrEmpty(_LoginViewModel.currentServerTimeStamp) ? System.DateTime.Now.ToString() : _LoginViewModel.currentServerTimeStamp;
@@ -881,7 +881,7 @@ namespace Velvolor.Android.Views
 
         void ShowPasswordResetPanel(ShowPasswordResetView obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowPasswordresetPanel");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowPasswordresetPanel");
             ResetPasswordFragmentView loginResetFrag = new ResetPasswordFragmentView
             {
                 ViewModel = _LoginViewModel
@@ -896,7 +896,7 @@ namespace Velvolor.Android.Views
 
         void SendForgotPassOtpScreen(SendForgotPassOtpPanel obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowForgotPassOTPSCreen");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowForgotPassOTPSCreen");
             ForgotPassSendOtpView forgotSendOTP = new ForgotPassSendOtpView
             {
                 ViewModel = _LoginViewModel
@@ -910,7 +910,7 @@ namespace Velvolor.Android.Views
         }
         void ShowPasswordOtpScreen(ShowResetPassPanel obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowPasswordOtpScreen");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowPasswordOtpScreen");
             ForgotPassOtpFragmentView loginOtpFrag = new ForgotPassOtpFragmentView
             {
                 ViewModel = _LoginViewModel
@@ -925,7 +925,7 @@ namespace Velvolor.Android.Views
 
         void PasswordRecoverView(ShowPasswordRecover obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "PasswordRecoverView");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "PasswordRecoverView");
             ForgotPassFragmentView loginRecFrag = new ForgotPassFragmentView
             {
                 ViewModel = _LoginViewModel
@@ -942,7 +942,7 @@ namespace Velvolor.Android.Views
         {
             try
             {
-                Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "StartLobby");
+                Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "StartLobby");
                 if (!string.IsNullOrEmpty(_LoginViewModel.DeepLinkingID) && !string.IsNullOrEmpty(_LoginViewModel.DeepLinkingName))
                 {
                     GoToLobbyActivity(_LoginViewModel.DeepLinkingID, _LoginViewModel.DeepLinkingName);
@@ -963,7 +963,7 @@ namespace Velvolor.Android.Views
             Logger.WriteToFile("StartLobbyActivity start ", "StartLobby ");
             Intent lobbyIntent = new Intent(ApplicationContext, typeof(LobbyView));
 
-            var tracker = GameApplication.Current.GetTracker(GlobalApp.TrackerName.AppTracker);
+            var tracker = GameApplication.Current.GetTracker(GlobalApp.TrackerName.APP_TRACKER);
             tracker.SetAppInstallerId(GlobalApp.Current.Username);
             tracker.SetAppName(GlobalApp.Current.ApplicationKey);
             tracker.Set("&uid", GlobalApp.Current.Username);
@@ -1034,7 +1034,7 @@ namespace Velvolor.Android.Views
 
         void ShowHideForgotPass(ShowForgotPass obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowHideForgotPass");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowHideForgotPass");
             if (obj == null)
                 return;
             if (obj.IsForgotPassVisible)
@@ -1068,7 +1068,7 @@ namespace Velvolor.Android.Views
 
         void ShowHideLoginSignup(ShowHideLoginSignUp obj)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowhideLoginSignUp");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowhideLoginSignUp");
             if (obj == null)
                 return;
             if (obj.HideShowLogin)
@@ -1119,7 +1119,7 @@ namespace Velvolor.Android.Views
         {
             if (_currentLocation != null)
             {
-                Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ExecuteCheckLocationRestriction");
+                Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ExecuteCheckLocationRestriction");
                 Console.WriteLine("location is acquired " + DateTime.Now.ToString() + " ");
                 GetLatLong obj = new GetLatLong();
                 obj.Lat = _currentLocation.Latitude.ToString();
@@ -1181,7 +1181,7 @@ namespace Velvolor.Android.Views
 
         public override void OnBackPressed()
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnBackPressed");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnBackPressed");
             var alert = new AlertDialog.Builder(this).Create();
             alert.SetMessage("Are you sure you want to exit?");
             alert.SetButton("Yes", (senderAlert, args) =>
@@ -1230,14 +1230,14 @@ namespace Velvolor.Android.Views
 
         protected override void OnDestroy()
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnDestroy");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnDestroy");
             UnregisterMessages();
             base.OnDestroy();
         }
 
         public async void OnLocationChanged(Location location)
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "OnLocationChanged");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnLocationChanged");
             _currentLocation = location;
 
             if (_currentLocation == null)
@@ -1256,7 +1256,7 @@ namespace Velvolor.Android.Views
 
         private async Task<Address> ReverseGeocodeCurrentLocation()
         {
-            Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ReverseGeaoCodeCurrentLocation");
+            Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ReverseGeaoCodeCurrentLocation");
             Address address = null;
             try
             {
@@ -1300,7 +1300,7 @@ namespace Velvolor.Android.Views
             {
                 try
                 {
-                    Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowMMDBValidation PopUp");
+                    Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowMMDBValidation PopUp");
                     IsLocationPopVisible = true;
                     llgameloader.Visibility = ViewStates.Gone;
                     RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(-1, -1);
@@ -1348,7 +1348,7 @@ namespace Velvolor.Android.Views
             {
                 try
                 {
-                    Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "ShowLocationRestrictionPopup");
+                    Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowLocationRestrictionPopup");
                     Console.WriteLine(" location restriction api response time " + DateTime.Now.ToString());
                     IsLocationPopVisible = true;
                     llgameloader.Visibility = ViewStates.Gone;
@@ -1391,7 +1391,7 @@ namespace Velvolor.Android.Views
             {
                 try
                 {
-                    Logger.WriteToFile(GlobalApp.LogTags.LoginView.ToString(), "EnableLocationPopUp");
+                    Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "EnableLocationPopUp");
                     IsLocationPopVisible = true;
                     llgameloader.Visibility = ViewStates.Gone;
                     RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(-1, -1);

@@ -53,7 +53,9 @@ namespace MonoRummy.Global
             GAMEAPPLICATION = 0, SPLASHVIEW = 1, LOGINVIEW = 2, LOBBYVIEW = 3, GAMEVIEW = 4,
             GAMEFRAGMENT = 5, SMARTFOXSERVICE = 6, GAMEPAGERADAPTER = 7, UTILITY = 8, APPMANAGER = 9,
             MTTFRAGMENT = 10, GAMEFRAGMENTVIEWMODEL = 11, LOGINFRAGMENT = 12, LOBBYFRAGMENT = 13,
-            SIGNUPFRAGMENT = 14, TOUCHLISTENER=15, PUSHWOOSH =16 
+            SIGNUPFRAGMENT = 14, TOUCHLISTENER=15, PUSHWOOSH =16,
+            Infos, LIFECYCLE, lobby, USERFLOW, REBUY, GAME, SPLIT, DEBUG, CASHIER, LOGCHECK, UI, test, Error, REMATCH,
+            Binding, RoomChatQueue, MYLOG, GameDetails, FlowDetails, LOGIN, MATCH, Core, BACK_KEY, Prioritized, AppflyerDeeplink
         }
 
         public enum TrackerName
@@ -61,6 +63,7 @@ namespace MonoRummy.Global
             APP_TRACKER,
             GLOBAL_TRACKER,
             ECOMMERCE_TRACKER,
+            GAME,
         }
 
         public string ChipType { get { return _ChipType; } set { _ChipType = value; } }

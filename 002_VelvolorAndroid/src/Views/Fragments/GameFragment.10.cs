@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.OS;
 using Android.Support.V4.App;
-using Android.Support.V7.AppCompat;
 using Android.Views;
 using Android.Widget;
 using MonoRummy;
 using MvvmCross.Droid.Support.V4;
 using Newtonsoft.Json;
-using Velvolor.Android.Gesture;
 using Android.Gms.Gcm;
 using Android.Gms.Common;
 using Android.Content;
@@ -17,21 +15,16 @@ using MonoRummy.Global;
 using Android.Net;
 using Android.Media;
 using MvvmCross.Platform;
-using Org.Json;
-using MonoRummy.Protocol;
 using System.Timers;
 using MonoRummy.Services;
-using MonoRummy.Lobby;
 using Android.Graphics;
 using Android.Text;
 using Android.Runtime;
 using System.Net.WebSockets;
 using System.Threading;
 using Android.Text.Method;
-using MonoRummy.Portable.Interfaces.ViewModels;
 using Android.Gms.Common.Apis;
 using MvvmCross.Platform.IoC;
-using Java.Text;
 using Java.Util;
 using Plugin.CurrentActivity;
 using Xamarin;
@@ -206,7 +199,7 @@ namespace Velvolor.Android.Views.Fragments
         /// Only acts when the message is for this fragment's room; the room check runs on the UI
         /// thread along with the view changes.
         /// </summary>
-        public void ClearPopUps(MonoRummy.ClearPopUps obj)
+        public void ClearPopUps(MonoRummy.Messenger.ClearPopUps obj)
         {
             App.Logger.WriteToFile(GlobalApp.LogTags.GameDetails.ToString(), "ClearPopUps " + roomName);
             if (mActivity != null)
@@ -243,7 +236,7 @@ namespace Velvolor.Android.Views.Fragments
         /// Resets the table state for a new round and runs the once-a-second countdown shown before
         /// the game starts.
         /// </summary>
-        public void ShowGameStartTimer(MonoRummy.OnGameStartTimer obj)
+        public void ShowGameStartTimer(MonoRummy.Messenger.Gameplay.OnGameStartTimer obj)
         {
             this.mActivity.RunOnUiThread(() =>
             {

@@ -11,16 +11,11 @@ using MonoRummy;
 using MonoRummy.Global;
 using Android.Graphics;
 using System.Linq;
-using RummyClient;
 using MonoRummy.Converter;
-using MonoRummy.Api;
-using Android.Net.Wifi;
-using MonoRummy.Widgets;
 using MonoRummy.Helpers;
 using static Android.Views.View;
-using Velvolor.Android.Utils.NetworkUtility;
 using Android.Content;
-using Android.Support.Annotations;
+using MonoRummy.Messenger;
 
 namespace Velvolor.Android.Views.Fragments
 {
@@ -40,7 +35,7 @@ namespace Velvolor.Android.Views.Fragments
 			{
 				try
 				{
-					App.Logger.WriteToFile(GlobalApp.LogTags.GameFragment.ToString(), "OnSeatInfoRepsonse " + roomName);
+					App.Logger.WriteToFile(GlobalApp.LogTags.GAMEFRAGMENT.ToString(), "OnSeatInfoRepsonse " + roomName);
 					// Return rather than throw when the fragment has lost its activity, since
 					// every lookup below goes through mActivity.
 					if (obj == null || mActivity == null)
@@ -506,7 +501,7 @@ namespace Velvolor.Android.Views.Fragments
 		/// </summary>
 		private void RemovePopUpandLevel()
 		{
-			App.Logger.WriteToFile(GlobalApp.LogTags.GameFragment.ToString(), $"RemovePopUpAndLevel {roomName}");
+			App.Logger.WriteToFile(GlobalApp.LogTags.GAMEFRAGMENT.ToString(), $"RemovePopUpAndLevel {roomName}");
 			if (GameFragmentViewModel.TourneyFormat == "HANDS_BASED")
 			{
 
@@ -540,7 +535,7 @@ namespace Velvolor.Android.Views.Fragments
 		{
 			try
 			{
-				App.Logger.WriteToFile(GlobalApp.LogTags.GameFragment.ToString(), $"RegisterOpenTables {roomName}");
+				App.Logger.WriteToFile(GlobalApp.LogTags.GAMEFRAGMENT.ToString(), $"RegisterOpenTables {roomName}");
 				for (int itemvalue = 1; itemvalue <= 3; itemvalue++)
 				{
 					string openRoomItem = "btn_openroom" + itemvalue;
@@ -618,7 +613,7 @@ namespace Velvolor.Android.Views.Fragments
 		{
 			try
 			{
-				App.Logger.WriteToFile(GlobalApp.LogTags.GameFragment.ToString(), $"ChangeopneTableText {roomName}");
+				App.Logger.WriteToFile(GlobalApp.LogTags.GAMEFRAGMENT.ToString(), $"ChangeopneTableText {roomName}");
 				for (int items = 1; items <= GlobalApp.Current.OpenGames.Count; items++)
 				{
 					string openRoomBtn = "btn_openroom" + items;
@@ -646,7 +641,7 @@ namespace Velvolor.Android.Views.Fragments
 		/// </summary>
 		void openTablesLayoutClick(object sender, EventArgs e)
 		{
-			App.Logger.WriteToFile(GlobalApp.LogTags.GameFragment.ToString(), $"openTableLayoutClick {roomName}");
+			App.Logger.WriteToFile(GlobalApp.LogTags.GAMEFRAGMENT.ToString(), $"openTableLayoutClick {roomName}");
 			string roomname = (sender as Button).Tag.ToString();
 			if (!string.IsNullOrEmpty(roomname))
 			{
@@ -666,7 +661,7 @@ namespace Velvolor.Android.Views.Fragments
 				{
 					try
 					{
-						App.Logger.WriteToFile(GlobalApp.LogTags.GameFragment.ToString(), $"RemoveGameAssetsONReconnection {roomName}");
+						App.Logger.WriteToFile(GlobalApp.LogTags.GAMEFRAGMENT.ToString(), $"RemoveGameAssetsONReconnection {roomName}");
 						List<ImageView> removePickedCard = new List<ImageView>();
 						if (GameFragmentViewModel.CardArray != null && GameFragmentViewModel.CardArray.Count > 0)
 						{

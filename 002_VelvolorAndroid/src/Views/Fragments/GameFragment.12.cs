@@ -8,6 +8,8 @@ namespace Velvolor.Android.Views.Fragments
 	using global::Android.Graphics;
 	using global::MvvmCross.Droid.Support.V4;
 	using global::MonoRummy;
+	using global::MonoRummy.Messenger;
+	using global::MonoRummy.Messenger.Gameplay;
 
 	public partial class GameFragment : MvxFragment
 	{

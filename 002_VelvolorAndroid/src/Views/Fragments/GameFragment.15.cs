@@ -5,18 +5,12 @@ using Android.Content.PM;
 using Android.Graphics;
 using Android.OS;
 using Android.Preferences;
-using Android.Speech.Tts;
 using Android.Support.V4.App;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
 using MonoRummy;
-using MonoRummy.CuttingPack.Droid;
-using MonoRummy.Droid;
-using MonoRummy.Droid.Helpers;
-using MonoRummy.Droid.Helpers.ScoreCard;
 using MonoRummy.Global;
-using MonoRummy.Utils;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Binding.Droid.Views;
@@ -24,19 +18,15 @@ using MvvmCross.Core.Navigation;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Platform;
-using MvvmCross.Platform.Droid.Platform;
 using MvvmCross.Platform.Platform;
 using Newtonsoft.Json;
-using Org.Json;
-using rummy.Global;
-using RummyRestAPIPlugin;
 using AlertDialog = Android.Support.V7.App.AlertDialog;
 using Console = System.Console;
 using Fragment = Android.Support.V4.App.Fragment;
 using HockeyApp;
 using Type = System.Type;
 using System.Linq.Expressions;
-using MonoRummy.Droid.Controls.DroidSlide;
+using MonoRummy.Messenger;
 
 namespace Velvolor.Android.Views.Fragments
 {
@@ -48,7 +38,7 @@ namespace Velvolor.Android.Views.Fragments
         /// </summary>
         public void OnMenuPopUp(ShowMenuPopUp obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "NMenuPopUp" + roomName);
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "NMenuPopUp" + roomName);
             if (rlMenuPopUpHolder != null)
             {
                 if (rlMenuPopUpHolder.Visibility != ViewStates.Visible)
@@ -182,13 +172,13 @@ namespace Velvolor.Android.Views.Fragments
         }
         private void BtnLevelInfo_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "BtnLevelINfo" + roomName);
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "BtnLevelINfo" + roomName);
             ShowLevelInfo();
         }
 
         private void BtnPointInfo_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "BtnPointsInfo" + roomName);
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "BtnPointsInfo" + roomName);
             ShowPointsInfo();
         }
 
@@ -200,7 +190,7 @@ namespace Velvolor.Android.Views.Fragments
             {
                 try
                 {
-                    App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "ShowBuyInpopUp" + roomName);
+                    App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "ShowBuyInpopUp" + roomName);
                     int mySeatAmount = 0;
                     if (GameFragmentViewModel.Seats.Exists(a => a._playerId == GameFragmentViewModel.MyPlayerId && a._playerId > 0))
                     {
@@ -414,7 +404,7 @@ namespace Velvolor.Android.Views.Fragments
         /// </summary>
         private void AmountSlider_ProgressChanged(object sender, SeekBar.ProgressChangedEventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "Buy in Amount slider " + roomName + " progress " + e.Progress);
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "Buy in Amount slider " + roomName + " progress " + e.Progress);
             if (GameFragmentViewModel.IsTopUpRequest)
             {
                 var selectedChipsAmount = Convert.ToInt32(txtChips.Text.Split(' ')[1]);

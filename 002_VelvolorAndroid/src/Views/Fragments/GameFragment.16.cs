@@ -13,10 +13,10 @@ using Object = Java.Lang.Object;
 using static MonoRummy.Global.GlobalApp;
 using System.Resources;
 using Android.Graphics.Drawables;
-using Android.Animation;
 using Android.Text;
 using MonoRummy.Model;
 using Android.Content;
+using MonoRummy.Messenger;
 
 namespace Velvolor.Android.Views.Fragments
 {

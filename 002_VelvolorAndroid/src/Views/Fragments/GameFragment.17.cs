@@ -5,7 +5,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.Support.V4.Widget;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -19,16 +18,9 @@ using static MonoRummy.Converter.SFSConverter;
 using static MonoRummy.Global.GlobalApp;
 using static MonoRummy.App;
 using Android.Graphics;
-using static GameServices.Messenger;
-using game.mtt;
-using MonoRummy.Classes.Arrange_Run_Set;
-using MonoRummy.Classes;
 using System.Linq.Expressions;
 using Android.Media;
-using common.actions;
-using Java.Lang.Reflect;
 using Android.Support.V4.View;
-using MonoRummyCore.Classes;
 
 namespace Velvolor.Android.Views.Fragments
 {

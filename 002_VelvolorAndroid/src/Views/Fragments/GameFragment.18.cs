@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Runtime;
 using MvvmCross.Droid.Support.V4;
 using MonoRummy;
-using MvvmCross.Droid.Shared.Attributes;
 using Android.Views;
 using Android.Widget;
 using MonoRummy.Model;
@@ -18,17 +17,12 @@ using Android.Views.InputMethods;
 using Android.Content.Res;
 using Android.Graphics;
 using static Android.Manifest;
-using MonoRummy.Translation;
 using System.Threading;
 using Android.Text;
-using GoogleMobileAdsClassBind;
 using Velvolor.Android.Views.Fragments;
 using Newtonsoft.Json;
 using Com.Appsflyer;
-using Xamarin.Android.Crashlytics;
 using Android.Views.Animations;
-using PushwooshBindings;
-using Message = rummy.Message;
 
 namespace Velvolor.Android.Views.Fragments
 {
@@ -36,7 +30,7 @@ namespace Velvolor.Android.Views.Fragments
     {
         void ShowConcedeConfirmation()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowConcedeConfirmation" + roomName);
+            App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowConcedeConfirmation" + roomName);
             if (rLPlayAgainHolder != null)
                 this.rLPlayAgainHolder.RemoveAllViews();
             RelativeLayout.LayoutParams RLParams = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
@@ -98,7 +92,7 @@ namespace Velvolor.Android.Views.Fragments
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowCondedeoptions" + roomName);
+                App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowCondedeoptions" + roomName);
                 mActivity.RunOnUiThread(() =>
             {
                 GameFragmentViewModel.ConcedeOptionTimer = concedeOptionEntity.timer;
@@ -114,7 +108,7 @@ namespace Velvolor.Android.Views.Fragments
         }
         void ShowConcedeOptionPopUp()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowConcedeoptionpopUp" + roomName);
+            App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowConcedeoptionpopUp" + roomName);
             if (rLPlayAgainHolder != null)
                 this.rLPlayAgainHolder.RemoveAllViews();
 
@@ -314,7 +308,7 @@ namespace Velvolor.Android.Views.Fragments
         /// </summary>
         public void ShowConcedeWinner(string msg1 = "", string msg2 = "", bool IsExit = false, bool IsOpponent = false)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowConcedeWinner" + roomName);
+            App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowConcedeWinner" + roomName);
             if (rlRematchWinnerHolder != null)
                 this.rlRematchWinnerHolder.RemoveAllViews();
             var Deimension = mActivity.Resources.GetDimension(Resource.Dimension.concedeWinner_textwidth);
@@ -415,7 +409,7 @@ namespace Velvolor.Android.Views.Fragments
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowConcedeTimer" + roomName);
+                App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowConcedeTimer" + roomName);
                 mActivity.RunOnUiThread(() =>
                 {
                     if (IsShowPopUp)
@@ -508,7 +502,7 @@ namespace Velvolor.Android.Views.Fragments
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowRematchButton" + roomName);
+                App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowRematchButton" + roomName);
                 mActivity.RunOnUiThread(() =>
             {
                 // This is a one-shot delay of the server-given seconds. For example, a timer value
@@ -549,7 +543,7 @@ namespace Velvolor.Android.Views.Fragments
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowDeclinedOpponent" + roomName);
+                App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowDeclinedOpponent" + roomName);
                 mActivity.RunOnUiThread(() =>
             {
                 // The wait counter and its timer are cleared first, so the concede-waiting
@@ -640,7 +634,7 @@ namespace Velvolor.Android.Views.Fragments
         {
             mActivity.RunOnUiThread(() =>
                 {
-                    App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ResetRematchButton" + roomName);
+                    App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ResetRematchButton" + roomName);
                     if (rematchTimer != null)
                     {
                         rematchTimer.Dispose();
@@ -670,7 +664,7 @@ namespace Velvolor.Android.Views.Fragments
         {
             mActivity.RunOnUiThread(() =>
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "ShowSplitpopUp" + roomName);
+                App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "ShowSplitpopUp" + roomName);
                 // A split request is ignored while the split timer pop-up is already showing, so
                 // its countdown is not restarted. SplitPopUpTime is set before the pop-up is
                 // built, which may read it.
@@ -688,7 +682,7 @@ namespace Velvolor.Android.Views.Fragments
 
             mActivity.RunOnUiThread(() =>
              {
-                 App.Logger.WriteToFile(GlobalApp.LogTags.GameActivity.ToString(), "RemoveSplitTimerpopUp" + roomName);
+                 App.Logger.WriteToFile(GlobalApp.LogTags.GAMEVIEW.ToString(), "RemoveSplitTimerpopUp" + roomName);
                  llsplitTimerHolder.Visibility = ViewStates.Invisible;
                  // The split timer shares the concedeTimer field with the concede-waiting
                  // countdown, so removing the split pop-up also stops any concede countdown that

@@ -15,28 +15,18 @@ using MvvmCross.Binding;
 using MvvmCross.Binding.BindingContext;
 using Android.Runtime;
 using Android.Content;
-using MvvmCross.Droid.Shared.Attributes;
 using Android.Views.Animations;
 using Android.Views.InputMethods;
 using Android.Media;
 using Java.Lang;
 using PCLCrypto;
 using MonoRummy.Global;
-using MonoRummy.Droid.I18n;
-using Velvolor.Android.Views.CustomControls;
 using Android.Text;
 using Pushwoosh;
-using Pushwoosh.Inbox;
-using Entrance = MonoRummy.Entrance;
-using PayoutZone = MonoRummy.PayoutZone;
 using Timer = System.Timers.Timer;
-using MonoRummy.Droid.Services.HockeyApp;
-using AppsFlyerXamarinBinding;
 using Com.Appsflyer;
 using System.Globalization;
 using Java.Util;
-using Com.Appsflyer.Attribution;
-using MonoRummy.Droid.Services.Analytics;
 
 namespace Velvolor.Android.Views.Fragments
 {

@@ -12,7 +12,6 @@ using MvvmCross.Binding.Droid.BindingContext;
 using Android.Graphics.Drawables;
 using Android.Util;
 using Android.Support.V7.Widget;
-using Android.Gms.Ads;
 using mtt;
 using Velvolor.Android.Views;
 using MonoRummy.Global;
@@ -25,9 +24,8 @@ using Plugin.CurrentActivity;
 using MvvmCross.Platform;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Binding.ExtensionMethods;
-using Velvolor.Android.ViewModels;
 using MonoRummy.Global;
-using MonoRummy.TrackEvents;
+using MonoRummy.Messenger;
 
 namespace Velvolor.Android.Views.Fragments
 {
@@ -640,7 +638,7 @@ namespace Velvolor.Android.Views.Fragments
 			});
 		}
 
-		public void OnReShuffleDeck(MonoRummy.OnShuffleDeck obj)
+		public void OnReShuffleDeck(MonoRummy.Messenger.Gameplay.OnShuffleDeck obj)
 		{
 			mActivity.RunOnUiThread(() =>
 			{

@@ -18,27 +18,15 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using common;
-using common.CommonAttribute;
-using common.CommonConstant;
-using Java.Net;
 using MonoRummy;
 using MonoRummy.Converter;
 using MonoRummy.Global;
-using MonoRummy.Helper;
-using MonoRummy.Lobby;
-using MonoRummy.Service;
-using MonoRummy.SQLite;
-using MonoRummy.TournamentEntity;
-using MonoRummy.Tournaments;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.Platform;
-using MvvmCross.Platform.Droid.Platform;
-using Velvolor.Android.Tournament.TournamentViews.Fragments;
+using MonoRummy.Messenger;
+using MonoRummy.Messenger.Gameplay;
 
-using Velvolor.Technical;
-using MonoRummy.Loby;
-using static MonoRummy.Addon.Cache.StaticValues;
 
 #endregion
 

@@ -5,21 +5,17 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Droid.Support.V4;
-using MvvmCross.Localization;
 using MonoRummy;
 using Android.Graphics;
 using Android.Content;
-using Velvolor.Android.Views.Controls;
 using Timer = System.Timers.Timer;
 using Plugin.CurrentActivity;
 using MvvmCross.Binding.BindingContext;
 using Android.Media;
 using MonoRummy.Global;
-using Velvolor.Android.Controls;
-using MvvmCross.Platform.Tasks;
 using MvvmCross.Platform;
 using Android.Graphics.Drawables;
-using Velvolor.Android.Other;
+using MonoRummy.Messenger.Gameplay;
 
 namespace Velvolor.Android.Views.Fragments
 {

@@ -14,25 +14,20 @@ using System.Timers;
 using MonoRummy.Global;
 using MonoRummy;
 using MonoRummy.Converter;
-using MonoRummy.Global.Services.Network;
 using Newtonsoft.Json;
 using Android.Graphics.Drawables;
 using Android.Content.Res;
 using static MonoRummy.Global.GlobalApp;
-using Velvolor.Android.Traking;
 using static Android.Views.View;
-using Android.Animation;
 using System.Threading;
 using Android.Views.Animations;
 using DialogFragment = Android.Support.V4.App.DialogFragment;
-using static Android.Widget.GridLayout;
 using Android.Media;
 using Android.Support.V4.App;
 using Java.Lang;
-using Velvolor.Android.Views.Dialogs;
-using Velvolor.Android.Views.Activities;
 using static Android.Support.V4.View.ViewPager;
 using MvvmCross.Droid.Support.V4;
+using MonoRummy.Messenger.Gameplay;
 
 namespace Velvolor.Android.Views.Fragments
 {

@@ -13,6 +13,7 @@ using MonoRummy.Global;
 using MvvmCross.Droid.Support.V4;
 using rummy;
 using static MonoRummy.Global.GlobalApp;
+using MonoRummy.Messenger.Gameplay;
 
 namespace Velvolor.Android.Views.Fragments
 {

@@ -13,17 +13,15 @@ using Android.Views.Animations;
 using Android.Widget;
 using Java.Lang;
 using MonoRummy;
-using MonoRummy.Cards;
 using MonoRummy.Global;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Support.V4;
 using Newtonsoft.Json;
-using Velvolor.Android.Class;
 using common;
 using Android.Text;
 
 using Com.Appsflyer;
-using Org.Json;
+using MonoRummy.Messenger.Gameplay;
 
 namespace Velvolor.Android.Views.Fragments
 {

@@ -11,7 +11,6 @@ using Android.Media;
 using System.Drawing;
 using LayoutParams = Android.Views.ViewGroup.LayoutParams;
 using MvvmCross.Droid.Support.V4;
-using static Android.Widget.NumberPicker;
 using static global::Android.Views.View;
 using System.Collections.Generic;
 using System.Timers;
@@ -26,6 +25,7 @@ using static Velvolor.Android.Views.Fragments.GameFragment;
 using System.Threading;
 using static Android.Provider.Settings;
 using Square.Picasso;
+using MonoRummy.Messenger.Gameplay;
 
 
 namespace Velvolor.Android.Views.Fragments
@@ -57,7 +57,7 @@ namespace Velvolor.Android.Views.Fragments
 					// Events for other rooms are ignored; only this fragment's room is handled.
 					if (obj.roomName == roomName)
 					{
-						App.Logger.WriteToFile(LogTags.GAME_FRAGMENT.ToString(), "UserTurnResponse " + roomName + " player id " + obj.userTurnEntity.PlayerId + " turn timer " + obj.userTurnEntity.TurnTime);
+						App.Logger.WriteToFile(LogTags.GAMEFRAGMENT.ToString(), "UserTurnResponse " + roomName + " player id " + obj.userTurnEntity.PlayerId + " turn timer " + obj.userTurnEntity.TurnTime);
 
 
 						LLbtnExit.SetBackgroundResource(Resource.Drawable.button_green);
@@ -495,7 +495,7 @@ namespace Velvolor.Android.Views.Fragments
 			{
 				try
 				{
-					App.Logger.WriteToFile(LogTags.GAME_FRAGMENT.ToString(), "RemoveSeatTimer " + roomName);
+					App.Logger.WriteToFile(LogTags.GAMEFRAGMENT.ToString(), "RemoveSeatTimer " + roomName);
 					foreach (var item in GameFragmentViewModel.Seats)
 					{
 						// Seat ids of 0 or less are skipped here, while the turn handler accepts
@@ -550,7 +550,7 @@ namespace Velvolor.Android.Views.Fragments
 		/// </summary>
 		private void ImgdeckCard_Click(object sender, EventArgs e)
 		{
-			App.Logger.WriteToFile(LogTags.GAME_FRAGMENT.ToString(), "ImgDeckCardClick " + roomName);
+			App.Logger.WriteToFile(LogTags.GAMEFRAGMENT.ToString(), "ImgDeckCardClick " + roomName);
 			imgdeckCard.Click -= ImgdeckCard_Click;
 			txttopcard.Click -= Txttopcard_Click;
 			App.Logger.WriteToFile("ImgdeckCard_Click", " Click done");
@@ -564,7 +564,7 @@ namespace Velvolor.Android.Views.Fragments
 		/// </summary>
 		public void Txttopcard_Click(object sender, EventArgs e)
 		{
-			App.Logger.WriteToFile(LogTags.GAME_FRAGMENT.ToString(), "TxtTopCardClick " + roomName);
+			App.Logger.WriteToFile(LogTags.GAMEFRAGMENT.ToString(), "TxtTopCardClick " + roomName);
 			App.Logger.WriteToFile("Txttopcard_Click", " CLick done");
 			imgdeckCard.Click -= ImgdeckCard_Click;
 			txttopcard.Click -= Txttopcard_Click;
@@ -612,7 +612,7 @@ namespace Velvolor.Android.Views.Fragments
 			{
 				try
 				{
-					App.Logger.WriteToFile(LogTags.GAME_FRAGMENT.ToString(), "OnDiscardCard " + roomName);
+					App.Logger.WriteToFile(LogTags.GAMEFRAGMENT.ToString(), "OnDiscardCard " + roomName);
 					if (obj == null)
 					{
 						return;
@@ -680,7 +680,7 @@ namespace Velvolor.Android.Views.Fragments
 			{
 				try
 				{
-					App.Logger.WriteToFile(LogTags.GAME_FRAGMENT.ToString(), "OnCutJpoker " + roomName);
+					App.Logger.WriteToFile(LogTags.GAMEFRAGMENT.ToString(), "OnCutJpoker " + roomName);
 					if (obj == null)
 					{
 						return;
@@ -768,7 +768,7 @@ namespace Velvolor.Android.Views.Fragments
 			{
 				try
 				{
-					App.Logger.WriteToFile(LogTags.GAME_FRAGMENT.ToString(), "OnHandCards " + roomName);
+					App.Logger.WriteToFile(LogTags.GAMEFRAGMENT.ToString(), "OnHandCards " + roomName);
 					if (obj == null)
 					{
 						return;

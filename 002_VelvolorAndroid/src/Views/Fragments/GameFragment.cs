@@ -12,31 +12,21 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
 using Android.Support.V4.Content;
-using Com.AppsFlyer;
 using MonoRummy;
-using MonoRummy.Enums;
 using MonoRummy.Global;
-using MonoRummy.Helper;
-using MonoRummy.HockeyApp;
-using MonoRummy.Utils;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Binding.Converters;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Platform.Core;
 using MvvmCross.Binding.Droid.Views;
 using MvvmCross.Plugins.Messenger;
-using MonoRummy.Messages;
 using System.Timers;
 using MonoRummy.Services;
 using MonoRummy.Model;
 using System.Threading;
 using Java.Lang;
 using Android.Media;
-using Android.Animation;
 using MvvmCross.Droid.Views;
-using MonoRummy.Interface;
-using MonoRummy.Controller;
 using static MonoRummy.Global.GlobalApp;
 using AlertDialog = Android.App.AlertDialog;
 
@@ -628,7 +618,7 @@ namespace Velvolor.Android.Views.Fragments
         /// Called from outside the UI thread, so the checkbox update is posted to it. A null
         /// message changes nothing, and the checkbox image is kept in line with Checked.
         /// </summary>
-        public void OnRebuyCheckUncheck(MonoRummy.IsRebuyChecked obj)
+        public void OnRebuyCheckUncheck(MonoRummy.Messenger.IsRebuyChecked obj)
         {
             ((Activity)mActivity).RunOnUiThread(() =>
             {

@@ -14,7 +14,6 @@ using MonoRummy.Global;
 using MonoRummy.Messenger;
 using rummy;
 using MonoRummy.Helpers;
-using org.json.me;
 using MvvmCross.Platform;
 using System.Timers;
 

@@ -8,11 +8,8 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
-using Cirrious.CrossCore;
-using Cirrious.CrossCore.Core;
 using MonoRummy;
 using MonoRummy.Global;
-using MonoRummy.Helper;
 using MonoRummy.Messanger;
 using MonoRummy.Messenger;
 using MonoRummy.Model.Cashier;
@@ -108,7 +105,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
         {
             // The cashier section is reset to Base on every start, so returning to this screen
             // does not reopen a sub-section.
-            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.Base;
+            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BANKING_HOME;
             ((LobbyView)Activity).UpdateNavigationHeader("CASHIER", "", "");
             base.OnStart();
         }

@@ -13,7 +13,6 @@ using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Plugins.Messenger;
 using Android.Widget;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Runtime;
 using Android.Content;
 using MonoRummy.Global;

@@ -4,11 +4,8 @@ using Android.OS;
 using Android.Text;
 using Android.Text.Method;
 using Android.Text.Style;
-using Android.Text.Util;
 using Android.Views;
 using Android.Widget;
-using Cirrious.CrossCore;
-using Cirrious.CrossCore.Core;
 using MonoRummy;
 using MonoRummy.Global;
 using MonoRummy.Messanger;
@@ -16,14 +13,11 @@ using MonoRummy.Messenger;
 using MonoRummy.ViewModels;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Support.V4;
-using Velvolor.Android.Views.Adapters;
 using System;
 using System.Text;
 using Velvolor.Android.Utility;
-using MonoRummy.Model.TournamentLobby;
 using static Android.Views.View;
 using Android.App;
-using MonoRummy.ViewModels.TournamentLobby;
 using Android.Net;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments

@@ -12,7 +12,6 @@ using MonoRummy.Global;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
-using MvvmCross.Binding.Attributes;
 using MvvmCross.Binding.Droid.BindingContext;
 using Android.Text;
 using Java.Lang;
@@ -69,7 +68,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
         public LobbyListAdapter(Context context, IMvxAndroidBindingContext bindingContext, MonoRummy.LobbyViewModel _viewModel, Activity _lobbyView)
             : base(context, bindingContext)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "LobbyListAdapter Constructor");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "LobbyListAdapter Constructor");
 
             _context = context;
             _lobbyViewModel = _viewModel;

@@ -9,15 +9,12 @@ using Android.Widget;
 using MonoRummy;
 using MonoRummy.Helpers;
 using MonoRummy.Messanger;
-using MonoRummy.Notifications;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
 using Android.Support.V7.Widget;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Runtime;
 using MvvmCross.Plugins.Messenger;
 using MonoRummy.Global;
-using Android.WebKit;
 using Android.Content;
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {

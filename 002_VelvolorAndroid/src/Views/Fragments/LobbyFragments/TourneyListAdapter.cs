@@ -12,10 +12,8 @@ using MonoRummy.Global;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Core.ViewModels;
 using MvvmCross.Platform;
-using MvvmCross.Binding.Attributes;
 using MvvmCross.Binding.Droid.BindingContext;
 using Mvvm= MvvmCross.Platform;
-using MvvmCross.Platform.Exceptions;
 using Android.Text;
 using MvvmCross.Binding.Droid.Views;
 using Android.Text.Style;
@@ -171,7 +169,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
         public TourneyListAdapter(Context context, IMvxAndroidBindingContext bindingContext,List<ViewHolder> _lstHolder)
             : base(context, bindingContext)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.INFO.ToString(), "TourneyListAdapter Constructor");
+            App.Logger.WriteToFile(GlobalApp.LogTags.Infos.ToString(), "TourneyListAdapter Constructor");
 
             _context = context;
 

@@ -112,7 +112,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             {
                 // Records the Profile section as the current cashier section, but only when a
                 // cashier model already exists.
-                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.Profile;
+                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BANKING_PROFILE;
             }
             (Activity as LobbyView).UpdateNavigationHeader("MY PROFILE", "", "");
             base.OnStart();

@@ -111,7 +111,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 			// model exists.
 			if (GlobalApp.Current.CashierModel != null)
 			{
-				GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.billingScreen;
+				GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BILLING_SCREEN;
 			}
 			((LobbyView)this.Activity).UpdateNavigationHeader("BILLING INFORMATION", "", "");
 			base.OnStart();

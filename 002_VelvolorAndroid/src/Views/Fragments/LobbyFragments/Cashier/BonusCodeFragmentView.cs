@@ -16,8 +16,6 @@ using MvvmCross.Droid.Support.V4;
 using MvvmCross.Platform;
 using MonoRummy.ViewModels.Cashier;
 using MonoRummy.Model.Cashier;
-using Velvolor.Android.UI_Library.Cashier;
-using Velvolor.Android.Views.Fragments.Cashier;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 {

@@ -18,8 +18,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
 
-using Velvolor.Android.UI_Library.Cashier;
-using Velvolor.Android.Views.Fragments.Cashier;
 using Velvolor.Android.Adapters;
 using MonoRummy;
 using MonoRummy.Messenger;

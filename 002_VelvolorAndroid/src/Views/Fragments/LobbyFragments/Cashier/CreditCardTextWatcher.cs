@@ -172,7 +172,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 }
 
                 var type = MonoRummy.PG.CreditCardUtil.findCardType(cardNumber);
-                if (type != MonoRummy.PG.CardType.UNKNOWN)
+                if (type != MonoRummy.PG.CardType.Unknown)
                 {
                     // For example, 16 digits give ceil(16/4) = 4, and with a longest valid length
                     // of 16 the limit is 20. A partial 6 digits gives 2 extra characters.

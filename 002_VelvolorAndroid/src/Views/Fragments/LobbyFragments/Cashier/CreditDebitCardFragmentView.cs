@@ -21,15 +21,10 @@ using MonoRummy.ViewModels.Cashier;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
-using MonoRummy.Util;
 using MonoRummy.Global;
 using MonoRummy.Messanger;
-using Org.Json;
 using static Android.Widget.TextView;
-using Java.Lang.Ref;
-using Java.Text;
 using Java.Util;
-using Java.Math;
 using System.Text.RegularExpressions;
 using System.Linq;
 using Android.Text;
@@ -151,7 +146,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             // Keep the soft keyboard hidden when the screen opens. The user brings it up by
             // tapping a field.
             mActivity.Window.SetSoftInputMode(global::Android.Views.SoftInput.StateAlwaysHidden);
-            if (paymentMode.Equals(CardPaymentType.CREDIT_CARD))
+            if (paymentMode.Equals(CardPaymentType.CREDIT))
             {
                 ((LobbyView)Activity).UpdateNavigationHeader("Credit Card", "", "");
                 txtCreditCardNumber.Hint = "Enter Credit Card No.";
@@ -272,7 +267,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             // A number must pass the CreditCardUtil validity check and also map to a known card
             // type. Failing either one shows the same error, and it replaces the earlier "enter
             // card number" message.
-            if (!MonoRummy.PG.CreditCardUtil.IsCardNumberValid(cardNumber) || CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(cardNumber)) == CardType.INVALID)
+            if (!MonoRummy.PG.CreditCardUtil.IsCardNumberValid(cardNumber) || CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(cardNumber)) == CardType.Unknown)
             {
                 isValidationSucess = false;
                 erCreditCardNumber.Text = "Please enter valid card number.";
@@ -286,7 +281,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             }
             // The CVV length rule depends on the card type, so it is only checked when a type was
             // detected. For an unknown type only the empty-field check above applies.
-            if (CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(cardNumber)) != CardType.INVALID && !CreditCardUtil.validateCardCVC(ccvVal, CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(cardNumber))))
+            if (CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(cardNumber)) != CardType.Unknown && !CreditCardUtil.validateCardCVC(ccvVal, CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(cardNumber))))
             {
                 isValidationSucess = false;
                 erCVV.Text = "Invalid CCV.";
@@ -313,15 +308,15 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             // Exactly one gateway handles the payment, chosen by the paymentSDK given to the
             // constructor. With the parameterless constructor, paymentSDK and paymentMode hold
             // their enum defaults and cardType is whatever that constructor leaves.
-            if (paymentSDK.Equals(PaymentSDK.PAYU))
+            if (paymentSDK.Equals(PaymentSDK.PayU))
             {
                 makePaymentByPayU(CreditCardUtil.NormalizeCardNumber(cardNumber), custName, ccvVal, month, year);
             }
-            else if (paymentSDK.Equals(PaymentSDK.CITRUS))
+            else if (paymentSDK.Equals(PaymentSDK.Citrus))
             {
                 makePaymentByCitrus(CreditCardUtil.NormalizeCardNumber(cardNumber), custName, ccvVal, month + "/" + year);
             }
-            else if (paymentSDK.Equals(PaymentSDK.TECHPROCESS))
+            else if (paymentSDK.Equals(PaymentSDK.TechProcess))
             {
                 makePaymentByTechProcess(CreditCardUtil.NormalizeCardNumber(cardNumber), custName, ccvVal, month, year);
             }
@@ -391,7 +386,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             billEntity.udf4 = "";
             billEntity.udf5 = "";
             //Card Payment Mode Option
-            if (paymentMode.Equals(CardPaymentType.DEBIT_CARD))
+            if (paymentMode.Equals(CardPaymentType.DEBIT))
             {
                 billEntity.pg = "DC";
                 billEntity.drop_category = "CASH,EMI,NB,COD"; //drop_category
@@ -411,7 +406,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             //enforce_paymethod
             billEntity.enforce_paymethod = "";//CC,TELEPHONIC,ENTERPRISE
 
-            ((LobbyView)mActivity).OnGoToTransactionScreen(new OnGoToTransactionScreenMessage(this, PaymentSDK.PAYU, string.Empty));
+            ((LobbyView)mActivity).OnGoToTransactionScreen(new OnGoToTransactionScreenMessage(this, PaymentSDK.PayU, string.Empty));
         }
 
         async public void makePaymentByCitrus(string ccnum, string ccname, string ccvv, string expiryDate)
@@ -430,7 +425,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             paymentModeEntity.cardCvv = ccvv;
 
             //Card Payment Mode Option
-            if (paymentMode.Equals(CardPaymentType.DEBIT_CARD))
+            if (paymentMode.Equals(CardPaymentType.DEBIT))
             {
                 paymentModeEntity.cardType = "debit";
             }
@@ -487,7 +482,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                         // URL. Any other success response just hides the loader and shows nothing.
                         if (response.pgRespCode == 0 && !string.IsNullOrEmpty(response.redirectUrl) && mActivity != null)
                         {
-                            ((LobbyView)mActivity).OnGoToTransactionScreen(new OnGoToTransactionScreenMessage(this, PaymentSDK.CITRUS, response.redirectUrl));
+                            ((LobbyView)mActivity).OnGoToTransactionScreen(new OnGoToTransactionScreenMessage(this, PaymentSDK.Citrus, response.redirectUrl));
                         }
                     }
                     catch (System.Exception)
@@ -604,7 +599,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             try
             {
                 CardType cardType = CreditCardUtil.findCardType(data);
-                if (cardType != CardType.INVALID)
+                if (cardType != CardType.Unknown)
                 {
                     //get Card length
                     double codecount = System.Math.Ceiling((double)data.Length / 4);

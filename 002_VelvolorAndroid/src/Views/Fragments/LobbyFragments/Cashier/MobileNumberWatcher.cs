@@ -1,7 +1,6 @@
 using System;
 using Android.Graphics;
 using Android.Runtime;
-using Android.Support.V4.Widget;
 using Android.Text;
 using Android.Views;
 using Fragment = Android.Support.V4.App.Fragment;

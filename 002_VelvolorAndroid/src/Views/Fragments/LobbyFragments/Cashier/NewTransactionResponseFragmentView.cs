@@ -17,7 +17,7 @@ using Android.Graphics;
 using MonoRummy.Model.Cashier;
 using Com.Appsflyer;
 using Java.Lang;
-using MonoRummy.App;
+using static MonoRummy.App;
 using MonoRummy.Global;
 using Android.Text;
 
@@ -35,7 +35,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         /// Defaults to failure, so a missing response or a failed registration falls through to the
         /// failure header and layout.
         /// </summary>
-        private TransactionStatus currentStatus = TransactionStatus.failure;
+        private TransactionStatus currentStatus = TransactionStatus.Failed;
         private global::Android.App.Activity mActivity = null;
         private TransactionResponseEntity pgResponse = null;
 
@@ -124,14 +124,14 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             {
                 if (pgResponse.status.ToUpper().Equals("SUCCESS"))
                 {
-                    currentStatus = TransactionStatus.success;
+                    currentStatus = TransactionStatus.Success;
                 }
                 else
                 {
-                    currentStatus = TransactionStatus.failure;
+                    currentStatus = TransactionStatus.Failed;
                 }
 
-                if (currentStatus.Equals(TransactionStatus.success))
+                if (currentStatus.Equals(TransactionStatus.Success))
                 {
                     vw = this.BindingInflate(Resource.Layout.view_new_transaction_result_online_rummy, null);
                 }
@@ -147,7 +147,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
             // The header reads "DEPOSIT COMPLETED" or "DEPOSIT FAILURE" and follows currentStatus,
             // the same value that chose the layout.
-            if (currentStatus == TransactionStatus.success)
+            if (currentStatus == TransactionStatus.Success)
             {
                 ((LobbyView)Activity).UpdateNavigationHeader("DEPOSIT COMPLETED", "", "#00B847");
             }
@@ -205,7 +205,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         {
             try
             {
-                if (currentStatus.Equals(TransactionStatus.success))
+                if (currentStatus.Equals(TransactionStatus.Success))
                 {
                     var dict = new System.Collections.Generic.Dictionary<string, Java.Lang.Object>();
                     // These purchase-event values are sent before any view work. If a later view
@@ -375,7 +375,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         {
             if (this.typefaceAvanti != null && this.typefacePaddington != null)
             {
-                if (currentStatus.Equals(TransactionStatus.success))
+                if (currentStatus.Equals(TransactionStatus.Success))
                 {
                     vw.FindViewById<TextView>(Resource.Id.lblcongrates).SetTypeface(this.typefaceAvanti, TypefaceStyle.Normal);
                     vw.FindViewById<TextView>(Resource.Id.lblcongratesmsg).SetTypeface(this.typefaceAvanti, TypefaceStyle.Normal);
@@ -468,7 +468,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             if (mActivity != null)
             {
                 ((LobbyView)mActivity).presenter.RemoveLastFragment();
-                ((LobbyView)mActivity).DismissFragment(BankingState.TransactionResponse);
+                ((LobbyView)mActivity).DismissFragment(BankingState.TRANSACTION_RESPONSE_PAGE);
             }
         }
     }

@@ -18,7 +18,6 @@ using MonoRummy.Global;
 using Velvolor.Android.Utility;
 using MonoRummy.Model.Cashier;
 using static Android.Widget.AdapterView;
-using static Android.App.ActionBar;
 using MonoRummy.Messenger;
 using MvvmCross.Droid.Support.V4;
 
@@ -720,15 +719,15 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     string walletName = GetOnlineWalletList()[spOnlineWallet.SelectedItemPosition].ToLower();
                     if (walletName.Contains("payu"))
                     {
-                        onlineWalletType = OnlineWalletType.PAYU;
+                        onlineWalletType = OnlineWalletType.PayU;
                     }
                     else if (walletName.Contains("citrus"))
                     {
-                        onlineWalletType = OnlineWalletType.CITRUS;
+                        onlineWalletType = OnlineWalletType.Citrus;
                     }
                     // A wallet offer applies only when its wallet_id is ALL or equals the selected
                     // wallet's type, and both values are positive.
-                    if (wallet_id > 0 && wallet_offer > 0 && (wallet_id == (int)OnlineWalletType.ALL || wallet_id == (int)onlineWalletType))
+                    if (wallet_id > 0 && wallet_offer > 0 && (wallet_id == (int)OnlineWalletType.All || wallet_id == (int)onlineWalletType))
                     {                        
                         result = (amount * wallet_offer) / 100;
                         // The cap is tested on the rounded-up value. Example: a raw 39.2 against

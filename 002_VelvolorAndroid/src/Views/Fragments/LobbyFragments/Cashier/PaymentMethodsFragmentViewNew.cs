@@ -73,8 +73,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         private CardPaymentType paymentMode;
         public string bankId = string.Empty;
         public string walletId = string.Empty;
-        private CardType payCardType = CardType.Standard;
-        private PaymentSDK paymentSDK = PaymentSDK.PAYU;
+        private CardType payCardType = CardType.Unknown;
+        private PaymentSDK paymentSDK = PaymentSDK.PayU;
         public CancellationTokenSource tokenSource = null;
         public IBuyChipEntity buyChipModel;
         private ListView lvOtherBankBtnList;
@@ -719,7 +719,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     this.editCvv.Error = "Please enter CCV.";
                     this.editCvv.RequestFocus();
                 }
-                else if (CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(this._cardNumber)) != CardType.Standard)
+                else if (CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(this._cardNumber)) != CardType.Unknown)
                 {
                     if (!CreditCardUtil.validateCardCVC(this.cardCVV, CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(this._cardNumber))))
                     {
@@ -756,7 +756,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     this.cardNumber.Error = "Please enter card number.";
                     this.cardNumber.RequestFocus();
                 }
-                else if (!CreditCardUtil.IsCardNumberValid(this._cardNumber) || (cardtype != CardType.Maestro && cardtype != CardType.Master && cardtype != CardType.Visa && cardtype != CardType.Discover))
+                else if (!CreditCardUtil.IsCardNumberValid(this._cardNumber) || (cardtype != CardType.maestro && cardtype != CardType.MasterCard && cardtype != CardType.VISA && cardtype != CardType.Discover))
                 {
                     isSuccessful = false;
                     this.cardNumber.Error = "Please enter valid card number.";
@@ -771,14 +771,14 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 // stored _cardNumber. Master is sent as "MASTER" and other types by their enum
                 // name, then lowercased. For example, Visa becomes "visa".
                 payCardType = CreditCardUtil.findCardType(CreditCardUtil.NormalizeCardNumber(this.cardNumber.Text.Trim()));
-                if (payCardType == CardType.Master)
+                if (payCardType == CardType.MasterCard)
                     cardType = "MASTER";
                 else
                     cardType = payCardType.ToString();
 
                 // paymentSDK starts as PAYU and nothing here changes it, so a valid card always
                 // reaches GetPaymentMethod.
-                if (paymentSDK.Equals(PaymentSDK.PAYU))
+                if (paymentSDK.Equals(PaymentSDK.PayU))
                 {
                     this.GetPaymentMethod(buyChipModel.transaction_history_id.ToString(), "credit_card",
                         cardType.ToLower());
@@ -1023,7 +1023,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             entity.udf5 = "";
             // A debit card sends pg "DC". Any other value of paymentMode, including its default,
             // sends "CC". Both send the same drop_category.
-            if (paymentMode.Equals(CardPaymentType.DEBIT_CARD))
+            if (paymentMode.Equals(CardPaymentType.DEBIT))
             {
                 entity.pg = "DC";
                 entity.drop_category = "CASH,EMI,NB,COD";
@@ -1041,7 +1041,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             entity.custom_note = "";
             entity.note_category = "";
             entity.enforce_paymethod = "";
-            ((LobbyView)mActivity).OnGoToTransactionScreen(new OnGoToTransactionScreenMessage(this, PaymentSDK.PAYU, string.Empty));
+            ((LobbyView)mActivity).OnGoToTransactionScreen(new OnGoToTransactionScreenMessage(this, PaymentSDK.PayU, string.Empty));
         }
 
         /// <summary>

@@ -18,7 +18,6 @@ using MonoRummy.ViewModels.Cashier;
 using Android.Content;
 using MonoRummy.Global;
 using MonoRummy.PG.techprocess;
-using MonoRummy.PG.techprocess.Entity;
 using MonoRummy.PG.paytm;
 using MonoRummy.PG.paytm.Entity;
 using MonoRummy.PG.freecharge;
@@ -27,7 +26,6 @@ using MonoRummy.PG.mobikwik;
 using MonoRummy.PG.mobikwik.Entity;
 using Android.Content.Res;
 using Android.Views.InputMethods;
-using Android.OS.Storage;
 using Android;
 using Android.Net.Http;
 
@@ -117,16 +115,16 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
             if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
             {
-                if (currentPaymentSDK.Equals(PaymentSDK.CITRUS) || currentPaymentSDK.Equals(PaymentSDK.PAYU) || currentPaymentSDK.Equals(PaymentSDK.PAYTM)
-                    || currentPaymentSDK.Equals(PaymentSDK.FREECHARGE) || currentPaymentSDK.Equals(PaymentSDK.MOBIKWIK))
+                if (currentPaymentSDK.Equals(PaymentSDK.Citrus) || currentPaymentSDK.Equals(PaymentSDK.PayU) || currentPaymentSDK.Equals(PaymentSDK.PayTm)
+                    || currentPaymentSDK.Equals(PaymentSDK.Freecharge) || currentPaymentSDK.Equals(PaymentSDK.Mobikwik))
                 {
                     cookieManager.RemoveSessionCookies(null);
                 }
             }
             else
             {
-                if (currentPaymentSDK.Equals(PaymentSDK.CITRUS) || currentPaymentSDK.Equals(PaymentSDK.PAYU) || currentPaymentSDK.Equals(PaymentSDK.PAYTM)
-                    || currentPaymentSDK.Equals(PaymentSDK.FREECHARGE) || currentPaymentSDK.Equals(PaymentSDK.MOBIKWIK))
+                if (currentPaymentSDK.Equals(PaymentSDK.Citrus) || currentPaymentSDK.Equals(PaymentSDK.PayU) || currentPaymentSDK.Equals(PaymentSDK.PayTm)
+                    || currentPaymentSDK.Equals(PaymentSDK.Freecharge) || currentPaymentSDK.Equals(PaymentSDK.Mobikwik))
                 {
                     cookieManager.RemoveSessionCookie();
                 }
@@ -141,7 +139,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             mPaymentWebview.Settings.DomStorageEnabled = true;
             mPaymentWebview.Settings.SetSupportMultipleWindows(true);
 
-            if (currentPaymentSDK.Equals(PaymentSDK.PAYTM))
+            if (currentPaymentSDK.Equals(PaymentSDK.PayTm))
             {
                 mPaymentWebview.Settings.SaveFormData = false;
                 mPaymentWebview.Settings.SetAppCacheEnabled(false);
@@ -159,8 +157,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
             {
                 mPaymentWebview.Settings.MixedContentMode = MixedContentHandling.AlwaysAllow;
-                if (currentPaymentSDK.Equals(PaymentSDK.TECHPROCESS) || currentPaymentSDK.Equals(PaymentSDK.PAYTM) 
-                    || currentPaymentSDK.Equals(PaymentSDK.FREECHARGE) || currentPaymentSDK.Equals(PaymentSDK.MOBIKWIK))
+                if (currentPaymentSDK.Equals(PaymentSDK.TechProcess) || currentPaymentSDK.Equals(PaymentSDK.PayTm) 
+                    || currentPaymentSDK.Equals(PaymentSDK.Freecharge) || currentPaymentSDK.Equals(PaymentSDK.Mobikwik))
                 {
                     cookieManager.SetAcceptThirdPartyCookies(mPaymentWebview, true);
 
@@ -168,8 +166,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             }
             else
             {
-                if (currentPaymentSDK.Equals(PaymentSDK.TECHPROCESS) || currentPaymentSDK.Equals(PaymentSDK.PAYTM) 
-                    || currentPaymentSDK.Equals(PaymentSDK.FREECHARGE) || currentPaymentSDK.Equals(PaymentSDK.MOBIKWIK))
+                if (currentPaymentSDK.Equals(PaymentSDK.TechProcess) || currentPaymentSDK.Equals(PaymentSDK.PayTm) 
+                    || currentPaymentSDK.Equals(PaymentSDK.Freecharge) || currentPaymentSDK.Equals(PaymentSDK.Mobikwik))
                 {
                     cookieManager.SetAcceptCookie(true);
                 }
@@ -181,27 +179,27 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             mPaymentWebview.SetWebChromeClient(new WebChromeClient());
             mPaymentWebview.SetWebViewClient(new PaymentWebClient(new PaymentWebClient.ShowDialog(ShowDialog), new PaymentWebClient.DismissDialog(DismissDialog)));
 
-            if (currentPaymentSDK.Equals(PaymentSDK.CITRUS))
+            if (currentPaymentSDK.Equals(PaymentSDK.Citrus))
             {
                 ShowDialog("Redirecting to Citrus. Please wait...", false);
             }
-            else if(currentPaymentSDK.Equals(PaymentSDK.PAYU))
+            else if(currentPaymentSDK.Equals(PaymentSDK.PayU))
             {
                 ShowDialog("Redirecting to PayU. Please wait...", false);
             }
-            else if (currentPaymentSDK.Equals(PaymentSDK.TECHPROCESS))
+            else if (currentPaymentSDK.Equals(PaymentSDK.TechProcess))
             {
                 ShowDialog("Redirecting to Tech Process. Please wait...", false);
             }
-            else if (currentPaymentSDK.Equals(PaymentSDK.PAYTM))
+            else if (currentPaymentSDK.Equals(PaymentSDK.PayTm))
             {
                 ShowDialog("Redirecting to Paytm. Please wait...", false);
             }
-            else if (currentPaymentSDK.Equals(PaymentSDK.FREECHARGE))
+            else if (currentPaymentSDK.Equals(PaymentSDK.Freecharge))
             {
                 ShowDialog("Redirecting to Freecharge. Please wait...", false);
             }
-            else if (currentPaymentSDK.Equals(PaymentSDK.MOBIKWIK))
+            else if (currentPaymentSDK.Equals(PaymentSDK.Mobikwik))
             {
                 ShowDialog("Redirecting to Mobikwik. Please wait...", false);
             }
@@ -210,31 +208,31 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
             handler.PostDelayed(() =>
             {
-                if(currentPaymentSDK.Equals(PaymentSDK.CITRUS))
+                if(currentPaymentSDK.Equals(PaymentSDK.Citrus))
                 {
                     ProcessingCitrusPayment();
                 }
-                else if (currentPaymentSDK.Equals(PaymentSDK.CITRUSWALLET))
+                else if (currentPaymentSDK.Equals(PaymentSDK.CitrusWallet))
                 {
                     processingCitrusWalletPayment();
                 }
-                else if(currentPaymentSDK.Equals(PaymentSDK.PAYU))
+                else if(currentPaymentSDK.Equals(PaymentSDK.PayU))
                 {
                     processingPayuPayment();
                 }
-                else if (currentPaymentSDK.Equals(PaymentSDK.TECHPROCESS))
+                else if (currentPaymentSDK.Equals(PaymentSDK.TechProcess))
                 {
                     processingTechProcessPayment();
                 }
-                else if (currentPaymentSDK.Equals(PaymentSDK.PAYTM))
+                else if (currentPaymentSDK.Equals(PaymentSDK.PayTm))
                 {
                     processingPaytmPayment();
                 }
-                else if (currentPaymentSDK.Equals(PaymentSDK.FREECHARGE))
+                else if (currentPaymentSDK.Equals(PaymentSDK.Freecharge))
                 {
                     processingFreechargePayment();
                 }
-                else if (currentPaymentSDK.Equals(PaymentSDK.MOBIKWIK))
+                else if (currentPaymentSDK.Equals(PaymentSDK.Mobikwik))
                 {
                     processingMobikwikPayment();
                 }
@@ -399,7 +397,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
                 if (mActivity != null)
                 {
-                    (mActivity as LobbyView).DismissFragment(BankingState.DEPOSITOPTIONS);
+                    (mActivity as LobbyView).DismissFragment(BankingState.PAYMENT_METHODS);
                 }
 
                 DismissDialog();

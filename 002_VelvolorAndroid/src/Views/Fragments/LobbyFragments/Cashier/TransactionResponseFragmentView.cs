@@ -27,7 +27,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 
 		private View vw;
 		private Activity mActivity;
-		private TransactionStatus currentStatus = TransactionStatus.FAILURE;
+		private TransactionStatus currentStatus = TransactionStatus.Failed;
 		private TransactionResponseEntity pgResponse;
 
 		Typeface typefaceAvanti;
@@ -87,12 +87,12 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 			// keeps its FAILURE default and the failure layout is used.
 			if (pgResponse != null && pgResponse.reg_status.ToUpper ().Equals ("SUCCESS")) {
 				if (pgResponse.status.ToUpper ().Equals ("SUCCESS")) {
-					currentStatus = TransactionStatus.SUCCESS;
+					currentStatus = TransactionStatus.Success;
 				} else {
-					currentStatus = TransactionStatus.FAILURE;
+					currentStatus = TransactionStatus.Failed;
 				}
 
-				if (currentStatus.Equals (TransactionStatus.SUCCESS)) {
+				if (currentStatus.Equals (TransactionStatus.Success)) {
 					vw = this.BindingInflate (Resource.Layout.fragment_add_cash_success, null);
 				} else {
 					vw = this.BindingInflate (Resource.Layout.fragment_add_cash_failure, null);
@@ -103,7 +103,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 			}
 
 			// This cast assumes the fragment is hosted by a LobbyView.
-			if (currentStatus == TransactionStatus.SUCCESS) {
+			if (currentStatus == TransactionStatus.Success) {
 				((LobbyView)(Activity)).UpdateNavigationHeader ("DEPOSIT SUCCESS", "", "");
 			} else {
 				((LobbyView)(Activity)).UpdateNavigationHeader ("DEPOSIT FAILURE", "", "");
@@ -152,7 +152,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 
 				// The purchase event is sent every time the success view is built, so recreating
 				// the fragment sends it again.
-				if (currentStatus.Equals (TransactionStatus.SUCCESS)) {
+				if (currentStatus.Equals (TransactionStatus.Success)) {
 					Dictionary<string, Java.Lang.Object> trackingProperties = new Dictionary<string, Java.Lang.Object> () {
 						   { "af_revenue", pgResponse.amount },
 						   { "af_currency", "INR" },
@@ -210,7 +210,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 				// SetFonts uses the fields found above, so it must run after them.
 				SetFonts ();
 
-				if (currentStatus.Equals (TransactionStatus.SUCCESS)) {
+				if (currentStatus.Equals (TransactionStatus.Success)) {
 					vw.FindViewById<TextView> (Resource.Id.txtResponse).SetText (Html.FromHtml (string.Format ("Your Real Chips Balance : <b>₹ {0}</b>", pgResponse.balance)), TextView.BufferType.Spannable);
 					vw.FindViewById<TextView> (Resource.Id.txtTransactionId).Text = pgResponse.txnid;
 					vw.FindViewById<TextView> (Resource.Id.txtUserName).Text = GlobalApp.Current.Username;
@@ -280,7 +280,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 				txtTransactionMsg.SetTypeface (typefaceAvanti, TypefaceStyle.Normal);
 				txtTransactionDetails.SetTypeface (typefaceAvanti, TypefaceStyle.Normal);
 
-				if (currentStatus.Equals (TransactionStatus.SUCCESS)) {
+				if (currentStatus.Equals (TransactionStatus.Success)) {
 					txtResponse.SetTypeface (typefaceAvanti, TypefaceStyle.Normal);
 
 					btnGoToLobby.SetTypeface (typefacePaddington, TypefaceStyle.Bold);
@@ -347,7 +347,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 		void btnTryAgain_Click (object sender, EventArgs e) {
 			if (mActivity != null) {
 				((LobbyView)(mActivity)).presenter.RemoveLastFragment ();
-				((LobbyView)(mActivity)).DismissFragment (BankingState.DEPOSIT_HISTORY);
+				((LobbyView)(mActivity)).DismissFragment (BankingState.PURCHASE_HISTORY);
 			}
 		}
 	}

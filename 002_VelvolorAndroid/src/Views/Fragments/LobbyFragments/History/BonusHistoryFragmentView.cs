@@ -9,20 +9,17 @@ using Android.Webkit;
 using Android.Widget;
 using MonoRummy;
 using MonoRummy.Global;
-using MonoRummy.Helper;
 using MonoRummy.Messanger;
 using MonoRummy.Messenger;
 
 using MonoRummy.Model;
 using MonoRummy.Model.Cashier;
-using MonoRummy.ViewModels.Analytics;
 
 using MonoRummy.ViewModels.Cashier;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using Velvolor.Android.Adapters;
 
-using Velvolor.Android.Controls.Views;
 
 using System;
 

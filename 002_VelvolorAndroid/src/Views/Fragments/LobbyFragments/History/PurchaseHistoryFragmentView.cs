@@ -16,10 +16,7 @@ using Android.Views.InputMethods;
 using Android.Graphics;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using MonoRummy.Utility;
 using Newtonsoft.Json;
-using MonoRummy.QuickBlox.Services;
-using MonoRummy.Model.Friend;
 using MonoRummy.ViewModels.Cashier;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
@@ -91,7 +88,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
             ((LobbyView)Activity).UpdateNavigationHeader("PURCHASE HISTORY", "", "");
             if (GlobalApp.Current.CashierModel != null)
             {
-                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.PURCHASEHISTORY;
+                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.PURCHASE_HISTORY;
             }
             ImmersiveMode();
 

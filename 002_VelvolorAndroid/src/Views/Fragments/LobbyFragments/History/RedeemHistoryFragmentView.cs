@@ -19,10 +19,7 @@ using Android.Views.InputMethods;
 using Android.Graphics;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using MonoRummy.Utility;
 using Newtonsoft.Json;
-using MonoRummy.QuickBlox.Services;
-using MonoRummy.Model.Friend;
 using MonoRummy.ViewModels.Cashier;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
@@ -113,7 +110,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
             ((LobbyView)Activity).UpdateNavigationHeader("REDEEM HISTORY", "", "");
             if (GlobalApp.Current.CashierModel != null)
             {
-                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.REDEEMHISTORY;
+                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.REDEEM_HISTORY;
             }
             ImmersiveMode();
         }

@@ -71,7 +71,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
             // Records the TDS history section on the shared cashier model so other code knows
             // which banking screen is open.
             if (GlobalApp.Current.CashierModel != null)
-                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.TDSHistory;
+                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.TDS_HISTORY;
 
             this.ImmersiveMode();
         }

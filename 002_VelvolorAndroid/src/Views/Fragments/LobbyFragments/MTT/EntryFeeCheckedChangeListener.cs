@@ -8,18 +8,12 @@ using Android.Widget;
 using Java.Lang;
 using MonoRummy.Messanger;
 using MonoRummy.Model;
-using MonoRummy.Model.Mtt;
-using VelvoLor.Android.Views.Dialogs;
-using VelvoLor.Android.Views.Fragments.LobbyFragments.Cashier;
-using MvvmCross.Localization;
 using Object = Java.Lang.Object;
 using Exception = System.Exception;
-using Android.Text.Format;
 using System.Timers;
 using Java.Util;
 using MonoRummy;
 using MonoRummy.Global;
-using Android.Icu.Util;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 {

@@ -23,7 +23,6 @@ using Java.Util.Regex;
 
 using MonoRummy;
 using MonoRummy.Global;
-using MonoRummy.Interfaces;
 using MonoRummy.Messanger;
 using MonoRummy.Services;
 using MonoRummy.ViewModels;
@@ -93,7 +92,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 		{
 			Console.WriteLine("MttLobbyFragmentView OnCreate " + DateTime.Now.TimeOfDay);
 			base.OnCreate(savedInstanceState);
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "Oncreate");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "Oncreate");
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -145,7 +144,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
             DisableLateRegistrationToken = _Messenger.SubscribeOnMainThread<DisableLateRegistration>(LevelChangeDisableLateRegistration, MvxReference.Strong);
             UpdateRegisteredUserToken = _Messenger.SubscribeOnMainThread<UpdateRegisteredUser>(UpdateRegisteredUserCount, MvxReference.Strong);
             #endregion
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OncreateView");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OncreateView");
 			return view;
 
 		}
@@ -213,7 +212,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         public override void OnAttach(Context context)
         {
 			Console.WriteLine("MttLobbyFragmentView OnAttach" + DateTime.Now.TimeOfDay);
-			App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OnAttach");
+			App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OnAttach");
             // The fragment is only ever hosted by LobbyView. The code later casts mActivity to
             // LobbyView for its popup holders and check box list.
             mActivity = (LobbyView)context;
@@ -223,18 +222,18 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         public override void OnStart()
         {
 			base.OnStart();
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OnStart");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OnStart");
         }
 
         public override void OnDestroy()
         {
-			App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OnDestroy");
+			App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OnDestroy");
 			base.OnDestroy();
         }
 
         public override void OnDestroyView()
         {
-			App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OnDestroyView");
+			App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OnDestroyView");
             #region Unsubscribers
             // Must mirror the six subscriptions in OnCreateView. A subscription added there
             // without an unsubscribe here keeps the destroyed view's handlers firing.
@@ -265,7 +264,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         {
 			try
 			{
-                App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OnStop");
+                App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OnStop");
 				// Both the managed and the Java collectors are asked to run when the fragment
 				// stops. Only NoSuchPropertyException is swallowed.
 				System.GC.Collect();
@@ -281,7 +280,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         #region TourneyStatus
         public void SetDefaultTourneyStatus()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "SEtDefaultTourneyStatus");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "SEtDefaultTourneyStatus");
 
             /*Show status messages in Text Box so that later on we can show timers as well*/
             if (_TourneyViewModel.TourneyStatus == "REG")
@@ -366,33 +365,33 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void BtnHeader4_Click(object sender, System.EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "BtnHeader4Click");
-            LoadContentScreen(MttNavBar.Mttbuttons.Button4);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "BtnHeader4Click");
+            LoadContentScreen(MttNavBar.Mttbuttons.btnheader4);
         }
         
 
         private void BtnHeader3_Click(object sender, System.EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "BtnHeader3Click");
-            LoadContentScreen(MttNavBar.Mttbuttons.Button3);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "BtnHeader3Click");
+            LoadContentScreen(MttNavBar.Mttbuttons.btnheader3);
         }
 
         private void BtnHeader2_Click(object sender, System.EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "btnHeader2Click");
-            LoadContentScreen(MttNavBar.Mttbuttons.Button2);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "btnHeader2Click");
+            LoadContentScreen(MttNavBar.Mttbuttons.btnheader2);
         }
 
         private void BtnHeader1_Click(object sender, System.EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "BtnHeader1Click");
-            LoadContentScreen(MttNavBar.Mttbuttons.Button1);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "BtnHeader1Click");
+            LoadContentScreen(MttNavBar.Mttbuttons.btnheader1);
         }
         #endregion
 
         public void AddDefaultHeader(bool IsFromMttStatus = false)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "AddDefaultHeader from " + IsFromMttStatus);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "AddDefaultHeader from " + IsFromMttStatus);
             if (IsFromMttStatus)
             {
                 RemoveClickEvents();
@@ -446,7 +445,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         }
         private void SetRegistrationButtonLabel()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "SetRegistrationButtonLabel");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "SetRegistrationButtonLabel");
             // An ineligible account overrides every other state. The button stays on KNOW MORE and
             // the rest of the label logic is skipped. The same check opens each message handler.
             if (notEligible)
@@ -507,7 +506,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         #region Navbar methods
         private void RemoveContentView()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "RemoveContentView");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "RemoveContentView");
             if (llTourneyContainer != null)
             {
                 llTourneyContainer.RemoveAllViews();
@@ -516,7 +515,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void RemoveClickEvents()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "RemoveClickEvents");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "RemoveClickEvents");
             // Header clicks are detached before the content is rebuilt and reattached at the end
             // of CommonContentScreen. OnCreateView has already attached them once, so
             // AddDefaultHeader(true) must call this first or every tab tap would load the screen
@@ -529,7 +528,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         public void AddElementsInNavBarList(string status,string screen="")
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "AddElementsInNavBarList status "+status + " screen " + screen);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "AddElementsInNavBarList status "+status + " screen " + screen);
             if (status == "REG")
             {
                 if (screen == "Registration Info")
@@ -881,25 +880,25 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         {
             try
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "LoadContentScreen");
+                App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "LoadContentScreen");
                 RemoveClickEvents();
                 switch (buttonclicked)
                 {
-                    case MttNavBar.Mttbuttons.Button1:
+                    case MttNavBar.Mttbuttons.btnheader1:
                         if (GlobalApp.Current.navbarItemlist.ElementAtOrDefault(0) != null)
                         {
                             CommonContentScreen(GlobalApp.Current.navbarItemlist[0].label);
                         }
                         break;
 
-                    case MttNavBar.Mttbuttons.Button2:
+                    case MttNavBar.Mttbuttons.btnheader2:
                         if (GlobalApp.Current.navbarItemlist.ElementAtOrDefault(1) != null)
                         {
                             CommonContentScreen(GlobalApp.Current.navbarItemlist[1].label);
                         }
                         break;
 
-                    case MttNavBar.Mttbuttons.Button3:
+                    case MttNavBar.Mttbuttons.btnheader3:
                         // Button3 reads index 3, not 2, because index 2 is the screen now shown in
                         // the centre. Buttons 1 to 4 map to list indexes 0, 1, 3 and 4, matching
                         // the icon order set at the end of CommonContentScreen.
@@ -909,7 +908,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
                         }
                         break;
 
-                    case MttNavBar.Mttbuttons.Button4:
+                    case MttNavBar.Mttbuttons.btnheader4:
                         if (GlobalApp.Current.navbarItemlist.ElementAtOrDefault(4) != null)
                         {
                             CommonContentScreen(GlobalApp.Current.navbarItemlist[4].label);
@@ -927,7 +926,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void CommonContentScreen(string screenName)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "CommonContentScreen name " + screenName);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "CommonContentScreen name " + screenName);
             RemoveContentView();
             RemoveClickEvents();
             // The shared list is cleared before refilling, because AddElementsInNavBarList only
@@ -1877,7 +1876,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void InitiateLateRegTimer()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "InitiateLateRegTimer");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "InitiateLateRegTimer");
             // Any earlier timer is disposed and its handler detached first. Otherwise two timers
             // would both tick and update the button.
             ClearMttTimer();
@@ -1888,7 +1887,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void UpdateRegisteredUserCount(UpdateRegisteredUser obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "UpdateRegisteredUserCount");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "UpdateRegisteredUserCount");
             // A null message is ignored. The count is written only if the Registration Info screen
             // has been built at least once.
             if (obj == null)
@@ -1901,7 +1900,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void MttLateRegTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "MttLateRegTimerElapsed");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "MttLateRegTimerElapsed");
             // System.Timers.Timer raises Elapsed on a thread-pool thread. All view and view-model
             // updates must be marshalled to the UI thread here, or Android throws on touching the
             // button.
@@ -1953,7 +1952,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         private DateTime GetTourneyStartDate()
         {
             /*This Method returns Tournement Start Date*/
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "GetTourneyStartDate");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "GetTourneyStartDate");
             // Uses ParseExact, unlike the display code, which uses TryParseExact. A malformed mtst
             // throws here rather than falling back.
             return DateTime.ParseExact(_TourneyViewModel.MttInfo.mttInfo.mtst.Trim(), "MMM d, yyyy HH:mm:ss", CultureInfo.CreateSpecificCulture("en-US"));
@@ -1961,7 +1960,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         public DateTime GetMttLateRegEndTime()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "GetMttLateRegEndTime");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "GetMttLateRegEndTime");
             DateTime dt = DateTime.ParseExact(_TourneyViewModel.MttInfo.mttInfo.mtst.Trim(), "MMM d, yyyy HH:mm:ss", CultureInfo.CreateSpecificCulture("en-US"));
 			// Late registration closes lateregtime minutes after the scheduled start. For example,
 			// a start of 14:00:00 with lateregtime 30 gives 14:30:00. ParseExact throws if mtst is
@@ -1972,7 +1971,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private string GetMyRoomId(List<MttTable> gameRoomsList)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "GetMyRoomId");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "GetMyRoomId");
             for (int i = 0; i < gameRoomsList.Count; i++)
             {
                 var players = gameRoomsList[i];
@@ -1992,7 +1991,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void ClearMttTimer()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "ClearmttTimer");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "ClearmttTimer");
 
             if (MttLateRegTimer != null)
             {
@@ -2012,7 +2011,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         /// </summary>
         private void EnableDisableLateReg(bool reg = false)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "EnableDisableLateReg");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "EnableDisableLateReg");
             if (notEligible)
             {
                 ShowButtonLabel(KNOWMORE, true);
@@ -2074,7 +2073,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void ShowButtonLabel(string btnText, bool IsEnabled=true)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "ShowButtonLabel " + btnText);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "ShowButtonLabel " + btnText);
             // Only an enabled late-registration label carries the countdown, and only once the
             // timer has produced a value. A disabled LATEREG always shows the bare text.
             if (IsEnabled && btnText == LATEREG)
@@ -2114,7 +2113,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void BtnTourneyRegister_Click(object sender, EventArgs e)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "BtnTourneyRegisterClick " + btnTourneyRegister.Text);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "BtnTourneyRegisterClick " + btnTourneyRegister.Text);
             // The button's text is the state machine. REG, UNREG, JOIN and KNOWMORE are matched
             // exactly, while late registration is matched with Contains. Any change to these label
             // strings or to how ShowButtonLabel composes them changes which branch runs.
@@ -2177,7 +2176,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         #region Register PopUp Methods
         private void ShowRegistrationPopUp()
         {
-			App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "ShowRegistrationPopUp");
+			App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "ShowRegistrationPopUp");
             RelativeLayout MttPopupHolder = ((LobbyView)this.mActivity).MttPopupHolder;
             RelativeLayout.LayoutParams rp = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             View view = null;
@@ -2333,7 +2332,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void OnSetRegistrationButtonLabel(SetRegistrationButtonLabel obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OnSetRegistrationButtonLabel");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OnSetRegistrationButtonLabel");
             mActivity.RunOnUiThread(() =>
             {
                 if (notEligible)
@@ -2372,7 +2371,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void OnEnableDisableRegistration(EnableDisableRegistration obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "OnEnableDisableRegistration");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "OnEnableDisableRegistration");
             mActivity.RunOnUiThread(() =>
             {
                 if (notEligible)
@@ -2423,7 +2422,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         {
             mActivity.RunOnUiThread(() =>
             {
-                App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "ONRegistrationMessage");
+                App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "ONRegistrationMessage");
                 // Codes 200 and 533 both report the table action "add". The room name must contain
                 // '#', because the part after the first '#' is taken as the table id.
                 if (obj.Code == 200 || obj.Code == 533)
@@ -2467,12 +2466,12 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
         private void LevelChangeDisableLateRegistration(DisableLateRegistration obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "LevelChangeDisableLateRegistration");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "LevelChangeDisableLateRegistration");
             DisableLateRegisterLevelChange();
         }
         public void DisableLateRegisterLevelChange()
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "DisableLateRegistrationLevelChange");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "DisableLateRegistrationLevelChange");
             // Two sources can report a level above 1: the live MttTourneyLevel update and the
             // level in the tournament info. Either one closes late registration, stops the
             // countdown and greys the button.
@@ -2515,7 +2514,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         }
         private void EnableDisableRegisterButton(MttDisableRegButton obj)
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "EnableDisableRegisterButton");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "EnableDisableRegisterButton");
             if (notEligible)
             {
                 ShowButtonLabel(KNOWMORE);
@@ -2543,7 +2542,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
         /*AlertDialog*/
         private void ShowAlertBox(AlertType alertType, string title, string msg, string msgFor="")
         {
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "ShowAlertBox ");
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "ShowAlertBox ");
 			RelativeLayout MttPopupHolder = ((LobbyView)this.mActivity).MttPopupHolder;
             RelativeLayout.LayoutParams rp = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
             View view = null;
@@ -2640,7 +2639,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 					mTableID = gameRoomList.ElementAt(index).tbl;
 				}
 			}
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "MyplayingRoomname " + mTableID);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "MyplayingRoomname " + mTableID);
 			return mTableID;
 		}
 
@@ -2658,7 +2657,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 
 				index = GetIndexForPlayButton(gameRoomList, mid);
 			}
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "Ismeplaying " + index);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "Ismeplaying " + index);
 			return index;
 		}
 
@@ -2681,7 +2680,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
 					}
 				}
 			}
-            App.Logger.WriteToFile(GlobalApp.LogTags.MttFragment.ToString(), "GetIndexForPlayButton " + index);
+            App.Logger.WriteToFile(GlobalApp.LogTags.MTTFRAGMENT.ToString(), "GetIndexForPlayButton " + index);
 			return index;
 		}
 

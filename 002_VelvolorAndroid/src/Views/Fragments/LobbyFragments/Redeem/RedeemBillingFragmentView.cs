@@ -20,7 +20,6 @@ using MonoRummy.Global;
 using Android.Support.V4.App;
 using Android.Support.V7.App;
 using System.Threading;
-using MonoRummy.UtilityManager;
 using System.Text.RegularExpressions;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
@@ -127,7 +126,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 
             if (GlobalApp.Current.CashierModel != null)
             {
-                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.Redeem;
+                GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.REDEEM_BILLING;
             }
             ImmersiveMode();
             ((LobbyView)this.Activity).UpdateNavigationHeader("PROFILE INFORMATION", String.Empty, String.Empty);
@@ -159,7 +158,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 
             // Caps typed input at 10 characters. The Continue check then only has to reject
             // numbers shorter than 10.
-            this.txtRedeemMobileNumber.SetFilters(new Android.Text.IInputFilter[] { new Android.Text.InputFilterLengthFilter(10) });
+            this.txtRedeemMobileNumber.SetFilters(new global::Android.Text.IInputFilter[] { new global::Android.Text.InputFilterLengthFilter(10) });
 
 
             // Invisible rather than Gone keeps the space for each error line, so the form does not
@@ -486,10 +485,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 
             this.txtBankingErrorMsg.Visibility = ViewStates.Visible;
             this.txtBankingErrorMsg.Text = "";
-            this.txtBankingErrorMsg.SetTextColor(Android.Graphics.Color.ParseColor("#333333"));
+            this.txtBankingErrorMsg.SetTextColor(global::Android.Graphics.Color.ParseColor("#333333"));
             // Resend stays disabled until the timeout popup's OK re-enables it.
             this.btnBankingResend.Enabled = false;
-            btnBankingResend.SetText(Android.Text.Html.FromHtml("Click on <b><font color='#333333'>\"<u>Resend</u>\"</font></b>"), TextView.BufferType.Spannable);
+            btnBankingResend.SetText(global::Android.Text.Html.FromHtml("Click on <b><font color='#333333'>\"<u>Resend</u>\"</font></b>"), TextView.BufferType.Spannable);
         }
 
         /// <summary>
@@ -595,7 +594,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
                 this.btnBankingResend.Enabled = true;
                 // The highlighted Resend text marks the link as active again, matching Enabled =
                 // true above.
-                btnBankingResend.SetText(Android.Text.Html.FromHtml("Click on \"<b><font color='#F6C123'><u>Resend</u></font></b>\""), TextView.BufferType.Spannable);
+                btnBankingResend.SetText(global::Android.Text.Html.FromHtml("Click on \"<b><font color='#F6C123'><u>Resend</u></font></b>\""), TextView.BufferType.Spannable);
             }
             );
 
@@ -625,7 +624,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
             if (string.IsNullOrEmpty(this.edtBankingOTPCode.Text))
             {
                 this.txtBankingErrorMsg.Text = "Please enter OTP" + " ";
-                this.txtBankingErrorMsg.SetTextColor(Android.Graphics.Color.ParseColor("#be2222"));
+                this.txtBankingErrorMsg.SetTextColor(global::Android.Graphics.Color.ParseColor("#be2222"));
             }
             else
             {
@@ -641,7 +640,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
                 if (response == null)
                 {
                     this.txtBankingErrorMsg.Text = "Please try after some time";
-                    this.txtBankingErrorMsg.SetTextColor(Android.Graphics.Color.ParseColor("#be2222"));
+                    this.txtBankingErrorMsg.SetTextColor(global::Android.Graphics.Color.ParseColor("#be2222"));
                 }
                 else if (response.status == "Fail" && !string.IsNullOrEmpty(response.message))
                 {
@@ -651,7 +650,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
                         this.txtBankingErrorMsg.Text = "Incorrect OTP.";
                     else
                         this.txtBankingErrorMsg.Text = response.message;
-                    this.txtBankingErrorMsg.SetTextColor(Android.Graphics.Color.ParseColor("#be2222"));
+                    this.txtBankingErrorMsg.SetTextColor(global::Android.Graphics.Color.ParseColor("#be2222"));
                 }
                 else
                 {
@@ -692,7 +691,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
             if (response == null || (response.status == "Fail" && !string.IsNullOrEmpty(response.message)))
             {
                 this.txtBankingErrorMsg.Text = response == null ? "Please try after some time" : response.message;
-                this.txtBankingErrorMsg.SetTextColor(Android.Graphics.Color.ParseColor("#be2222"));
+                this.txtBankingErrorMsg.SetTextColor(global::Android.Graphics.Color.ParseColor("#be2222"));
                 this.btnBankingOTPOk.Enabled = true;
                 this.btnBankingOTPCancel.Enabled = true;
             }
@@ -703,7 +702,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
                                        // Added here to clear the previous OTP Timeout Timer running in the backgound before resend
                                        ClearVerifyOTPTimer();
                                        this.txtBankingErrorMsg.Text = "";
-                                       this.txtBankingErrorMsg.SetTextColor(Android.Graphics.Color.ParseColor("#333333"));
+                                       this.txtBankingErrorMsg.SetTextColor(global::Android.Graphics.Color.ParseColor("#333333"));
                                        this.btnBankingOTPOk.Enabled = true;
                                        this.btnBankingOTPCancel.Enabled = true;
 
@@ -712,7 +711,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
                                        // ends.
                                        InitiateVerifyOTPTimer();
                                        this.btnBankingResend.Enabled = false;
-                                       btnBankingResend.SetText(Android.Text.Html.FromHtml("Click on <b><font color='#333333'>\"<u>Resend</u>\"</font></b>"), TextView.BufferType.Spannable);
+                                       btnBankingResend.SetText(global::Android.Text.Html.FromHtml("Click on <b><font color='#333333'>\"<u>Resend</u>\"</font></b>"), TextView.BufferType.Spannable);
 
                                    }
                      );
@@ -750,18 +749,18 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
             // turn.
             if (this.txtRedeemFirstName != null && this.txtRedeemFirstName.IsFocused)
             {
-                Android.Views.InputMethods.InputMethodManager imm = (Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
-                imm.HideSoftInputFromWindow(this.txtRedeemFirstName.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
+                global::Android.Views.InputMethods.InputMethodManager imm = (global::Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
+                imm.HideSoftInputFromWindow(this.txtRedeemFirstName.WindowToken, global::Android.Views.InputMethods.HideSoftInputFlags.None);
             }
             if (this.txtRedeemLastName != null && this.txtRedeemLastName.IsFocused)
             {
-                Android.Views.InputMethods.InputMethodManager imm = (Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
-                imm.HideSoftInputFromWindow(this.txtRedeemLastName.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
+                global::Android.Views.InputMethods.InputMethodManager imm = (global::Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
+                imm.HideSoftInputFromWindow(this.txtRedeemLastName.WindowToken, global::Android.Views.InputMethods.HideSoftInputFlags.None);
             }
             if (this.txtRedeemMobileNumber != null && this.txtRedeemMobileNumber.IsFocused)
             {
-                Android.Views.InputMethods.InputMethodManager imm = (Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
-                imm.HideSoftInputFromWindow(this.txtRedeemMobileNumber.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
+                global::Android.Views.InputMethods.InputMethodManager imm = (global::Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
+                imm.HideSoftInputFromWindow(this.txtRedeemMobileNumber.WindowToken, global::Android.Views.InputMethods.HideSoftInputFlags.None);
             }
             // Hiding the keyboard can bring the system bars back, so full-screen mode is applied
             // again.
@@ -772,8 +771,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
         {
             if (this.edtBankingOTPCode != null && this.edtBankingOTPCode.IsFocused)
             {
-                Android.Views.InputMethods.InputMethodManager imm = (Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
-                imm.HideSoftInputFromWindow(this.edtBankingOTPCode.WindowToken, Android.Views.InputMethods.HideSoftInputFlags.None);
+                global::Android.Views.InputMethods.InputMethodManager imm = (global::Android.Views.InputMethods.InputMethodManager)mActivity.GetSystemService(Context.InputMethodService);
+                imm.HideSoftInputFromWindow(this.edtBankingOTPCode.WindowToken, global::Android.Views.InputMethods.HideSoftInputFlags.None);
             }
             ImmersiveMode();
         }

@@ -97,7 +97,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 			base.OnStart();
 			// Records this screen as the current cashier section so the activity knows which
 			// banking view is showing.
-			GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.STATE_REDEEM_CHEQUE_VIEW;
+			GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.REDEEM_CHEQUE;
 			ImmersiveMode();
 			((LobbyView)Activity).UpdateNavigationHeader("CHEQUE", "", "");
 		}

@@ -11,21 +11,16 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using Android.Text;
-using Android.Text.Util;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Binding.Droid.BindingContext;
 
 using Newtonsoft.Json;
-using Velvolor.Android.Services.Network;
 using MonoRummy.Messenger;
-using Velvolor.Android.Messenger;
-using MonoRummy.Services.Factory;
 using MonoRummy.ViewModels.Cashier;
 using MonoRummy.Model;
 using MonoRummy.Global;
 using MonoRummy.Messanger;
 using MonoRummy.Model.Cashier;
-using MonoRummy.Messages;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 {
@@ -98,7 +93,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
         {
             base.OnCreateView(inflater, container, savedInstanceState);
 
-            vw = this.BindingInflate(MonoRummy.Droid.Resource.Layout.reedempoint_main, null);
+            vw = this.BindingInflate(Resource.Layout.reedempoint_main, null);
 
             if (vw != null)
             {
@@ -141,7 +136,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
             {
                 // Records that the cashier flow is now on the redeem main screen. Other screens
                 // can read bankingCurrentSection to know where the player is.
-                GlobalApp.Current.CashierModel.bankingCurrentSection = MonoRummy.Model.Cashier.BankingState.RedeemMainScreen;
+                GlobalApp.Current.CashierModel.bankingCurrentSection = MonoRummy.Model.Cashier.BankingState.REDEEM_HOME;
             }
             (this.Activity as LobbyView).UpdateNavigationHeader("REDEEM", "", "");
 
@@ -199,38 +194,38 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
         {
             currentBillingEntity = billingEntity;
 
-            txtRedeemMsg = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtRedeemMsg);
-            erRedeemAnotherAmount = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.erRedeemAnotherAmount);
+            txtRedeemMsg = vw.FindViewById<TextView>(Resource.Id.txtRedeemMsg);
+            erRedeemAnotherAmount = vw.FindViewById<TextView>(Resource.Id.erRedeemAnotherAmount);
 
-            imgReedemAvatar = vw.FindViewById<ImageView>(MonoRummy.Droid.Resource.Id.imgReedemAvatar);
-            lblReedemWelcome = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemWelcome);
-            lblReedemUserName = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemUserName);
+            imgReedemAvatar = vw.FindViewById<ImageView>(Resource.Id.imgReedemAvatar);
+            lblReedemWelcome = vw.FindViewById<TextView>(Resource.Id.lblReedemWelcome);
+            lblReedemUserName = vw.FindViewById<TextView>(Resource.Id.lblReedemUserName);
 
-            lblReedemAccountBal = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemAccountBal);
-            lblReedemAccountBalSep = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemAccountBalSep);
-            txtReedemAccountBal = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtReedemAccountBal);
+            lblReedemAccountBal = vw.FindViewById<TextView>(Resource.Id.lblReedemAccountBal);
+            lblReedemAccountBalSep = vw.FindViewById<TextView>(Resource.Id.lblReedemAccountBalSep);
+            txtReedemAccountBal = vw.FindViewById<TextView>(Resource.Id.txtReedemAccountBal);
 
-            lblReedemAccountRCB = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemAccountRCB);
-            lblReedemAccountRCBSep = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemAccountRCBSep);
-            txtReedemAccountRCB = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtReedemAccountRCB);
+            lblReedemAccountRCB = vw.FindViewById<TextView>(Resource.Id.lblReedemAccountRCB);
+            lblReedemAccountRCBSep = vw.FindViewById<TextView>(Resource.Id.lblReedemAccountRCBSep);
+            txtReedemAccountRCB = vw.FindViewById<TextView>(Resource.Id.txtReedemAccountRCB);
 
-            lblReedemAccountTotal = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemAccountTotal);
-            lblReedemAccountTotalSep = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.lblReedemAccountTotalSep);
-            txtReedemAccountTotal = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtReedemAccountTotal);
+            lblReedemAccountTotal = vw.FindViewById<TextView>(Resource.Id.lblReedemAccountTotal);
+            lblReedemAccountTotalSep = vw.FindViewById<TextView>(Resource.Id.lblReedemAccountTotalSep);
+            txtReedemAccountTotal = vw.FindViewById<TextView>(Resource.Id.txtReedemAccountTotal);
 
-            txtRedeemAnotherAmount = vw.FindViewById<EditText>(MonoRummy.Droid.Resource.Id.txtRedeemAnotherAmount);
-            erRedeemAnotherAmount = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.erRedeemAnotherAmount);
-            txtRedeemMsg = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtRedeemMsg);
-            txtRedeemPolicy = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtRedeemPolicy);
+            txtRedeemAnotherAmount = vw.FindViewById<EditText>(Resource.Id.txtRedeemAnotherAmount);
+            erRedeemAnotherAmount = vw.FindViewById<TextView>(Resource.Id.erRedeemAnotherAmount);
+            txtRedeemMsg = vw.FindViewById<TextView>(Resource.Id.txtRedeemMsg);
+            txtRedeemPolicy = vw.FindViewById<TextView>(Resource.Id.txtRedeemPolicy);
 
-            txtRedeemOnline = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtRedeemOnline);
-            rlRedeemOnline = vw.FindViewById<RelativeLayout>(MonoRummy.Droid.Resource.Id.rlRedeemOnline);
+            txtRedeemOnline = vw.FindViewById<TextView>(Resource.Id.txtRedeemOnline);
+            rlRedeemOnline = vw.FindViewById<RelativeLayout>(Resource.Id.rlRedeemOnline);
 
-            rlRedeemCheque = vw.FindViewById<RelativeLayout>(MonoRummy.Droid.Resource.Id.rlRedeemCheque);
-            rlRedeemViewHistory = vw.FindViewById<RelativeLayout>(MonoRummy.Droid.Resource.Id.rlRedeemViewHistory);
+            rlRedeemCheque = vw.FindViewById<RelativeLayout>(Resource.Id.rlRedeemCheque);
+            rlRedeemViewHistory = vw.FindViewById<RelativeLayout>(Resource.Id.rlRedeemViewHistory);
 
-            txtRedeemCheque = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtRedeemCheque);
-            txtRedeemViewHistory = vw.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtRedeemViewHistory);
+            txtRedeemCheque = vw.FindViewById<TextView>(Resource.Id.txtRedeemCheque);
+            txtRedeemViewHistory = vw.FindViewById<TextView>(Resource.Id.txtRedeemViewHistory);
 
             txtRedeemPolicy.Click += txtRedeemPolicy_Click;
 
@@ -406,19 +401,19 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
             LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
             // The layout is inflated with a null root, so its own root layout parameters are
             // dropped. They are replaced here with match-parent values.
-            View convertView = mActivity.LayoutInflater.Inflate(MonoRummy.Droid.Resource.Layout.redeemterms_main, null);
+            View convertView = mActivity.LayoutInflater.Inflate(Resource.Layout.redeemterms_main, null);
             convertView.LayoutParameters = layout;
 
             (mActivity as LobbyView).FullPopUpHolder.AddView(convertView);
             (mActivity as LobbyView).FullPopUpHolder.Visibility = ViewStates.Visible;
 
-            txtTerms = convertView.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.txtTerms);
-            TextView btnTermsClose = convertView.FindViewById<TextView>(MonoRummy.Droid.Resource.Id.btnTermsClose);
+            txtTerms = convertView.FindViewById<TextView>(Resource.Id.txtTerms);
+            TextView btnTermsClose = convertView.FindViewById<TextView>(Resource.Id.btnTermsClose);
 
             btnTermsClose.Click += BtnTermClose_Click;
             txtTerms.Text = string.Empty;
 
-            pcTerms = convertView.FindViewById<ProgressBar>(MonoRummy.Droid.Resource.Id.pcLoadTerms);
+            pcTerms = convertView.FindViewById<ProgressBar>(Resource.Id.pcLoadTerms);
 
             txtTerms.SetTypeface(typefaceAvanti, TypefaceStyle.Normal);
             btnTermsClose.SetTypeface(typefacePaddington, TypefaceStyle.Bold);

@@ -12,7 +12,6 @@ using MonoRummy;
 
 using MonoRummy.Global;
 
-using MonoRummy.Helper;
 
 using MonoRummy.Messanger;
 
@@ -24,11 +23,9 @@ using MonoRummy.ViewModels.Cashier;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.Views;
 
-using MvvmCross.Droid.Shared.Attributes;
 using MvvmCross.Platform;
 using Velvolor.Android.Adapters;
 
-using Velvolor.Android.Controls.Views;
 
 using System;
 using System.Text;
@@ -120,7 +117,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 
             // Records in the shared cashier model that the banking flow is now on the redeem
             // status screen.
-            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.RedeemStatus;
+            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.REDEEM_STATUS;
             ImmersiveMode();
         }
         /// <summary>

@@ -9,9 +9,6 @@ using MonoRummy.ViewModels.Cashier;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
-using MvvmCross.Localization;
-using VelvoLor.Android.Views.Dialogs;
-using VelvoLor.Android.Views.Fragments.LobbyFragments.Communication;
 using static Android.Views.View;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
@@ -83,7 +80,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
             base.OnStart();
             (Activity as LobbyView).UpdateNavigationHeader("SCRATCH CARD", "", "");
             // Records the cashier section so the lobby knows which banking screen is active.
-            GlobalApp.Current.CashierModel.bankingCurrentSection = MonoRummy.Model.Cashier.BankingState.ScratchCardConfirmFragment;
+            GlobalApp.Current.CashierModel.bankingCurrentSection = MonoRummy.Model.Cashier.BankingState.SCRATCH_CARD_CONFIRM;
             ImmersiveMode();
         }
 

@@ -12,9 +12,6 @@ using MonoRummy.ViewModels.Cashier;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
-using MvvmCross.Localization;
-using VelvoLor.Android.Views.Dialogs;
-using VelvoLor.Android.Views.Fragments.LobbyFragments.Communication;
 using Newtonsoft.Json;
 using static Android.Views.View;
 
@@ -76,7 +73,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
             (Activity as LobbyView).UpdateNavigationHeader("SCRATCH CARD", "", "");
             // Unlike the confirm screen, this screen guards against a missing cashier model.
             if (GlobalApp.Current.CashierModel != null)
-                GlobalApp.Current.CashierModel.bankingCurrentSection = MonoRummy.Model.Cashier.BankingState.ScratchCardFragment;
+                GlobalApp.Current.CashierModel.bankingCurrentSection = MonoRummy.Model.Cashier.BankingState.SCRATCH_CARD_HOME;
             // base.OnStart is called a second time here, after the section is recorded.
             base.OnStart();
             ImmersiveMode();

@@ -3,7 +3,6 @@ using System.Globalization;
 using Android.Graphics;
 using Android.OS;
 using Android.Text;
-using Android.Text.Format;
 using Android.Views;
 using Android.Widget;
 using MonoRummy.Global;
@@ -11,9 +10,6 @@ using MonoRummy.ViewModels.Cashier;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
-using MvvmCross.Localization;
-using VelvoLor.Android.Views.Dialogs;
-using VelvoLor.Android.Views.Fragments.LobbyFragments.Communication;
 using static Android.Views.View;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
