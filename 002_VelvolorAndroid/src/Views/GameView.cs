@@ -938,7 +938,7 @@ namespace Velvolor.Android.Views
             var currentGame = this.GetCurrentGameFragment(obj.roomName);
             if (currentGame != null)
             {
-                currentGame.ShowSplitOptionsPopUp(obj.timer, obj.splitAmount, obj.RequesterRematchAllowed);
+                currentGame.ShowSplitOptionsPopUp(obj.timer, (int)obj.splitAmount, obj.RequesterRematchAllowed);
             }
         }
 

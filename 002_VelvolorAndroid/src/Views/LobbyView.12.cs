@@ -70,7 +70,7 @@ namespace Velvolor.Android.Views
                             // stay over the tournament lobby.
                             this.OnShowLoader(new LobbyLoaderMessage(this, false, ""));
 
-                            LinearLayout llnavigationheader = this.FindViewById<LinearLayout>(Resource.Id.llnavigationheader);
+                            LinearLayout llnavigationheader = this.FindViewById<LinearLayout>(Resource.Id.ll_navigationheader);
                             LinearLayout ll_lobbyheader = FindViewById<LinearLayout>(Resource.Id.ll_lobbyheader);
 
                             // This already runs on the UI thread, so the inner call only queues
@@ -112,7 +112,7 @@ namespace Velvolor.Android.Views
                         sfsObject.Add(string.Empty);
                         sfsObject.Add("Lobby");
                         sfsObject.Add("TOURNEY");
-                        smartfoxService.SendSfsRequest("game.joinRoom", sfsObject);
+                        smartfoxService.SendSfsRequest("game.joinRoom", sfsObject, null, null);
                     }
                 }
             }

@@ -250,8 +250,8 @@ namespace Velvolor.Android.Views
                         return;
                     }
                     OnShowLoader(new LobbyLoaderMessage(this, false, ""));
-                    var llnavigationheader = FindViewById<LinearLayout>(Resource.Id.LlnavigationHeaders);
-                    var ll_lobbyheader = FindViewById<LinearLayout>(Resource.Id.LlLobbyHeaders);
+                    var llnavigationheader = FindViewById<LinearLayout>(Resource.Id.ll_navigationheader);
+                    var ll_lobbyheader = FindViewById<LinearLayout>(Resource.Id.ll_lobbyheader);
                     // Clearing SelectedChipType and highlighting only the tourney tab keeps
                     // ValidateChipsForRoomJoin from matching either the FREEROLL or REAL branch
                     // while tourneys are shown.

@@ -32,6 +32,7 @@ using Object = Java.Lang.Object;
 using StringBuilder = System.Text.StringBuilder;
 using HockeyApp;
 using Velvolor.Android.Views.Fragments;
+using Velvolor.Android.Views.Fragments.LobbyFragments.MTT;
 
 namespace Velvolor.Android.Views
 {

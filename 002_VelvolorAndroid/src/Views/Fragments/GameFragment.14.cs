@@ -18,6 +18,7 @@ using Android.Media;
 using MvvmCross.Droid.Support.V4;
 using Android.Content.PM;
 using System.Timers;
+using MonoRummy.Global;
 using static MonoRummy.Global.GlobalApp;
 using Android.Views.Animations;
 using Square.Picasso;
@@ -75,7 +76,7 @@ namespace Velvolor.Android.Views.Fragments
                     if ((GameFragmentViewModel.IsPointValueGame && IsValueCard(GameFragmentViewModel.SelectedStr)) || IsCutJoker(value))
                     {
                         App.Logger.WriteToFile("BtnCardAction_Click", button.Text + " joker card discard alert");
-                        ShowAlertBox("INFO", AlertType.CONFIRM, "You are about to discard Joker", action: "DISCARD");
+                        ShowAlertBox("INFO", AlertType.CONFIRM, "You are about to discard Joker", IsFor: "DISCARD");
                         return;
                     }                
                     
@@ -83,7 +84,7 @@ namespace Velvolor.Android.Views.Fragments
                     // is no longer tracked once a discard goes out.
                     this.GameFragmentViewModel.PickedCardStr = string.Empty;
                     this.GameFragmentViewModel.CardToBeDiscard = this.GameFragmentViewModel.SelectedCard;
-                    this.GameFragmentViewModel.MyTurnAction = (int)GlobalApp.DealActions.DISCARD;
+                    this.GameFragmentViewModel.MyTurnAction = (int)GameFragmentViewModel.UserActions.CARD_DISCARD;
                     if (this.GameFragmentViewModel.SelectedCard != null)
                         this.GameFragmentViewModel.SendAction(GameFragmentViewModel.SelectedCard.card, "btn action click DISCARD selected card not null");
                     else
@@ -537,16 +538,16 @@ namespace Velvolor.Android.Views.Fragments
                         // penalty, and START warns of the full hand only once cards have been
                         // dealt.
                         if (this.GameFragmentViewModel.GameState == "MELD")
-                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Max Points Penalty will be deducted on leaving . Continue to leave seat ?", action: "ROOMEXIT");
+                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Max Points Penalty will be deducted on leaving . Continue to leave seat ?", IsFor: "ROOMEXIT");
                         else if (this.GameFragmentViewModel.GameState == "START")
                         {
                             if (this.GameFragmentViewModel.IsPlayerGotHandCards)
-                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Your Full hand will be deducted on leaving. Continue to leave seat ?", action: "ROOMEXIT");
+                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Your Full hand will be deducted on leaving. Continue to leave seat ?", IsFor: "ROOMEXIT");
                             else
-                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Are you sure you want to exit currently joined room?", action: "ROOMEXIT");
+                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Are you sure you want to exit currently joined room?", IsFor: "ROOMEXIT");
                         }
                         else
-                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Are you sure you want to exit currently joined room?", action: "ROOMEXIT");
+                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Are you sure you want to exit currently joined room?", IsFor: "ROOMEXIT");
                     }
                     return;
                 }
@@ -556,7 +557,7 @@ namespace Velvolor.Android.Views.Fragments
                     // for "game" to suit these rooms.
                     if (this.GameFragmentViewModel.GameRoomData.GameType.ToUpper() == "DEALSRUMMY" || GameFragmentViewModel.GameRoomData.GameType.ToUpper() == "101" || GameFragmentViewModel.GameRoomData.GameType.ToUpper() == "201" || GameFragmentViewModel.GameRoomData.GameType.ToUpper() == "BESTOFTHREE")
                     {
-                        ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "If you exit room you will be eliminated from the tourney. Are you sure you want to exit?".Replace("tourney", "game"), action: "ROOMEXIT");
+                        ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "If you exit room you will be eliminated from the tourney. Are you sure you want to exit?".Replace("tourney", "game"), IsFor: "ROOMEXIT");
                     }
                     else
                     {
@@ -565,7 +566,7 @@ namespace Velvolor.Android.Views.Fragments
                         var _roundText = view.FindViewById<TextView>(Resource.Id.textView_level);
                         if (txt_arrangecardmsg != null && txt_arrangecardmsg.Visibility == ViewStates.Visible)
                         {
-                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Tourney in Progress. Waiting for all tables to finish current level. Exit ?", action: "ROOMEXIT");
+                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Tourney in Progress. Waiting for all tables to finish current level. Exit ?", IsFor: "ROOMEXIT");
                         }
                         else if (!string.IsNullOrEmpty(_roundText.Text))
                         {
@@ -573,16 +574,16 @@ namespace Velvolor.Android.Views.Fragments
                             // spacing of that text can vary.
                             if ((_roundText.Text == "1/1" || _roundText.Text == "1 / 1") && this.GameFragmentViewModel.GameState == "START")
                             {
-                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Tourney in Progress. You will be taken to lobby. Exit ?", action: "ROOMEXIT");
+                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "Tourney in Progress. You will be taken to lobby. Exit ?", IsFor: "ROOMEXIT");
                             }
                             else
                             {
-                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "If you exit room you will be eliminated from the tourney.Are you sure you want to exit?", action: "ROOMEXIT");
+                                ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "If you exit room you will be eliminated from the tourney.Are you sure you want to exit?", IsFor: "ROOMEXIT");
                             }
                         }
                         else
                         {
-                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "If you exit room you will be eliminated from the tourney.Are you sure you want to exit?", action: "ROOMEXIT");
+                            ShowAlertBox("EXIT ROOM", AlertType.CONFIRM, "If you exit room you will be eliminated from the tourney.Are you sure you want to exit?", IsFor: "ROOMEXIT");
                         }
                         return;
                     }

@@ -274,15 +274,15 @@ namespace Velvolor.Android.Views.Fragments
             GameFragmentViewModel.PapluCard._face._value = GameFragmentViewModel.JokerCard._face._value + 1;
 
             // Overrides the minus-one result, so the card below a 2 is the ace.
-            if (GameFragmentViewModel.JokerCard._face._value == (int)MonoRummy.Face._2)
+            if (GameFragmentViewModel.JokerCard._face._value == MonoRummy.Constants.CardMapper.FaceMap["2"])
             {
-                GameFragmentViewModel.NichluCard._face._value = (int)MonoRummy.Face._A;
+                GameFragmentViewModel.NichluCard._face._value = MonoRummy.Constants.CardMapper.FaceMap["1"];
             }
             // Overrides the plus-one result, so the card above an ace is the 2. Both checks
             // compare the joker itself, not the computed cards, so their order does not matter.
-            if (GameFragmentViewModel.JokerCard._face._value == (int)MonoRummy.Face._A)
+            if (GameFragmentViewModel.JokerCard._face._value == MonoRummy.Constants.CardMapper.FaceMap["1"])
             {
-                GameFragmentViewModel.PapluCard._face._value = (int)MonoRummy.Face._2;
+                GameFragmentViewModel.PapluCard._face._value = MonoRummy.Constants.CardMapper.FaceMap["2"];
             }
         }
     }

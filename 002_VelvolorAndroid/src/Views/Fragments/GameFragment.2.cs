@@ -223,7 +223,7 @@ namespace Velvolor.Android.Views.Fragments
 										}
 
 										string entyChiptypeText = string.Empty;
-										entyChiptypeText = entry.amt.ToString() + " " + Helpers.Utility.FirstCharToUpper(entryChipType);
+										entyChiptypeText = entry.amt.ToString() + " " + MonoRummy.Helpers.Utility.FirstCharToUpper(entryChipType);
 										txtBootAmt.Text = entyChiptypeText;
 									}
 

@@ -180,7 +180,7 @@ namespace Velvolor.Android.Views.Fragments
                                             // view, so fullDealLayout keeps its default layout
                                             // params.
                                             new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent).Gravity = GravityFlags.Center;
-                                            fullDealLayout.Orientation = Orientation.Vertical;
+                                            fullDealLayout.Orientation = global::Android.Widget.Orientation.Vertical;
 
                                             LinearLayout.LayoutParams flagparams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent)
                                             { Gravity = GravityFlags.Center };  //lp (layoutparams) Name already been used in this Screen.
@@ -588,7 +588,7 @@ namespace Velvolor.Android.Views.Fragments
             else if (btnAction.Text == "DROP" && !GameFragmentViewModel.IsCardPicked)
             {
                 source.Add("Click_Action", "DROP" + GameFragmentViewModel.IsCardPicked.ToString());
-                GameFragmentViewModel.MyTurnAction = (int)WAY.DROP;
+                GameFragmentViewModel.MyTurnAction = (int)GameFragmentViewModel.UserActions.DROP_CARD;
                 Card card = null;
                 GameFragmentViewModel.SendAction(card, "btn action click DROP");
                 btnAction.Visibility = ViewStates.Invisible;

@@ -314,7 +314,7 @@ namespace Velvolor.Android.Views.Fragments
                                 {
                                     try
                                     {
-                                        GameFragmentViewModel.MyTurnAction = (int)GameEnums.TurnActions.DISCARD;
+                                        GameFragmentViewModel.MyTurnAction = (int)GameFragmentViewModel.UserActions.CARD_DISCARD;
                                         GameFragmentViewModel.SendAction(obj.pickedCardEntity.pickedCard, "Onpicked card response");
                                         
                                         if (TurnTimer != null)

@@ -563,7 +563,6 @@ namespace Velvolor.Android.Views.Fragments
                                 break;
 
                             case ActionConstants.ACTION_DROP:
-                                break;
 
                             case ActionConstants.ACTION_DETERMINE_JOKER:
                                 // For the local player the whole hand area is cleared, and the

@@ -17,6 +17,7 @@ using MonoRummy.Helpers;
 using MvvmCross.Platform;
 using System.Timers;
 
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {

@@ -19,6 +19,7 @@ using MvvmCross.Droid.Support.V4;
 using Android.Content;
 using Fragment = Android.Support.V4.App.Fragment;
 using Velvolor.Android.Utility;
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {

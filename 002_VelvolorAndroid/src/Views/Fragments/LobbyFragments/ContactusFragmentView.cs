@@ -19,6 +19,7 @@ using Velvolor.Android.Utility;
 using static Android.Views.View;
 using Android.App;
 using Android.Net;
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {

@@ -15,6 +15,7 @@ using Android.Support.V7.Widget;
 using Android.Runtime;
 using MvvmCross.Plugins.Messenger;
 using MonoRummy.Global;
+using Android.Webkit;
 using Android.Content;
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {

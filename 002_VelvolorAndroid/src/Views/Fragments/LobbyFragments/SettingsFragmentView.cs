@@ -16,6 +16,7 @@ using Android.Widget;
 using Android.Runtime;
 using Android.Content;
 using MonoRummy.Global;
+using MvvmCross.Binding.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {

@@ -21,6 +21,7 @@ using Android.Support.V4.App;
 using Android.Support.V7.App;
 using System.Threading;
 using System.Text.RegularExpressions;
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 {
