@@ -18,27 +18,15 @@ using Android.Views;
 using Android.Webkit;
 using Android.Widget;
 using common;
-using common.CommonAttribute;
-using common.CommonConstant;
-using Java.Net;
 using MonoRummy;
 using MonoRummy.Converter;
 using MonoRummy.Global;
-using MonoRummy.Helper;
-using MonoRummy.Lobby;
-using MonoRummy.Service;
-using MonoRummy.SQLite;
-using MonoRummy.TournamentEntity;
-using MonoRummy.Tournaments;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.Platform;
-using MvvmCross.Platform.Droid.Platform;
-using Velvolor.Android.Tournament.TournamentViews.Fragments;
+using MonoRummy.Messenger;
+using MonoRummy.Messenger.Gameplay;
 
-using Velvolor.Technical;
-using MonoRummy.Loby;
-using static MonoRummy.Addon.Cache.StaticValues;
 
 #endregion
 
@@ -192,7 +180,7 @@ namespace Velvolor.Android.Views.Fragments
                                             // view, so fullDealLayout keeps its default layout
                                             // params.
                                             new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent).Gravity = GravityFlags.Center;
-                                            fullDealLayout.Orientation = Orientation.Vertical;
+                                            fullDealLayout.Orientation = global::Android.Widget.Orientation.Vertical;
 
                                             LinearLayout.LayoutParams flagparams = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.WrapContent, LinearLayout.LayoutParams.WrapContent)
                                             { Gravity = GravityFlags.Center };  //lp (layoutparams) Name already been used in this Screen.
@@ -600,7 +588,7 @@ namespace Velvolor.Android.Views.Fragments
             else if (btnAction.Text == "DROP" && !GameFragmentViewModel.IsCardPicked)
             {
                 source.Add("Click_Action", "DROP" + GameFragmentViewModel.IsCardPicked.ToString());
-                GameFragmentViewModel.MyTurnAction = (int)WAY.DROP;
+                GameFragmentViewModel.MyTurnAction = (int)GameFragmentViewModel.UserActions.DROP_CARD;
                 Card card = null;
                 GameFragmentViewModel.SendAction(card, "btn action click DROP");
                 btnAction.Visibility = ViewStates.Invisible;

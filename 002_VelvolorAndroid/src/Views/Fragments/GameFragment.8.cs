@@ -13,17 +13,15 @@ using Android.Views.Animations;
 using Android.Widget;
 using Java.Lang;
 using MonoRummy;
-using MonoRummy.Cards;
 using MonoRummy.Global;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Droid.Support.V4;
 using Newtonsoft.Json;
-using Velvolor.Android.Class;
 using common;
 using Android.Text;
 
 using Com.Appsflyer;
-using Org.Json;
+using MonoRummy.Messenger.Gameplay;
 
 namespace Velvolor.Android.Views.Fragments
 {
@@ -565,7 +563,6 @@ namespace Velvolor.Android.Views.Fragments
                                 break;
 
                             case ActionConstants.ACTION_DROP:
-                                break;
 
                             case ActionConstants.ACTION_DETERMINE_JOKER:
                                 // For the local player the whole hand area is cleared, and the

@@ -14,10 +14,10 @@ using MonoRummy.Global;
 using MonoRummy.Messenger;
 using rummy;
 using MonoRummy.Helpers;
-using org.json.me;
 using MvvmCross.Platform;
 using System.Timers;
 
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {

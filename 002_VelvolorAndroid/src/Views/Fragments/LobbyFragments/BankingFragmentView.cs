@@ -8,11 +8,8 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
-using Cirrious.CrossCore;
-using Cirrious.CrossCore.Core;
 using MonoRummy;
 using MonoRummy.Global;
-using MonoRummy.Helper;
 using MonoRummy.Messanger;
 using MonoRummy.Messenger;
 using MonoRummy.Model.Cashier;
@@ -22,6 +19,7 @@ using MvvmCross.Droid.Support.V4;
 using Android.Content;
 using Fragment = Android.Support.V4.App.Fragment;
 using Velvolor.Android.Utility;
+using MvvmCross.Binding.Droid.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {
@@ -108,7 +106,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
         {
             // The cashier section is reset to Base on every start, so returning to this screen
             // does not reopen a sub-section.
-            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.Base;
+            GlobalApp.Current.CashierModel.bankingCurrentSection = BankingState.BANKING_HOME;
             ((LobbyView)Activity).UpdateNavigationHeader("CASHIER", "", "");
             base.OnStart();
         }

@@ -7,17 +7,16 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using MonoRummy;
-using MonoRummy.Animations;
 using MonoRummy.Messanger;
 using MonoRummy.Helpers;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Plugins.Messenger;
 using Android.Widget;
-using Android.Support.V4.Graphics.Drawable;
 using Android.Runtime;
 using Android.Content;
 using MonoRummy.Global;
+using MvvmCross.Binding.BindingContext;
 
 namespace Velvolor.Android.Views.Fragments.LobbyFragments
 {
