@@ -35,6 +35,7 @@ namespace Device
         private static readonly TimeSpan Bound = TimeSpan.FromSeconds(10);
         private static Phone current;
         private readonly List<string> events = new List<string>();
+        private bool stopTold;
         private TextWriter log;
         private TextWriter oldOut;
         private TextWriter oldError;
@@ -225,10 +226,10 @@ namespace Device
 
         private void OnShown(string kind, string text) { Add(kind + ": " + text); }
 
+        /// <summary>Told after what led to it (a crash is reported once the app's own handlers ran).</summary>
         private void OnKilled()
         {
             Running = false;
-            Add("the app has stopped");
         }
 
         private void OnSms(string to, string text) { Add("sms: to " + to + ": " + text); }
@@ -316,6 +317,11 @@ namespace Device
                     output.AppendLine(e);
                 events.Clear();
             }
+            if (!Running && Server != null && !stopTold)
+            {
+                stopTold = true;
+                output.AppendLine("the app has stopped");
+            }
             return output.ToString();
         }
 
@@ -328,7 +334,7 @@ namespace Device
             OnUiOrFail(() =>
             {
                 View view = Find(Top(), id);
-                IMenuItem item = view == null && onMenuItem != null && ActivityThread.Dialogs.Count == 0 ? MenuItems().FirstOrDefault(i => Name(i.ItemId) == id) : null;
+                IMenuItem item = view == null && onMenuItem != null && ActivityThread.Dialogs.Count == 0 ? MenuItems().FirstOrDefault(i => MenuName(i) == id) : null;
                 try
                 {
                     if (view != null && !view.Enabled)
@@ -389,6 +395,12 @@ namespace Device
                 if (item.IsVisible)
                     yield return item;
             }
+        }
+
+        /// <summary>A menu item is named by its id, or by its title when it has none.</summary>
+        private static string MenuName(IMenuItem item)
+        {
+            return (item.ItemId == 0 ? null : Name(item.ItemId)) ?? item.TitleFormatted?.ToString();
         }
 
         private static View Find(View view, string id)
@@ -476,9 +488,9 @@ namespace Device
                 var line = new StringBuilder(new string(' ', depth * 2)).Append(name ?? "-").Append(' ').Append(view.GetType().Name);
                 if (view is TextView t)
                 {
-                    line.Append(" \"").Append(text).Append('"');
+                    line.Append(" \"").Append(OneLine(text)).Append('"');
                     if (string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(t.Hint))
-                        line.Append(" hint \"").Append(t.Hint).Append('"');
+                        line.Append(" hint \"").Append(OneLine(t.Hint)).Append('"');
                 }
                 if (view is CompoundButton c)
                     line.Append(c.Checked ? " [x]" : " [ ]");
@@ -491,6 +503,11 @@ namespace Device
                 foreach (View child in Shown(group))
                     Dump(child, shown ? depth + 1 : depth, output);
             }
+        }
+
+        private static string OneLine(string text)
+        {
+            return text.Replace("\r", "").Replace("\n", "\\n");
         }
 
         private void OnUiOrFail(Action action)

@@ -194,11 +194,14 @@ namespace Android.OS
         public Looper Looper { get; }
 
         public bool Post(Action action) { return Looper.Enqueue(action, 0, this, action); }
-        public bool Post(IRunnable r) { return Looper.Enqueue(r.Run, 0, this, r); }
+        /// <summary>A null runnable posts a message that does nothing, as on Android.</summary>
+        public bool Post(IRunnable r) { return Looper.Enqueue(Body(r), 0, this, r); }
         public bool PostDelayed(Action action, long delayMillis) { return Looper.Enqueue(action, delayMillis, this, action); }
-        public bool PostDelayed(IRunnable r, long delayMillis) { return Looper.Enqueue(r.Run, delayMillis, this, r); }
+        public bool PostDelayed(IRunnable r, long delayMillis) { return Looper.Enqueue(Body(r), delayMillis, this, r); }
         public void RemoveCallbacks(Action action) { Looper.Remove(this, action); }
         public void RemoveCallbacks(IRunnable r) { Looper.Remove(this, r); }
         public void RemoveCallbacksAndMessages(Java.Lang.Object token) { Looper.Remove(this, token); }
+
+        private static Action Body(IRunnable r) { return r == null ? () => { } : r.Run; }
     }
 }
