@@ -118,16 +118,18 @@ namespace MvvmCross.Droid.Views
         }
     }
 
-    /// <summary>Runs main-thread actions on the UI thread (at once when already on it); masked exceptions are traced.</summary>
+    /// <summary>Runs main-thread actions on the UI thread of the app's process (at once when already on it); masked exceptions are traced.</summary>
     internal sealed class MvxAndroidViewDispatcher : IMvxViewDispatcher
     {
+        private readonly Looper looper = Looper.MainLooper;
+
         public bool RequestMainThreadAction(Action action, bool maskExceptions = true)
         {
             Action run = maskExceptions ? () => Masked(action) : action;
-            if (Looper.MainLooper.IsCurrentThread)
+            if (looper.IsCurrentThread)
                 run();
             else
-                new Handler(Looper.MainLooper).Post(run);
+                new Handler(looper).Post(run);
             return true;
         }
 

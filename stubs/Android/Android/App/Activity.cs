@@ -40,6 +40,7 @@ namespace Android.App
         private Window window;
         private bool resultSent;
         private bool hasFocus;
+        private readonly Looper looper = Looper.MainLooper;
 
         public Activity()
         {
@@ -73,13 +74,13 @@ namespace Android.App
         public virtual void SetContentView(int layoutResID) { Window.SetContentView(layoutResID); }
         public virtual void SetContentView(View view) { Window.SetContentView(view); }
 
-        /// <summary>Runs at once on the UI thread, else as a message to it.</summary>
+        /// <summary>Runs at once on the UI thread, else as a message to it (the UI thread of this activity's process).</summary>
         public void RunOnUiThread(Action action)
         {
-            if (Looper.MainLooper.IsCurrentThread)
+            if (looper.IsCurrentThread)
                 action();
             else
-                new Handler(Looper.MainLooper).Post(action);
+                new Handler(looper).Post(action);
         }
 
         public void RunOnUiThread(IRunnable action) { RunOnUiThread(action.Run); }
