@@ -488,7 +488,8 @@ namespace Device
                 var line = new StringBuilder(new string(' ', depth * 2)).Append(name ?? "-").Append(' ').Append(view.GetType().Name);
                 if (view is TextView t)
                 {
-                    line.Append(" \"").Append(OneLine(text)).Append('"');
+                    bool secret = (t.InputType & Android.Text.InputTypes.TextVariationPassword) != 0;
+                    line.Append(" \"").Append(secret ? new string('•', text.Length) : OneLine(text)).Append('"');
                     if (string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(t.Hint))
                         line.Append(" hint \"").Append(OneLine(t.Hint)).Append('"');
                 }

@@ -355,7 +355,7 @@ namespace Android.Support.V4.App
             if (f.State < Fragment.Created && target >= Fragment.Created)
             {
                 f.Activity = host;
-                f.OnAttach(host);
+                f.OnAttach((Context)host);
                 f.OnCreate(null);
                 f.State = Fragment.Created;
             }

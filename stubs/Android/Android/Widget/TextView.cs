@@ -105,6 +105,8 @@ namespace Android.Widget
             if (value != null)
                 text = XmlAttributeSet.ResolveText(Context, value);
             Hint = XmlAttributeSet.ResolveText(Context, attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "hint"));
+            if (attrs.GetAttributeValue(XmlAttributeSet.AndroidNs, "inputType")?.Contains("Password") == true)
+                InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
         }
 
         private EventWatcher Events
