@@ -34,6 +34,11 @@ namespace Device
                 i++;
             }
             TextWriter screen = Console.Out;
+            if (script != null && !File.Exists(script))
+            {
+                Console.Error.WriteLine("no script " + script);
+                return 2;
+            }
             TextReader input = script == null ? Console.In : new StreamReader(script);
             using (Phone phone = Phone.Start(options))
             {
