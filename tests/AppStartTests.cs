@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Text;
-using Device;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -12,51 +9,24 @@ namespace Tests
     [Collection("App")]
     public class AppStartTests : IDisposable
     {
-        private static readonly TimeSpan Bound = TimeSpan.FromSeconds(30);
-        private readonly string data = Path.Combine(Path.GetTempPath(), "app-start-" + Guid.NewGuid().ToString("N"));
-        private Phone phone;
+        private AppSession app;
 
         public void Dispose()
         {
-            phone?.Dispose();
-            Directory.Delete(data, true);
+            app?.Dispose();
         }
 
         private void Start(string latestVersion = null, string minSupported = null)
         {
-            Directory.CreateDirectory(data);
-            string seed = null;
-            if (latestVersion != null)
-            {
-                JObject store = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-                store["versions"] = new JArray(new JObject { ["app"] = "", ["version"] = latestVersion, ["minSupported"] = minSupported, ["link"] = "downloads/app.apk", ["releaseNote"] = "New tables." });
-                seed = Path.Combine(data, "seed.json");
-                File.WriteAllText(seed, store.ToString());
-            }
-            phone = Phone.Start(new Phone.Options { Data = data, Seed = seed });
-        }
-
-        /// <summary>Looks at the screen until it shows the text; all that was seen on failure.</summary>
-        private string Until(string text)
-        {
-            var seen = new StringBuilder();
-            DateTime end = DateTime.UtcNow + Bound;
-            while (DateTime.UtcNow < end)
-            {
-                string screen = phone.Run("screen");
-                seen.Append(screen);
-                if (screen.Contains(text))
-                    return screen;
-                seen.Append(phone.Run("wait 250"));
-            }
-            throw new Xunit.Sdk.XunitException("The screen never showed " + text + ":\n" + seen);
+            app = new AppSession(latestVersion == null ? null : store =>
+                store["versions"] = new JArray(new JObject { ["app"] = "", ["version"] = latestVersion, ["minSupported"] = minSupported, ["link"] = "downloads/app.apk", ["releaseNote"] = "New tables." }));
         }
 
         [Fact]
         public void LaunchEndsOnTheLoginScreen()
         {
             Start();
-            string login = Until("LoginView");
+            string login = app.Until("LoginView");
             Assert.Contains("et_name EditText", login);
             Assert.Contains("et_pass EditText", login);
             Assert.Contains("btnlogin Button", login);
@@ -66,20 +36,20 @@ namespace Tests
         public void NewerVersionOffersTheUpdateAndRemindLaterGoesOn()
         {
             Start("M1.2.0", "M1.0.0");
-            string dialog = Until("dialog over SplashView");
+            string dialog = app.Until("dialog over SplashView");
             Assert.Contains("Newer version of this app is available", dialog);
             Assert.Contains("button2 Button \"Remind Later\"", dialog);
-            phone.Run("tap button2");
-            Assert.Contains("btnlogin Button", Until("LoginView"));
+            app.Run("tap button2");
+            Assert.Contains("btnlogin Button", app.Until("LoginView"));
         }
 
         [Fact]
         public void UnsupportedVersionsExitEndsTheApp()
         {
             Start("M1.2.0", "M1.1.0");
-            Assert.Contains("button2 Button \"Exit\"", Until("dialog over SplashView"));
-            Assert.Contains("the app has stopped", phone.Run("tap button2"));
-            Assert.StartsWith("home screen", phone.Run("screen"));
+            Assert.Contains("button2 Button \"Exit\"", app.Until("dialog over SplashView"));
+            Assert.Contains("the app has stopped", app.Run("tap button2"));
+            Assert.StartsWith("home screen", app.Run("screen"));
         }
     }
 }

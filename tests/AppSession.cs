@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Text;
+using Device;
+using Newtonsoft.Json.Linq;
+
+namespace Tests
+{
+    /// <summary>One run of the app on the stand-in phone, driven as its user drives it: typed
+    /// commands in, the screen out. Every wait is bounded.</summary>
+    public sealed class AppSession : IDisposable
+    {
+        public static readonly TimeSpan Bound = TimeSpan.FromSeconds(30);
+        private readonly bool ownData;
+
+        /// <summary>seed: changes to the game server's seed; data: a folder kept between runs.</summary>
+        public AppSession(Action<JObject> seed = null, string location = null, string data = null)
+        {
+            ownData = data == null;
+            Data = data ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Data);
+            string seedFile = null;
+            if (seed != null)
+            {
+                JObject store = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+                seed(store);
+                seedFile = Path.Combine(Data, "seed.json");
+                File.WriteAllText(seedFile, store.ToString());
+            }
+            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location });
+        }
+
+        public string Data { get; }
+        public Phone Phone { get; }
+
+        public string Run(string command)
+        {
+            return Phone.Run(command);
+        }
+
+        /// <summary>Looks at the screen until it shows the text; fails with all that was seen.</summary>
+        public string Until(string text)
+        {
+            return Until(screen => screen.Contains(text), text);
+        }
+
+        public string Until(Func<string, bool> shows, string what)
+        {
+            var seen = new StringBuilder();
+            DateTime end = DateTime.UtcNow + Bound;
+            while (DateTime.UtcNow < end)
+            {
+                string screen = Run("screen");
+                seen.Append(screen);
+                if (shows(screen))
+                    return screen;
+                seen.Append(Run("wait 250"));
+            }
+            throw new Xunit.Sdk.XunitException("The screen never showed " + what + ":\n" + seen);
+        }
+
+        /// <summary>From the launch, logs the player in and waits for the lobby.</summary>
+        public string LogIn(string user, string password)
+        {
+            Until("btnlogin Button");
+            Run("type et_name " + user);
+            Run("type et_pass " + password);
+            Run("tap btnlogin");
+            return Until("LobbyView");
+        }
+
+        public void Dispose()
+        {
+            Phone.Dispose();
+            if (ownData)
+                Directory.Delete(Data, true);
+        }
+    }
+}
