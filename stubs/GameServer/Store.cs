@@ -207,6 +207,11 @@ namespace GameServers
         public List<int> Prizes = new List<int>();
         public string PrizeChipType = "PRACTICE";
         public int TurnTime = 30;
+        /// <summary>Players registered before the server started (their entry paid then); in a
+        /// finished tourney, in the order of their ranks.</summary>
+        public List<string> Entrants = new List<string>();
+        /// <summary>The tourney ended before the server started.</summary>
+        public bool Finished;
     }
 
     public class EntryOption

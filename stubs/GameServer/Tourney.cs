@@ -37,6 +37,15 @@ namespace GameServers
             Config = config;
             Lobby = zone.AddRoom("TourneyLobby", false, 500, config.ConfigId);
             Lobby.Tourney = this;
+            foreach (var player in config.Entrants.Select(zone.Store.FindPlayer).Where(p => p != null))
+                entrants.Add(new Entrant { Player = player, Paid = config.Entries.FirstOrDefault() ?? new EntryOption(), Chips = config.StartChips,
+                    Rank = config.Finished ? entrants.Count + 1 : 0 });
+            if (config.Finished)
+            {
+                status = "Completed";
+                EndTime = At(0);
+                return;
+            }
             status = config.RegisterAfter > 0 ? "Announced" : "Registering";
             if (config.RegisterAfter > 0)
                 zone.Clock.After(config.RegisterAfter, () => SetStatus("Registering"));
@@ -227,7 +236,7 @@ namespace GameServers
             var reg = Data(null, null);
             reg.PutBool("reg", IsRegistered(session.Player));
             var st = Data(null, null);
-            st.PutBool("reg", IsRegistered(session.Player));
+            st.PutBool("reg", status == "Registering");
             st.PutUtfString("status", status);
             session.Ext(Cmd.MTTSTATUS, st, Lobby);
             session.Ext(Cmd.MTTACCOUNT, reg, Lobby);
