@@ -13,11 +13,13 @@ namespace Sfs2X.Core
         public BaseEvent(string type, Dictionary<string, object> args)
         {
             Type = type;
-            Params = args ?? new Dictionary<string, object>();
+            Params = new System.Collections.Hashtable(args ?? new Dictionary<string, object>());
         }
 
         public string Type { get; }
-        public Dictionary<string, object> Params { get; }
+
+        /// <summary>As in SmartFox, a key the event doesn't carry reads as null.</summary>
+        public System.Collections.IDictionary Params { get; }
     }
 
     public class SFSEvent : BaseEvent

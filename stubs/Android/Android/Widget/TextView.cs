@@ -274,10 +274,23 @@ namespace Android.Widget
                     return;
                 isChecked = value;
                 OnCheckedChanged();
-                listener?.OnCheckedChanged(this, value);
-                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                // As on Android, a change made while the listeners are told of one is not told again.
+                if (broadcasting)
+                    return;
+                broadcasting = true;
+                try
+                {
+                    listener?.OnCheckedChanged(this, value);
+                    CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                }
+                finally
+                {
+                    broadcasting = false;
+                }
             }
         }
+
+        private bool broadcasting;
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
