@@ -351,7 +351,7 @@ namespace Device
             DeviceException failed = null;
             OnUiOrFail(() =>
             {
-                View view = Find(Top(), id);
+                View view = FindNamed(Top(), id);
                 IMenuItem item = view == null && onMenuItem != null && ActivityThread.Dialogs.Count == 0 ? MenuItems().FirstOrDefault(i => MenuName(i) == id) : null;
                 try
                 {
@@ -419,6 +419,36 @@ namespace Device
         private static string MenuName(IMenuItem item)
         {
             return (item.ItemId == 0 ? null : Name(item.ItemId)) ?? item.TitleFormatted?.ToString();
+        }
+
+        /// <summary>A view by id name; one without an id as ID/N: the Nth (from 0) of the views the
+        /// screen lists under the view ID.</summary>
+        private static View FindNamed(View top, string id)
+        {
+            int slash = id.LastIndexOf('/');
+            if (slash <= 0 || !int.TryParse(id.Substring(slash + 1), out int n))
+                return Find(top, id);
+            var under = new List<View>();
+            Listed(Find(top, id.Substring(0, slash)), under);
+            return n >= 0 && n < under.Count ? under[n] : null;
+        }
+
+        private static void Listed(View view, List<View> into)
+        {
+            foreach (View child in view is ViewGroup group ? Shown(group) : Enumerable.Empty<View>())
+            {
+                if (child.Visibility != ViewStates.Visible)
+                    continue;
+                if (IsListed(child))
+                    into.Add(child);
+                Listed(child, into);
+            }
+        }
+
+        /// <summary>The screen lists a view with an id or text, and every check box.</summary>
+        private static bool IsListed(View view)
+        {
+            return (view.Id != View.NoId && Name(view.Id) != null) || !string.IsNullOrEmpty((view as TextView)?.Text) || view is CompoundButton;
         }
 
         private static View Find(View view, string id)
@@ -500,7 +530,7 @@ namespace Device
                 return;
             string name = view.Id == View.NoId ? null : Name(view.Id);
             string text = (view as TextView)?.Text;
-            bool shown = name != null || !string.IsNullOrEmpty(text) || view is CompoundButton;
+            bool shown = IsListed(view);
             if (shown)
             {
                 var line = new StringBuilder(new string(' ', depth * 2)).Append(name ?? "-").Append(' ').Append(view.GetType().Name);
