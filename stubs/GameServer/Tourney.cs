@@ -111,12 +111,18 @@ namespace GameServers
                 foreach (var o in options)
                     list.Add(Class("mtt.EntryChip", c =>
                     {
-                        c.PutUtfString("type", o.Type);
+                        c.PutUtfString("type", AppChip(o.Type));
                         c.PutInt("amt", o.Amount);
                         c.PutInt("initAmt", initAmt);
                     }));
                 f.PutSFSArray("entryChips", list);
             });
+        }
+
+        /// <summary>The app's name of a chip type in an EntryChip: practice chips are "dummy".</summary>
+        private static string AppChip(string type)
+        {
+            return string.Equals(type, "PRACTICE", StringComparison.OrdinalIgnoreCase) ? "dummy" : type;
         }
 
         private SFSObject Data(string key, SFSObject value)
@@ -287,6 +293,7 @@ namespace GameServers
                 {
                     entrants.Remove(e);
                     player.Add(e.Paid.Type, e.Paid.Amount);
+                    zone.SendAccount(session, null, null);
                     msg = "You are unregistered from " + Config.Name + ".";
                     code = 201;
                     reg = false;
@@ -300,7 +307,7 @@ namespace GameServers
                 msg = "The tourney is full.";
             else
             {
-                var option = Config.Entries.FirstOrDefault(o => string.Equals(o.Type, type, StringComparison.OrdinalIgnoreCase)) ?? Config.Entries.FirstOrDefault() ?? new EntryOption();
+                var option = Config.Entries.FirstOrDefault(o => string.Equals(AppChip(o.Type), type, StringComparison.OrdinalIgnoreCase)) ?? Config.Entries.FirstOrDefault() ?? new EntryOption();
                 if (player.Balance(option.Type) < option.Amount)
                     msg = "You do not have enough chips to register.";
                 else
