@@ -1232,6 +1232,8 @@ namespace Velvolor.Android.Views
         {
             Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnDestroy");
             UnregisterMessages();
+            // A login screen that is gone (a link opens a new one) no longer answers the login.
+            _LoginViewModel.CloseLoginViewModel.Execute(null);
             base.OnDestroy();
         }
 
