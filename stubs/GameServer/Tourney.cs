@@ -292,7 +292,7 @@ namespace GameServers
                 else
                 {
                     entrants.Remove(e);
-                    player.Add(e.Paid.Type, e.Paid.Amount);
+                    Pay(player, e.Paid.Type, -e.Paid.Amount);
                     zone.SendAccount(session, null, null);
                     msg = "You are unregistered from " + Config.Name + ".";
                     code = 201;
@@ -308,7 +308,7 @@ namespace GameServers
             else
             {
                 var option = Config.Entries.FirstOrDefault(o => string.Equals(AppChip(o.Type), type, StringComparison.OrdinalIgnoreCase)) ?? Config.Entries.FirstOrDefault() ?? new EntryOption();
-                if (player.Balance(option.Type) < option.Amount)
+                if (Holds(player, option.Type) < option.Amount)
                     msg = "You do not have enough chips to register.";
                 else
                 {
@@ -328,9 +328,32 @@ namespace GameServers
             Refresh();
         }
 
+        private static readonly string[] ChipTypes = { "PRACTICE", "DUMMY", "REAL", "VIP", "FREEROLL" };
+
+        /// <summary>What the player holds of an entry's type: chips, or else claimed tickets of that name.</summary>
+        private double Holds(Player player, string type)
+        {
+            if (ChipTypes.Contains((type ?? "").ToUpper()))
+                return player.Balance(type);
+            return zone.Store.Tickets.Where(t => t.PlayerId == player.Id && t.Name == type && t.Claimed).Sum(t => t.Count);
+        }
+
+        /// <summary>Takes an entry's amount (a negative one gives it back): chips, or tickets of that name.</summary>
+        private void Pay(Player player, string type, int amount)
+        {
+            if (ChipTypes.Contains((type ?? "").ToUpper()))
+            {
+                player.Add(type, -amount);
+                return;
+            }
+            var ticket = zone.Store.Tickets.FirstOrDefault(t => t.PlayerId == player.Id && t.Name == type && t.Claimed && (amount < 0 || t.Count >= amount));
+            if (ticket != null)
+                ticket.Count -= amount;
+        }
+
         private void Register(Player player, EntryOption option)
         {
-            player.Add(option.Type, -option.Amount);
+            Pay(player, option.Type, option.Amount);
             entrants.Add(new Entrant { Player = player, Paid = option, Chips = Config.StartChips });
         }
 
@@ -348,15 +371,15 @@ namespace GameServers
             if (entrants.Any(e => !e.Player.Robot))
                 while (entrants.Count < Config.MinPlayers)
                 {
-                    var robot = zone.Store.Players.FirstOrDefault(r => r.Robot && !IsRegistered(r) && Config.Entries.Any(o => r.Balance(o.Type) >= o.Amount));
+                    var robot = zone.Store.Players.FirstOrDefault(r => r.Robot && !IsRegistered(r) && Config.Entries.Any(o => Holds(r, o.Type) >= o.Amount));
                     if (robot == null)
                         break;
-                    Register(robot, Config.Entries.First(o => robot.Balance(o.Type) >= o.Amount));
+                    Register(robot, Config.Entries.First(o => Holds(robot, o.Type) >= o.Amount));
                 }
             if (entrants.Count < Config.MinPlayers)
             {
                 foreach (var e in entrants)
-                    e.Player.Add(e.Paid.Type, e.Paid.Amount);
+                    Pay(e.Player, e.Paid.Type, -e.Paid.Amount);
                 entrants.Clear();
                 SetStatus("Canceled");
                 return;
@@ -546,7 +569,7 @@ namespace GameServers
             var request = (p.GetSFSObject("RebuyPreRequest") as SFSObject)?.GetSFSObject("$F") as SFSObject;
             bool cancelled = request == null || request.GetBool("isCancelled");
             var response = Data(null, null);
-            if (cancelled || !RebuyAllowed(seat) || session.Player.Balance(Config.RebuyCost.Type) < Config.RebuyCost.Amount)
+            if (cancelled || !RebuyAllowed(seat) || Holds(session.Player, Config.RebuyCost.Type) < Config.RebuyCost.Amount)
             {
                 response.PutUtfString("msg", cancelled ? "Rebuy cancelled." : "Rebuy is not possible.");
                 response.PutBool("ret", false);
@@ -554,7 +577,7 @@ namespace GameServers
             }
             else
             {
-                session.Player.Add(Config.RebuyCost.Type, -Config.RebuyCost.Amount);
+                Pay(session.Player, Config.RebuyCost.Type, Config.RebuyCost.Amount);
                 e.Rebuys++;
                 e.RebuyOffered = false;
                 e.Rank = 0;
