@@ -153,7 +153,8 @@ namespace Velvolor.Android.Views
             messenger.Unsubscribe<OnAccountInfo>(OnAccountInfoToken);
             messenger.Unsubscribe<OnUserCount>(OnUserCountToken);
             messenger.Unsubscribe<UserRoomJoinedList>(OnUserJoinedListToken);
-            messenger.Unsubscribe<ShowTourneyLobbyFromGame>(showActiveTablesPopUpToken);
+            messenger.Unsubscribe<ShowTourneyLobbyFromGame>(ShowTourneyLobbyFromGameToken);
+            messenger.Unsubscribe<OnTourneyLobbyExit>(OnTourneyLobbyExitToken);
             messenger.Unsubscribe<OnRoomJoinAccountRequest>(OnRoomJoinAccountRequestToken);
             messenger.Unsubscribe<ShowAlertBox>(ShowAlertBoxToken);
             messenger.Unsubscribe<OnAccountApiResponse>(OnAccountApiResponseToken);

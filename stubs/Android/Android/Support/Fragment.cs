@@ -212,6 +212,7 @@ namespace Android.Support.V4.App
 
         public bool ExecutePendingTransactions()
         {
+            EnsureMainThread();
             if (executing)
                 return false;
             bool any = false;
@@ -239,12 +240,20 @@ namespace Android.Support.V4.App
         {
             if (now)
             {
+                EnsureMainThread();
                 Run(t);
                 return -1;
             }
             pending.Add(t);
             Post(() => ExecutePendingTransactions());
             return t.AddToStack ? backStack.Count + pending.Count - 1 : -1;
+        }
+
+        /// <summary>As on Android, transactions run now (and pops) only on the main thread.</summary>
+        private static void EnsureMainThread()
+        {
+            if (!Looper.MainLooper.IsCurrentThread)
+                throw new IllegalStateException("Must be called from main thread of fragment host");
         }
 
         private void Post(Action action)
