@@ -73,7 +73,16 @@ namespace Tests
         {
             Phone.Dispose();
             if (ownData)
-                Directory.Delete(Data, true);
+            {
+                // An ended app's timers may still be writing its log there.
+                try
+                {
+                    Directory.Delete(Data, true);
+                }
+                catch (IOException)
+                {
+                }
+            }
         }
     }
 }

@@ -1,0 +1,185 @@
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Tourneys on the phone: the list, a tourney's lobby, registering and withdrawing,
+    /// tickets, the tourney table. This build shows no tourney tab, so a tourney is opened as its
+    /// user opens one: by the tourney's link, after logging in.</summary>
+    [Collection("App")]
+    public class TourneyTests
+    {
+        private static string Link(int id)
+        {
+            return "open https://deeplink.example/ONELINK_ID?id=" + id + "&name=Tourney";
+        }
+
+        /// <summary>Logs in and opens the tourney's lobby by its link.</summary>
+        private static string OpenLobby(AppSession app, string user, string password, int id)
+        {
+            app.LogIn(user, password);
+            app.Run(Link(id));
+            return app.Until("btnTourneyRegister Button");
+        }
+
+        private static JObject Tourney(JObject seed, int id)
+        {
+            return seed["tourneys"].Cast<JObject>().First(t => (int)t["configId"] == id);
+        }
+
+        [Fact]
+        public void TourneyListShowsTheSeededTourneysAndTheWinnersOfAFinishedOne()
+        {
+            using (var app = new AppSession())
+            {
+                OpenLobby(app, "alice", "alice123", 501);
+                app.Run("tap imgbackbtn");
+                string list = app.Until("btnPlay Button \"RESULTS\"");
+                Assert.Contains("txtTourneyName TextView \"Practice Cup \"\n          txtTourneyEntreeFees TextView \"Entry : 100 \"", list);
+                Assert.Contains("txtTourneyUserCount TextView \" : 2 \"", list);
+                Assert.Contains("txttourneyjoin TextView \"JOIN\"", list);
+                Assert.Contains("txtTourneyName TextView \"Evening Rebuy \"", list);
+                Assert.Contains("txttourneyjoin TextView \"Late Reg.\"", list);
+                Assert.Contains("txtTourneyName TextView \"Morning Cup \"", list);
+                Assert.Contains("txttourneyjoin TextView \"ENDED\"", list);
+                Assert.Contains("txtTourneyStatus TextView \"Ended at\"", list);
+
+                app.Run("tap btnPlay");
+                string winners = app.Until("txtName TextView \"alice\"");
+                Assert.Contains("txtFlagShipTourneyName TextView \"Prize Summary\"", winners);
+                Assert.Contains("txtRank TextView \"1st\"\n        txtName TextView \"Robo_Bala\"\n        txtPrize TextView \"200\"", winners);
+                Assert.Contains("txtRank TextView \"2nd\"\n        txtName TextView \"alice\"\n        txtPrize TextView \"100\"", winners);
+            }
+        }
+
+        [Fact]
+        public void TourneyLobbyShowsInfoPrizesLevelsAndPlayersThenRanksAndTablesOnceRunning()
+        {
+            using (var app = new AppSession(seed => ((JArray)Tourney(seed, 501)["entrants"]).Add("Robo_Chitra")))
+            {
+                OpenLobby(app, "alice", "alice123", 501);
+                string info = app.Until("txtEntryFeeValue TextView \"# 100  Practice , # 1  Practice Cup Ticket \"");
+                Assert.Contains("lblsubscreen_header TextView \"REGISTRATION STARTED\"", info);
+                Assert.Contains("txtLateregValue TextView \"Allowed for 5 minutes\"", info);
+                app.Until("txtRegplayersValue TextView \"3\"");
+
+                app.Run("tap imgHeader4mtt");
+                string prizes = app.Until("tvcategory TextView \"Prize Structure\"");
+                Assert.Contains("tvPrizePool TextView \"400 PRACTICE\"", prizes);
+                Assert.Contains("txtRank TextView \"1st\"\n          txtAmount TextView \"300 PRACTICE\"", prizes);
+                Assert.Contains("txtRank TextView \"2nd\"\n          txtAmount TextView \"100 PRACTICE\"", prizes);
+
+                app.Run("tap imgHeader2mtt");
+                string players = app.Until("tvcategory TextView \"Player Registered\"");
+                Assert.Contains("txtName TextView \"Robo_Chitra\"", players);
+
+                app.Run("tap imgHeader1mtt");
+                string levels = app.Until("tvcategory TextView \"Point Threshold\"");
+                Assert.Contains("txtLevel TextView \"3\"\n        txtThreshold TextView \"0\"\n        txtMultiplier TextView \"4\"", levels);
+
+                app.Run(Link(502));
+                string running = app.Until("lblsubscreen_header TextView \"TOURNAMENT IN PROGRESS\"");
+                Assert.Contains("Evening Rebuy", running);
+                app.Run("tap imgHeader3mtt");
+                string ranks = app.Until("tvcategory TextView \"Current Ranking\"");
+                Assert.Contains("tvName TextView \"Robo_Esha\"", ranks);
+                Assert.Contains("tvName TextView \"Robo_Farid\"", ranks);
+                app.Run("tap imgHeader4mtt");
+                string tables = app.Until("tvcategory TextView \"Game Room List\"");
+                Assert.Contains("tvTablesValue TextView \"1\"", tables);
+                Assert.Contains("txtPlayers TextView \"2\"", tables);
+            }
+        }
+
+        [Fact]
+        public void RegisteringPaysTheEntryFeeAndWithdrawingGivesItBack()
+        {
+            using (var app = new AppSession())
+            {
+                OpenLobby(app, "alice", "alice123", 501);
+                app.Run("tap txtClose1");
+                app.Run("tap btnTourneyRegister");
+                app.Until("TextView \"100 Practice\"");
+                app.Run("check llEntryChipsHolder/0");
+                app.Run("tap llMttRegButton");
+                string registered = app.Until("txtCustomPopupMsg TextView \"You are registered for Practice Cup.\"");
+                Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);
+                app.Until("txtChipAmount TextView \"9900\"");
+
+                app.Run("tap btnAlertViewOk");
+                app.Run("tap btnTourneyRegister");
+                app.Until("txtCustomPopupMsg TextView \"Are you sure you  want to unregister ?\"");
+                app.Run("tap btnConfirmViewOk");
+                string withdrawn = app.Until("txtCustomPopupMsg TextView \"You are unregistered from Practice Cup.\"");
+                Assert.Contains("btnTourneyRegister Button \"REGISTER NOW\"", withdrawn);
+                app.Until("txtChipAmount TextView \"10000\"");
+            }
+        }
+
+        [Fact]
+        public void LateRegistrationInsideTheWindowSeatsThePlayer()
+        {
+            using (var app = new AppSession())
+            {
+                OpenLobby(app, "alice", "alice123", 502);
+                app.Until("btnTourneyRegister Button \"LATE REGISTRATION 00:5");
+                app.Run("tap btnTourneyRegister");
+                app.Until("TextView \"50 Practice\"");
+                app.Run("check llEntryChipsHolder/0");
+                app.Run("tap llMttRegButton");
+                app.Until("txtCustomPopupMsg TextView \"You are registered for Evening Rebuy.\"");
+                app.Until("btnTourneyRegister Button \"JOIN YOUR TABLE\"");
+                app.Until("txtChipAmount TextView \"9950\"");
+            }
+        }
+
+        [Fact]
+        public void RegisteringWithoutEnoughChipsShowsTheServersMessage()
+        {
+            using (var app = new AppSession())
+            {
+                OpenLobby(app, "carol", "carol123", 501);
+                app.Run("tap btnTourneyRegister");
+                app.Until("TextView \"100 Practice\"");
+                app.Run("check llEntryChipsHolder/0");
+                app.Run("tap llMttRegButton");
+                string refused = app.Until("txtCustomPopupMsg TextView \"You do not have enough chips to register.\"");
+                Assert.Contains("btnTourneyRegister Button \"REGISTER NOW\"", refused);
+                Assert.Contains("txtChipAmount TextView \"30\"", refused);
+            }
+        }
+
+        [Fact]
+        public void AClaimedTicketPaysTheEntry()
+        {
+            using (var app = new AppSession())
+            {
+                OpenLobby(app, "alice", "alice123", 501);
+                app.Run("tap txtClose1");
+                app.Run("tap btnTourneyRegister");
+                app.Until("TextView \"1 Practice Cup Ticket\"");
+                app.Run("check llEntryChipsHolder/2");
+                app.Run("tap llMttRegButton");
+                string registered = app.Until("txtCustomPopupMsg TextView \"You are registered for Practice Cup.\"");
+                Assert.Contains("txtChipAmount TextView \"10000\"", app.Run("screen"));
+                Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);
+            }
+        }
+
+        [Fact]
+        public void AnUnclaimedTicketPaysNoEntry()
+        {
+            using (var app = new AppSession())
+            {
+                OpenLobby(app, "alice", "alice123", 501);
+                app.Run("tap btnTourneyRegister");
+                app.Until("TextView \"1 Practice Cup Ticket\"");
+                app.Run("check llEntryChipsHolder/2");
+                app.Run("tap llMttRegButton");
+                app.Until("txtCustomPopupMsg TextView \"You do not have enough chips to register.\"");
+            }
+        }
+    }
+}
