@@ -554,7 +554,7 @@ namespace GameServers
             SendSeatInfo();
             var alive = Seats.Where(s => s.Occupied && !s.Out && (Tourney == null || s.Chips > 0)).ToList();
             bool over = Tourney != null ? Tourney.TableOver(this) : IsPool ? alive.Count < 2 : dealNo >= Config.Deals && alive.Select(s => s.Chips).Distinct().Count() == alive.Count;
-            if (over || alive.Count < 2)
+            if (over || (Tourney == null && alive.Count < 2))
             {
                 EndGame();
                 return;

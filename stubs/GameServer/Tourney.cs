@@ -438,6 +438,9 @@ namespace GameServers
             table.MaybeStart();
         }
 
+        /// <summary>Seconds the app gives the player to take a rebuy.</summary>
+        private const int RebuyCountDown = 15;
+
         public bool RebuyAllowed(Seat seat)
         {
             var e = EntrantOf(seat.Player);
@@ -462,7 +465,9 @@ namespace GameServers
                 if (RebuyAllowed(seat) && !seat.Player.Robot)
                 {
                     e.RebuyOffered = true;
-                    zone.Clock.After(20, () =>
+                    // The app counts the offer down in real seconds and cancels it at the end; this
+                    // is for a player who never answers.
+                    zone.Clock.After((RebuyCountDown + 5) / zone.Clock.Scale, () =>
                     {
                         if (e.RebuyOffered)
                         {
@@ -555,7 +560,7 @@ namespace GameServers
                     f.PutInt("addonLeft", 0);
                     f.PutInt("rebuyLeft", Math.Max(0, Config.MaxRebuys - e.Rebuys));
                     f.PutBool("isAddon", false);
-                    f.PutInt("countDown", 15);
+                    f.PutInt("countDown", RebuyCountDown);
                     f.PutInt("chipsToBeGranted", Config.RebuyChips);
                 });
                 var data = new SFSObject();
