@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LateRegistrationInsideTheWindowSeatsThePlayer()
+        public void LateRegistrationInsideTheWindowSeatsThePlayerWhoseCardTakesHerToTheTable()
         {
             using (var app = new AppSession())
             {
@@ -132,6 +132,14 @@ namespace Tests
                 app.Until("txtCustomPopupMsg TextView \"You are registered for Evening Rebuy.\"");
                 app.Until("btnTourneyRegister Button \"JOIN YOUR TABLE\"");
                 app.Until("txtChipAmount TextView \"9950\"");
+
+                // Its card among the player's tourneys plays: it takes her to her table.
+                app.Run("tap btnAlertViewOk");
+                app.Run("tap imgbackbtn");
+                string card = app.Until("txtTourneyStatus TextView \"Running from \"");
+                Assert.Contains("txtTourneyName TextView \"Evening Rebuy\"\n        txtTourneyPrize TextView \"200\"\n        txtTourneyStatus TextView \"Running from \"", card);
+                app.Run("tap btnPlay");
+                app.Until("txtplayername1 TextView \"alice\"");
             }
         }
 
@@ -179,6 +187,52 @@ namespace Tests
                 app.Run("check llEntryChipsHolder/2");
                 app.Run("tap llMttRegButton");
                 app.Until("txtCustomPopupMsg TextView \"You do not have enough chips to register.\"");
+            }
+        }
+
+        [Fact]
+        public void TheTourneyStartsSeatsThePlayerWhoPlaysADealAndTakesTheRebuyOffered()
+        {
+            // Game seconds pass 20 times faster: the tourney starts 30 s after the server.
+            using (var app = new AppSession(seed =>
+            {
+                JObject cup = Tourney(seed, 501);
+                cup["startAfter"] = 600;
+                cup["startChips"] = 50;
+            }, timeScale: 0.05))
+            {
+                OpenLobby(app, "alice", "alice123", 501);
+                app.Run("tap txtClose1");
+                app.Run("tap btnTourneyRegister");
+                app.Until("TextView \"100 Practice\"");
+                app.Run("check llEntryChipsHolder/0");
+                app.Run("tap llMttRegButton");
+                app.Until("txtChipAmount TextView \"9900\"");
+                app.Run("tap btnAlertViewOk");
+                app.Until("btnTourneyRegister Button \"JOIN YOUR TABLE\"");
+                app.Run("tap btnTourneyRegister");
+                string table = app.Until("txtplayername1 TextView \"alice\"");
+                Assert.Contains("txtplayermoney1 TextView \"50\"", table);
+
+                // She picks a card on each of her turns (the clock discards it) until a robot
+                // shows and she has lost her chips: the rebuy is offered.
+                string offer = null;
+                DateTime end = DateTime.UtcNow.AddMinutes(3);
+                while (offer == null && DateTime.UtcNow < end)
+                {
+                    string screen = app.Run("screen");
+                    if (screen.Contains("btnRegister Button \"Rebuy\""))
+                        offer = screen;
+                    else if (screen.Contains("txtGameStatus TextView \"PICK CARD\""))
+                        app.Run("tap imgdeckCard");
+                    app.Run("wait 250");
+                }
+                Assert.NotNull(offer);
+                Assert.Contains("txtplayermoney1 TextView \"0\"", offer);
+                Assert.Contains("txtChipstobeAdded TextView \"Chips to be added   -    300\"", offer);
+                app.Run("check RLEntryTypeChips/0");
+                app.Run("tap btnRegister");
+                app.Until("txtplayermoney1 TextView \"300\"");
             }
         }
     }

@@ -54,6 +54,9 @@ namespace Device
 
             /// <summary>The game server's seed file; null: the stand-in's own seed.json.</summary>
             public string Seed;
+
+            /// <summary>The game server's real seconds per game second (below 1 its clocks run faster).</summary>
+            public double TimeScale = 1;
         }
 
         public GameServer Server { get; private set; }
@@ -106,7 +109,7 @@ namespace Device
             ActivityThread.Shown += OnShown;
             ActivityThread.Killed += OnKilled;
 
-            Server = GameServer.Start(options.Seed);
+            Server = GameServer.Start(options.Seed, options.TimeScale);
             Server.SmsSent += OnSms;
             Server.MailSent += OnMail;
             InstallConfigurator(launcher.Assembly);
