@@ -1,8 +1,17 @@
 // Stand-in for Android's WebView: it keeps the page it is given (a URL or HTML data) and its
-// JavaScript interfaces, and tells its client that the page started and finished loading. No
-// page is fetched or run; a host may play a page's part through PageFinished and the interfaces.
+// JavaScript interfaces, and tells its client that the page started and finished loading. A URL
+// is not fetched. With JavaScript on, a page's script does only what the payment pages need: a
+// form the script submits is posted (HTTP, to this machine only) and the page answered is loaded;
+// a call NAME.METHOD('text') on a JavaScript interface runs its [JavascriptInterface]/[Export]
+// method on a background thread, as Android's JavaScript bridge does.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Android.Content;
 using Android.Graphics;
 using Android.Net.Http;
@@ -116,7 +125,78 @@ namespace Android.Webkit
                 client.OnPageStarted(this, url, null);
                 client.OnPageFinished(this, url);
                 PageFinished?.Invoke(this);
+                if (Settings.JavaScriptEnabled && data != null)
+                    RunScripts(url, data);
             });
+        }
+
+        /// <summary>Submits the forms the page's scripts submit and makes their calls on the interfaces.</summary>
+        private void RunScripts(string url, string html)
+        {
+            foreach (Match script in Regex.Matches(html, @"<script[^>]*>(.*?)</script>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+            {
+                string code = script.Groups[1].Value;
+                foreach (Match call in Regex.Matches(code, @"(\w+)\.(\w+)\('((?:[^'\\]|\\.)*)'\)"))
+                {
+                    Java.Lang.Object target;
+                    if (interfaces.TryGetValue(call.Groups[1].Value, out target))
+                        CallInterface(target, call.Groups[2].Value, Regex.Unescape(call.Groups[3].Value));
+                }
+                if (code.Contains(".submit()"))
+                {
+                    foreach (Match form in Regex.Matches(code, @"document\.(\w+)"))
+                        Submit(url, html, form.Groups[1].Value);
+                }
+            }
+        }
+
+        private static void CallInterface(Java.Lang.Object target, string name, string argument)
+        {
+            MethodInfo method = target.GetType().GetMethods().FirstOrDefault(m => m.GetParameters().Length == 1
+                && (m.GetCustomAttribute<Java.Interop.ExportAttribute>()?.Name ?? (m.IsDefined(typeof(JavascriptInterfaceAttribute)) ? m.Name : null)) == name);
+            if (method != null)
+                new Thread(() => method.Invoke(target, new object[] { argument })) { IsBackground = true, Name = "JavaBridge" }.Start();
+        }
+
+        /// <summary>Posts the named form's fields to its action and loads the page answered.</summary>
+        private void Submit(string url, string html, string formName)
+        {
+            Match form = Regex.Match(html, "<form[^>]*name=\"" + formName + "\"[^>]*>(.*?)</form>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+            string action = WebUtility.HtmlDecode(Regex.Match(form.Value, "action=\"([^\"]*)\"").Groups[1].Value);
+            if (!form.Success || !Uri.TryCreate(action, UriKind.Absolute, out Uri target))
+                return;
+            var fields = Regex.Matches(form.Groups[1].Value, "<input[^>]*name=\"([^\"]*)\"[^>]*value=\"([^\"]*)\"")
+                .Select(m => new KeyValuePair<string, string>(WebUtility.HtmlDecode(m.Groups[1].Value), WebUtility.HtmlDecode(m.Groups[2].Value))).ToList();
+            var handler = new Handler(Looper.MainLooper);
+            new Thread(() =>
+            {
+                string page = null, error = "Only this machine can be reached";
+                if (target.IsLoopback)
+                {
+                    try
+                    {
+                        using (var http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) })
+                        {
+                            HttpResponseMessage reply = http.PostAsync(target, new FormUrlEncodedContent(fields)).Result;
+                            page = reply.Content.ReadAsStringAsync().Result;
+                            error = reply.IsSuccessStatusCode ? null : "HTTP " + (int)reply.StatusCode;
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        error = e.GetBaseException().Message;
+                    }
+                }
+                handler.Post(() =>
+                {
+                    if (Url != url)
+                        return;
+                    if (error != null)
+                        client.OnReceivedError(this, ClientError.Unknown, error, action);
+                    else
+                        Load(action, page);
+                });
+            }) { IsBackground = true, Name = "WebView" }.Start();
         }
     }
 
