@@ -162,7 +162,8 @@ namespace Android.Support.V4.App
         private readonly FragmentActivity host;
         private readonly List<Fragment> added = new List<Fragment>();
         private readonly List<FragmentTransaction> backStack = new List<FragmentTransaction>();
-        private readonly List<FragmentTransaction> pending = new List<FragmentTransaction>();
+        /// <summary>Committed transactions and asked-for pops, run in the order they came.</summary>
+        private readonly List<Action> pending = new List<Action>();
         private readonly List<IOnBackStackChangedListener> listeners = new List<IOnBackStackChangedListener>();
         private int state;
         private bool executing;
@@ -183,8 +184,8 @@ namespace Android.Support.V4.App
         public void AddOnBackStackChangedListener(IOnBackStackChangedListener listener) { listeners.Add(listener); }
         public void RemoveOnBackStackChangedListener(IOnBackStackChangedListener listener) { listeners.Remove(listener); }
 
-        public void PopBackStack() { Post(() => PopBackStackImmediate()); }
-        public void PopBackStack(string name, int flags) { Post(() => PopBackStackImmediate(name, flags)); }
+        public void PopBackStack() { Later(() => PopBackStackImmediate()); }
+        public void PopBackStack(string name, int flags) { Later(() => PopBackStackImmediate(name, flags)); }
 
         public bool PopBackStackImmediate()
         {
@@ -220,9 +221,9 @@ namespace Android.Support.V4.App
             {
                 while (pending.Count > 0)
                 {
-                    FragmentTransaction t = pending[0];
+                    Action next = pending[0];
                     pending.RemoveAt(0);
-                    Run(t);
+                    next();
                     any = true;
                 }
             }
@@ -242,9 +243,14 @@ namespace Android.Support.V4.App
                 Run(t);
                 return -1;
             }
-            pending.Add(t);
-            Post(() => ExecutePendingTransactions());
+            Later(() => Run(t));
             return t.AddToStack ? backStack.Count + pending.Count - 1 : -1;
+        }
+
+        private void Later(Action action)
+        {
+            pending.Add(action);
+            Post(() => ExecutePendingTransactions());
         }
 
         private void Post(Action action)

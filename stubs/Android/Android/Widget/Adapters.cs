@@ -341,7 +341,16 @@ namespace Android.Widget
         {
         }
 
-        public ISpinnerAdapter Adapter { get { return (ISpinnerAdapter)RawAdapter; } set { RawAdapter = value; } }
+        /// <summary>A new adapter selects its first item at once (none when empty), as Android's spinner does.</summary>
+        public ISpinnerAdapter Adapter
+        {
+            get { return (ISpinnerAdapter)RawAdapter; }
+            set
+            {
+                RawAdapter = value;
+                selected = Count > 0 ? 0 : InvalidPosition;
+            }
+        }
 
         public override int SelectedItemPosition { get { return selected; } internal set { selected = value; } }
 

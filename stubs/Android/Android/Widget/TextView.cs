@@ -71,7 +71,7 @@ namespace Android.Widget
         public void SetText(ICharSequence value, BufferType type)
         {
             string s = value?.ToString() ?? "";
-            string filtered = Filter(s, 0, 0);
+            string filtered = Filter(s, "", 0, 0);
             if (filtered != s)
                 value = null;
             Replace(0, text.Length, filtered, value is ISpanned ? value : null);
@@ -119,11 +119,11 @@ namespace Android.Widget
             }
         }
 
-        private string Filter(string source, int dstart, int dend)
+        private string Filter(string source, string dest, int dstart, int dend)
         {
             foreach (IInputFilter f in filters)
             {
-                ICharSequence r = f.FilterFormatted(new Java.Lang.String(source), 0, source.Length, new SpannableString(text), dstart, dend);
+                ICharSequence r = f.FilterFormatted(new Java.Lang.String(source), 0, source.Length, new SpannableString(dest), dstart, dend);
                 if (r != null)
                     source = r.ToString();
             }
@@ -176,7 +176,7 @@ namespace Android.Widget
 
             public IEditable Replace(int st, int en, string text)
             {
-                owner.Replace(st, en, owner.Filter(text ?? "", st, en), null);
+                owner.Replace(st, en, owner.Filter(text ?? "", owner.text, st, en), null);
                 return this;
             }
 
