@@ -492,6 +492,8 @@ namespace Device
                     line.Append(" \"").Append(secret ? new string('•', text.Length) : OneLine(text)).Append('"');
                     if (string.IsNullOrEmpty(text) && !string.IsNullOrEmpty(t.Hint))
                         line.Append(" hint \"").Append(OneLine(t.Hint)).Append('"');
+                    if (t is EditText e && !string.IsNullOrEmpty(e.Error))
+                        line.Append(" error \"").Append(OneLine(e.Error)).Append('"');
                 }
                 if (view is CompoundButton c)
                     line.Append(c.Checked ? " [x]" : " [ ]");
