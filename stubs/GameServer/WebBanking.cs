@@ -185,7 +185,7 @@ namespace GameServers
             return new
             {
                 error = "", firstname = profile.FirstName, lastname = profile.LastName, email = p.Email, gender = profile.Gender, dob = profile.Dob,
-                mobile = p.Mobile, alternate_number = profile.AlternateNumber, pan_number = profile.Pan, pan_verification = profile.PanVerified ? "1" : "0",
+                mobile = p.Mobile, alternate_number = profile.AlternateNumber, pan_number = profile.Pan, pan_verification = profile.PanVerified ? "0" : "1",
                 callfrom = profile.CallFrom, callto = profile.CallTo, address = profile.Address, city = profile.City, pincode = profile.Pincode,
                 state = StateName(profile.StateId), state_list = Store.States.Select(s => new { state_id = s.Id, state_name = s.Name }).ToList(),
                 country = profile.Country, preferred_number = profile.PreferredNumber,

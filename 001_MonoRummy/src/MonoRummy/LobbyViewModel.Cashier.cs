@@ -658,7 +658,7 @@ namespace MonoRummy
 
         /// <summary>
         /// The gateway form for the payment chosen on the payment screen, which posts it
-        /// (GoToNewPaymentModeViewMessage).
+        /// (GoToNewPaymentModeViewMessage), or the card screen's.
         /// </summary>
         private void SendPaymentRequest(string requestUrl, List<KeyValuePair<string, string>> contentKeyValues, string cardtype, string payment_mode, string walletType, CashierApiState state)
         {
@@ -668,7 +668,20 @@ namespace MonoRummy
                 GetServerAccessToken();
             };
             SendCashierRequest(contentKeyValues, expired, (service, token, form) => service.GetPaymentMehtod(token, requestUrl, form),
-                reply => OnPaymentReply(reply, expired, () => _messenger.Publish(new GoToNewPaymentModeViewMessage(this))));
+                reply => OnPaymentReply(reply, expired, () =>
+                {
+                    // A card for a later purchase is taken on the card screen (GoToCardPaymentScreenMessage).
+                    if (state == CashierApiState.PAYMENT_METHOD_REQUEST && (payment_mode == "credit_card" || payment_mode == "debit_card"))
+                    {
+                        PG.CardType cardType;
+                        Enum.TryParse(cardtype == "master" ? "MasterCard" : cardtype, true, out cardType);
+                        _messenger.Publish(new GoToCardPaymentScreenMessage(this, payment_mode == "debit_card" ? "DebitCard" : "CreditCard", PaymentSDK.PayU, cardType));
+                    }
+                    else
+                    {
+                        _messenger.Publish(new GoToNewPaymentModeViewMessage(this));
+                    }
+                }));
         }
 
         /// <summary>

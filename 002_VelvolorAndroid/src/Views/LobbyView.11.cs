@@ -248,8 +248,8 @@ namespace Velvolor.Android.Views
         {
             App.Logger.WriteToFile(GlobalApp.LogTags.CASHIER.ToString(), "OnGoToPaymentMethodScreen");
             currentFragment = "Cashier";
-            PaymentMethodsFragmentView paymentMethodsFragmentView;
-            paymentMethodsFragmentView = (PaymentMethodsFragmentView)presenter.GetFragment("PaymentMethodsFragmentView");
+            PaymentMethodsFragmentViewNew paymentMethodsFragmentView;
+            paymentMethodsFragmentView = (PaymentMethodsFragmentViewNew)presenter.GetFragment("PaymentMethodsFragmentViewNew");
             if (paymentMethodsFragmentView != null && paymentMethodsFragmentView.IsVisible == true)
             {
                 presenter.ShowFragment(paymentMethodsFragmentView, true);
@@ -384,8 +384,8 @@ namespace Velvolor.Android.Views
             // shown. Back from the result then skips the payment form. This must run before the
             // lookup, because the lookup checks what is still visible after the removal.
             presenter.RemoveLastFragment();
-            TransactionResponseFragmentView transactionResponseFragmentView;
-            transactionResponseFragmentView = (TransactionResponseFragmentView)presenter.GetFragment("TransactionResponseFragmentView");
+            NewTransactionResponseFragmentView transactionResponseFragmentView;
+            transactionResponseFragmentView = (NewTransactionResponseFragmentView)presenter.GetFragment("NewTransactionResponseFragmentView");
             if (transactionResponseFragmentView != null && transactionResponseFragmentView.IsVisible == true)
             {
                 presenter.ShowFragment(transactionResponseFragmentView, true);

@@ -374,7 +374,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
                     if (context != null)
                     {
-                        ((context as LobbyView)).OnGoToTransactionResponse(new GoToTransactionResponseMessage(context, pgResponse));
+                        // The page's script calls in on the JavaScript bridge's thread; the screens change on the UI thread.
+                        ((context as LobbyView)).RunOnUiThread(() => ((context as LobbyView)).OnGoToTransactionResponse(new GoToTransactionResponseMessage(context, pgResponse)));
                     }
 
                     checkAgain = false;
