@@ -333,8 +333,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                         txtMobileNo.SetTextColor(Color.ParseColor("#40FFFFFF"));
                         txtMobileNo.SetBackgroundResource(Resource.Drawable.boxidebcmw53_shape);
                     }
-                    (mActivity as LobbyView).OnBankingAlertMessage(bankingAlert);
                     (mActivity as LobbyView).ClearPopup();
+                    (mActivity as LobbyView).OnBankingAlertMessage(bankingAlert);
                 }
 
                 (mActivity as LobbyView).OnShowLoader(new LobbyLoaderMessage(this, false, ""));
