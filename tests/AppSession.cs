@@ -33,9 +33,14 @@ namespace Tests
         public string Data { get; }
         public Phone Phone { get; }
 
+        /// <summary>All the phone has answered so far (screens, toasts, SMS...).</summary>
+        public StringBuilder Transcript { get; } = new StringBuilder();
+
         public string Run(string command)
         {
-            return Phone.Run(command);
+            string answer = Phone.Run(command);
+            Transcript.Append(answer);
+            return answer;
         }
 
         /// <summary>Looks at the screen until it shows the text; fails with all that was seen.</summary>
@@ -72,8 +77,18 @@ namespace Tests
         public void Dispose()
         {
             Phone.Dispose();
-            if (ownData)
-                Directory.Delete(Data, true);
+            // The app's threads may still be writing its log for a moment after the phone is off.
+            for (int attempt = 0; ownData && Directory.Exists(Data); attempt++)
+            {
+                try
+                {
+                    Directory.Delete(Data, true);
+                }
+                catch (IOException) when (attempt < 20)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
         }
     }
 }

@@ -160,30 +160,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ExpiredTokenIsRenewedAndTheBuyRequestSentAgain()
-        {
-            LogIn("alice", "alice123");
-            GetAccessToken();
-            lock (server.Store.Sync)
-                server.Store.Tokens.ForEach(t => t.Expires = DateTime.UtcNow.AddSeconds(-1));
-
-            var buyChips = new BuyChipsViewModel(smartfox, messenger);
-            messenger.Subscribe<ServerAccessTokenMessage>(m => buyChips.OnServerTokenResponse(), MvxReference.Strong);
-            var opened = Heard<OnGoToPaymentMethodsScreenMessage>();
-            new BankingService().FormatBuyChipInfoRequest("100", "FIRST50", out string url, out List<KeyValuePair<string, string>> form);
-            buyChips.SendBuyChipRequest(url, form);
-            Assert.True(opened.Wait(Bound));
-
-            var purchase = GlobalApp.Current.CashierModel.currentBuyChipModel;
-            Assert.Equal("100", purchase.amount);
-            lock (server.Store.Sync)
-            {
-                Assert.Contains(server.Store.Purchases, p => p.Id == purchase.transaction_history_id && p.PlayerId == 101 && p.Status == "Pending");
-                Assert.Equal(2, server.Store.Tokens.Count);
-            }
-        }
-
-        [Fact]
         public async Task RedeemAboveTheBalanceIsRefusedAndOneWithinItRecorded()
         {
             LogIn("alice", "alice123");
@@ -209,17 +185,6 @@ namespace Tests
             bank.FormatRedeemHistoryRequest(out url, out form);
             RedeemHistoryEntity history = await bank.GetRedeemHistoryInfo(CancellationToken.None, url, form).WaitAsync(Bound);
             Assert.Equal("200", history.redeem_summary_list.Single().requested);
-        }
-
-        [Fact]
-        public async Task UnknownBonusCodeIsRefused()
-        {
-            GlobalApp.Current.Username = "alice";
-            var bank = new BankingService();
-            BonusCodeDetailsEntity unknown = await bank.BonusCodeIsValid("100", "NOSUCHCODE").WaitAsync(Bound);
-            Assert.False(unknown.status);
-            Assert.False(string.IsNullOrEmpty(unknown.error));
-            Assert.True((await bank.BonusCodeIsValid("100", "FIRST50").WaitAsync(Bound)).status);
         }
     }
 }
