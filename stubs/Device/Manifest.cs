@@ -1,5 +1,7 @@
 // Stand-in for the phone's package installer reading the app's AndroidManifest.xml: the package
-// name, version, application class and launcher activity it installs the app with.
+// name, version, application class and launcher activity it installs the app with, and the
+// activities that open links (a VIEW intent filter with a scheme, host and path prefix).
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -19,6 +21,15 @@ namespace Device
         /// <summary>The activity with the MAIN action and the LAUNCHER category.</summary>
         public string LauncherActivity { get; private set; }
 
+        /// <summary>The activities that open a link: (activity, scheme, host, path prefix).</summary>
+        public List<(string Activity, string Scheme, string Host, string PathPrefix)> Links { get; private set; }
+
+        /// <summary>The activity whose VIEW filter matches the link, or null.</summary>
+        public string LinkActivity(System.Uri link)
+        {
+            return Links.FirstOrDefault(l => l.Scheme == link.Scheme && l.Host == link.Host && link.AbsolutePath.StartsWith(l.PathPrefix ?? "")).Activity;
+        }
+
         public static Manifest Read(string path)
         {
             XElement root = XDocument.Load(path).Root;
@@ -33,6 +44,10 @@ namespace Device
                 VersionCode = (int?)root.Attribute(Android + "versionCode") ?? 0,
                 ApplicationClass = (string)application.Attribute(Android + "name"),
                 LauncherActivity = (string)launcher?.Attribute(Android + "name"),
+                Links = application.Elements("activity").SelectMany(a => a.Elements("intent-filter")
+                    .Where(f => f.Elements("action").Any(e => (string)e.Attribute(Android + "name") == "android.intent.action.VIEW"))
+                    .SelectMany(f => f.Elements("data")).Select(d => ((string)a.Attribute(Android + "name"), (string)d.Attribute(Android + "scheme"),
+                        (string)d.Attribute(Android + "host"), (string)d.Attribute(Android + "pathPrefix")))).ToList(),
             };
         }
     }

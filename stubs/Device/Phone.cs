@@ -294,6 +294,9 @@ namespace Device
                         ActivityThread.Back();
                         Settle();
                         break;
+                    case "open":
+                        Open(rest);
+                        break;
                     case "wait":
                         if (!int.TryParse(rest, out int ms) || ms < 0)
                             throw new DeviceException("usage: wait MS");
@@ -304,7 +307,7 @@ namespace Device
                         Dispose();
                         break;
                     default:
-                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, item LISTID N, back, wait MS, quit)");
+                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, item LISTID N, back, open URL, wait MS, quit)");
                 }
             }
             catch (DeviceException e)
@@ -323,6 +326,21 @@ namespace Device
                 output.AppendLine("the app has stopped");
             }
             return output.ToString();
+        }
+
+        /// <summary>A link the user taps (in a message or a browser): the app's activity whose VIEW
+        /// filter matches it opens with the link as its data.</summary>
+        private void Open(string url)
+        {
+            if (!Running)
+                throw new DeviceException("the app is not running");
+            if (!System.Uri.TryCreate(url, UriKind.Absolute, out System.Uri link))
+                throw new DeviceException("usage: open URL");
+            string name = Manifest.LinkActivity(link) ?? throw new DeviceException("no app opens " + url);
+            Type activity = FindType(name) ?? throw new DeviceException("no activity " + name);
+            OnUiOrFail(() => Application.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url))
+                .SetClass(Application.Context, activity).AddFlags(ActivityFlags.NewTask)));
+            Settle();
         }
 
         /// <summary>Finds the visible view (or options-menu item) by id name and acts on it on the UI thread, then lets the app settle.</summary>

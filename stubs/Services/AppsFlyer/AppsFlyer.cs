@@ -1,8 +1,11 @@
 // Stand-in for the AppsFlyer attribution SDK: it records the settings and events it is given and
-// sends nothing, so no conversion data ever reaches the listeners.
+// sends nothing. No install conversion data ever reaches the listeners; a link that opened an
+// activity (SendDeepLinkData) is told to the conversion listener registered next, as its
+// app-open attribution ("link").
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
+using Android.OS;
 
 namespace Com.Appsflyer
 {
@@ -47,9 +50,21 @@ namespace Com.Appsflyer
         public void SetGCMProjectNumber(Context context, string projectNumber) { }
         public void EnableUninstallTracking(string senderId) { }
         public void SetDebugLog(bool shouldEnable) { }
-        public void SendDeepLinkData(Activity activity) { }
+        private string openedLink;
+
+        public void SendDeepLinkData(Activity activity)
+        {
+            openedLink = activity.Intent?.Action == Intent.ActionView ? activity.Intent.Data?.ToString() : null;
+        }
+
         public void SendPushNotificationData(Activity activity) { }
-        public void RegisterConversionListener(Context context, IAppsFlyerConversionListener conversionDataListener) { }
+        public void RegisterConversionListener(Context context, IAppsFlyerConversionListener conversionDataListener)
+        {
+            string link = openedLink;
+            openedLink = null;
+            if (link != null && conversionDataListener != null)
+                new Handler(Looper.MainLooper).Post(() => conversionDataListener.OnAppOpenAttribution(new Dictionary<string, string> { ["link"] = link }));
+        }
         public void UpdateServerUninstallToken(Context context, string token) { UninstallToken = token; }
         public void SetAndroidIdData(string androidId) { AndroidId = androidId; }
         public void SetCustomerUserId(string id) { CustomerUserId = id; }
