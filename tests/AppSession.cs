@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Device;
@@ -13,8 +14,9 @@ namespace Tests
         public static readonly TimeSpan Bound = TimeSpan.FromSeconds(30);
         private readonly bool ownData;
 
-        /// <summary>seed: changes to the game server's seed; data: a folder kept between runs.</summary>
-        public AppSession(Action<JObject> seed = null, string location = null, string data = null)
+        /// <summary>seed: changes to the game server's seed; data: a folder kept between runs;
+        /// install: other apps' packages on the phone.</summary>
+        public AppSession(Action<JObject> seed = null, string location = null, string data = null, IEnumerable<string> install = null)
         {
             ownData = data == null;
             Data = data ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
@@ -27,7 +29,7 @@ namespace Tests
                 seedFile = Path.Combine(Data, "seed.json");
                 File.WriteAllText(seedFile, store.ToString());
             }
-            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location });
+            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location, Install = new List<string>(install ?? new string[0]) });
         }
 
         public string Data { get; }
@@ -73,7 +75,24 @@ namespace Tests
         {
             Phone.Dispose();
             if (ownData)
-                Directory.Delete(Data, true);
+                Delete(Data);
+        }
+
+        /// <summary>Deletes a data folder; an ended app process's threads may still be writing their last log lines.</summary>
+        public static void Delete(string folder)
+        {
+            for (int attempt = 1; ; attempt++)
+            {
+                try
+                {
+                    Directory.Delete(folder, true);
+                    return;
+                }
+                catch (IOException) when (attempt < 10)
+                {
+                    System.Threading.Thread.Sleep(200);
+                }
+            }
         }
     }
 }

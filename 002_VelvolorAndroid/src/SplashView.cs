@@ -118,7 +118,7 @@ namespace Velvolor.Android
 				if (packages.Any(a => a.PackageName == "com.talrodor.rummyapp"))
 				{
 					var userName = prefs.GetString("UserName", string.Empty);
-					var password = prefs.GetString("password", string.Empty);
+					var password = prefs.GetString("Password", string.Empty);
 					var ischecked = prefs.GetBoolean("RememberMe", false);
 					var timeStamp = prefs.GetString("TimeStamp", string.Empty);
 					App.Logger.WriteToFile (GlobalApp.LogTags.LIFECYCLE.ToString (), "com.talrodor.rummyapp found starts");
@@ -206,7 +206,7 @@ namespace Velvolor.Android
 		{
 
 			base.OnResume ();
-			RegisterReceiver (sharePrefrencesReciever, new IntentFilter("com.talrodor.rumyyapp"));
+			RegisterReceiver (sharePrefrencesReciever, new IntentFilter("com.talrodor.rummyapp.free"));
 			App.Logger.WriteToFile (GlobalApp.LogTags.LIFECYCLE.ToString (), "OnResume");
 		}
 		#endregion

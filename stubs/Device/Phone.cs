@@ -1,7 +1,8 @@
 // Stand-in for the phone the app runs on. It does the host's part: starts the game server
 // stand-in on loopback ports, installs the app (from its manifest) and the configurator companion
 // app, starts the app's process (its [Application] class, then the launcher activity). Then it
-// shows a person's view of the screen and passes on their taps and typing (Run).
+// shows a person's view of the screen and passes on their taps and typing (Run), and what the
+// phone receives from outside: a push, a link opened, another app's broadcast or call.
 //
 // One phone at a time per process: the Android runtime is process-wide. Each Start is a fresh app
 // process: ActivityThread.Reset() and MvxAndroidSetup.Reset(), and every lazily made singleton of
@@ -34,6 +35,7 @@ namespace Device
         /// <summary>A UI action that takes longer: the app isn't responding.</summary>
         private static readonly TimeSpan Bound = TimeSpan.FromSeconds(10);
         private static Phone current;
+        private static readonly ManualResetEventSlim dead = new ManualResetEventSlim();
         private readonly List<string> events = new List<string>();
         private bool stopTold;
         private TextWriter log;
@@ -54,6 +56,9 @@ namespace Device
 
             /// <summary>The game server's seed file; null: the stand-in's own seed.json.</summary>
             public string Seed;
+
+            /// <summary>Other apps' packages installed on the phone (each opens as another app).</summary>
+            public List<string> Install = new List<string>();
         }
 
         public GameServer Server { get; private set; }
@@ -103,6 +108,7 @@ namespace Device
             ActivityThread.VersionCode = Manifest.VersionCode;
             ActivityThread.DataDir = DataDir;
             ActivityThread.Location = ParseLocation(options.Location);
+            Declare(launcher.Assembly);
             ActivityThread.Shown += OnShown;
             ActivityThread.Killed += OnKilled;
 
@@ -110,7 +116,11 @@ namespace Device
             Server.SmsSent += OnSms;
             Server.MailSent += OnMail;
             InstallConfigurator(launcher.Assembly);
+            foreach (string package in options.Install)
+                PackageManager.Install(new PackageInfo { PackageName = package, VersionName = "1.0", VersionCode = 1 }, "other",
+                    new Dictionary<string, Type> { [package + ".MainActivity"] = null });
 
+            dead.Reset();
             Running = true;
             bool started = OnUi(() =>
             {
@@ -137,6 +147,17 @@ namespace Device
             ConfiguratorQueryActivity.SfsPort = Server.SfsPort;
             PackageManager.Install(new PackageInfo { PackageName = package, VersionName = "1.0", VersionCode = 1 }, PackageManager.AppSignature,
                 new Dictionary<string, Type> { [activity] = typeof(ConfiguratorQueryActivity) });
+        }
+
+        /// <summary>The phone learns the app's receivers, services and meta-data from its manifest.</summary>
+        private void Declare(Assembly app)
+        {
+            foreach (Manifest.Component c in Manifest.Receivers)
+                ActivityThread.DeclareReceiver(c.Name, app.GetType(c.Name, true), c.Actions);
+            foreach (Manifest.Component c in Manifest.Services)
+                ActivityThread.DeclareService(c.Name, app.GetType(c.Name, true), c.Actions);
+            foreach (var m in Manifest.MetaData)
+                ActivityThread.MetaData[m.Key] = m.Value;
         }
 
         private static Location ParseLocation(string text)
@@ -230,6 +251,7 @@ namespace Device
         private void OnKilled()
         {
             Running = false;
+            dead.Set();
         }
 
         private void OnSms(string to, string text) { Add("sms: to " + to + ": " + text); }
@@ -263,7 +285,10 @@ namespace Device
                             output.AppendLine("home screen (the app is not running)");
                         break;
                     case "tap":
-                        Act(rest, v => Tap(v), item => ((Activity)ActivityThread.Front).OnOptionsItemSelected(item));
+                        if (rest == "notification")
+                            TapNotification();
+                        else
+                            Act(rest, v => Tap(v), item => ((Activity)ActivityThread.Front).OnOptionsItemSelected(item));
                         break;
                     case "type":
                         {
@@ -288,6 +313,21 @@ namespace Device
                             Act(parts[0], v => Item(v as AdapterView ?? throw new DeviceException(parts[0] + " is not a list"), n));
                             break;
                         }
+                    case "home":
+                        if (!Running)
+                            throw new DeviceException("the app is not running");
+                        ActivityThread.Home();
+                        Settle();
+                        break;
+                    case "push":
+                        Push(rest);
+                        break;
+                    case "broadcast":
+                        Broadcast(rest);
+                        break;
+                    case "call":
+                        Call(rest);
+                        break;
                     case "back":
                         if (!Running)
                             throw new DeviceException("the app is not running");
@@ -307,7 +347,8 @@ namespace Device
                         Dispose();
                         break;
                     default:
-                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, item LISTID N, back, open URL, wait MS, quit)");
+                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, item LISTID N, back, open URL, wait MS, "
+                            + "home, push JSON, broadcast ACTION [RECEIVER] [KEY=VALUE...], call ACTIVITY [KEY=VALUE...], quit)");
                 }
             }
             catch (DeviceException e)
@@ -341,6 +382,84 @@ namespace Device
             OnUiOrFail(() => Application.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url))
                 .SetClass(Application.Context, activity).AddFlags(ActivityFlags.NewTask)));
             Settle();
+        }
+
+        /// <summary>The status bar's latest notification is tapped: what it opens starts, an auto-cancel one goes.</summary>
+        private void TapNotification()
+        {
+            OnUiOrFail(() =>
+            {
+                var manager = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
+                var last = manager.Active.LastOrDefault();
+                if (last.Value == null)
+                    throw new DeviceException("no notification");
+                if (last.Value.Flags.HasFlag(NotificationFlags.AutoCancel))
+                    manager.Cancel(last.Key);
+                last.Value.ContentIntent?.Send();
+            });
+            Settle();
+        }
+
+        /// <summary>A push arrives (its payload's JSON), on the push service's thread.</summary>
+        private void Push(string json)
+        {
+            if (!Running)
+                throw new DeviceException("the app is not running");
+            try
+            {
+                Pushwoosh.Notification.PushReceiver.Receive(json);
+            }
+            catch (System.Text.Json.JsonException e)
+            {
+                throw new DeviceException("usage: push JSON (an object of strings): " + e.Message);
+            }
+            Settle();
+        }
+
+        /// <summary>Another app's broadcast: to the app's receivers that take the action, or to the one named.</summary>
+        private void Broadcast(string rest)
+        {
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                throw new DeviceException("usage: broadcast ACTION [RECEIVER] [KEY=VALUE...]");
+            var intent = Extras(new Intent(words[0]), words.Skip(1));
+            string receiver = words.Skip(1).FirstOrDefault(w => !w.Contains('='));
+            if (receiver != null)
+                intent.SetClassName(Manifest.Package, Named(Manifest.Receivers, receiver).Name);
+            OnUiOrFail(() => Application.Context.SendBroadcast(intent));
+            Settle();
+        }
+
+        /// <summary>Another app starts the app's exported activity for a result; the result is shown when it comes.</summary>
+        private void Call(string rest)
+        {
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                throw new DeviceException("usage: call ACTIVITY [KEY=VALUE...]");
+            Manifest.Component activity = Named(Manifest.Activities, words[0]);
+            if (!activity.Exported)
+                throw new DeviceException(words[0] + " is not exported");
+            var intent = Extras(new Intent(Application.Context, FindType(activity.Name)), words.Skip(1));
+            OnUiOrFail(() => ActivityThread.StartActivityForResult(intent, (code, data) =>
+                Add("result: " + code + (data?.Extras == null ? "" : " " + string.Join(" ", data.Extras.KeySet().Select(k => k + "=" + data.Extras.Get(k)))))));
+            Settle();
+        }
+
+        private static Intent Extras(Intent intent, IEnumerable<string> words)
+        {
+            foreach (string w in words.Where(w => w.Contains('=')))
+            {
+                string[] kv = w.Split('=', 2);
+                intent.PutExtra(kv[0], kv[1]);
+            }
+            return intent;
+        }
+
+        /// <summary>The manifest's component by its full or short class name.</summary>
+        private static Manifest.Component Named(List<Manifest.Component> components, string name)
+        {
+            return components.FirstOrDefault(c => c.Name == name || c.Name.EndsWith("." + name, StringComparison.Ordinal))
+                ?? throw new DeviceException("the app has no " + name);
         }
 
         /// <summary>Finds the visible view (or options-menu item) by id name and acts on it on the UI thread, then lets the app settle.</summary>
@@ -554,7 +673,8 @@ namespace Device
                     }
                 }))
                     return false;
-                return done.Wait(Bound);
+                // An action that ends the app's process never comes back.
+                return WaitHandle.WaitAny(new[] { done.WaitHandle, dead.WaitHandle }, Bound) == 0;
             }
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the Firebase SDK parts the app calls (App, Analytics, Crash, Iid). Nothing is sent
-// anywhere: each records what it is given. The instance id token is made once per data folder.
+// anywhere: each records what it is given. The instance id token is made once per data folder;
+// when it is made, the app's instance id service hears of it (OnTokenRefresh), as from the SDK.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,6 +74,8 @@ namespace Firebase.Iid
 {
     public class FirebaseInstanceId : Java.Lang.Object
     {
+        public const string TokenRefreshAction = "com.google.firebase.INSTANCE_ID_EVENT";
+
         public static FirebaseInstanceId Instance { get; } = new FirebaseInstanceId();
 
         /// <summary>This install's token, kept in the data folder.</summary>
@@ -87,6 +90,7 @@ namespace Firebase.Iid
                     {
                         Directory.CreateDirectory(ActivityThread.DataDir);
                         File.WriteAllText(path, "fcm-" + Guid.NewGuid().ToString("N"));
+                        Application.Context.StartService(new Intent(TokenRefreshAction).SetPackage(Application.Context.PackageName));
                     }
                     return File.ReadAllText(path).Trim();
                 }
@@ -98,6 +102,13 @@ namespace Firebase.Iid
     {
         public virtual void OnTokenRefresh()
         {
+        }
+
+        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+        {
+            if (intent?.Action == FirebaseInstanceId.TokenRefreshAction)
+                OnTokenRefresh();
+            return StartCommandResult.NotSticky;
         }
     }
 }

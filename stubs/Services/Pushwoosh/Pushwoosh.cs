@@ -1,7 +1,11 @@
 // Stand-in for the Pushwoosh push SDK: registration answers with this install's token, the
-// badge, in-app user and events are recorded. No push arrives from anywhere; a host may hand a
-// PushMessage to the app's notification extension or factory, which keep their SDK base here.
+// badge, in-app user and events are recorded. A push arrives only when a host hands one in
+// (Notification.PushReceiver.Receive, as the push service would); it goes to the app's notification service
+// extension and factory that the manifest's meta-data names, as the SDK routes it.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -102,22 +106,62 @@ namespace Pushwoosh.Notification
 {
     public class PushMessage : Java.Lang.Object
     {
-        public PushMessage(string message)
+        private readonly Dictionary<string, string> payload;
+
+        /// <summary>A push as the push service delivers it: its payload's keys (title, header, b, l, u, vib...) and values.</summary>
+        public PushMessage(IDictionary<string, string> payload)
         {
-            Message = message;
+            this.payload = new Dictionary<string, string>(payload);
         }
 
-        public string Message { get; }
-        public string Header { get; set; }
-        public string BigPictureUrl { get; set; }
-        public string CustomData { get; set; }
-        public bool Vibration { get; set; }
+        public string Message { get { return Get("title"); } }
+        public string Header { get { return Get("header"); } }
+        public string BigPictureUrl { get { return Get("b"); } }
+        public string CustomData { get { return Get("u"); } }
+        public bool Vibration { get { return Get("vib") == "1"; } }
 
         /// <summary>The push's payload as JSON, with the SDK's key names.</summary>
         public Java.Lang.Object ToJson()
         {
-            var payload = new Dictionary<string, string> { ["title"] = Message, ["header"] = Header, ["b"] = BigPictureUrl, ["u"] = CustomData, ["vib"] = Vibration ? "1" : "0" };
-            return System.Text.Json.JsonSerializer.Serialize(payload);
+            return JsonSerializer.Serialize(payload);
+        }
+
+        private string Get(string key) { return payload.TryGetValue(key, out string v) ? v : null; }
+    }
+
+    /// <summary>
+    /// The SDK's receiving end, on the thread the push arrives on: the app's notification service
+    /// extension (meta-data com.pushwoosh.notification_service_extension) may take the push in the
+    /// app; else the app's notification factory (com.pushwoosh.notification_factory) makes the
+    /// notification, which is posted when it makes one.
+    /// </summary>
+    public static class PushReceiver
+    {
+        public const string ExtensionKey = "com.pushwoosh.notification_service_extension";
+        public const string FactoryKey = "com.pushwoosh.notification_factory";
+        private static int lastId;
+
+        /// <summary>A push with this JSON payload (an object of strings) arrives.</summary>
+        public static void Receive(string json)
+        {
+            var payload = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(json)
+                .ToDictionary(p => p.Key, p => p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText());
+            var message = new PushMessage(payload);
+            var extension = Create<NotificationServiceExtension>(ExtensionKey);
+            if (extension != null && extension.Receive(message))
+                return;
+            Android.App.Notification notification = Create<PushwooshNotificationFactory>(FactoryKey)?.OnGenerateNotification(message);
+            if (notification != null)
+                ((NotificationManager)Application.Context.GetSystemService(Context.NotificationService)).Notify(++lastId, notification);
+        }
+
+        private static T Create<T>(string key) where T : class
+        {
+            if (!ActivityThread.MetaData.TryGetValue(key, out string name))
+                return null;
+            Type type = ActivityThread.Application.GetType().Assembly.GetType(name)
+                ?? throw new InvalidOperationException("No class " + name + " for " + key);
+            return (T)Activator.CreateInstance(type);
         }
     }
 
@@ -133,6 +177,8 @@ namespace Pushwoosh.Notification
         }
 
         protected virtual bool OnMessageReceived(PushMessage p0) { return false; }
+
+        internal bool Receive(PushMessage p0) { return OnMessageReceived(p0); }
 
         protected virtual void StartActivityForPushMessage(PushMessage p0)
         {

@@ -48,6 +48,8 @@ namespace Android.App
 
         internal ActivityState State { get; private set; }
         internal Activity ResultTo { get; private set; }
+        /// <summary>Another app that started this one for a result.</summary>
+        internal Action<Result, Intent> OutsideCaller { get; set; }
         internal int RequestCode { get; private set; }
         internal Result ResultCode { get; private set; } = Result.Canceled;
         internal Intent ResultData { get; private set; }
@@ -205,6 +207,11 @@ namespace Android.App
 
         internal void SendResult()
         {
+            if (OutsideCaller != null && !resultSent)
+            {
+                resultSent = true;
+                OutsideCaller(ResultCode, ResultData);
+            }
             if (ResultTo == null || resultSent)
                 return;
             resultSent = true;

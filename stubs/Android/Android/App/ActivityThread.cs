@@ -20,6 +20,8 @@ namespace Android.App
         private static readonly List<Dialog> dialogs = new List<Dialog>();
         private static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
         private static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
+        private static readonly List<(string Name, Type Type, string[] Actions)> declaredReceivers = new List<(string, Type, string[])>();
+        private static readonly List<(string Name, Type Type, string[] Actions)> declaredServices = new List<(string, Type, string[])>();
         private static Handler handler;
 
         /// <summary>The app's package name and version, set by the host from the manifest.</summary>
@@ -34,6 +36,23 @@ namespace Android.App
         public static Android.Locations.Location Location { get; set; }
 
         public static Application Application { get; internal set; }
+
+        /// <summary>The application's meta-data in its manifest (set by the host).</summary>
+        public static IDictionary<string, string> MetaData { get; } = new Dictionary<string, string>();
+
+        /// <summary>A receiver the app's manifest declares: its name there, its class and its filter's actions (told by the host).</summary>
+        public static void DeclareReceiver(string name, Type type, IEnumerable<string> actions)
+        {
+            lock (declaredReceivers)
+                declaredReceivers.Add((name, type, actions.ToArray()));
+        }
+
+        /// <summary>A service the app's manifest declares: its name there, its class and its filter's actions (told by the host).</summary>
+        public static void DeclareService(string name, Type type, IEnumerable<string> actions)
+        {
+            lock (declaredServices)
+                declaredServices.Add((name, type, actions.ToArray()));
+        }
 
         /// <summary>Another app's screen in front of this app (a browser, the home screen), or null.</summary>
         public static string External { get; private set; }
@@ -53,7 +72,7 @@ namespace Android.App
 
         private static Handler Main { get { return handler ?? (handler = new Handler(Looper.MainLooper)); } }
 
-        /// <summary>Forgets every activity, window and service and restarts the UI thread.</summary>
+        /// <summary>Forgets every activity, window, service and installed package and restarts the UI thread.</summary>
         public static void Reset()
         {
             Looper.Restart();
@@ -66,6 +85,12 @@ namespace Android.App
                 receivers.Clear();
             lock (services)
                 services.Clear();
+            lock (declaredReceivers)
+                declaredReceivers.Clear();
+            lock (declaredServices)
+                declaredServices.Clear();
+            MetaData.Clear();
+            PackageManager.Forget();
             Application = null;
             External = null;
             SharedPreferences.Forget();
@@ -182,7 +207,10 @@ namespace Android.App
             intent = new Intent(intent);
             if (type == null)
             {
-                Main.Post(() => ShowExternal(intent.ToString()));
+                // The other app opens whatever this process does next (even if it ends).
+                string what = intent.ToString();
+                Show("app", what);
+                Main.Post(() => ShowExternal(what, false));
                 return;
             }
             Main.Post(() => Launch(type, intent, requestCode >= 0 ? caller : null, requestCode));
@@ -197,17 +225,26 @@ namespace Android.App
             if (c.Type != null)
                 return c.Type;
             Type type = PackageManager.Instance.FindActivity(c.PackageName, c.ClassName);
-            if (type == null)
+            if (type == null && !PackageManager.Instance.HasActivity(c.PackageName, c.ClassName))
                 throw new ActivityNotFoundException("Unable to find explicit activity class {" + c + "}");
             return type;
         }
 
-        internal static void Home()
+        /// <summary>Another app starts the app's activity for a result, which is handed to onResult when the activity goes.</summary>
+        public static void StartActivityForResult(Intent intent, Action<Result, Intent> onResult)
+        {
+            Type type = Resolve(intent) ?? throw new ActivityNotFoundException("No activity for " + intent);
+            intent = new Intent(intent);
+            Main.Post(() => Launch(type, intent, null, -1, onResult));
+        }
+
+        /// <summary>The home key: the app goes to the background behind the home screen.</summary>
+        public static void Home()
         {
             Main.Post(() => ShowExternal("home screen"));
         }
 
-        private static void ShowExternal(string what)
+        private static void ShowExternal(string what, bool show = true)
         {
             Activity front = Front;
             if (External == null && front != null)
@@ -216,10 +253,11 @@ namespace Android.App
                 front.PerformStop();
             }
             External = what;
-            Show("app", what);
+            if (show)
+                Show("app", what);
         }
 
-        private static void Launch(Type type, Intent intent, Activity resultTo, int requestCode)
+        private static void Launch(Type type, Intent intent, Activity resultTo, int requestCode, Action<Result, Intent> outsideCaller = null)
         {
             ActivityAttribute info = type.GetCustomAttribute<ActivityAttribute>();
             LaunchMode mode = info?.LaunchMode ?? LaunchMode.Multiple;
@@ -264,6 +302,7 @@ namespace Android.App
             {
                 next = (Activity)Activator.CreateInstance(type);
                 next.Attach(intent, resultTo, requestCode);
+                next.OutsideCaller = outsideCaller;
                 lock (stack)
                     stack.Add(next);
                 next.PerformCreate(null);
@@ -322,6 +361,11 @@ namespace Android.App
         internal static void StartService(Context from, Intent intent)
         {
             Type type = intent.Component?.Type;
+            if (type == null && intent.Component == null)
+            {
+                lock (declaredServices)
+                    type = declaredServices.FirstOrDefault(d => d.Actions.Contains(intent.Action)).Type;
+            }
             if (type == null)
                 return;
             Main.Post(() =>
@@ -347,13 +391,28 @@ namespace Android.App
             }
         }
 
+        /// <summary>
+        /// An explicit broadcast (a component named) goes to that receiver of the manifest; another
+        /// goes to the registered receivers and the manifest's whose filter takes its action. A
+        /// manifest receiver is made anew for each broadcast.
+        /// </summary>
         internal static void SendBroadcast(Context from, Intent intent)
         {
-            List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> matching;
-            lock (receivers)
-                matching = receivers.Where(r => r.Filter.HasAction(intent.Action)).ToList();
+            ComponentName c = intent.Component;
+            var matching = new List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)>();
+            if (c == null)
+            {
+                lock (receivers)
+                    matching.AddRange(receivers.Where(r => r.Filter.HasAction(intent.Action)));
+            }
+            List<Type> declared;
+            lock (declaredReceivers)
+                declared = declaredReceivers.Where(d => c == null ? d.Actions.Contains(intent.Action)
+                    : c.PackageName == PackageName && (d.Name == c.ClassName || d.Type.FullName == c.ClassName)).Select(d => d.Type).ToList();
             foreach (var r in matching)
                 Main.Post(() => r.Receiver.OnReceive(r.Context, intent));
+            foreach (Type type in declared)
+                Main.Post(() => ((BroadcastReceiver)Activator.CreateInstance(type)).OnReceive(Application, intent));
         }
     }
 

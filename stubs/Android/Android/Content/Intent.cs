@@ -151,7 +151,7 @@ namespace Android.Content
 
         public static Intent CreateChooser(Intent target, string title) { return target; }
 
-        /// <summary>What a person would see launched: the action, data and target.</summary>
+        /// <summary>What a person would see launched: the action, data, target and what it is handed.</summary>
         public override string ToString()
         {
             var parts = new List<string>();
@@ -162,6 +162,8 @@ namespace Android.Content
                 parts.Add(Data.ToString());
             if (Component != null)
                 parts.Add(Component.ToString());
+            if (Extras != null)
+                parts.AddRange(Extras.KeySet().Select(k => k + "=" + Extras.Get(k)));
             return string.Join(" ", parts);
         }
     }

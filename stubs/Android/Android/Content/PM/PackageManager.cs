@@ -1,6 +1,7 @@
 // Stand-in for Android's PackageManager: the packages installed on the stand-in phone. The app
 // itself is installed under ActivityThread.PackageName; a host installs others (each with its
-// signature and the activity classes that play its screens).
+// signature and the activity classes that play its screens; a null class: that app's own screen,
+// shown as another app).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -103,13 +104,26 @@ namespace Android.Content.PM
                 return new[] { ActivityThread.PackageName }.Concat(others.Keys).Select(n => new ApplicationInfo { PackageName = n }).ToList();
         }
 
+        /// <summary>A new phone: no other package installed.</summary>
+        internal static void Forget()
+        {
+            lock (Instance.others)
+                Instance.others.Clear();
+        }
+
+        internal bool HasActivity(string packageName, string className)
+        {
+            lock (others)
+                return others.TryGetValue(packageName, out var p) && p.Activities.ContainsKey(className);
+        }
+
         /// <summary>The explicit activities the intent names that are installed.</summary>
         public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags)
         {
             ComponentName c = intent.Component;
             if (c == null)
                 return new List<ResolveInfo>();
-            bool found = c.Type != null || FindActivity(c.PackageName, c.ClassName) != null;
+            bool found = c.Type != null || HasActivity(c.PackageName, c.ClassName);
             return found ? new List<ResolveInfo> { new ResolveInfo { PackageName = c.PackageName, Name = c.ClassName } } : new List<ResolveInfo>();
         }
 
