@@ -307,8 +307,8 @@ namespace GameServers
             session.Ext(Cmd.ACCOUNT, data);
         }
 
-        /// <summary>Seated players per lobby entry (usercountstr) and free seats in its best room
-        /// (bestcountstr), as JSON lists of {rowId, users}.</summary>
+        /// <summary>Seated players per lobby entry (usercountstr) and the seats taken in its best room,
+        /// the fullest with a free seat, else all (bestcountstr), as JSON lists of {rowId, users}.</summary>
         public void SendUserCount(Session only = null)
         {
             var tables = Rooms.Where(r => r.Table != null).Select(r => r.Table).GroupBy(t => t.Config.ConfigId).ToList();
@@ -316,7 +316,7 @@ namespace GameServers
             data.PutUtfString("usercountstr", JsonConvert.SerializeObject(tables.Select(g => new { rowId = g.Key, users = g.Sum(t => t.SeatedCount) })));
             data.PutUtfString("bestcountstr", JsonConvert.SerializeObject(tables.Select(g => new
             {
-                rowId = g.Key, users = g.Where(t => t.HasFreeSeat).Select(t => t.Seats.Count(s => !s.Occupied)).DefaultIfEmpty(0).Min(),
+                rowId = g.Key, users = g.Where(t => t.HasFreeSeat).Select(t => t.SeatedCount).DefaultIfEmpty(g.First().Seats.Count).Max(),
             })));
             foreach (var session in only != null ? new[] { only } : online.Values.ToArray())
                 session.Ext(Cmd.USERCOUNT, data);
