@@ -58,6 +58,12 @@ namespace GameServers
                 });
             });
             Cashier("api/cashier/update-billing", UpdateBilling);
+            Cashier("api/account-info", (f, p) => Reply(true, new
+            {
+                error = "",
+                acc_info = new { user_id = p.Id.ToString(Invariant), deposite = "0", real_chips = Money(p.Real), dummy_chips = Money(p.Practice), promo_chips = Money(p.Promo), promo_chips_awarded = Money(p.Promo) },
+                loyalty = new { user_id = p.Id.ToString(Invariant), current_loyalty_points = p.LoyaltyPoints.ToString(Invariant), level = p.LoyaltyLevel },
+            }));
             Cashier("api/cashier/profile", (f, p) => Reply(true, ProfileFields(p)));
             Cashier("api/cashier/update-profile", UpdateProfile);
             Cashier("api/cashier/buy-chips", BuyChips);

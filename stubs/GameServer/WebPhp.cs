@@ -292,7 +292,8 @@ namespace GameServers
                 return new { status = "fail", message = "Please enter a valid mobile number.", expiretime = "0" };
             if (TakenByOther(player, null, mobile))
                 return new { status = "fail", message = "This mobile number is registered to another account.", expiretime = "0" };
-            string code = random.Next(100000, 1000000).ToString(Invariant);
+            // Four digits: the app sends the code as soon as four are typed.
+            string code = random.Next(1000, 10000).ToString(Invariant);
             Store.NewOtp(player, "reverify:" + mobile, code, Store.OtpMinutes);
             SmsSent?.Invoke(mobile, "Your OTP is " + code + ". It is valid for " + Store.OtpMinutes + " minutes.");
             return new { status = "success", message = "An OTP has been sent to " + mobile + ".", expiretime = Store.OtpMinutes.ToString(Invariant) };

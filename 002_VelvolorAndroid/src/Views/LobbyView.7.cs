@@ -84,6 +84,7 @@ namespace Velvolor.Android.Views
                              || currentFragment == "Settings"
                               || currentFragment == "Contact Us")
                      {
+                        currentFragment = string.Empty;
                         presenter.NavigateToLobbyFragment();
                         return;
                      }
