@@ -297,7 +297,7 @@ namespace Velvolor.Android.Views
                     _LoginViewModel.Pass = string.Empty;
                     llgameloader.Visibility = ViewStates.Gone;
                     ISharedPreferencesEditor editor = prefs.Edit();
-                    editor.PutBoolean("Rememberme", false);
+                    editor.PutBoolean("RememberMe", false);
                     editor.Apply();
                 }
                 GlobalApp.Current.IsFromChangePassword = false;
@@ -861,7 +861,7 @@ namespace Velvolor.Android.Views
                                 _LoginViewModel.Pass = string.Empty;
 
                                 ISharedPreferencesEditor editor = prefs.Edit();
-                                editor.PutBoolean("Rememberme", false);
+                                editor.PutBoolean("RememberMe", false);
                                 editor.Apply();
                             }
                         }
