@@ -32,6 +32,13 @@ namespace MvvmCross.Platform
     {
         private static readonly Dictionary<Type, Func<object>> resolvers = new Dictionary<Type, Func<object>>();
 
+        /// <summary>Forgets every registration, as a new app process starts with none.</summary>
+        internal static void Reset()
+        {
+            lock (resolvers)
+                resolvers.Clear();
+        }
+
         public static void RegisterSingleton<TInterface>(TInterface instance) where TInterface : class
         {
             lock (resolvers)
