@@ -72,8 +72,16 @@ namespace Tests
         public void Dispose()
         {
             Phone.Dispose();
-            if (ownData)
+            if (!ownData)
+                return;
+            try
+            {
                 Directory.Delete(Data, true);
+            }
+            catch (IOException)
+            {
+                // A thread the ended app left (its socket's reader) may still be writing its log.
+            }
         }
     }
 }

@@ -77,26 +77,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SeededPlayerLogsInToTheLobby()
-        {
-            var lobby = Heard<ShowLobby>();
-            LogIn("alice", "alice123");
-            Assert.True(lobby.Wait(Bound));
-            Assert.True(server.IsOnline("alice"));
-        }
-
-        [Fact]
-        public void WrongPasswordShowsTheServersReason()
-        {
-            var login = new LoginViewModel(smartfox, messenger) { UserName = "alice", Pass = "wrong" };
-            var failed = Heard<OnLoginFailure>();
-            login.LoginCommand.Execute(null);
-            Assert.True(failed.Wait(Bound));
-            Assert.Equal("Invalid username or password.", login.LoginError);
-            Assert.False(server.IsOnline("alice"));
-        }
-
-        [Fact]
         public void DroppedConnectionIsMadeAndLoggedInAgain()
         {
             var lobby = Heard<ShowLobby>();

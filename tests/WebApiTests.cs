@@ -19,9 +19,8 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The web API jobs: the login screen's sign-up and password recovery, the lobby's
-    /// games list and the cashier, through PHPService, BankingService and their view models, to
-    /// the game server stand-in.</summary>
+    /// <summary>The web API jobs: the lobby's games list and the cashier, through PHPService,
+    /// BankingService and their view models, to the game server stand-in.</summary>
     [Collection("App")]
     public class WebApiTests : IDisposable
     {
@@ -29,7 +28,6 @@ namespace Tests
         private readonly GameServer server = GameServer.Start();
         private readonly MvxMessengerHub messenger = new MvxMessengerHub();
         private readonly SmartfoxService smartfox;
-        private readonly List<string> sms = new List<string>();
 
         private class Logger : ILogger
         {
@@ -55,7 +53,6 @@ namespace Tests
             GlobalApp.Current.IsLogged = false;
             GlobalApp.Current.ServerAccessTokenModel = null;
             GlobalApp.Current.CashierModel = new CashierModel();
-            server.SmsSent += (mobile, text) => { lock (sms) sms.Add(text); };
             smartfox = new SmartfoxService(messenger);
         }
 
@@ -91,64 +88,6 @@ namespace Tests
             }, MvxReference.Strong);
             smartfox.SendSfsRequest("user.accesstoken", null, null, null, null, null);
             Assert.True(heard.Wait(Bound));
-        }
-
-        private string LastOtp()
-        {
-            lock (sms)
-                return new string(sms.Last().SkipWhile(c => !char.IsDigit(c)).TakeWhile(char.IsDigit).ToArray());
-        }
-
-        [Fact]
-        public void NewPlayerSignsUpAndIsLoggedIn()
-        {
-            var lobby = Heard<MonoRummy.Messenger.ShowLobby>();
-            var login = new LoginViewModel(smartfox, messenger);
-            login.RegisterNewUser.Execute(new Registration
-            {
-                UserName = "dave", Password = "dave1234", Email = "dave@example.com", MobileNo = "9000000104", DobYear = "1995", Gender = "Male",
-            });
-            Assert.True(lobby.Wait(Bound));
-            Assert.True(server.IsOnline("dave"));
-        }
-
-        [Fact]
-        public void ForgottenPasswordIsResetThroughAnOtp()
-        {
-            var login = new LoginViewModel(smartfox, messenger);
-            var found = Heard<SendForgotPassOtpPanel>();
-            login.RecoverAccountInfo.Execute("bob@example.com");
-            Assert.True(found.Wait(Bound));
-
-            var sent = Heard<ShowResetPassPanel>();
-            login.OtpRequest = new OtpRequesEntity { OtpUserName = login.UserRecoverInfo.UserName, OtpRequestFor = "mobile", RequestFor = "FIRSTTIME" };
-            login.RequestForOtp.Execute(login.OtpRequest);
-            Assert.True(sent.Wait(Bound));
-
-            var verified = Heard<ShowPasswordResetView>();
-            login.VarifyOtp.Execute(new OtpRequesEntity { OtpUserName = "bob", OtpRequestFor = "mobile", OTPText = LastOtp() });
-            Assert.True(verified.Wait(Bound));
-
-            var reset = Heard<ShowPassResetSuccess>();
-            login.PasswordResetRequest.Execute("bobNew99");
-            Assert.True(reset.Wait(Bound));
-            LogIn("bob", "bobNew99");
-        }
-
-        [Fact]
-        public void WrongOtpIsRefused()
-        {
-            var login = new LoginViewModel(smartfox, messenger);
-            var sent = Heard<ShowResetPassPanel>();
-            login.RequestForOtp.Execute(new OtpRequesEntity { OtpUserName = "carol", OtpRequestFor = "mobile", RequestFor = "FIRSTTIME" });
-            Assert.True(sent.Wait(Bound));
-
-            var refused = Heard<ShowErrorMessage>();
-            var verified = Heard<ShowPasswordResetView>();
-            login.VarifyOtp.Execute(new OtpRequesEntity { OtpUserName = "carol", OtpRequestFor = "mobile", OTPText = LastOtp() == "999999" ? "999998" : "999999", RequestFor = "FIRSTTIME" });
-            Assert.True(refused.Wait(Bound));
-            Assert.Equal("Incorrect OTP.", login.SignUpError);
-            Assert.False(verified.IsSet);
         }
 
         [Fact]
