@@ -13,8 +13,9 @@ namespace Tests
         public static readonly TimeSpan Bound = TimeSpan.FromSeconds(30);
         private readonly bool ownData;
 
-        /// <summary>seed: changes to the game server's seed; data: a folder kept between runs.</summary>
-        public AppSession(Action<JObject> seed = null, string location = null, string data = null)
+        /// <summary>seed: changes to the game server's seed; data: a folder kept between runs;
+        /// timeScale: real seconds per game second of the server's clocks.</summary>
+        public AppSession(Action<JObject> seed = null, string location = null, string data = null, double timeScale = 1)
         {
             ownData = data == null;
             Data = data ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
@@ -27,7 +28,7 @@ namespace Tests
                 seedFile = Path.Combine(Data, "seed.json");
                 File.WriteAllText(seedFile, store.ToString());
             }
-            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location });
+            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location, TimeScale = timeScale });
         }
 
         public string Data { get; }
@@ -72,8 +73,15 @@ namespace Tests
         public void Dispose()
         {
             Phone.Dispose();
-            if (ownData)
-                Directory.Delete(Data, true);
+            try
+            {
+                if (ownData)
+                    Directory.Delete(Data, true);
+            }
+            catch (IOException)
+            {
+                // An ended app's timers may still be writing its log; the temp folder stays.
+            }
         }
     }
 }

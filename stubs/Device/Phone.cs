@@ -54,6 +54,10 @@ namespace Device
 
             /// <summary>The game server's seed file; null: the stand-in's own seed.json.</summary>
             public string Seed;
+
+            /// <summary>Real seconds per game second of the game server's clocks (turns, start
+            /// timers, robots); below 1 the game runs faster.</summary>
+            public double TimeScale = 1;
         }
 
         public GameServer Server { get; private set; }
@@ -106,7 +110,7 @@ namespace Device
             ActivityThread.Shown += OnShown;
             ActivityThread.Killed += OnKilled;
 
-            Server = GameServer.Start(options.Seed);
+            Server = GameServer.Start(options.Seed, options.TimeScale);
             Server.SmsSent += OnSms;
             Server.MailSent += OnMail;
             InstallConfigurator(launcher.Assembly);
@@ -280,6 +284,14 @@ namespace Device
                     case "check":
                         Act(rest, v => (v as CompoundButton ?? throw new DeviceException(rest + " is not a check box")).PerformClick());
                         break;
+                    case "slide":
+                        {
+                            string[] parts = rest.Split(' ');
+                            if (parts.Length != 2 || !int.TryParse(parts[1], out int n))
+                                throw new DeviceException("usage: slide SEEKBARID N");
+                            Act(parts[0], v => (v as SeekBar ?? throw new DeviceException(parts[0] + " is not a seek bar")).Progress = n);
+                            break;
+                        }
                     case "item":
                         {
                             string[] parts = rest.Split(' ');
@@ -304,7 +316,7 @@ namespace Device
                         Dispose();
                         break;
                     default:
-                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, item LISTID N, back, wait MS, quit)");
+                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, slide ID N, item LISTID N, back, wait MS, quit)");
                 }
             }
             catch (DeviceException e)
@@ -356,9 +368,11 @@ namespace Device
             Settle();
         }
 
+        /// <summary>A finger down and up on the view: its touch listener takes it, else it is a click.</summary>
         private static void Tap(View view)
         {
-            view.PerformClick();
+            view.DispatchTouchEvent(new MotionEvent { Action = MotionEventActions.Down });
+            view.DispatchTouchEvent(new MotionEvent { Action = MotionEventActions.Up });
         }
 
         /// <summary>A row of a list is tapped; a spinner's item is chosen.</summary>
@@ -407,7 +421,7 @@ namespace Device
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return null;
-            if (view.Id != View.NoId && Name(view.Id) == id)
+            if (view.Id != View.NoId && (Name(view.Id) ?? "#" + view.Id) == id)
                 return view;
             if (view is ViewGroup group)
             {
@@ -480,7 +494,8 @@ namespace Device
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return;
-            string name = view.Id == View.NoId ? null : Name(view.Id);
+            // A view given a plain number for its id (no resource name) shows as #N.
+            string name = view.Id == View.NoId ? null : Name(view.Id) ?? "#" + view.Id;
             string text = (view as TextView)?.Text;
             bool shown = name != null || !string.IsNullOrEmpty(text) || view is CompoundButton;
             if (shown)
@@ -495,6 +510,8 @@ namespace Device
                 }
                 if (view is CompoundButton c)
                     line.Append(c.Checked ? " [x]" : " [ ]");
+                if (view.Tag is Java.Lang.String tag)
+                    line.Append(" tag \"").Append(OneLine(tag.ToString())).Append('"');
                 if (!view.Enabled)
                     line.Append(" (disabled)");
                 output.AppendLine(line.ToString());

@@ -1,7 +1,7 @@
 // Stand-in for a phone in a person's hand: starts the phone with the app installed, then reads
 // typed commands, one a line (from the console or a script), and prints what the screen shows.
 //
-//   dotnet run --project stubs/Device -- [--data DIR] [--location LAT,LONG,STATE] [--script FILE] [--seed FILE]
+//   dotnet run --project stubs/Device -- [--data DIR] [--location LAT,LONG,STATE] [--script FILE] [--seed FILE] [--time-scale X]
 using System;
 using System.IO;
 
@@ -22,8 +22,9 @@ namespace Device
                     case "--location": options.Location = value; break;
                     case "--script": script = value; break;
                     case "--seed": options.Seed = value; break;
+                    case "--time-scale": options.TimeScale = double.Parse(value ?? "1", System.Globalization.CultureInfo.InvariantCulture); break;
                     default:
-                        Console.Error.WriteLine("usage: Device [--data DIR] [--location LAT,LONG,STATE] [--script FILE] [--seed FILE]");
+                        Console.Error.WriteLine("usage: Device [--data DIR] [--location LAT,LONG,STATE] [--script FILE] [--seed FILE] [--time-scale X]");
                         return 2;
                 }
                 if (value == null)

@@ -178,6 +178,9 @@ namespace GameServers
         public float Rake;
         /// <summary>Deals in a deals game.</summary>
         public int Deals = 2;
+        /// <summary>A prearranged top of the shoe, to try a table out: the cut joker, each seat's
+        /// 13 in seat order, the open card, then the deck; the shuffled rest follows.</summary>
+        public List<string> Shoe;
         public int Rooms = 1;
     }
 

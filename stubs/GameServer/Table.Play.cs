@@ -111,6 +111,7 @@ namespace GameServers
             roundId++;
             key++;
             deck = Rummy.Shoe(2, random);
+            deck.InsertRange(0, (Config.Shoe ?? new List<string>()).Where(deck.Remove).ToList());
             cut = deck[0];
             deck.RemoveAt(0);
             foreach (var s in Seats)
@@ -149,7 +150,7 @@ namespace GameServers
             var open = Data();
             open.PutUtfString("Card", pile.Last());
             Broadcast(Cmd.DISCARD, open);
-            var first = players[(dealNo - 1 + roundId) % players.Count];
+            var first = players[(roundId - 1) % players.Count];
             Turn(first);
         }
 
@@ -295,7 +296,7 @@ namespace GameServers
                 pile.Add(card);
                 UserAction(seat, Cmd.DISCARD_CARD, 0, card);
             }
-            else if (seat.Timeouts >= 3 && !IsDeals && Tourney == null)
+            else if (seat.Timeouts >= 2 && !IsDeals && Tourney == null)
             {
                 seat.SittingOut = true;
                 Drop(seat, DropPoints(seat));
@@ -338,6 +339,8 @@ namespace GameServers
             state = "Meld";
             declarer = seat.No;
             pile.Add(finish);
+            // The finish card leaves the hand as a discard does (the app takes it out on this).
+            UserAction(seat, Cmd.DISCARD_CARD, 0, finish);
             key++;
             meldEnds = DateTime.UtcNow.AddSeconds(Config.MeldTime * zone.Clock.Scale);
             Log(seat.Player.Name + " declared");
@@ -539,6 +542,8 @@ namespace GameServers
             if (IsPoints)
             {
                 Broadcast(Cmd.ENDEDRESPONSE, Data());
+                foreach (var s in Seats.Where(s => s.Occupied && s.TopUpTo > 0 && !s.Leaving))
+                    GiveTopUp(s);
                 foreach (var s in Seats.Where(s => s.Occupied && (s.Leaving || s.Chips <= 0)))
                     Release(s);
                 SendSeatInfo();

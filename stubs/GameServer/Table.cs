@@ -37,6 +37,8 @@ namespace GameServers
         public List<List<string>> Groups;
         public bool Rematch;
         public int Rebuys;
+        /// <summary>Chips on the table a top-up asked for during a deal, given when it ends.</summary>
+        public int TopUpTo;
 
         public bool Occupied { get { return Player != null; } }
     }
@@ -294,7 +296,7 @@ namespace GameServers
             seat.Entry = amount;
             seat.Total = 0;
             seat.Out = seat.Leaving = seat.SittingOut = seat.Away = seat.Rematch = false;
-            seat.Timeouts = 0;
+            seat.Timeouts = seat.TopUpTo = 0;
             seat.InDeal = seat.Played = false;
             Log(player.Name + " took seat " + seat.No);
         }
@@ -372,33 +374,50 @@ namespace GameServers
                 MaybeStart();
         }
 
+        /// <summary>A top-up to the chips on the table the player asks for: at once between deals,
+        /// pending during the player's deal and given when it ends (a new request replaces it).</summary>
         public void TopUp(Session session, int amount)
         {
             var seat = SeatOf(session.Player);
-            var data = Data();
-            string status = "failed", info;
-            int added = 0;
+            string info = null;
             if (seat == null || !IsPoints)
                 info = "Top up is not available at this table.";
-            else if (amount <= 0 || seat.Chips + amount > Config.BuyInHigh)
-                info = "The chips on the table cannot go above " + Config.BuyInHigh + ".";
-            else if (session.Player.Balance(Config.ChipType) < amount)
+            else if (amount <= seat.Chips || amount > Config.BuyInHigh)
+                info = "The chips on the table must be above " + Num(seat.Chips) + " and not above " + Config.BuyInHigh + ".";
+            else if (session.Player.Balance(Config.ChipType) < amount - seat.Chips)
                 info = "You do not have enough chips.";
-            else
+            if (info != null)
             {
-                session.Player.Add(Config.ChipType, -amount);
-                seat.Chips += amount;
-                added = amount;
-                status = "success";
-                info = amount + " chips added.";
+                TopUpAnswer(seat, session, "failed", 0, info);
+                return;
             }
+            seat.TopUpTo = amount;
+            if (Running && seat.InDeal)
+                TopUpAnswer(seat, session, "pending", 0, "Your top up will be added after this deal.");
+            else
+                GiveTopUp(seat);
+        }
+
+        private void GiveTopUp(Seat seat)
+        {
+            int added = (int)Math.Min(seat.TopUpTo - seat.Chips, seat.Player.Balance(Config.ChipType));
+            seat.TopUpTo = 0;
+            if (added <= 0)
+                return;
+            seat.Player.Add(Config.ChipType, -added);
+            seat.Chips += added;
+            TopUpAnswer(seat, SessionOf(seat), "success", added, added + " chips added.");
+            SendSeatInfo();
+        }
+
+        private void TopUpAnswer(Seat seat, Session session, string status, int added, string info)
+        {
+            var data = Data();
             data.PutUtfString("status", status);
             data.PutInt("chipsAdded", added);
             data.PutInt("totalChips", seat == null ? 0 : (int)seat.Chips);
             data.PutUtfString("info", info);
-            session.Ext(Cmd.TopUpResponse, data, Room);
-            if (added > 0)
-                SendSeatInfo();
+            session?.Ext(Cmd.TopUpResponse, data, Room);
         }
 
         // ---- robots ----

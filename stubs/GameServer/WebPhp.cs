@@ -126,7 +126,7 @@ namespace GameServers
         {
             bool points = table.GameType == "POINTS";
             int seated = Zone.Rooms.Where(r => r.Table != null && r.Table.Config.ConfigId == table.ConfigId).Sum(r => r.Table.SeatedCount);
-            return Xml("game", "Id", table.ConfigId, "Remarks", table.Name, "UserCount", seated, "Gametype", table.GameType,
+            return Xml("game", "Id", table.ConfigId, "Remarks", table.ChipType, "UserCount", seated, "Gametype", table.GameType,
                 "GametVariant", table.GameType == "101" || table.GameType == "201" ? "POOL" : table.GameType,
                 "Prize", points ? "" : Money(table.BuyInLow * table.Players * (100 - table.Rake) / 100), "Fee", points ? "" : Money(table.BuyInLow),
                 "PointValue", table.Multiplier, "Buyin", table.BuyInLow, "MaxPlayer", table.Players);

@@ -2183,7 +2183,7 @@ namespace MonoRummy
 					// Seat info is republished only once at least one seat has a positive seat id.
 					if (Seats.Exists(x => x._seatId > 0))
 					{
-						_Messanger.Publish(new Messenger.Gameplay.OnSeatInfo(this, RoomName, Seats));
+						_Messanger.Publish(new Messenger.OnSeatInfo(this, RoomName, Seats));
 					}
                         
 				});

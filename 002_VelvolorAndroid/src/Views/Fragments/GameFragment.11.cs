@@ -330,8 +330,8 @@ namespace Velvolor.Android.Views.Fragments
 											TextView txtPlayerStatus = view.FindViewById<TextView>(txtplayerstatusId);
 
 											// The active panel is filled and then hidden; the
-											// visible result is an empty, disabled seat-status
-											// label with the seat id in its Tag.
+											// visible result is an empty seat-status label with
+											// the seat id in its Tag, tappable while not seated.
 											rlSeatActive.Visibility = ViewStates.Visible;
 											txtseatstatus.Visibility = ViewStates.Invisible;
 											txtplayername.Text = item._playerName;
@@ -341,7 +341,7 @@ namespace Velvolor.Android.Views.Fragments
 											txtseatstatus.Tag = item._seatId;
 											txtseatstatus.SetTypeface(calibari, TypefaceStyle.Normal);
 											txtseatstatus.Text = string.Empty;
-											txtseatstatus.Enabled = false;
+											txtseatstatus.Enabled = !GameFragmentViewModel.IsMeTakeSeat;
 
 											rltimertickseat.Visibility = ViewStates.Invisible;
 											txttimetickseat.Visibility = ViewStates.Invisible;

@@ -130,7 +130,7 @@ namespace Velvolor.Android.Views.Fragments
                     if (obj.roomName == roomName)
                     {
                         System.Console.WriteLine(" picked card response comes  face is " + obj.pickedCardEntity.pickedCard._face._text + " suit is " + obj.pickedCardEntity.pickedCard._suit._text + " is picked card " + GameFragmentViewModel.IsCardPicked.ToString());
-                        txttopcard = view.FindViewById<TextView>(Resource.Id.txt_topcard);
+                        txttopcard = view.FindViewById<TextView>(Resource.Id.txttopcard);
                         System.Console.WriteLine(" picked card response comes  face is " + obj.pickedCardEntity.pickedCard._face._text + " suit is " + obj.pickedCardEntity.pickedCard._suit._text);
                         // A picked flag still set while the hand holds 13 cards is treated as
                         // stale from an earlier turn. It is reset here so the new pick is not

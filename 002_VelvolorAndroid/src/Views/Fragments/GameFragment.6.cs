@@ -736,7 +736,7 @@ namespace Velvolor.Android.Views.Fragments
                 view.FindViewById<TextView>(Resource.Id.txt_start).Visibility = ViewStates.Invisible;
                 // The deck image field is fetched again from the view before it is shown, so it
                 // points at the current layout.
-                imgdeckCard = view.FindViewById<ImageView>(Resource.Id.img_deckcard);
+                imgdeckCard = view.FindViewById<ImageView>(Resource.Id.imgdeckCard);
                 imgdeckCard.Visibility = ViewStates.Visible;
                 view.FindViewById<TextView>(Resource.Id.txt_jokername).Visibility = ViewStates.Gone;
                 view.FindViewById<ImageView>(Resource.Id.img_jokerimg).Visibility = ViewStates.Invisible;

@@ -72,8 +72,8 @@ namespace Velvolor.Android.Views.Fragments
                         int txttimerseatid = mActivity.Resources.GetIdentifier("txttimebankseconds" + obj.userAction.ActionSeatId, "id", mActivity.PackageName);
                         TextView txttimer = (TextView)view.FindViewById(txttimerseatid);
 
-                        imgdeckCard = (ImageView)view.FindViewById(Velvolor.Android.Resource.Id.imgdeckcard);
-                        txttopcard = (TextView)view.FindViewById(Velvolor.Android.Resource.Id.textview_playerwildcard);
+                        imgdeckCard = (ImageView)view.FindViewById(Velvolor.Android.Resource.Id.imgdeckCard);
+                        txttopcard = (TextView)view.FindViewById(Velvolor.Android.Resource.Id.txttopcard);
 
                         int seatid = mActivity.Resources.GetIdentifier("llseatbg" + obj.userAction.ActionSeatId, "id", mActivity.PackageName);
                         LinearLayout currentseatbg = (LinearLayout)view.FindViewById(seatid);

@@ -239,7 +239,7 @@ namespace Velvolor.Android.Views.Fragments
                 BtnLeftmenu.Click += BtnLeftmenu_Click;
                 RelativeLayout LLDealeButton = view.FindViewById<RelativeLayout>(Resource.Id.RLDealeButton);
                 LLDealeButton.Visibility = ViewStates.Visible;
-                imgdeckCard = view.FindViewById<ImageView>(Resource.Id.imgdeck);
+                imgdeckCard = view.FindViewById<ImageView>(Resource.Id.imgdeckCard);
                 imgdeckCard.Visibility = ViewStates.Visible;
 
 

@@ -11,8 +11,8 @@ namespace Velvolor.Android.Views.Fragments
 {
     /// <summary>
     /// Touches on a card of the hand. A tap picks the card (raised) or puts it back: one picked
-    /// card can be discarded on the player's turn once a card has been drawn, several can be
-    /// grouped. A card dragged sideways and let go over another card takes that card's place,
+    /// card can be discarded, or the hand declared with it, on the player's turn once a card has
+    /// been drawn; several can be grouped. A card dragged sideways and let go over another card takes that card's place,
     /// in that card's group.
     /// </summary>
     public class TouchCardListener : Java.Lang.Object, View.IOnTouchListener
@@ -99,6 +99,7 @@ namespace Velvolor.Android.Views.Fragments
                 if (_viewModel.IsMyTurn && _viewModel.IsCardPicked)
                 {
                     _fragment.AddDiscardOrGroupButton("DISCARD", ImageOf(selected));
+                    _fragment.ShowUserActionButton("DECLARE");
                 }
                 else
                 {
@@ -109,6 +110,10 @@ namespace Velvolor.Android.Views.Fragments
             {
                 _viewModel.SelectedCard = null;
                 _viewModel.SelectedStr = string.Empty;
+                if (_viewModel.IsMyTurn && _viewModel.IsCardPicked)
+                {
+                    _fragment.HideUserActionButton();
+                }
                 if (_viewModel.PickedCard.Count > 1)
                 {
                     _fragment.AddDiscardOrGroupButton("GROUP", _cardImage);

@@ -126,6 +126,22 @@ namespace Android.Views
             return true;
         }
 
+        /// <summary>A touch: an enabled view's touch listener (or Touch handlers) takes it first;
+        /// if none consumes it, lifting the finger clicks the view, as Android's onTouchEvent does.</summary>
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (Enabled && touchListener != null && touchListener.OnTouch(this, e))
+                return true;
+            if (Enabled && Touch != null)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return e.Action == MotionEventActions.Up && Enabled && PerformClick();
+        }
+
         public bool PerformLongClick()
         {
             var args = new LongClickEventArgs(false);

@@ -1,0 +1,177 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>A points table as its player plays it on the stand-in phone: logged in, the table
+    /// opened from the lobby, a seat taken, a deal played against the server's robot.</summary>
+    [Collection("App")]
+    public class GameTableTests : IDisposable
+    {
+        // Stacked deals for the 2-seat table: cut joker | seat 1's 13 | seat 2's 13 | open card | deck.
+        private const string Winning = "d7 | h1 h2 h3 h4 s8 s9 s10 c9 c10 cj d2 d3 d4 | ck dk sk hk cq dq sq hq c5 d5 s5 h5 c2 | s1 | h6";
+        private const string Losing = "d7 | h1 h2 h3 h4 s8 s9 s10 c9 c10 cj d2 d3 d5 | ck dk sk hk cq dq sq hq c5 d5 s5 h5 c2 | s1 | h6";
+        private AppSession app;
+
+        public void Dispose()
+        {
+            app?.Dispose();
+        }
+
+        /// <summary>Logs alice in and opens the 2-seat points table (buy-in 200) from the lobby.</summary>
+        private void OpenTable(string shoe = null, double timeScale = 0.2, string user = "alice")
+        {
+            app = new AppSession(store =>
+            {
+                var table = store["tables"].First(t => (int)t["configId"] == 1);
+                table["buyInLow"] = 200;
+                if (shoe != null)
+                    table["shoe"] = new JArray(shoe.Split(' ').Where(c => c != "|"));
+            }, timeScale: timeScale, data: Environment.GetEnvironmentVariable("GAME_TEST_DATA"));
+            app.LogIn(user, user + "123");
+            app.Run("item LobbyList 0");
+            app.Run("tap messagepopup_yes");
+            app.Until("txtSeatStatus1 TextView");
+        }
+
+        /// <summary>Takes seat 1 and waits for the robot in seat 2.</summary>
+        private string TakeSeat()
+        {
+            app.Run("tap txtSeatStatus1");
+            return app.Until("txtplayername2 TextView \"Robo");
+        }
+
+        private string MyTurn()
+        {
+            return app.Until("txtGameStatus TextView \"PICK CARD\"");
+        }
+
+        /// <summary>The hand's cards left to right, by their codes.</summary>
+        private static string[] Hand(string screen)
+        {
+            return Regex.Matches(screen, "#\\d+ ImageView tag \"(\\w+)\"").Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        /// <summary>The view of a card of the hand (#N), found by its code.</summary>
+        private static string Card(string screen, string code)
+        {
+            return Regex.Match(screen, "(#\\d+) ImageView tag \"" + code + "\"").Groups[1].Value;
+        }
+
+        private static string OpenCard(string screen)
+        {
+            return Regex.Match(screen, "txttopcard TextView \"\" tag \"(\\w+)\"").Groups[1].Value;
+        }
+
+        [Fact]
+        public void TakingASeatWithTheBuyInShowsThePlayerAndChips()
+        {
+            OpenTable();
+            app.Run("tap txtSeatStatus1");
+            string screen = app.Until("txtplayername1 TextView \"alice\"");
+            Assert.Contains("txtplayermoney1 TextView \"200\"", screen);
+        }
+
+        [Fact]
+        public void ADealShowsTheThirteenCards()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            string screen = app.Until("#12 ImageView");
+            Assert.Equal("h1 h2 h3 h4 s8 s9 s10 c9 c10 cj d2 d3 d4".Split(' '), Hand(screen));
+            Assert.Equal("s1", OpenCard(screen));
+        }
+
+        [Fact]
+        public void PicksFromTheDeckAndThePileAndDiscardsAsTheServerSays()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap imgdeckCard");
+            string screen = app.Until("tag \"h6\"\n");
+            Assert.Equal(14, Hand(screen).Length);
+            app.Run("tap " + Card(screen, "h6"));
+            app.Run("tap #90");
+            screen = app.Until(s => OpenCard(s) == "h6" && Hand(s).Length == 13, "h6 on the pile");
+            Assert.DoesNotContain("h6", Hand(screen));
+
+            // The robot plays; then the card it threw is taken from the pile.
+            screen = app.Until(s => s.Contains("txtGameStatus TextView \"PICK CARD\"") && OpenCard(s) != "h6", "the robot's discard");
+            string thrown = OpenCard(screen);
+            app.Run("tap txttopcard");
+            app.Until(s => Hand(s).Length == 14 && Hand(s).Contains(thrown) && OpenCard(s) != thrown, "the pile's card in the hand");
+        }
+
+        [Fact]
+        public void GroupingPickedCardsRegroupsTheHand()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            string screen = app.Until("#12 ImageView");
+            app.Run("tap " + Card(screen, "h1"));
+            app.Run("tap " + Card(screen, "d4"));
+            app.Run("tap #90");
+            screen = app.Run("screen");
+            string[] hand = Hand(screen);
+            Assert.Equal(13, hand.Length);
+            Assert.Equal(1, Math.Abs(Array.IndexOf(hand, "h1") - Array.IndexOf(hand, "d4")));
+        }
+
+        [Fact]
+        public void DropShowsTheDropAndChargesItsPoints()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap btnAction");
+            string screen = app.Until("txt_winloststatus TextView \"dropped\"");
+            Assert.Contains("txt_points TextView \"20\"", screen);
+            Assert.Contains("txtplayermoney1 TextView \"180\"", app.Until("txtplayermoney1 TextView \"180\""));
+        }
+
+        [Fact]
+        public void AValidDeclarationWinsTheDeal()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap imgdeckCard");
+            string screen = app.Until("tag \"h6\"\n");
+            app.Run("tap " + Card(screen, "h6"));
+            app.Run("tap btnAction");
+            Assert.Contains("txtAlertMessage TextView \"Are you sure all sets are made and you want to declare?\"", app.Run("screen"));
+            app.Run("tap btnNo");
+            screen = app.Until("btnAction Button \"SEND CARDS\"");
+            Assert.Equal(13, Hand(screen).Length);
+            app.Run("tap btnAction");
+            screen = app.Until("tblScoreboard");
+            Assert.Matches("img_namelay ImageView\\s+txt_pname TextView \"alice\"", screen);
+            Assert.Contains("txt_winloststatus TextView \"lost\"", screen);
+            app.Until("txtplayermoney1 TextView \"280\"");
+        }
+
+        [Fact]
+        public void AnInvalidDeclarationShowsTheWrongDeclaration()
+        {
+            OpenTable(Losing);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap imgdeckCard");
+            string screen = app.Until("tag \"h6\"\n");
+            app.Run("tap " + Card(screen, "h6"));
+            app.Run("tap btnAction");
+            app.Run("tap btnNo");
+            app.Until("btnAction Button \"SEND CARDS\"");
+            app.Run("tap btnAction");
+            screen = app.Until("muilttableviewpinname TextView \"WRONG DECLARATION\"");
+            Assert.Contains("txt_winloststatus TextView \"wrong show\"", screen);
+            app.Run("tap btndeclarewrong");
+            Assert.Contains("lblmsg TextView \"*Every group must be a sequence or a set.\"", app.Run("screen"));
+            app.Until("txtplayermoney1 TextView \"120\"");
+        }
+    }
+}
