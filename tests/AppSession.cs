@@ -15,8 +15,9 @@ namespace Tests
         private readonly bool ownData;
 
         /// <summary>seed: changes to the game server's seed; data: a folder kept between runs;
-        /// install: other apps' packages on the phone.</summary>
-        public AppSession(Action<JObject> seed = null, string location = null, string data = null, IEnumerable<string> install = null)
+        /// install: other apps' packages on the phone; timeScale: real seconds per game second of the
+        /// server's clocks.</summary>
+        public AppSession(Action<JObject> seed = null, string location = null, string data = null, IEnumerable<string> install = null, double timeScale = 1)
         {
             ownData = data == null;
             Data = data ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
@@ -29,7 +30,7 @@ namespace Tests
                 seedFile = Path.Combine(Data, "seed.json");
                 File.WriteAllText(seedFile, store.ToString());
             }
-            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location, Install = new List<string>(install ?? new string[0]) });
+            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location, Install = new List<string>(install ?? new string[0]), TimeScale = timeScale });
         }
 
         public string Data { get; }
