@@ -101,7 +101,7 @@ namespace Tests
             finally
             {
                 app = null;
-                Directory.Delete(data, true);
+                AppSession.Delete(data);
             }
         }
 
