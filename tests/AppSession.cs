@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Device;
@@ -13,8 +14,10 @@ namespace Tests
         public static readonly TimeSpan Bound = TimeSpan.FromSeconds(30);
         private readonly bool ownData;
 
-        /// <summary>seed: changes to the game server's seed; data: a folder kept between runs.</summary>
-        public AppSession(Action<JObject> seed = null, string location = null, string data = null)
+        /// <summary>seed: changes to the game server's seed; data: a folder kept between runs;
+        /// install: other apps' packages on the phone; timeScale: real seconds per game second of the
+        /// server's clocks.</summary>
+        public AppSession(Action<JObject> seed = null, string location = null, string data = null, IEnumerable<string> install = null, double timeScale = 1)
         {
             ownData = data == null;
             Data = data ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
@@ -27,7 +30,7 @@ namespace Tests
                 seedFile = Path.Combine(Data, "seed.json");
                 File.WriteAllText(seedFile, store.ToString());
             }
-            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location });
+            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location, Install = new List<string>(install ?? new string[0]), TimeScale = timeScale });
         }
 
         public string Data { get; }
@@ -77,16 +80,23 @@ namespace Tests
         public void Dispose()
         {
             Phone.Dispose();
-            // The app's threads may still be writing its log for a moment after the phone is off.
-            for (int attempt = 0; ownData && Directory.Exists(Data); attempt++)
+            if (ownData)
+                Delete(Data);
+        }
+
+        /// <summary>Deletes a data folder; an ended app process's threads may still be writing their last log lines.</summary>
+        public static void Delete(string folder)
+        {
+            for (int attempt = 1; ; attempt++)
             {
                 try
                 {
-                    Directory.Delete(Data, true);
+                    Directory.Delete(folder, true);
+                    return;
                 }
-                catch (IOException) when (attempt < 20)
+                catch (IOException) when (attempt < 10)
                 {
-                    System.Threading.Thread.Sleep(100);
+                    System.Threading.Thread.Sleep(200);
                 }
             }
         }

@@ -1,7 +1,8 @@
 // Stand-in for the phone the app runs on. It does the host's part: starts the game server
 // stand-in on loopback ports, installs the app (from its manifest) and the configurator companion
 // app, starts the app's process (its [Application] class, then the launcher activity). Then it
-// shows a person's view of the screen and passes on their taps and typing (Run).
+// shows a person's view of the screen and passes on their taps and typing (Run), and what the
+// phone receives from outside: a push, a link opened, another app's broadcast or call.
 //
 // One phone at a time per process: the Android runtime is process-wide. Each Start is a fresh app
 // process: ActivityThread.Reset() and MvxAndroidSetup.Reset(), and every lazily made singleton of
@@ -34,6 +35,7 @@ namespace Device
         /// <summary>A UI action that takes longer: the app isn't responding.</summary>
         private static readonly TimeSpan Bound = TimeSpan.FromSeconds(10);
         private static Phone current;
+        private static readonly ManualResetEventSlim dead = new ManualResetEventSlim();
         private readonly List<string> events = new List<string>();
         private bool stopTold;
         private TextWriter log;
@@ -54,6 +56,13 @@ namespace Device
 
             /// <summary>The game server's seed file; null: the stand-in's own seed.json.</summary>
             public string Seed;
+
+            /// <summary>Other apps' packages installed on the phone (each opens as another app).</summary>
+            public List<string> Install = new List<string>();
+
+            /// <summary>Real seconds per game second of the game server's clocks (turns, start
+            /// timers, robots); below 1 the game runs faster.</summary>
+            public double TimeScale = 1;
         }
 
         public GameServer Server { get; private set; }
@@ -103,14 +112,19 @@ namespace Device
             ActivityThread.VersionCode = Manifest.VersionCode;
             ActivityThread.DataDir = DataDir;
             ActivityThread.Location = ParseLocation(options.Location);
+            Declare(launcher.Assembly);
             ActivityThread.Shown += OnShown;
             ActivityThread.Killed += OnKilled;
 
-            Server = GameServer.Start(options.Seed);
+            Server = GameServer.Start(options.Seed, options.TimeScale);
             Server.SmsSent += OnSms;
             Server.MailSent += OnMail;
             InstallConfigurator(launcher.Assembly);
+            foreach (string package in options.Install)
+                PackageManager.Install(new PackageInfo { PackageName = package, VersionName = "1.0", VersionCode = 1 }, "other",
+                    new Dictionary<string, Type> { [package + ".MainActivity"] = null });
 
+            dead.Reset();
             Running = true;
             bool started = OnUi(() =>
             {
@@ -137,6 +151,17 @@ namespace Device
             ConfiguratorQueryActivity.SfsPort = Server.SfsPort;
             PackageManager.Install(new PackageInfo { PackageName = package, VersionName = "1.0", VersionCode = 1 }, PackageManager.AppSignature,
                 new Dictionary<string, Type> { [activity] = typeof(ConfiguratorQueryActivity) });
+        }
+
+        /// <summary>The phone learns the app's receivers, services and meta-data from its manifest.</summary>
+        private void Declare(Assembly app)
+        {
+            foreach (Manifest.Component c in Manifest.Receivers)
+                ActivityThread.DeclareReceiver(c.Name, app.GetType(c.Name, true), c.Actions);
+            foreach (Manifest.Component c in Manifest.Services)
+                ActivityThread.DeclareService(c.Name, app.GetType(c.Name, true), c.Actions);
+            foreach (var m in Manifest.MetaData)
+                ActivityThread.MetaData[m.Key] = m.Value;
         }
 
         private static Location ParseLocation(string text)
@@ -230,6 +255,7 @@ namespace Device
         private void OnKilled()
         {
             Running = false;
+            dead.Set();
         }
 
         private void OnSms(string to, string text) { Add("sms: to " + to + ": " + text); }
@@ -263,7 +289,10 @@ namespace Device
                             output.AppendLine("home screen (the app is not running)");
                         break;
                     case "tap":
-                        Act(rest, v => Tap(v), item => ((Activity)ActivityThread.Front).OnOptionsItemSelected(item));
+                        if (rest == "notification")
+                            TapNotification();
+                        else
+                            Act(rest, v => Tap(v), item => ((Activity)ActivityThread.Front).OnOptionsItemSelected(item));
                         break;
                     case "type":
                         {
@@ -280,6 +309,14 @@ namespace Device
                     case "check":
                         Act(rest, v => (v as CompoundButton ?? throw new DeviceException(rest + " is not a check box")).PerformClick());
                         break;
+                    case "slide":
+                        {
+                            string[] parts = rest.Split(' ');
+                            if (parts.Length != 2 || !int.TryParse(parts[1], out int n))
+                                throw new DeviceException("usage: slide SEEKBARID N");
+                            Act(parts[0], v => (v as SeekBar ?? throw new DeviceException(parts[0] + " is not a seek bar")).Progress = n);
+                            break;
+                        }
                     case "item":
                         {
                             string[] parts = rest.Split(' ');
@@ -288,11 +325,29 @@ namespace Device
                             Act(parts[0], v => Item(v as AdapterView ?? throw new DeviceException(parts[0] + " is not a list"), n));
                             break;
                         }
+                    case "home":
+                        if (!Running)
+                            throw new DeviceException("the app is not running");
+                        ActivityThread.Home();
+                        Settle();
+                        break;
+                    case "push":
+                        Push(rest);
+                        break;
+                    case "broadcast":
+                        Broadcast(rest);
+                        break;
+                    case "call":
+                        Call(rest);
+                        break;
                     case "back":
                         if (!Running)
                             throw new DeviceException("the app is not running");
                         ActivityThread.Back();
                         Settle();
+                        break;
+                    case "open":
+                        Open(rest);
                         break;
                     case "wait":
                         if (!int.TryParse(rest, out int ms) || ms < 0)
@@ -304,7 +359,8 @@ namespace Device
                         Dispose();
                         break;
                     default:
-                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, item LISTID N, back, wait MS, quit)");
+                        throw new DeviceException("unknown command: " + verb + " (screen, tap ID, type ID TEXT, check ID, slide ID N, item LISTID N, back, open URL, wait MS, "
+                            + "home, push JSON, broadcast ACTION [RECEIVER] [KEY=VALUE...], call ACTIVITY [KEY=VALUE...], quit)");
                 }
             }
             catch (DeviceException e)
@@ -325,6 +381,99 @@ namespace Device
             return output.ToString();
         }
 
+        /// <summary>A link the user taps (in a message or a browser): the app's activity whose VIEW
+        /// filter matches it opens with the link as its data.</summary>
+        private void Open(string url)
+        {
+            if (!Running)
+                throw new DeviceException("the app is not running");
+            if (!System.Uri.TryCreate(url, UriKind.Absolute, out System.Uri link))
+                throw new DeviceException("usage: open URL");
+            string name = Manifest.LinkActivity(link) ?? throw new DeviceException("no app opens " + url);
+            Type activity = FindType(name) ?? throw new DeviceException("no activity " + name);
+            OnUiOrFail(() => Application.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url))
+                .SetClass(Application.Context, activity).AddFlags(ActivityFlags.NewTask)));
+            Settle();
+        }
+
+        /// <summary>The status bar's latest notification is tapped: what it opens starts, an auto-cancel one goes.</summary>
+        private void TapNotification()
+        {
+            OnUiOrFail(() =>
+            {
+                var manager = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
+                var last = manager.Active.LastOrDefault();
+                if (last.Value == null)
+                    throw new DeviceException("no notification");
+                if (last.Value.Flags.HasFlag(NotificationFlags.AutoCancel))
+                    manager.Cancel(last.Key);
+                last.Value.ContentIntent?.Send();
+            });
+            Settle();
+        }
+
+        /// <summary>A push arrives (its payload's JSON), on the push service's thread.</summary>
+        private void Push(string json)
+        {
+            if (!Running)
+                throw new DeviceException("the app is not running");
+            try
+            {
+                Pushwoosh.Notification.PushReceiver.Receive(json);
+            }
+            catch (System.Text.Json.JsonException e)
+            {
+                throw new DeviceException("usage: push JSON (an object of strings): " + e.Message);
+            }
+            Settle();
+        }
+
+        /// <summary>Another app's broadcast: to the app's receivers that take the action, or to the one named.</summary>
+        private void Broadcast(string rest)
+        {
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                throw new DeviceException("usage: broadcast ACTION [RECEIVER] [KEY=VALUE...]");
+            var intent = Extras(new Intent(words[0]), words.Skip(1));
+            string receiver = words.Skip(1).FirstOrDefault(w => !w.Contains('='));
+            if (receiver != null)
+                intent.SetClassName(Manifest.Package, Named(Manifest.Receivers, receiver).Name);
+            OnUiOrFail(() => Application.Context.SendBroadcast(intent));
+            Settle();
+        }
+
+        /// <summary>Another app starts the app's exported activity for a result; the result is shown when it comes.</summary>
+        private void Call(string rest)
+        {
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                throw new DeviceException("usage: call ACTIVITY [KEY=VALUE...]");
+            Manifest.Component activity = Named(Manifest.Activities, words[0]);
+            if (!activity.Exported)
+                throw new DeviceException(words[0] + " is not exported");
+            var intent = Extras(new Intent(Application.Context, FindType(activity.Name)), words.Skip(1));
+            OnUiOrFail(() => ActivityThread.StartActivityForResult(intent, (code, data) =>
+                Add("result: " + code + (data?.Extras == null ? "" : " " + string.Join(" ", data.Extras.KeySet().Select(k => k + "=" + data.Extras.Get(k)))))));
+            Settle();
+        }
+
+        private static Intent Extras(Intent intent, IEnumerable<string> words)
+        {
+            foreach (string w in words.Where(w => w.Contains('=')))
+            {
+                string[] kv = w.Split('=', 2);
+                intent.PutExtra(kv[0], kv[1]);
+            }
+            return intent;
+        }
+
+        /// <summary>The manifest's component by its full or short class name.</summary>
+        private static Manifest.Component Named(List<Manifest.Component> components, string name)
+        {
+            return components.FirstOrDefault(c => c.Name == name || c.Name.EndsWith("." + name, StringComparison.Ordinal))
+                ?? throw new DeviceException("the app has no " + name);
+        }
+
         /// <summary>Finds the visible view (or options-menu item) by id name and acts on it on the UI thread, then lets the app settle.</summary>
         private void Act(string id, Action<View> onView, Action<IMenuItem> onMenuItem = null)
         {
@@ -333,7 +482,7 @@ namespace Device
             DeviceException failed = null;
             OnUiOrFail(() =>
             {
-                View view = Find(Top(), id);
+                View view = FindNamed(Top(), id);
                 IMenuItem item = view == null && onMenuItem != null && ActivityThread.Dialogs.Count == 0 ? MenuItems().FirstOrDefault(i => MenuName(i) == id) : null;
                 try
                 {
@@ -356,9 +505,11 @@ namespace Device
             Settle();
         }
 
+        /// <summary>A finger down and up on the view: its touch listener takes it, else it is a click.</summary>
         private static void Tap(View view)
         {
-            view.PerformClick();
+            view.DispatchTouchEvent(new MotionEvent { Action = MotionEventActions.Down });
+            view.DispatchTouchEvent(new MotionEvent { Action = MotionEventActions.Up });
         }
 
         /// <summary>A row of a list is tapped; a spinner's item is chosen.</summary>
@@ -403,11 +554,41 @@ namespace Device
             return (item.ItemId == 0 ? null : Name(item.ItemId)) ?? item.TitleFormatted?.ToString();
         }
 
+        /// <summary>A view by id name; one without an id as ID/N: the Nth (from 0) of the views the
+        /// screen lists under the view ID.</summary>
+        private static View FindNamed(View top, string id)
+        {
+            int slash = id.LastIndexOf('/');
+            if (slash <= 0 || !int.TryParse(id.Substring(slash + 1), out int n))
+                return Find(top, id);
+            var under = new List<View>();
+            Listed(Find(top, id.Substring(0, slash)), under);
+            return n >= 0 && n < under.Count ? under[n] : null;
+        }
+
+        private static void Listed(View view, List<View> into)
+        {
+            foreach (View child in view is ViewGroup group ? Shown(group) : Enumerable.Empty<View>())
+            {
+                if (child.Visibility != ViewStates.Visible)
+                    continue;
+                if (IsListed(child))
+                    into.Add(child);
+                Listed(child, into);
+            }
+        }
+
+        /// <summary>The screen lists a view with an id or text, and every check box.</summary>
+        private static bool IsListed(View view)
+        {
+            return view.Id != View.NoId || !string.IsNullOrEmpty((view as TextView)?.Text) || view is CompoundButton;
+        }
+
         private static View Find(View view, string id)
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return null;
-            if (view.Id != View.NoId && Name(view.Id) == id)
+            if (view.Id != View.NoId && (Name(view.Id) ?? "#" + view.Id) == id)
                 return view;
             if (view is ViewGroup group)
             {
@@ -480,9 +661,10 @@ namespace Device
         {
             if (view == null || view.Visibility != ViewStates.Visible)
                 return;
-            string name = view.Id == View.NoId ? null : Name(view.Id);
+            // A view given a plain number for its id (no resource name) shows as #N.
+            string name = view.Id == View.NoId ? null : Name(view.Id) ?? "#" + view.Id;
             string text = (view as TextView)?.Text;
-            bool shown = name != null || !string.IsNullOrEmpty(text) || view is CompoundButton;
+            bool shown = IsListed(view);
             if (shown)
             {
                 var line = new StringBuilder(new string(' ', depth * 2)).Append(name ?? "-").Append(' ').Append(view.GetType().Name);
@@ -497,6 +679,8 @@ namespace Device
                 }
                 if (view is CompoundButton c)
                     line.Append(c.Checked ? " [x]" : " [ ]");
+                if (view.Tag is Java.Lang.String tag)
+                    line.Append(" tag \"").Append(OneLine(tag.ToString())).Append('"');
                 if (!view.Enabled)
                     line.Append(" (disabled)");
                 output.AppendLine(line.ToString());
@@ -538,7 +722,8 @@ namespace Device
                     }
                 }))
                     return false;
-                return done.Wait(Bound);
+                // An action that ends the app's process never comes back.
+                return WaitHandle.WaitAny(new[] { done.WaitHandle, dead.WaitHandle }, Bound) == 0;
             }
         }
 

@@ -126,7 +126,7 @@ namespace GameServers
         {
             bool points = table.GameType == "POINTS";
             int seated = Zone.Rooms.Where(r => r.Table != null && r.Table.Config.ConfigId == table.ConfigId).Sum(r => r.Table.SeatedCount);
-            return Xml("game", "Id", table.ConfigId, "Remarks", table.Name, "UserCount", seated, "Gametype", table.GameType,
+            return Xml("game", "Id", table.ConfigId, "Remarks", table.ChipType, "UserCount", seated, "Gametype", table.GameType,
                 "GametVariant", table.GameType == "101" || table.GameType == "201" ? "POOL" : table.GameType,
                 "Prize", points ? "" : Money(table.BuyInLow * table.Players * (100 - table.Rake) / 100), "Fee", points ? "" : Money(table.BuyInLow),
                 "PointValue", table.Multiplier, "Buyin", table.BuyInLow, "MaxPlayer", table.Players);
@@ -292,7 +292,8 @@ namespace GameServers
                 return new { status = "fail", message = "Please enter a valid mobile number.", expiretime = "0" };
             if (TakenByOther(player, null, mobile))
                 return new { status = "fail", message = "This mobile number is registered to another account.", expiretime = "0" };
-            string code = random.Next(100000, 1000000).ToString(Invariant);
+            // Four digits: the app sends the code as soon as four are typed.
+            string code = random.Next(1000, 10000).ToString(Invariant);
             Store.NewOtp(player, "reverify:" + mobile, code, Store.OtpMinutes);
             SmsSent?.Invoke(mobile, "Your OTP is " + code + ". It is valid for " + Store.OtpMinutes + " minutes.");
             return new { status = "success", message = "An OTP has been sent to " + mobile + ".", expiretime = Store.OtpMinutes.ToString(Invariant) };
