@@ -185,6 +185,7 @@ namespace GameServers
             return Store.States.Where(s => s.Id == stateId).Select(s => s.Name).FirstOrDefault() ?? "";
         }
 
+        /// <summary>The profile as the app reads it; a verified PAN is pan_verification "0".</summary>
         private object ProfileFields(Player p)
         {
             var profile = Store.ProfileOf(p);
