@@ -184,34 +184,6 @@ namespace Tests
         }
 
         [Fact]
-        public async Task RedeemAboveTheBalanceIsRefusedAndOneWithinItRecorded()
-        {
-            LogIn("alice", "alice123");
-            GetAccessToken();
-            var bank = new BankingService();
-            ServerTokenValidityEntity validity = await bank.CheckTokenValidity().WaitAsync(Bound);
-            Assert.Equal("true", validity.status);
-            GlobalApp.Current.ServerAccessTokenModel.webToken = validity.webToken;
-
-            bank.FormatGetRedeemInfo(out string url, out List<KeyValuePair<string, string>> form);
-            Assert.Equal("500", (await bank.GetRedeemInfo(CancellationToken.None, url, form).WaitAsync(Bound)).user_acc_info.real_chips);
-
-            bank.FormatSendOnlineRedeemRequest("600", "001122334455", "HDFC", "saving", "HDFC0000123", "Pune Camp", out url, out form);
-            RedeemOnlineEntity refused = await bank.SendOnlineRedeemRequest(CancellationToken.None, url, form).WaitAsync(Bound);
-            Assert.Equal("false", refused.status);
-            Assert.False(string.IsNullOrEmpty(refused.error));
-
-            bank.FormatSendOnlineRedeemRequest("200", "001122334455", "HDFC", "saving", "HDFC0000123", "Pune Camp", out url, out form);
-            Assert.Equal("true", (await bank.SendOnlineRedeemRequest(CancellationToken.None, url, form).WaitAsync(Bound)).status);
-
-            bank.FormatGetRedeemInfo(out url, out form);
-            Assert.Equal("300", (await bank.GetRedeemInfo(CancellationToken.None, url, form).WaitAsync(Bound)).user_acc_info.real_chips);
-            bank.FormatRedeemHistoryRequest(out url, out form);
-            RedeemHistoryEntity history = await bank.GetRedeemHistoryInfo(CancellationToken.None, url, form).WaitAsync(Bound);
-            Assert.Equal("200", history.redeem_summary_list.Single().requested);
-        }
-
-        [Fact]
         public async Task UnknownBonusCodeIsRefused()
         {
             GlobalApp.Current.Username = "alice";

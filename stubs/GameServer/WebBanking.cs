@@ -93,6 +93,7 @@ namespace GameServers
                     return Refuse(error);
                 p.Real += redemption.Amount - amount;
                 redemption.Amount = amount;
+                redemption.Date = DateTime.Now;
                 return Reply(true, new { error = "", msg = "Your redemption is changed to " + Money(amount) + "." });
             });
             Cashier("api/cashier/scratch-card", ScratchCardRequest);
@@ -109,7 +110,7 @@ namespace GameServers
             Cashier("api/cashier/history/pending-redeem", (f, p) => Reply(true, new
             {
                 error = "", redeem_block_status = "", pending_redeems_list = Store.Redemptions.Where(r => r.PlayerId == p.Id && r.Status == "Pending")
-                    .Select(r => new { date = Day(r.Date), chips = Money(r.Amount), redeem_id = r.Id.ToString(Invariant) }).ToList(),
+                    .Select(r => new { date = Day(r.Date), chips = Money(r.Amount), redeem_id = r.Id.ToString(Invariant), redeem_mode = r.Mode }).ToList(),
             }));
             Cashier("api/cashier/history/tds", (f, p) => Reply(true, new
             {
@@ -502,14 +503,14 @@ namespace GameServers
         // ---- scratch cards ----
 
         /// <summary>With bonus_conf empty, looks the code up; with it set, claims the card's chips
-        /// as promo chips.</summary>
+        /// as promo chips. The balance the app shows is the real chips'.</summary>
         private object ScratchCardRequest(WebForm f, Player p)
         {
             var card = Store.ScratchCards.FirstOrDefault(c => string.Equals(c.Code, f["code"].Trim(), StringComparison.OrdinalIgnoreCase));
             if (card == null || card.ClaimedBy != 0)
                 return Refuse("This scratch card code is not valid or has been used.");
             if (f["bonus_conf"] == "")
-                return Reply(true, new { error = "", msg = "This card gives you " + Money(card.Amount) + " bonus chips.", bonus_code = card.Code, bonus_amount = Money(card.Amount), balance = Money(p.Promo) });
+                return Reply(true, new { error = "", msg = "This card gives you " + Money(card.Amount) + " bonus chips.", bonus_code = card.Code, bonus_amount = Money(card.Amount), balance = Money(p.Real) });
             card.ClaimedBy = p.Id;
             p.Promo += card.Amount;
             var bonus = new BonusRecord { Id = Store.NextId(Store.Bonuses.Select(b => b.Id), 1), PlayerId = p.Id, Date = DateTime.Now, Chips = card.Amount };
@@ -517,7 +518,7 @@ namespace GameServers
             return Reply(true, new
             {
                 error = "", msg = Money(card.Amount) + " bonus chips are added to your account.", bonus_code = card.Code, bonus_amount = Money(card.Amount),
-                balance = Money(p.Promo), transaction_info = new { id = bonus.Id.ToString(Invariant), modified_on = bonus.Date.ToString("yyyy-MM-dd HH:mm:ss", Invariant) },
+                balance = Money(p.Real), transaction_info = new { id = bonus.Id.ToString(Invariant), modified_on = bonus.Date.ToString("yyyy-MM-dd HH:mm:ss", Invariant) },
             });
         }
     }

@@ -223,6 +223,11 @@ namespace MonoRummy
             OnServerTokenExpired(requestUrl, contentKeyValues, CashierApiState.REDEEM_UPDATE_INFO);
         }
 
+        public void OnRedeemChequeServerTokenExpired(string requestUrl, List<KeyValuePair<string, string>> contentKeyValues)
+        {
+            OnServerTokenExpired(requestUrl, contentKeyValues, CashierApiState.REDEEM_CHEQUE_REQUEST);
+        }
+
         /// <summary>
         /// Keeps the redeem id with the request, for the cancel reply.
         /// </summary>

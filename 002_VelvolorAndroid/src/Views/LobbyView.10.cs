@@ -170,6 +170,10 @@ namespace Velvolor.Android.Views
                 case "RedeemStatus":
                     _LobbyViewModel.OnRedeemStatusServerTokenExpired(obj.requestUrl, obj.contentKeyValues);
                     break;
+
+                case "RedeemChequeRequest":
+                    _LobbyViewModel.OnRedeemChequeServerTokenExpired(obj.requestUrl, obj.contentKeyValues);
+                    break;
             }
 
         }

@@ -54,6 +54,7 @@ namespace MonoRummy.Model.Cashier
         public string date { get; set; }
         public string chips { get; set; }
         public string redeem_id { get; set; }
+        public string redeem_mode { get; set; }
     }
 
     public class TdsHistoryEntity

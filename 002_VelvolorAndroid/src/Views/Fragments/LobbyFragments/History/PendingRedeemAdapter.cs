@@ -108,6 +108,11 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
                 PendingRedeemHolder.txtHistoryChips.Text = Item.chips;
                 // Status text is fixed, whatever the item holds.
                 PendingRedeemHolder.txtHistoryStatus.Text = "Pending";
+                // The edit panel copies the request from these fields of the row.
+                view.FindViewById<TextView>(Resource.Id.txtPendingRedeemDate1).Text = Item.date;
+                view.FindViewById<TextView>(Resource.Id.txtPendingRedeemType1).Text = Item.redeem_mode;
+                view.FindViewById<TextView>(Resource.Id.txtPendingRedeemAmount1).Text = Item.chips;
+                view.FindViewById<TextView>(Resource.Id.txtPendingRedeemStatus1).Text = PendingRedeemHolder.txtHistoryStatus.Text;
                 // Tags are only set when visible; a recycled row keeps the tags from an earlier
                 // item but its panel is hidden.
                 if (!isCancelable)
