@@ -178,6 +178,9 @@ namespace GameServers
         public float Rake;
         /// <summary>Deals in a deals game.</summary>
         public int Deals = 2;
+        /// <summary>A prearranged top of the shoe, to try a table out: the cut joker, each seat's
+        /// 13 in seat order, the open card, then the deck; the shuffled rest follows.</summary>
+        public List<string> Shoe;
         public int Rooms = 1;
     }
 
@@ -207,6 +210,11 @@ namespace GameServers
         public List<int> Prizes = new List<int>();
         public string PrizeChipType = "PRACTICE";
         public int TurnTime = 30;
+        /// <summary>Players registered before the server started (their entry paid then); in a
+        /// finished tourney, in the order of their ranks.</summary>
+        public List<string> Entrants = new List<string>();
+        /// <summary>The tourney ended before the server started.</summary>
+        public bool Finished;
     }
 
     public class EntryOption

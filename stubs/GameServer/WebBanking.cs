@@ -58,6 +58,12 @@ namespace GameServers
                 });
             });
             Cashier("api/cashier/update-billing", UpdateBilling);
+            Cashier("api/account-info", (f, p) => Reply(true, new
+            {
+                error = "",
+                acc_info = new { user_id = p.Id.ToString(Invariant), deposite = "0", real_chips = Money(p.Real), dummy_chips = Money(p.Practice), promo_chips = Money(p.Promo), promo_chips_awarded = Money(p.Promo) },
+                loyalty = new { user_id = p.Id.ToString(Invariant), current_loyalty_points = p.LoyaltyPoints.ToString(Invariant), level = p.LoyaltyLevel },
+            }));
             Cashier("api/cashier/profile", (f, p) => Reply(true, ProfileFields(p)));
             Cashier("api/cashier/update-profile", UpdateProfile);
             Cashier("api/cashier/buy-chips", BuyChips);
@@ -186,7 +192,7 @@ namespace GameServers
             return new
             {
                 error = "", firstname = profile.FirstName, lastname = profile.LastName, email = p.Email, gender = profile.Gender, dob = profile.Dob,
-                mobile = p.Mobile, alternate_number = profile.AlternateNumber, pan_number = profile.Pan, pan_verification = profile.PanVerified ? "1" : "0",
+                mobile = p.Mobile, alternate_number = profile.AlternateNumber, pan_number = profile.Pan, pan_verification = profile.PanVerified ? "0" : "1",
                 callfrom = profile.CallFrom, callto = profile.CallTo, address = profile.Address, city = profile.City, pincode = profile.Pincode,
                 state = StateName(profile.StateId), state_list = Store.States.Select(s => new { state_id = s.Id, state_name = s.Name }).ToList(),
                 country = profile.Country, preferred_number = profile.PreferredNumber,
