@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
@@ -16,21 +15,11 @@ namespace Tests
     [Collection("App")]
     public class RedeemTests : IDisposable
     {
-        private readonly string data = Path.Combine(Path.GetTempPath(), "redeem-" + Guid.NewGuid().ToString("N"));
         private AppSession app;
 
-        /// <summary>The app's log lines from threads still running after the phone is off may
-        /// write into the data folder while it is deleted; what is left then stays.</summary>
         public void Dispose()
         {
             app?.Dispose();
-            try
-            {
-                Directory.Delete(data, true);
-            }
-            catch (IOException)
-            {
-            }
         }
 
         /// <summary>Logs the player in and opens the cashier (alice's tourney-ticket offer is left
@@ -41,7 +30,7 @@ namespace Tests
             {
                 store["tickets"] = new JArray();
                 seed?.Invoke(store);
-            }, data: data);
+            });
             app.LogIn(user, user + "123");
             ShowCashier();
         }
