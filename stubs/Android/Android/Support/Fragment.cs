@@ -279,6 +279,9 @@ namespace Android.Support.V4.App
                         t.Done.Add((OpKind.Remove, old, old.ContainerId));
                         Apply(OpKind.Remove, old, 0, null, t.AddToStack);
                     }
+                    // As on Android, a replace with the fragment already in the container keeps it.
+                    if (added.Contains(op.Fragment) && op.Fragment.ContainerId == op.ContainerId)
+                        continue;
                     t.Done.Add((OpKind.Add, op.Fragment, op.ContainerId));
                     Apply(OpKind.Add, op.Fragment, op.ContainerId, op.Tag, t.AddToStack);
                 }
