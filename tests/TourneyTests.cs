@@ -193,12 +193,14 @@ namespace Tests
         [Fact]
         public void TheTourneyStartsSeatsThePlayerWhoPlaysADealAndTakesTheRebuyOffered()
         {
-            // Game seconds pass 20 times faster: the tourney starts 30 s after the server.
+            // Game seconds pass 20 times faster: the tourney starts 30 s after the server, and she
+            // plays a robot at one table.
             using (var app = new AppSession(seed =>
             {
                 JObject cup = Tourney(seed, 501);
                 cup["startAfter"] = 600;
                 cup["startChips"] = 50;
+                cup["entrants"] = new JArray("Robo_Asha");
             }, timeScale: 0.05))
             {
                 OpenLobby(app, "alice", "alice123", 501);

@@ -1,8 +1,9 @@
 // Stand-in for the game's SmartFox server: a tourney. Its lobby room TourneyLobby#<configId>
 // sends the tourney's data as SmartFox classes (mtt.MttInfo, MttRankInfo, MttPrizeInfo,
-// MttTableInfo), takes registrations (mtt.reg, mtt.lateReg with an EntryChip), starts at its
-// time seating the registered players (robots make up the minimum), raises the level on a
-// clock, offers rebuys to players who lose their chips and pays the prizes by rank.
+// MttTableInfo), takes registrations (mtt.reg, mtt.lateReg with an EntryChip paid in chips or a
+// claimed ticket), starts at its time seating the registered players (robots make up the
+// minimum), raises the level on a clock, offers rebuys to players who lose their chips and pays
+// the prizes by rank. The seed may register players already, or hold a tourney that has ended.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
