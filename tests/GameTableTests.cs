@@ -34,7 +34,7 @@ namespace Tests
             app.LogIn(user, user + "123");
             app.Run("item LobbyList 0");
             app.Run("tap messagepopup_yes");
-            app.Until("txtSeatStatus1 TextView");
+            app.Until("txtSeatStatus1 TextView \"\"\n");
         }
 
         /// <summary>Takes seat 1 and waits for the robot in seat 2.</summary>
@@ -172,6 +172,115 @@ namespace Tests
             app.Run("tap btndeclarewrong");
             Assert.Contains("lblmsg TextView \"*Every group must be a sequence or a set.\"", app.Run("screen"));
             app.Until("txtplayermoney1 TextView \"120\"");
+        }
+    
+
+        [Fact]
+        public void ATurnLeftAloneTimesOutAsTheServerSays()
+        {
+            OpenTable(Winning, timeScale: 0.1);
+            TakeSeat();
+            MyTurn();
+            // Three turns left alone: the server drops the player with the first-drop points.
+            string screen = app.Until("txt_winloststatus TextView \"dropped\"");
+            Assert.Contains("txt_points TextView \"20\"", screen);
+        }
+
+        [Fact]
+        public void LeaveNextHandGivesUpTheSeatWhenTheDealEnds()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("check chknexthand");
+            app.Run("tap btnAction");
+            string screen = app.Until("txtPopUpTitle TextView \"buy -in form\"");
+            Assert.Contains("txtSeatStatus1 TextView", screen);
+            Assert.DoesNotContain("txtplayername1", screen);
+        }
+
+        [Fact]
+        public void LeavingTheTableGoesBackToTheLobbyWithTheChipsLeft()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap LLbtnExit");
+            Assert.Contains("Your Full hand will be deducted on leaving", app.Run("screen"));
+            app.Run("tap btnNo");
+            string lobby = app.Until("LobbyView");
+            Assert.Contains("txtchips TextView \"9920\"", app.Until("txtchips TextView \"9920\""));
+        }
+
+        [Fact]
+        public void TheLobbyButtonKeepsTheTableOpenToComeBackTo()
+        {
+            OpenTable();
+            TakeSeat();
+            app.Run("tap LLbtnLobby");
+            app.Until("LobbyView");
+            app.Run("tap llactivetables");
+            string lobby = app.Until("tag \"Points2#");
+            string button = Regex.Match(lobby, "(\\w+) \\w+ \"[^\"]*\" tag \"Points2#").Groups[1].Value;
+            Assert.NotEqual("", button);
+            app.Run("tap " + button);
+            Assert.Contains("txtplayername1 TextView \"alice\"", app.Until("GameView"));
+        }
+
+        [Fact]
+        public void JoinSimilarOpensUpToThreeTablesToSwitchBetween()
+        {
+            OpenTable();
+            TakeSeat();
+            for (int table = 2; table <= 3; table++)
+            {
+                app.Run("tap btnjoinsimilar");
+                app.Until("txtAlertMessage TextView \"Do you want to join PRACTICE Chip | POINTS | 2 Players");
+                app.Run("tap btnNo");
+                app.Until("btn_openroom" + table + " Button");
+            }
+            string third = app.Run("screen");
+            Assert.DoesNotContain("txtplayername1 TextView \"alice\"", third);
+            app.Run("tap btn_openroom1");
+            Assert.Contains("txtplayername1 TextView \"alice\"", app.Run("screen"));
+            app.Run("tap btnjoinsimilar");
+            string fourth = app.Run("wait 1000") + app.Run("screen");
+            Assert.DoesNotContain("txtAlertMessage", fourth);
+            Assert.Contains("btn_openroom3 Button", fourth);
+        }
+
+        [Fact]
+        public void ATopUpDuringADealIsAddedWhenTheDealEnds()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap LLbtnMenu");
+            app.Run("tap btnGetTopUp");
+            app.Until("txtPopUpTitle TextView \"TOP UP\"");
+            app.Run("slide seekBarForBuyinOptions 99");
+            Assert.Contains("txtBuyInChipsAfterSliderMove TextView \"₹ 300\"", app.Run("screen"));
+            app.Run("tap btnbuyinok");
+            Assert.Contains("Top Up is pending", app.Until("txtAlertMessage"));
+            app.Run("tap btnOk");
+            app.Run("tap btnAction");
+            string screen = app.Until("Chips Added :120");
+            Assert.Contains("Total Chips :300", screen);
+            app.Until("txtplayermoney1 TextView \"300\"");
+        }
+
+        [Fact]
+        public void AfterTheConnectionDropsTheTableComesBackWithItsState()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap imgdeckCard");
+            app.Until("tag \"h6\"\n");
+            Assert.True(app.Phone.Server.DropConnection("alice"));
+            string screen = app.Until(s => s.Contains("txtGameStatus TextView \"DISCARD CARD\"") && Hand(s).Length == 14 && !s.Contains("Reconnecting"), "the table back");
+            Assert.Contains("txtplayername2 TextView \"Robo", screen);
+            Assert.Equal("s1", OpenCard(screen));
         }
     }
 }

@@ -296,7 +296,7 @@ namespace GameServers
                 pile.Add(card);
                 UserAction(seat, Cmd.DISCARD_CARD, 0, card);
             }
-            else if (seat.Timeouts >= 2 && !IsDeals && Tourney == null)
+            else if (seat.Timeouts >= 3 && !IsDeals && Tourney == null)
             {
                 seat.SittingOut = true;
                 Drop(seat, DropPoints(seat));

@@ -326,7 +326,7 @@ namespace GameServers
         }
 
         /// <summary>The player stands up (leave seat, leave room, log out): out of the deal now,
-        /// off the seat when the deal is settled.</summary>
+        /// charged a full hand, off the seat when the deal is settled.</summary>
         public void Leave(Player player)
         {
             var seat = SeatOf(player);
@@ -342,7 +342,7 @@ namespace GameServers
                 seat.Leaving = true;
                 if (gameRunning)
                     seat.Out = true;
-                Drop(seat, gameRunning ? Rummy.MaxPoints : DropPoints(seat));
+                Drop(seat, Rummy.MaxPoints);
                 return;
             }
             if (gameRunning)

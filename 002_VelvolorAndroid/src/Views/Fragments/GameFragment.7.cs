@@ -51,7 +51,6 @@ namespace Velvolor.Android.Views.Fragments
                                 GameFragmentViewModel.IsSttStarted = true;
                             }
                             GameFragmentViewModel.IsGameStarted = true;
-                            GameFragmentViewModel.GameState = "START";
                             GameFragmentViewModel.IsPlayerGotHandCards = false;
                             PlayAudio("STARTED");
 
@@ -88,6 +87,7 @@ namespace Velvolor.Android.Views.Fragments
                             view.FindViewById<LinearLayout>(Resource.Id.rlTimerOuter).Visibility =
                                ViewStates.Invisible;
                             RoundEnd("gameinfo");
+                            GameFragmentViewModel.GameState = "START";
                             // A spectator who has not taken a seat is never marked as playing when
                             // a new game begins.
                             if (!GameFragmentViewModel.IsMeTakeSeat)
