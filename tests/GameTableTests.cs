@@ -21,27 +21,51 @@ namespace Tests
             app?.Dispose();
         }
 
-        /// <summary>Logs alice in and opens the 2-seat points table (buy-in 200) from the lobby.</summary>
-        private void OpenTable(string shoe = null, double timeScale = 0.2, string user = "alice")
+        /// <summary>Logs alice in and opens a table from the lobby: by default the 2-seat points
+        /// table (buy-in 200); else the seed's table configId, reached by the lobby's variant taps.</summary>
+        private void OpenTable(string shoe = null, double timeScale = 0.2, int configId = 1, string row = "1", params string[] variant)
         {
             app = new AppSession(store =>
             {
-                var table = store["tables"].First(t => (int)t["configId"] == 1);
-                table["buyInLow"] = 200;
+                var table = store["tables"].First(t => (int)t["configId"] == configId);
+                if (configId == 1)
+                    table["buyInLow"] = 200;
+                if (configId == 6)
+                    table["buyInLow"] = table["buyInHigh"] = 60;
                 if (shoe != null)
                     table["shoe"] = new JArray(shoe.Split(' ').Where(c => c != "|"));
             }, timeScale: timeScale, data: Environment.GetEnvironmentVariable("GAME_TEST_DATA"));
-            app.LogIn(user, user + "123");
+            app.LogIn("alice", "alice123");
+            foreach (string tap in variant)
+                app.Run("tap " + tap);
+            app.Until("LobbyList MvxListView\n      txtPointValue TextView \"" + row + "\"");
             app.Run("item LobbyList 0");
             app.Run("tap messagepopup_yes");
             app.Until("txtSeatStatus1 TextView \"\"\n");
         }
 
-        /// <summary>Takes seat 1 and waits for the robot in seat 2.</summary>
+        /// <summary>Takes seat 1 (confirming the entry fee where it is asked) and waits for the
+        /// robot in seat 2.</summary>
         private string TakeSeat()
         {
             app.Run("tap txtSeatStatus1");
+            if (app.Run("screen").Contains("chips will be deducted"))
+                app.Run("tap btnNo");
             return app.Until("txtplayername2 TextView \"Robo");
+        }
+
+        /// <summary>On the player's turn: draws from the deck, declares with the card drawn and
+        /// sends the cards as they lie.</summary>
+        private void DrawAndDeclare()
+        {
+            MyTurn();
+            app.Run("tap imgdeckCard");
+            string screen = app.Until(s => Hand(s).Length == 14, "the card drawn");
+            app.Run("tap " + Card(screen, Hand(screen).Last()));
+            app.Run("tap btnAction");
+            app.Run("tap btnNo");
+            app.Until("btnAction Button \"SEND CARDS\"");
+            app.Run("tap btnAction");
         }
 
         private string MyTurn()
@@ -281,6 +305,66 @@ namespace Tests
             string screen = app.Until(s => s.Contains("txtGameStatus TextView \"DISCARD CARD\"") && Hand(s).Length == 14 && !s.Contains("Reconnecting"), "the table back");
             Assert.Contains("txtplayername2 TextView \"Robo", screen);
             Assert.Equal("s1", OpenCard(screen));
+        }
+
+        // ---- pool and deals games ----
+
+        // The robot's 13 here count 71 points: it stays within a full count of the winner.
+        private const string CloseGame = "d7 | h1 h2 h3 h4 s8 s9 s10 c9 c10 cj d2 d3 d4 | ck dk sk hk c5 d5 s5 h5 c2 d2 s2 h2 c3 | s1 | h6";
+
+        private void OpenPool(string shoe, double timeScale = 0.2)
+        {
+            OpenTable(shoe, timeScale, 4, "50", "btnPool101");
+            TakeSeat();
+        }
+
+        [Fact]
+        public void ARobotThatConcedesAPoolGameShowsTheConcedeWinner()
+        {
+            OpenPool(Winning);
+            DrawAndDeclare();
+            Assert.Contains("has conceded!Accept the rematch challenge ?", app.Until("btn_yesrematch"));
+            app.Run("wait 300");
+            app.Run("tap btn_no");
+            Assert.Contains("txt_rm_message TextView \"You have won this game.\"", app.Until("txt_rm_message"));
+            app.Until("LobbyView");
+        }
+
+        [Fact]
+        public void ARematchAcceptedAfterAPoolGameStartsANewGame()
+        {
+            OpenPool(Winning);
+            DrawAndDeclare();
+            app.Until("btn_yesrematch");
+            app.Run("wait 300");
+            app.Run("tap btn_yesrematch");
+            Assert.Contains("New game will restart in few second...", app.Until("txt_cn_message1"));
+            app.Until(s => Hand(s).Length == 13 && s.Contains("txtGameStatus"), "a new deal");
+        }
+
+        [Fact]
+        public void ARematchDeclinedAtTheEndOfADealsGameGoesBackToTheLobby()
+        {
+            OpenTable(Winning, 0.2, 6, "60", "btnPool101", "btnPool101");
+            TakeSeat();
+            DrawAndDeclare();
+            DrawAndDeclare();
+            string screen = app.Until("Do You want to play with each other again?");
+            Assert.Contains("alertmsg TextView \"WINNER\"", screen);
+            app.Run("tap notificationbtnno");
+            app.Until("LobbyView");
+        }
+
+        [Fact]
+        public void ASplitRequestedAndAcceptedSharesThePrize()
+        {
+            OpenPool(CloseGame, 0.5);
+            DrawAndDeclare();
+            app.Until("playagain Button");
+            app.Run("tap playagain");
+            app.Run("tap btnRematchAccept");
+            string screen = app.Until("alertmsg TextView \"WINNER\"");
+            Assert.Equal(2, Regex.Matches(screen, "TextView \"45 Chips\"").Count);
         }
     }
 }

@@ -565,6 +565,7 @@ namespace GameServers
                 return;
             }
             if (alive.Count == 2 && Tourney == null)
+            {
                 foreach (var s in alive)
                 {
                     var offer = Data();
@@ -573,6 +574,15 @@ namespace GameServers
                     offer.PutBool("isReconnected", false);
                     To(s, Cmd.DisplayRematchButton, offer);
                 }
+                // A robot a full count behind in a pool game concedes.
+                var behind = alive.FirstOrDefault(s => s.Player.Robot && IsPool && s.Total - Opponent(s).Total >= Rummy.MaxPoints);
+                if (behind != null)
+                    zone.Clock.After(1, () =>
+                    {
+                        if (state == "GameOver" && behind.Occupied && !behind.Out)
+                            Concede(behind);
+                    });
+            }
             zone.Clock.After(5, MaybeStart);
         }
 
@@ -645,6 +655,11 @@ namespace GameServers
         {
             if (!awaitingRematch)
                 return;
+            if (!accepted)
+            {
+                CloseRematch(false);
+                return;
+            }
             seat.Rematch = true;
             if (Seats.Where(s => s.Occupied).All(s => s.Rematch))
                 CloseRematch(true);
