@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Device;
@@ -14,8 +15,9 @@ namespace Tests
         private readonly bool ownData;
 
         /// <summary>seed: changes to the game server's seed; data: a folder kept between runs;
-        /// timeScale: real seconds per game second of the server's clocks.</summary>
-        public AppSession(Action<JObject> seed = null, string location = null, string data = null, double timeScale = 1)
+        /// install: other apps' packages on the phone; timeScale: real seconds per game second of the
+        /// server's clocks.</summary>
+        public AppSession(Action<JObject> seed = null, string location = null, string data = null, IEnumerable<string> install = null, double timeScale = 1)
         {
             ownData = data == null;
             Data = data ?? Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
@@ -28,15 +30,20 @@ namespace Tests
                 seedFile = Path.Combine(Data, "seed.json");
                 File.WriteAllText(seedFile, store.ToString());
             }
-            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location, TimeScale = timeScale });
+            Phone = Phone.Start(new Phone.Options { Data = Data, Seed = seedFile, Location = location, Install = new List<string>(install ?? new string[0]), TimeScale = timeScale });
         }
 
         public string Data { get; }
         public Phone Phone { get; }
 
+        /// <summary>All the phone has answered so far (screens, toasts, SMS...).</summary>
+        public StringBuilder Transcript { get; } = new StringBuilder();
+
         public string Run(string command)
         {
-            return Phone.Run(command);
+            string answer = Phone.Run(command);
+            Transcript.Append(answer);
+            return answer;
         }
 
         /// <summary>Looks at the screen until it shows the text; fails with all that was seen.</summary>
@@ -73,14 +80,24 @@ namespace Tests
         public void Dispose()
         {
             Phone.Dispose();
-            try
+            if (ownData)
+                Delete(Data);
+        }
+
+        /// <summary>Deletes a data folder; an ended app process's threads may still be writing their last log lines.</summary>
+        public static void Delete(string folder)
+        {
+            for (int attempt = 1; ; attempt++)
             {
-                if (ownData)
-                    Directory.Delete(Data, true);
-            }
-            catch (IOException)
-            {
-                // An ended app's timers may still be writing its log; the temp folder stays.
+                try
+                {
+                    Directory.Delete(folder, true);
+                    return;
+                }
+                catch (IOException) when (attempt < 10)
+                {
+                    System.Threading.Thread.Sleep(200);
+                }
             }
         }
     }
