@@ -52,6 +52,13 @@ namespace MvvmCross.Platform
                 resolvers[typeof(TInterface)] = () => IocConstruct(typeof(TType));
         }
 
+        /// <summary>Forgets every registration (for a fresh app start in the same process).</summary>
+        internal static void Reset()
+        {
+            lock (resolvers)
+                resolvers.Clear();
+        }
+
         public static bool CanResolve<T>() where T : class
         {
             lock (resolvers)

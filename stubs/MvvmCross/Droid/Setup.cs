@@ -185,11 +185,13 @@ namespace MvvmCross.Droid.Platform
             }
         }
 
-        /// <summary>Forgets the initialized Setup (for a fresh app start in the same process).</summary>
+        /// <summary>Forgets the initialized Setup and what it registered (for a fresh app start in
+        /// the same process).</summary>
         public static void Reset()
         {
             lock (gate)
                 instance = null;
+            Mvx.Reset();
         }
 
         public virtual void Initialize()

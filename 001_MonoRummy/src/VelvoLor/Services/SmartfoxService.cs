@@ -1231,6 +1231,7 @@ namespace VelvoLor.Services
                         List<int> joinedTourney = userjoinedlist.GetIntArray("joinedTourneyList").ToList();
                         Global.GlobalApp.Current.gameJoinedList = joinedGames;
                         Global.GlobalApp.Current.tourneyJoinedList = joinedTourney;
+                        _messenger.Publish(new UserRoomJoinedList(this));
                         break;
 
                     case Constants.GETACCESSTOKEN:
