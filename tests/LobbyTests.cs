@@ -236,6 +236,30 @@ namespace Tests
         }
 
         [Fact]
+        public void ClubTourneyRefusalKnowMoreShowsThePlayersLoyaltyAndTheProgram()
+        {
+            app = new AppSession(store =>
+            {
+                store["tickets"] = new JArray();
+                store["tourneys"].First(t => (int)t["configId"] == 501)["club"] = "Gold";
+            });
+            app.Until("btnlogin Button");
+            app.Run("open https://deeplink.example/ONELINK_ID?id=501&name=Practice%20Cup");
+            app.LogIn("alice", "alice123");
+            app.Until("btnTourneyRegister");
+            app.Run("tap btnTourneyRegister");
+            app.Until("llMttRegButton");
+            app.Run("check llEntryChipsHolder/0");
+            app.Run("tap llMttRegButton");
+            Assert.Contains("Practice Cup is a club tourney for Gold level players and above.", app.Until("txtknowmore"));
+            app.Run("tap txtknowmore");
+            string loyalty = app.Until("txtReadMore");
+            Assert.Contains("tvLoyaltyPoint TextView \"Loyalty Points: 120\"", loyalty);
+            Assert.Contains("tvLoyalityLevel TextView \"Loyalty Level: Silver\"", loyalty);
+            Assert.Contains("app: VIEW https://www.cardgames.example/loyalty-program", app.Run("tap txtReadMore"));
+        }
+
+        [Fact]
         public void ClaimedTourneyTicketsAreNotOfferedAgain()
         {
             Lobby("alice", "alice123", store => { });

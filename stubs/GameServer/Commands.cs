@@ -80,6 +80,7 @@ namespace GameServers
         public const string MTTRESPONSE = "mtt.response";
         public const string MTTDISABLE = "mtt.disable";
         public const string TOURNEYLEVEL = "mtt.tourneyLevel";
+        public const string TOURNEYCLUB = "mtt.clubResponse";
         public const string USER_DISCONNECT = "user.disconnect";
         public const string DisplayRematchButton = "game.displayRematchButton";
         public const string PlayAnotherOpponent = "game.playAnotherOpponent";

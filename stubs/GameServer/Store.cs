@@ -212,6 +212,8 @@ namespace GameServers
         public List<string> Entrants = new List<string>();
         /// <summary>The tourney ended before the server started.</summary>
         public bool Finished;
+        /// <summary>A club tourney: the lowest loyalty level that may register (else any).</summary>
+        public string Club;
     }
 
     public class EntryOption

@@ -1,6 +1,7 @@
 // Stand-in for the game's SmartFox server: a tourney. Its lobby room TourneyLobby#<configId>
 // sends the tourney's data as SmartFox classes (mtt.MttInfo, MttRankInfo, MttPrizeInfo,
-// MttTableInfo), takes registrations (mtt.reg, mtt.lateReg with an EntryChip), starts at its
+// MttTableInfo), takes registrations (mtt.reg, mtt.lateReg with an EntryChip; a club tourney
+// answers a lower loyalty level with mtt.clubResponse), starts at its
 // time seating the registered players (robots make up the minimum), raises the level on a
 // clock, offers rebuys to players who lose their chips and pays the prizes by rank.
 using System;
@@ -301,6 +302,14 @@ namespace GameServers
             }
             else if (reg)
                 msg = "You are already registered.";
+            else if (Array.IndexOf(LoyaltyLevels, player.LoyaltyLevel) < Array.IndexOf(LoyaltyLevels, Config.Club))
+            {
+                var club = Data(null, null);
+                club.PutUtfString("roomName", Lobby.Name);
+                club.PutUtfString("msg", Config.Name + " is a club tourney for " + Config.Club + " level players and above.");
+                session.Ext(Cmd.TOURNEYCLUB, club, Lobby);
+                return;
+            }
             else if (late ? !LateOpen() : status != "Registering")
                 msg = "Registration is closed.";
             else if (entrants.Count >= Config.MaxPlayers)
@@ -329,6 +338,7 @@ namespace GameServers
         }
 
         private static readonly string[] ChipTypes = { "PRACTICE", "DUMMY", "REAL", "VIP", "FREEROLL" };
+        private static readonly string[] LoyaltyLevels = { "Bronze", "Silver", "Gold", "Platinum", "Diamond", "Royale" };
 
         /// <summary>What the player holds of an entry's type: chips, or else claimed tickets of that name.</summary>
         private double Holds(Player player, string type)

@@ -379,7 +379,7 @@ namespace GameServers
                 "GametVariant", "MTT", "Prize", c.Prizes.Sum(), "StartDate", tourney.StartTime.ToString(format, Invariant),
                 "MttStatus", tourney.Status, "MttEnd", EndText(tourney), "RegStartDate", tourney.RegisterTime.ToString(format, Invariant),
                 "RegEndDate", tourney.StartTime.AddSeconds(c.LateRegSeconds * TimeScale).ToString(format, Invariant), "LateReg", c.LateRegSeconds > 0 ? "true" : "false",
-                "IsRebuy", c.Rebuy ? "true" : "false", "IsClub", "false", "EntryList", string.Join(",", c.Entries.Select(e => e.Type + ":" + e.Amount)),
+                "IsRebuy", c.Rebuy ? "true" : "false", "IsClub", c.Club != null ? "true" : "false", "EntryList", string.Join(",", c.Entries.Select(e => e.Type + ":" + e.Amount)),
                 "Fee", c.Entries.Select(e => e.Amount).FirstOrDefault(), "MaxPlayer", c.MaxPlayers, "PointValue", c.Levels.FirstOrDefault(),
                 "Buyin", c.StartChips, "LateRegPeriod", c.LateRegSeconds / 60, "LateRegCount", "0", "FSTourney", "", "FSBannerApp", "", "FSBannerFlex", "");
         }
