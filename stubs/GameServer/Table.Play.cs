@@ -111,6 +111,7 @@ namespace GameServers
             roundId++;
             key++;
             deck = Rummy.Shoe(2, random);
+            deck.InsertRange(0, (Config.Shoe ?? new List<string>()).Where(deck.Remove).ToList());
             cut = deck[0];
             deck.RemoveAt(0);
             foreach (var s in Seats)
@@ -149,7 +150,7 @@ namespace GameServers
             var open = Data();
             open.PutUtfString("Card", pile.Last());
             Broadcast(Cmd.DISCARD, open);
-            var first = players[(dealNo - 1 + roundId) % players.Count];
+            var first = players[(roundId - 1) % players.Count];
             Turn(first);
         }
 
@@ -338,6 +339,8 @@ namespace GameServers
             state = "Meld";
             declarer = seat.No;
             pile.Add(finish);
+            // The finish card leaves the hand as a discard does (the app takes it out on this).
+            UserAction(seat, Cmd.DISCARD_CARD, 0, finish);
             key++;
             meldEnds = DateTime.UtcNow.AddSeconds(Config.MeldTime * zone.Clock.Scale);
             Log(seat.Player.Name + " declared");
@@ -539,6 +542,8 @@ namespace GameServers
             if (IsPoints)
             {
                 Broadcast(Cmd.ENDEDRESPONSE, Data());
+                foreach (var s in Seats.Where(s => s.Occupied && s.TopUpTo > 0 && !s.Leaving))
+                    GiveTopUp(s);
                 foreach (var s in Seats.Where(s => s.Occupied && (s.Leaving || s.Chips <= 0)))
                     Release(s);
                 SendSeatInfo();
@@ -554,12 +559,13 @@ namespace GameServers
             SendSeatInfo();
             var alive = Seats.Where(s => s.Occupied && !s.Out && (Tourney == null || s.Chips > 0)).ToList();
             bool over = Tourney != null ? Tourney.TableOver(this) : IsPool ? alive.Count < 2 : dealNo >= Config.Deals && alive.Select(s => s.Chips).Distinct().Count() == alive.Count;
-            if (over || alive.Count < 2)
+            if (over || (Tourney == null && alive.Count < 2))
             {
                 EndGame();
                 return;
             }
             if (alive.Count == 2 && Tourney == null)
+            {
                 foreach (var s in alive)
                 {
                     var offer = Data();
@@ -568,6 +574,15 @@ namespace GameServers
                     offer.PutBool("isReconnected", false);
                     To(s, Cmd.DisplayRematchButton, offer);
                 }
+                // A robot a full count behind in a pool game concedes.
+                var behind = alive.FirstOrDefault(s => s.Player.Robot && IsPool && s.Total - Opponent(s).Total >= Rummy.MaxPoints);
+                if (behind != null)
+                    zone.Clock.After(1, () =>
+                    {
+                        if (state == "GameOver" && behind.Occupied && !behind.Out)
+                            Concede(behind);
+                    });
+            }
             zone.Clock.After(5, MaybeStart);
         }
 
@@ -640,6 +655,11 @@ namespace GameServers
         {
             if (!awaitingRematch)
                 return;
+            if (!accepted)
+            {
+                CloseRematch(false);
+                return;
+            }
             seat.Rematch = true;
             if (Seats.Where(s => s.Occupied).All(s => s.Rematch))
                 CloseRematch(true);

@@ -186,7 +186,7 @@ namespace MvvmCross.Droid.Platform
         }
 
         /// <summary>Forgets the initialized Setup and what it registered (for a fresh app start in
-        /// the same process).</summary>
+        /// the same process): the next start's IoC container, messenger included, is a new one.</summary>
         public static void Reset()
         {
             lock (gate)
