@@ -232,8 +232,10 @@ namespace Tests
             app.Run("tap LLbtnExit");
             Assert.Contains("Your Full hand will be deducted on leaving", app.Run("screen"));
             app.Run("tap btnNo");
-            string lobby = app.Until("LobbyView");
-            Assert.Contains("txtchips TextView \"9920\"", app.Until("txtchips TextView \"9920\""));
+            app.Until("LobbyView");
+            // The full hand (80) is charged to the 200 on the seat; the rest goes back to the account.
+            lock (app.Phone.Server.Store.Sync)
+                Assert.Equal(9920, app.Phone.Server.Store.FindPlayer("alice").Practice);
         }
 
         [Fact]
