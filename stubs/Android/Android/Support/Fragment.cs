@@ -213,6 +213,7 @@ namespace Android.Support.V4.App
 
         public bool ExecutePendingTransactions()
         {
+            EnsureMainThread();
             if (executing)
                 return false;
             bool any = false;
@@ -240,6 +241,7 @@ namespace Android.Support.V4.App
         {
             if (now)
             {
+                EnsureMainThread();
                 Run(t);
                 return -1;
             }
@@ -251,6 +253,13 @@ namespace Android.Support.V4.App
         {
             pending.Add(action);
             Post(() => ExecutePendingTransactions());
+        }
+
+        /// <summary>As on Android, transactions run now (and pops) only on the main thread.</summary>
+        private static void EnsureMainThread()
+        {
+            if (!Looper.MainLooper.IsCurrentThread)
+                throw new IllegalStateException("Must be called from main thread of fragment host");
         }
 
         private void Post(Action action)
