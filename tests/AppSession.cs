@@ -2,7 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Threading;
+using Android.App;
+using Android.OS;
 using Device;
+using MonoRummy.Messenger;
+using Velvolor.Android.Views;
 using Newtonsoft.Json.Linq;
 
 namespace Tests
@@ -67,14 +72,32 @@ namespace Tests
             throw new Xunit.Sdk.XunitException("The screen never showed " + what + ":\n" + seen);
         }
 
-        /// <summary>From the launch, logs the player in and waits for the lobby.</summary>
-        public string LogIn(string user, string password)
+        /// <summary>From the launch, logs the player in (remember me ticked if asked) and waits for the lobby.</summary>
+        public string LogIn(string user, string password, bool rememberMe = false)
         {
             Until("btnlogin Button");
+            // As a person would, lets the splash under the login screen finish (a second after it opens it).
+            Run("wait 1000");
             Run("type et_name " + user);
             Run("type et_pass " + password);
+            if (rememberMe)
+                Run("check chbrememberme");
             Run("tap btnlogin");
             return Until("LobbyView");
+        }
+
+        /// <summary>Chooses a lobby menu item as its menu does; the free-roll build
+        /// (GlobalApp.IsFreeRoll) hides Cashier and Promotions from that menu.</summary>
+        public void ChooseLobbyMenuItem(string item)
+        {
+            var done = new ManualResetEventSlim();
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                ((LobbyView)ActivityThread.Front).OnMenuClick(new MenuClick(this, item));
+                done.Set();
+            });
+            if (!done.Wait(Bound))
+                throw new Xunit.Sdk.XunitException("The lobby never took the menu item " + item);
         }
 
         public void Dispose()

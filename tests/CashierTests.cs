@@ -1,13 +1,8 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
-using Android.App;
-using Android.OS;
 using GameServers;
-using MonoRummy.Messenger;
 using Newtonsoft.Json.Linq;
-using Velvolor.Android.Views;
 using Xunit;
 
 namespace Tests
@@ -36,17 +31,9 @@ namespace Tests
             app.LogIn(user, password);
         }
 
-        /// <summary>The free-roll build (GlobalApp.IsFreeRoll) hides the cashier's menu item and the
-        /// account's upgrade button, so the cashier is opened as that menu item opens it.</summary>
         private string OpenCashier()
         {
-            var done = new ManualResetEventSlim();
-            new Handler(Looper.MainLooper).Post(() =>
-            {
-                ((LobbyView)ActivityThread.Front).OnMenuClick(new MenuClick(this, "Cashier"));
-                done.Set();
-            });
-            Assert.True(done.Wait(AppSession.Bound));
+            app.ChooseLobbyMenuItem("Cashier");
             return app.Until("llBankingBuyChips");
         }
 

@@ -156,6 +156,16 @@ namespace Tests
         }
 
         [Fact]
+        public void PromotionsListTheServersAndATapOpensItsPage()
+        {
+            Lobby("alice", "alice123");
+            app.ChooseLobbyMenuItem("Promotions");
+            app.Until("promotionslist");
+            app.Run("item promotionslist 0");
+            app.Until("promotiondetailsview5_webView WebView page \"Welcome bonus Use FIRST50 on your first deposit.\"");
+        }
+
+        [Fact]
         public void ContactUsSendsAMailAndDialsTheNumber()
         {
             Lobby("alice", "alice123");

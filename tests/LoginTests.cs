@@ -77,11 +77,7 @@ namespace Tests
             {
                 using (app = new AppSession(data: data))
                 {
-                    app.Until("btnlogin Button");
-                    app.Run("type et_name alice");
-                    app.Run("type et_pass alice123");
-                    app.Run("check chbrememberme");
-                    app.Run("tap btnlogin");
+                    app.LogIn("alice", "alice123", rememberMe: true);
                     app.Until(Shown("tvPlayerName", "alice"));
                 }
                 using (app = new AppSession(data: data))
@@ -182,11 +178,7 @@ namespace Tests
         public void ChangedPasswordEndsRememberMe()
         {
             app = new AppSession();
-            app.Until("btnlogin Button");
-            app.Run("type et_name alice");
-            app.Run("type et_pass alice123");
-            app.Run("check chbrememberme");
-            app.Run("tap btnlogin");
+            app.LogIn("alice", "alice123", rememberMe: true);
             app.Until(Shown("txtChipAmount", "10000"));
             app.Run("tap Settings");
             app.Until("LLChangepassword");

@@ -17,14 +17,27 @@ namespace Tests
             app?.Dispose();
         }
 
-        /// <summary>Logs in with remember me ticked, so the app keeps the credentials.</summary>
-        private void LogInRemembered(string user, string password)
+        [Fact]
+        public void APushShowsInTheLobbyWaitsAtATableAndBecomesANotificationInTheBackground()
         {
-            app.Until("btnlogin Button");
-            app.Run("type et_name " + user);
-            app.Run("type et_pass " + password);
-            app.Run("check chbrememberme");
-            app.Run("tap btnlogin");
+            app = new AppSession();
+            app.LogIn("alice", "alice123");
+            app.Run("push {\"title\":\"Bonus\",\"header\":\"Hello\"}");
+            app.Until("titleTextView TextView \"Bonus\"");
+
+            app.Until("LobbyList MvxListView\n      txtPointValue");
+            app.Run("item LobbyList 0");
+            app.Run("tap messagepopup_yes");
+            app.Until("GameView");
+            app.Run("push {\"title\":\"AtTable\",\"header\":\"Later\"}");
+            Assert.DoesNotContain("AtTable", app.Run("screen"));
+            app.Run("tap LLbtnLobby");
+            app.Until("titleTextView TextView \"AtTable\"");
+
+            app.Run("home");
+            app.Run("push {\"title\":\"Away\",\"header\":\"Come back\"}");
+            app.Until(s => app.Transcript.ToString().Contains("notification: Come back: Away"), "the notification");
+            app.Run("tap notification");
             app.Until("LobbyView");
         }
 
@@ -43,7 +56,7 @@ namespace Tests
         public void CallerGetsTheRememberedCredentialsTheBroadcastIsStoredAndKillEndsTheApp()
         {
             app = new AppSession();
-            LogInRemembered("alice", "alice123");
+            app.LogIn("alice", "alice123", rememberMe: true);
             Assert.Contains("result: Ok USERCREDENTIALS={\"userName\":\"alice\",\"password\":\"alice123\"", app.Run("call CredentialsView"));
 
             app.Run("broadcast com.talrodor.rummyapp.free SharePrefrencesReciever USERCREDENTIALS={\"userName\":\"bob\",\"password\":\"bob123\",\"timeStamp\":\"1\"}");
@@ -59,7 +72,7 @@ namespace Tests
             try
             {
                 app = new AppSession(data: data);
-                LogInRemembered("alice", "alice123");
+                app.LogIn("alice", "alice123", rememberMe: true);
                 app.Dispose();
 
                 app = new AppSession(data: data, install: new[] { "com.talrodor.rummyapp" });

@@ -1,11 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
-using System.Threading;
-using Android.App;
-using Android.OS;
-using MonoRummy.Messenger;
 using Newtonsoft.Json.Linq;
-using Velvolor.Android.Views;
 using Xunit;
 
 namespace Tests
@@ -35,17 +30,9 @@ namespace Tests
             ShowCashier();
         }
 
-        /// <summary>The free-roll build (GlobalApp.IsFreeRoll) hides the lobby menu's Cashier item,
-        /// so the cashier is opened as that item opens it.</summary>
         private void ShowCashier()
         {
-            var done = new ManualResetEventSlim();
-            new Handler(Looper.MainLooper).Post(() =>
-            {
-                ((LobbyView)ActivityThread.Front).OnMenuClick(new MenuClick(this, "Cashier"));
-                done.Set();
-            });
-            Assert.True(done.Wait(AppSession.Bound));
+            app.ChooseLobbyMenuItem("Cashier");
             app.Until("llBankingRedeem");
         }
 

@@ -13,8 +13,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
 using Android.Content;
@@ -679,6 +681,8 @@ namespace Device
                 }
                 if (view is CompoundButton c)
                     line.Append(c.Checked ? " [x]" : " [ ]");
+                if (view is Android.Webkit.WebView web && web.Data != null)
+                    line.Append(" page \"").Append(PageText(web.Data)).Append('"');
                 if (view.Tag is Java.Lang.String tag)
                     line.Append(" tag \"").Append(OneLine(tag.ToString())).Append('"');
                 if (!view.Enabled)
@@ -690,6 +694,13 @@ namespace Device
                 foreach (View child in Shown(group))
                     Dump(child, shown ? depth + 1 : depth, output);
             }
+        }
+
+        /// <summary>The words a loaded page shows: its markup, styles and scripts left out.</summary>
+        private static string PageText(string html)
+        {
+            string text = Regex.Replace(html, @"<(style|script)[^>]*>.*?</\1>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+            return Regex.Replace(WebUtility.HtmlDecode(Regex.Replace(text, "<[^>]*>", " ")), @"\s+", " ").Trim();
         }
 
         private static string OneLine(string text)
