@@ -78,7 +78,8 @@ namespace Tests
                 sent += app.Run("wait 250");
             }
             app.Run("type edtBankingOTPCode " + Regex.Match(sent, @"sms: to 9000000103: Your OTP is (\d+)").Groups[1].Value);
-            Tap("btnBankingOTPOk", "imgmobileverifiedicon");
+            Tap("btnBankingOTPOk", "Your mobile number has been verified successfully.");
+            Tap("btnpopup_ok", "imgmobileverifiedicon");
 
             Tap("btnRedeemBillingContinue", "Your profile is updated.");
             Assert.Contains("You have 0 balance in your account.", Tap("btnpopup_ok", "erRedeemAnotherAmount"));

@@ -24,6 +24,17 @@ namespace Tests
             return app.Until("btnTourneyRegister Button");
         }
 
+        /// <summary>From the tourney's lobby, registers with the entry shown as ENTRY (row ROW of its
+        /// choices) and waits for the popup's message.</summary>
+        private static string Register(AppSession app, string entry, int row, string message)
+        {
+            app.Run("tap btnTourneyRegister");
+            app.Until("TextView \"" + entry + "\"");
+            app.Run("check llEntryChipsHolder/" + row);
+            app.Run("tap llMttRegButton");
+            return app.Until("txtCustomPopupMsg TextView \"" + message + "\"");
+        }
+
         private static JObject Tourney(JObject seed, int id)
         {
             return seed["tourneys"].Cast<JObject>().First(t => (int)t["configId"] == id);
@@ -100,11 +111,7 @@ namespace Tests
             {
                 OpenLobby(app, "alice", "alice123", 501);
                 app.Run("tap txtClose1");
-                app.Run("tap btnTourneyRegister");
-                app.Until("TextView \"100 Practice\"");
-                app.Run("check llEntryChipsHolder/0");
-                app.Run("tap llMttRegButton");
-                string registered = app.Until("txtCustomPopupMsg TextView \"You are registered for Practice Cup.\"");
+                string registered = Register(app, "100 Practice", 0, "You are registered for Practice Cup.");
                 Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);
                 app.Until("txtChipAmount TextView \"9900\"");
 
@@ -125,11 +132,7 @@ namespace Tests
             {
                 OpenLobby(app, "alice", "alice123", 502);
                 app.Until("btnTourneyRegister Button \"LATE REGISTRATION 00:5");
-                app.Run("tap btnTourneyRegister");
-                app.Until("TextView \"50 Practice\"");
-                app.Run("check llEntryChipsHolder/0");
-                app.Run("tap llMttRegButton");
-                app.Until("txtCustomPopupMsg TextView \"You are registered for Evening Rebuy.\"");
+                Register(app, "50 Practice", 0, "You are registered for Evening Rebuy.");
                 app.Until("btnTourneyRegister Button \"JOIN YOUR TABLE\"");
                 app.Until("txtChipAmount TextView \"9950\"");
 
@@ -149,11 +152,7 @@ namespace Tests
             using (var app = new AppSession())
             {
                 OpenLobby(app, "carol", "carol123", 501);
-                app.Run("tap btnTourneyRegister");
-                app.Until("TextView \"100 Practice\"");
-                app.Run("check llEntryChipsHolder/0");
-                app.Run("tap llMttRegButton");
-                string refused = app.Until("txtCustomPopupMsg TextView \"You do not have enough chips to register.\"");
+                string refused = Register(app, "100 Practice", 0, "You do not have enough chips to register.");
                 Assert.Contains("btnTourneyRegister Button \"REGISTER NOW\"", refused);
                 Assert.Contains("txtChipAmount TextView \"30\"", refused);
             }
@@ -166,11 +165,7 @@ namespace Tests
             {
                 OpenLobby(app, "alice", "alice123", 501);
                 app.Run("tap txtClose1");
-                app.Run("tap btnTourneyRegister");
-                app.Until("TextView \"1 Practice Cup Ticket\"");
-                app.Run("check llEntryChipsHolder/2");
-                app.Run("tap llMttRegButton");
-                string registered = app.Until("txtCustomPopupMsg TextView \"You are registered for Practice Cup.\"");
+                string registered = Register(app, "1 Practice Cup Ticket", 2, "You are registered for Practice Cup.");
                 Assert.Contains("txtChipAmount TextView \"10000\"", app.Run("screen"));
                 Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);
             }
@@ -182,11 +177,7 @@ namespace Tests
             using (var app = new AppSession())
             {
                 OpenLobby(app, "alice", "alice123", 501);
-                app.Run("tap btnTourneyRegister");
-                app.Until("TextView \"1 Practice Cup Ticket\"");
-                app.Run("check llEntryChipsHolder/2");
-                app.Run("tap llMttRegButton");
-                app.Until("txtCustomPopupMsg TextView \"You do not have enough chips to register.\"");
+                Register(app, "1 Practice Cup Ticket", 2, "You do not have enough chips to register.");
             }
         }
 
@@ -205,10 +196,7 @@ namespace Tests
             {
                 OpenLobby(app, "alice", "alice123", 501);
                 app.Run("tap txtClose1");
-                app.Run("tap btnTourneyRegister");
-                app.Until("TextView \"100 Practice\"");
-                app.Run("check llEntryChipsHolder/0");
-                app.Run("tap llMttRegButton");
+                Register(app, "100 Practice", 0, "You are registered for Practice Cup.");
                 app.Until("txtChipAmount TextView \"9900\"");
                 app.Run("tap btnAlertViewOk");
                 app.Until("btnTourneyRegister Button \"JOIN YOUR TABLE\"");

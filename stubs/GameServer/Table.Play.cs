@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sfs2X.Entities.Data;
+using MonoRummy.Model.common;
 
 namespace GameServers
 {
@@ -15,47 +16,47 @@ namespace GameServers
             var seat = SeatOf(session.Player);
             switch (cmd)
             {
-                case Cmd.CLIENTREADY: ClientReady(session); break;
-                case Cmd.TAKESEAT: TakeSeat(session, p.GetInt("seatid"), p.GetInt("amt")); break;
-                case Cmd.RUMMYUSERTURN:
+                case Constants.CLIENTREADY: ClientReady(session); break;
+                case Constants.TAKESEAT: TakeSeat(session, p.GetInt("seatid"), p.GetInt("amt")); break;
+                case Constants.RUMMYUSERTURN:
                     if (seat != null)
                         Act(seat, p.GetInt("action"), p.GetInt("gameStateKey"), p.ContainsKey("Card") ? p.GetUtfString("Card") : null);
                     break;
-                case Cmd.MELD:
+                case Constants.MELD:
                     if (seat != null)
                         Meld(seat, p.GetUtfString("HandCards"), p.GetUtfString("SetLengths"));
                     break;
-                case Cmd.SITTINGOUT: SitOut(session, p.GetBool("isSitout")); break;
-                case Cmd.LEAVESEATREQ: Leave(session.Player); break;
-                case Cmd.BUYINTOPUPREQ: TopUp(session, p.GetInt("topupAmount")); break;
-                case Cmd.RematchAccepted:
+                case Constants.SITTINGOUT: SitOut(session, p.GetBool("isSitout")); break;
+                case Constants.LEAVESEATREQ: Leave(session.Player); break;
+                case Constants.BUYINTOPUPREQ: TopUp(session, p.GetInt("topupAmount")); break;
+                case Constants.RematchAccepted:
                     if (seat != null)
                         RematchAnswer(seat, p.GetBool("isRematchAccepted"));
                     break;
-                case Cmd.PLAYANOTHEROPPONENT:
-                case Cmd.QUIT:
+                case Constants.PLAYANOTHEROPPONENT:
+                case Constants.QUIT:
                     if (seat != null)
-                        Quit(seat, cmd == Cmd.PLAYANOTHEROPPONENT);
+                        Quit(seat, cmd == Constants.PLAYANOTHEROPPONENT);
                     break;
-                case Cmd.SPLIT:
+                case Constants.SPLIT:
                     if (seat != null)
                         Split(seat);
                     break;
-                case Cmd.ACCEPTSPLIT:
-                case Cmd.SPLITREMATCHACCEPT:
+                case Constants.ACCEPTSPLIT:
+                case Constants.SPLITREMATCHACCEPT:
                     if (seat != null)
-                        AcceptSplit(seat, cmd == Cmd.SPLITREMATCHACCEPT);
+                        AcceptSplit(seat, cmd == Constants.SPLITREMATCHACCEPT);
                     break;
-                case Cmd.DECLINE:
+                case Constants.DECLINE:
                     if (seat != null)
                         DeclineSplit(seat);
                     break;
-                case Cmd.CONCEDE:
+                case Constants.CONCEDE:
                     if (seat != null)
                         Concede(seat);
                     break;
-                case Cmd.RebuyChipInfoRequest:
-                case Cmd.RebuyRequest:
+                case Constants.RebuyChipInfoRequest:
+                case Constants.RebuyRequest:
                     Tourney?.HandleTable(this, session, cmd, p);
                     break;
             }
@@ -77,7 +78,7 @@ namespace GameServers
             var data = Data();
             data.PutInt("roundId", roundId + 1);
             data.PutInt("gamestart_timer", seconds);
-            Broadcast(Cmd.GAMESTARTTIMER, data);
+            Broadcast(Constants.GAMESTARTTIMER, data);
             cancelStart = zone.Clock.After(seconds, () =>
             {
                 cancelStart = null;
@@ -136,20 +137,20 @@ namespace GameServers
             started.PutInt("roundId", roundId);
             started.PutInt("midDropPoints", Config.MidDropPoints);
             started.PutInt("initDropPoints", Config.InitDropPoints);
-            Broadcast(Cmd.STARTED, started);
+            Broadcast(Constants.STARTED, started);
             SendSeatInfo();
             foreach (var s in players)
             {
                 var hand = Data();
                 hand.PutUtfString("HandCards", string.Join(",", s.Hand));
-                To(s, Cmd.HANDCARD, hand);
+                To(s, Constants.HANDCARD, hand);
             }
             var joker = Data();
             joker.PutUtfString("Card", cut);
-            Broadcast(Cmd.CUTJOKER, joker);
+            Broadcast(Constants.CUTJOKER, joker);
             var open = Data();
             open.PutUtfString("Card", pile.Last());
-            Broadcast(Cmd.DISCARD, open);
+            Broadcast(Constants.DISCARD, open);
             var first = players[(roundId - 1) % players.Count];
             Turn(first);
         }
@@ -169,7 +170,7 @@ namespace GameServers
             data.PutInt("timeBank", 0);
             data.PutBool("isTimeBank", false);
             data.PutBool("isCutJokerPickable", pile.Count == 1);
-            Broadcast(Cmd.RUMMYUSERTURN, data);
+            Broadcast(Constants.RUMMYUSERTURN, data);
             cancelTurn?.Invoke();
             int turnKey = key;
             cancelTurn = zone.Clock.After(Config.TurnTime + 2, () =>
@@ -199,7 +200,7 @@ namespace GameServers
             data.PutInt("action", action);
             if (card != null)
                 data.PutUtfString("Card", card);
-            Broadcast(Cmd.USERACTION, data);
+            Broadcast(Constants.USERACTION, data);
         }
 
         /// <summary>A turn action: 20 deck, 21 pile, 22 discard, 23 declare, 24 drop, 9 time-out.</summary>
@@ -249,7 +250,7 @@ namespace GameServers
                     var data = Data();
                     data.PutUtfString("Card", picked);
                     data.PutInt("gameStateKey", key);
-                    To(seat, Cmd.PICKEDCARD, data);
+                    To(seat, Constants.PICKEDCARD, data);
                     UserAction(seat, action, 0, action == Cmd.PICK_PILE && pile.Count > 0 ? pile.Last() : null);
                     break;
                 case Cmd.DISCARD_CARD:
@@ -276,7 +277,7 @@ namespace GameServers
             string top = pile.Last();
             deck = pile.Take(pile.Count - 1).OrderBy(c => random.Next()).ToList();
             pile = new List<string> { top };
-            Broadcast(Cmd.SHUFFLEDECK, Data());
+            Broadcast(Constants.SHUFFLEDECK, Data());
         }
 
         private void TimeOut(Seat seat)
@@ -288,7 +289,7 @@ namespace GameServers
             UserAction(seat, Cmd.TIMEOUT, 0, null);
             var count = Data();
             count.PutInt("timedoutCount", seat.Timeouts);
-            To(seat, Cmd.PLAYERTIMEOUTRESPONSE, count);
+            To(seat, Constants.PLAYERTIMEOUTRESPONSE, count);
             if (seat.Picked)
             {
                 string card = seat.Hand.Contains(seat.LastPicked) ? seat.LastPicked : seat.Hand.Last();
@@ -349,7 +350,7 @@ namespace GameServers
             init.PutInt("meldtime", Config.MeldTime);
             init.PutInt("timeBank", 0);
             init.PutBool("isTimeBank", false);
-            Broadcast(Cmd.DECLAREINIT, init);
+            Broadcast(Constants.DECLAREINIT, init);
             AskMeld(seat);
             cancelMeld = zone.Clock.After(Config.MeldTime + 2, () =>
             {
@@ -367,7 +368,7 @@ namespace GameServers
             data.PutInt("timeBank", 0);
             data.PutBool("isTimeBank", false);
             data.PutInt("gameStateKey", key);
-            To(seat, Cmd.MELD, data);
+            To(seat, Constants.MELD, data);
         }
 
         private void RobotMeld(Seat seat)
@@ -428,7 +429,7 @@ namespace GameServers
             seat.Groups = groups;
             var ok = Data();
             ok.PutBool("success", true);
-            To(seat, Cmd.MELDRESPONSE, ok);
+            To(seat, Constants.MELDRESPONSE, ok);
             if (seat.No == declarer)
             {
                 cancelMeld?.Invoke();
@@ -436,7 +437,7 @@ namespace GameServers
                 meldEnds = DateTime.UtcNow.AddSeconds(Config.MeldTime * zone.Clock.Scale);
                 var info = Data();
                 info.PutInt("turntime", Config.MeldTime);
-                Broadcast(Cmd.MELDINFO, info);
+                Broadcast(Constants.MELDINFO, info);
                 foreach (var other in Seats.Where(s => s.InDeal && s.No != declarer))
                 {
                     AskMeld(other);
@@ -459,7 +460,7 @@ namespace GameServers
             data.PutIntArray("flags", flags);
             data.PutIntArray("lengths", groups.Select(g => g.Count).ToArray());
             data.PutUtfString("HandCard", string.Join(",", groups.SelectMany(g => g)));
-            To(seat, Cmd.MELDRESULT, data);
+            To(seat, Constants.MELDRESULT, data);
             seat.WrongShow = true;
             seat.Groups = groups;
             state = "Start";
@@ -537,11 +538,11 @@ namespace GameServers
             var data = Data();
             data.PutUtfString("PointsInfo", lastPoints);
             data.PutFloat("multiplier", Tourney != null ? Tourney.Multiplier : Config.Multiplier);
-            Broadcast(Cmd.POINTS, data);
+            Broadcast(Constants.POINTS, data);
             Tourney?.DealEnded(this);
             if (IsPoints)
             {
-                Broadcast(Cmd.ENDEDRESPONSE, Data());
+                Broadcast(Constants.ENDEDRESPONSE, Data());
                 foreach (var s in Seats.Where(s => s.Occupied && s.TopUpTo > 0 && !s.Leaving))
                     GiveTopUp(s);
                 foreach (var s in Seats.Where(s => s.Occupied && (s.Leaving || s.Chips <= 0)))
@@ -572,7 +573,7 @@ namespace GameServers
                     offer.PutUtfStringArray("dealsPointInfo", alive.Select(a => a.Player.Name + "#" + Num(IsPool ? a.Total : a.Chips)).ToArray());
                     offer.PutInt("timer", 2);
                     offer.PutBool("isReconnected", false);
-                    To(s, Cmd.DisplayRematchButton, offer);
+                    To(s, Constants.DisplayRematchButton, offer);
                 }
                 // A robot a full count behind in a pool game concedes.
                 var behind = alive.FirstOrDefault(s => s.Player.Robot && IsPool && s.Total - Opponent(s).Total >= Rummy.MaxPoints);
@@ -616,8 +617,8 @@ namespace GameServers
             data.PutBool("GameConceded", conceded);
             data.PutBool("showPopup", IsDeals && !conceded && !split);
             data.PutUtfString("WinnerInfo", string.Join(",", winners.Select(w => w.seat.Player.Id + "," + (int)w.amount)));
-            Broadcast(Cmd.WINNER, data);
-            Broadcast(Cmd.ENDEDRESPONSE, Data());
+            Broadcast(Constants.WINNER, data);
+            Broadcast(Constants.ENDEDRESPONSE, Data());
             foreach (var s in Seats.Where(s => s.Occupied))
             {
                 s.InDeal = false;
@@ -679,7 +680,7 @@ namespace GameServers
             }
             foreach (var s in players)
                 Sit(s, s.Player, Config.BuyInLow);
-            Broadcast(Cmd.RematchAccepted, Data());
+            Broadcast(Constants.RematchAccepted, Data());
             SendSeatInfo();
             state = "Idle";
             MaybeStart();
@@ -698,17 +699,17 @@ namespace GameServers
             var other = Opponent(seat);
             if (!Between || other == null)
             {
-                To(seat, Cmd.SplitNotAllowed, Data());
+                To(seat, Constants.SplitNotAllowed, Data());
                 return;
             }
             var mine = Data();
             mine.PutInt("popUpTimer", 15);
-            To(seat, Cmd.RequestSplit, mine);
+            To(seat, Constants.RequestSplit, mine);
             var offer = Data();
             offer.PutInt("popUpTimer", 15);
             offer.PutDouble("splitAmount", Math.Floor(Prize() / 2));
             offer.PutBool("requesterRematchAllowed", seat.Player.Balance(Config.ChipType) + Math.Floor(Prize() / 2) >= Config.BuyInLow);
-            To(other, Cmd.SplitAgain, offer);
+            To(other, Constants.SplitAgain, offer);
             if (other.Player.Robot)
                 zone.Clock.After(2, () => AcceptSplit(other, false));
         }
@@ -722,7 +723,7 @@ namespace GameServers
             {
                 var allow = Data();
                 allow.PutBool("isRematchAllow", other.Player.Balance(Config.ChipType) + Math.Floor(Prize() / 2) >= Config.BuyInLow);
-                To(other, Cmd.AcceptRematchAfterSplit, allow);
+                To(other, Constants.AcceptRematchAfterSplit, allow);
             }
             EndGame(null, false, true, rematch);
         }
@@ -734,7 +735,7 @@ namespace GameServers
                 return;
             var data = Data();
             data.PutInt("splitActionAgainTimer", 30);
-            To(other, Cmd.DeclineAfterSplit, data);
+            To(other, Constants.DeclineAfterSplit, data);
         }
 
         private void Concede(Seat seat)
@@ -745,11 +746,11 @@ namespace GameServers
             var allow = Data();
             allow.PutBool("concedeAllow", true);
             allow.PutInt("waitTimer", 15);
-            To(seat, Cmd.ConcedeAllow, allow);
+            To(seat, Constants.ConcedeAllow, allow);
             var options = Data();
             options.PutUtfStringArray("dealsPointInfo", new[] { seat.Player.Name + "#" + Num(IsPool ? seat.Total : seat.Chips), other.Player.Name + "#" + Num(IsPool ? other.Total : other.Chips) });
             options.PutInt("timer", 15);
-            To(other, Cmd.ShowOptions_AfterConcede, options);
+            To(other, Constants.ShowOptions_AfterConcede, options);
             seat.Out = true;
             EndGame(other, true);
             seat.Rematch = true;
@@ -762,7 +763,7 @@ namespace GameServers
         {
             if (newOpponent)
                 foreach (var s in Seats.Where(s => s.Occupied && s != seat))
-                    To(s, Cmd.PlayAnotherOpponent, Data());
+                    To(s, Constants.PlayAnotherOpponent, Data());
             if (awaitingRematch)
                 CloseRematch(false);
         }

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Sfs2X.Entities.Data;
+using MonoRummy.Model.common;
 
 namespace GameServers
 {
@@ -125,7 +126,7 @@ namespace GameServers
             var data = Data();
             data.PutUtfStringArray("type", new[] { type, text });
             data.PutBool("showBuyChips", showBuyChips);
-            session?.Ext(Cmd.MESSAGERESPONSE, data, Room);
+            session?.Ext(Constants.MESSAGERESPONSE, data, Room);
         }
 
         private void Log(string line)
@@ -147,7 +148,7 @@ namespace GameServers
                 ? string.Join(",", s.Player.Id, s.No, s.Player.Name, 1, s.Player.Preferences.avtarName, Num(s.Chips),
                     s.Rebuys > 0 ? 1 : 0, Tourney != null && Tourney.RebuyAllowed(s) ? 1 : 0, Tourney != null && Tourney.RebuyOffered(s) ? 1 : 0)
                 : string.Join(",", 0, s.No, "", 0, "", 0, 0, 0, 0))));
-            Broadcast(Cmd.SEATINFO, data);
+            Broadcast(Constants.SEATINFO, data);
         }
 
         private int Left(DateTime until)
@@ -211,7 +212,7 @@ namespace GameServers
             data.PutInt("coolOffTime", 0);
             data.PutInt("midDropPoints", Config.MidDropPoints);
             data.PutUtfString("amount", IsPoints ? Num(Config.Multiplier) : "1#" + Num(Prize()));
-            session.Ext(Cmd.ROOMDATARESPONSE, data, Room);
+            session.Ext(Constants.ROOMDATARESPONSE, data, Room);
             var seat = SeatOf(session.Player);
             if (seat != null && seat.Away)
                 SetAway(seat, false);
@@ -223,7 +224,7 @@ namespace GameServers
             SendSeatInfo();
             var data = Data();
             data.PutUtfString("gameinfo", GameInfo(session.Player));
-            session.Ext(Cmd.GAMEINFO, data, Room);
+            session.Ext(Constants.GAMEINFO, data, Room);
             zone.SendAccount(session, Config.ChipType, Room.Name);
             var mine = SeatOf(session.Player);
             if (mine == null || !mine.InDeal)
@@ -239,13 +240,13 @@ namespace GameServers
                 again.PutInt("timeBank", 0);
                 again.PutBool("isTimeBank", false);
                 again.PutBool("isCutJokerPickable", pile.Count == 1);
-                session.Ext(Cmd.RUMMYUSERTURN, again, Room);
+                session.Ext(Constants.RUMMYUSERTURN, again, Room);
                 if (mine.Picked)
                 {
                     var picked = Data();
                     picked.PutUtfString("Card", mine.LastPicked);
                     picked.PutInt("gameStateKey", key);
-                    session.Ext(Cmd.PICKEDCARD, picked, Room);
+                    session.Ext(Constants.PICKEDCARD, picked, Room);
                 }
             }
             else if (state == "Meld" && mine.Groups == null && (mine.No == declarer || Seats.Any(s => s.No == declarer && s.Groups != null)))
@@ -258,7 +259,7 @@ namespace GameServers
             var data = Data();
             data.PutBool("isAway", away);
             data.PutInt("PlayerId", seat.Player.Id);
-            Broadcast(Cmd.PLAYERAWAY, data);
+            Broadcast(Constants.PLAYERAWAY, data);
         }
 
         public void TakeSeat(Session session, int seatId, int amount)
@@ -281,7 +282,7 @@ namespace GameServers
                 return;
             }
             Sit(seat, player, amount);
-            session.Ext(Cmd.TAKESEAT, Data(), Room);
+            session.Ext(Constants.TAKESEAT, Data(), Room);
             SendSeatInfo();
             zone.SendUserCount();
             CallRobot();
@@ -369,7 +370,7 @@ namespace GameServers
             var data = Data();
             data.PutInt("playerId", seat.Player.Id);
             data.PutBool("isSitout", sitOut);
-            Broadcast(Cmd.SITTINGOUT, data);
+            Broadcast(Constants.SITTINGOUT, data);
             if (!sitOut)
                 MaybeStart();
         }
@@ -417,7 +418,7 @@ namespace GameServers
             data.PutInt("chipsAdded", added);
             data.PutInt("totalChips", seat == null ? 0 : (int)seat.Chips);
             data.PutUtfString("info", info);
-            session?.Ext(Cmd.TopUpResponse, data, Room);
+            session?.Ext(Constants.TopUpResponse, data, Room);
         }
 
         // ---- robots ----

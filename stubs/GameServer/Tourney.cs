@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Sfs2X.Entities.Data;
+using MonoRummy.Model.common;
 
 namespace GameServers
 {
@@ -237,22 +238,22 @@ namespace GameServers
 
         private void SendLobby(Session session)
         {
-            session.Ext(Cmd.MTTINFO, Data("MttInfo", Info()), Lobby);
-            session.Ext(Cmd.MTTPRIZES, Data("MttPrizeInfo", Prizes()), Lobby);
-            session.Ext(Cmd.MTTRANKS, Data("MttRankInfo", Ranks()), Lobby);
-            session.Ext(Cmd.MTTTABLES, Data("MttTableInfo", Tables()), Lobby);
+            session.Ext(Constants.MTTINFO, Data("MttInfo", Info()), Lobby);
+            session.Ext(Constants.MTTPRIZES, Data("MttPrizeInfo", Prizes()), Lobby);
+            session.Ext(Constants.MTTRANKS, Data("MttRankInfo", Ranks()), Lobby);
+            session.Ext(Constants.MTTTABLES, Data("MttTableInfo", Tables()), Lobby);
             var reg = Data(null, null);
             reg.PutBool("reg", IsRegistered(session.Player));
             var st = Data(null, null);
             st.PutBool("reg", status == "Registering");
             st.PutUtfString("status", status);
-            session.Ext(Cmd.MTTSTATUS, st, Lobby);
-            session.Ext(Cmd.MTTACCOUNT, reg, Lobby);
+            session.Ext(Constants.MTTSTATUS, st, Lobby);
+            session.Ext(Constants.MTTACCOUNT, reg, Lobby);
             var e = EntrantOf(session.Player);
             var rebuy = Data(null, null);
             rebuy.PutInt("rebuyDone", e?.Rebuys ?? 0);
             rebuy.PutInt("addonDone", 0);
-            session.Ext(Cmd.MTTREBUYINFO, rebuy, Lobby);
+            session.Ext(Constants.MTTREBUYINFO, rebuy, Lobby);
         }
 
         private void Refresh()
@@ -276,13 +277,13 @@ namespace GameServers
 
         public void Handle(Session session, string cmd, SFSObject p)
         {
-            if (cmd != Cmd.MTTREGISTRATION && cmd != Cmd.MTTLATEREGISTRATION)
+            if (cmd != Constants.MTTREGISTRATION && cmd != Constants.MTTLATEREGISTRATION)
                 return;
             var player = session.Player;
             var chip = p.GetSFSObject("EntryChip") as SFSObject;
             var fields = chip?.GetSFSObject("$F") as SFSObject;
             string type = fields?.GetUtfString("type");
-            bool late = cmd == Cmd.MTTLATEREGISTRATION;
+            bool late = cmd == Constants.MTTLATEREGISTRATION;
             string msg;
             int code = 205;
             bool reg = IsRegistered(player);
@@ -308,7 +309,7 @@ namespace GameServers
                 var club = Data(null, null);
                 club.PutUtfString("roomName", Lobby.Name);
                 club.PutUtfString("msg", Config.Name + " is a club tourney for " + Config.Club + " level players and above.");
-                session.Ext(Cmd.TOURNEYCLUB, club, Lobby);
+                session.Ext(Constants.TourneyClubResponse, club, Lobby);
                 return;
             }
             else if (late ? !LateOpen() : status != "Registering")
@@ -334,7 +335,7 @@ namespace GameServers
             data.PutUtfString("msg", msg);
             data.PutBool("reg", reg);
             data.PutInt("code", code);
-            session.Ext(Cmd.MTTREGISTRATION, data, Lobby);
+            session.Ext(Constants.MTTREGISTRATION, data, Lobby);
             Refresh();
         }
 
@@ -415,7 +416,7 @@ namespace GameServers
                     level++;
                     var data = Data(null, null);
                     data.PutInt("tourneyLevel", level);
-                    Lobby.Ext(Cmd.TOURNEYLEVEL, data);
+                    Lobby.Ext(Constants.TOURNEYLEVEL, data);
                     Refresh();
                 }
                 LevelClock();
@@ -547,10 +548,10 @@ namespace GameServers
             data.PutBool("GameConceded", false);
             data.PutBool("showPopup", false);
             data.PutUtfString("WinnerInfo", string.Join(",", winners));
-            table.Room.Ext(Cmd.WINNER, data);
+            table.Room.Ext(Constants.WINNER, data);
             var ended = new SFSObject();
             ended.PutUtfString("roomName", table.Room.Name);
-            table.Room.Ext(Cmd.ENDEDRESPONSE, ended);
+            table.Room.Ext(Constants.ENDEDRESPONSE, ended);
             EndTime = DateTime.Now;
             SetStatus("Completed");
         }
@@ -563,7 +564,7 @@ namespace GameServers
             var e = seat == null ? null : EntrantOf(seat.Player);
             if (e == null)
                 return;
-            if (cmd == Cmd.RebuyChipInfoRequest)
+            if (cmd == Constants.RebuyChipInfoRequest)
             {
                 var info = Class("mtt.RebuyChipInfo", f =>
                 {
@@ -579,7 +580,7 @@ namespace GameServers
                 data.PutSFSObject("RebuyChipInfo", info);
                 data.PutBool("openPopup", RebuyAllowed(seat));
                 data.PutBool("rebuyAgain", false);
-                session.Ext(Cmd.RebuyChipInfoResponse, data, table.Room);
+                session.Ext(Constants.RebuyChipInfoResponse, data, table.Room);
                 return;
             }
             var request = (p.GetSFSObject("RebuyPreRequest") as SFSObject)?.GetSFSObject("$F") as SFSObject;
@@ -608,7 +609,7 @@ namespace GameServers
                 table.MaybeStart();
             }
             foreach (var s in Lobby.Users.Where(u => u == session))
-                s.Ext(Cmd.MTTREBUYRESPONSE, response, Lobby);
+                s.Ext(Constants.MTTREBUYRESPONSE, response, Lobby);
             Refresh();
         }
     }

@@ -7,6 +7,7 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Sfs2X.Entities.Data;
+using MonoRummy.Model.common;
 
 namespace GameServers
 {
@@ -122,7 +123,7 @@ namespace GameServers
             {
                 var notice = new SFSObject();
                 notice.PutUtfString("userNewDevice", parameters.GetUtfString("appName") ?? "another device");
-                old.Ext(Cmd.USER_DISCONNECT, notice);
+                old.Ext(Constants.USER_DISCONNECT, notice);
                 foreach (var r in old.Rooms.ToList())
                     r.Users.Remove(old);
                 old.Rooms.Clear();
@@ -142,7 +143,7 @@ namespace GameServers
             SendPreferences(session);
             var joined = new SFSObject();
             joined.PutUtfStringArray("rooms", Rooms.Where(r => r.Table != null && r.Table.SeatOf(player) != null).Select(r => r.Name).ToArray());
-            session.Ext(Cmd.GETJOINEDROOMS, joined);
+            session.Ext(Constants.GETJOINEDROOMS, joined);
             SendUserCount(session);
         }
 
@@ -209,7 +210,7 @@ namespace GameServers
             {
                 var data = new SFSObject();
                 data.PutUtfString("roomName", room.Name);
-                session.Ext(Cmd.LEAVEROOMREQ, data);
+                session.Ext(Constants.LEAVEROOMREQ, data);
             }
             if (!session.Rooms.Contains(room))
                 return;
@@ -227,39 +228,39 @@ namespace GameServers
             var player = session.Player;
             switch (cmd)
             {
-                case Cmd.KEEPALIVEREQUEST:
-                    session.Ext(Cmd.KEEPALIVERESPONSE, new SFSObject());
+                case Constants.KEEPALIVEREQUEST:
+                    session.Ext(Constants.KEEPALIVERESPONSE, new SFSObject());
                     break;
-                case Cmd.GetAccessToken:
+                case Constants.GetAccessToken:
                     var token = Store.IssueToken(player);
                     var t = new SFSObject();
                     t.PutUtfString("sToken", token.Token);
                     t.PutInt("userId", player.Id);
-                    session.Ext(Cmd.GETACCESSTOKEN, t);
+                    session.Ext(Constants.GETACCESSTOKEN, t);
                     break;
-                case Cmd.GetAccount:
+                case Constants.GetAccount:
                     SendAccount(session, p.GetUtfString("chipType"), p.GetUtfString("roomName"));
                     break;
-                case Cmd.USERJOINEDLIST:
+                case Constants.USERJOINEDLIST:
                     var list = new SFSObject();
                     list.PutIntArray("joinedGameList", Rooms.Where(r => r.Table != null && (r.Table.SeatOf(player) != null || r.Users.Contains(session)))
                         .Select(r => r.Table.Config.ConfigId).Distinct().ToArray());
                     list.PutIntArray("joinedTourneyList", Tourneys.Where(x => x.IsRegistered(player)).Select(x => x.Config.ConfigId).ToArray());
-                    session.Ext(Cmd.JOINEDROOMRESPONSE, list);
+                    session.Ext(Constants.JOINEDROOMRESPONSE, list);
                     break;
-                case Cmd.SENDUSERPREFERENSES:
+                case Constants.SENDUSERPREFERENSES:
                     player.Preferences.soundMute = p.GetBool("soundMute");
                     player.Preferences.vibrateMode = p.GetBool("vibrateMode");
                     SendPreferences(session);
                     break;
-                case Cmd.RELOAD:
+                case Constants.RELOAD:
                     player.Practice = Math.Max(player.Practice, PracticeReload);
                     SendAccount(session, null, null);
                     break;
-                case Cmd.JOINROOM:
+                case Constants.JOINROOM:
                     JoinRoom(session, p);
                     break;
-                case Cmd.LEAVEROOM:
+                case Constants.LEAVEROOM:
                     string name = p.GetUtfString("roomName");
                     var room = Rooms.FirstOrDefault(r => r.Name == name);
                     if (room != null)
@@ -275,7 +276,7 @@ namespace GameServers
         {
             var prefs = new SFSObject();
             prefs.PutUtfString("userPreferences", JsonConvert.SerializeObject(session.Player.Preferences));
-            session.Ext(Cmd.USERPREFERENCES, prefs);
+            session.Ext(Constants.USERPREFERENCES, prefs);
         }
 
         /// <summary>The whole account, or with a chip type and room one table's balance.</summary>
@@ -304,7 +305,7 @@ namespace GameServers
                 data.PutDouble("dummyChips", player.Practice);
                 data.PutUtfString("level", player.LoyaltyLevel);
             }
-            session.Ext(Cmd.ACCOUNT, data);
+            session.Ext(Constants.ACCOUNT, data);
         }
 
         /// <summary>Seated players per lobby entry (usercountstr) and the seats taken in its best room,
@@ -319,7 +320,7 @@ namespace GameServers
                 rowId = g.Key, users = g.Where(t => t.HasFreeSeat).Select(t => t.SeatedCount).DefaultIfEmpty(g.First().Seats.Count).Max(),
             })));
             foreach (var session in only != null ? new[] { only } : online.Values.ToArray())
-                session.Ext(Cmd.USERCOUNT, data);
+                session.Ext(Constants.USERCOUNT, data);
         }
 
         /// <summary>game.joinRoom: the rooms of a lobby entry the player may join (a new room when
@@ -346,7 +347,7 @@ namespace GameServers
             var data = new SFSObject();
             data.PutBool("watch", p.GetBool("watch"));
             data.PutUtfStringArray("rooms", names.ToArray());
-            session.Ext(Cmd.JOINROOM, data);
+            session.Ext(Constants.JOINROOM, data);
         }
     }
 }

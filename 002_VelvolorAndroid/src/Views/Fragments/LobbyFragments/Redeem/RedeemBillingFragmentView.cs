@@ -659,10 +659,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
                     if (otpVerifyRequest.Equals("email"))
                         msgverification = "Your email has been verified successfully.";
                     else msgverification = "Your mobile number has been verified successfully.";
-                    ((LobbyView)this.mActivity).OnBankingAlertMessage(new BankingAlertMessages(this, "INFO", msgverification, "ok"));
                     // On success the popup and timer are cleared, and the verify link is swapped
                     // for the verified icon. That lets Continue pass its verify check.
                     this.ClearSubPopup();
+                    ((LobbyView)this.mActivity).OnBankingAlertMessage(new BankingAlertMessages(this, "INFO", msgverification, "ok"));
                     HideReedeemButtons();
                 }
                 this.btnBankingOTPOk.Enabled = true;
