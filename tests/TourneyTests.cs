@@ -217,7 +217,7 @@ namespace Tests
                         app.Run("tap imgdeckCard");
                     app.Run("wait 250");
                 }
-                Assert.NotNull(offer);
+                Assert.True(offer != null, "No rebuy was offered:\n" + app.Run("screen"));
                 Assert.Contains("txtplayermoney1 TextView \"0\"", offer);
                 Assert.Contains("txtChipstobeAdded TextView \"Chips to be added   -    300\"", offer);
                 app.Run("check RLEntryTypeChips/0");
