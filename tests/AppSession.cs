@@ -7,8 +7,8 @@ using Android.App;
 using Android.OS;
 using Device;
 using MonoRummy.Messenger;
-using Newtonsoft.Json.Linq;
 using Velvolor.Android.Views;
+using Newtonsoft.Json.Linq;
 
 namespace Tests
 {

@@ -256,7 +256,6 @@ namespace Device
         /// <summary>Told after what led to it (a crash is reported once the app's own handlers ran).</summary>
         private void OnKilled()
         {
-            Sfs2X.SmartFox.EndAll();
             Running = false;
             dead.Set();
         }
@@ -763,7 +762,6 @@ namespace Device
             ActivityThread.Killed -= OnKilled;
             if (on)
                 ActivityThread.Reset();
-            Sfs2X.SmartFox.EndAll();
             Running = false;
             if (Server != null)
             {

@@ -21,7 +21,6 @@ namespace Sfs2X
 {
     public class SmartFox
     {
-        private static readonly List<SmartFox> live = new List<SmartFox>();
         private readonly Dictionary<string, EventListenerDelegate> listeners = new Dictionary<string, EventListenerDelegate>();
         private readonly Dictionary<LogLevel, EventListenerDelegate> logListeners = new Dictionary<LogLevel, EventListenerDelegate>();
         private readonly object sendLock = new object();
@@ -29,7 +28,6 @@ namespace Sfs2X
         private TcpClient client;
         private StreamWriter writer;
         private string disconnectReason;
-        private bool ended;
 
         public SmartFox() : this(false)
         {
@@ -40,23 +38,6 @@ namespace Sfs2X
             Debug = debug;
             Logger = new Logger();
             JoinedRooms = new List<Room>();
-            lock (live)
-                live.Add(this);
-        }
-
-        /// <summary>The app's process ends: every client made so far drops its socket and tells
-        /// nothing more, as a dead process hears nothing.</summary>
-        public static void EndAll()
-        {
-            lock (live)
-            {
-                foreach (SmartFox sfs in live)
-                {
-                    sfs.ended = true;
-                    sfs.client?.Close();
-                }
-                live.Clear();
-            }
         }
 
         public bool Debug { get; }
@@ -249,8 +230,6 @@ namespace Sfs2X
 
         private void Dispatch(string type, Dictionary<string, object> args)
         {
-            if (ended)
-                return;
             EventListenerDelegate listener;
             lock (listeners)
                 listeners.TryGetValue(type, out listener);

@@ -76,15 +76,16 @@ namespace Android.OS
         public static int GetUidForName(string name) { return -1; }
 
         /// <summary>
-        /// Killing the app's own process ends the app: no lifecycle calls, no more messages; the
-        /// call never returns, on whatever thread, as the process is gone.
+        /// Killing the app's own process ends the app: no lifecycle calls, no more messages; on the
+        /// UI thread the call never returns, as the process is gone.
         /// </summary>
         public static void KillProcess(int pid)
         {
             if (pid != MyPid())
                 return;
             ActivityThread.Kill();
-            System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+            if (Looper.MainLooper.IsCurrentThread)
+                System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
     }
 
