@@ -83,8 +83,10 @@ namespace Android.OS
         {
             if (pid != MyPid())
                 return;
+            // Asked before the kill: once the host sees the process end it may start a new UI thread.
+            bool onUiThread = Looper.MainLooper.IsCurrentThread;
             ActivityThread.Kill();
-            if (Looper.MainLooper.IsCurrentThread)
+            if (onUiThread)
                 System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
         }
     }
