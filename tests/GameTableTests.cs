@@ -102,7 +102,8 @@ namespace Tests
         [Fact]
         public void ADealShowsTheThirteenCards()
         {
-            OpenTable(Winning);
+            // Dealt with h4 after the spades: the hand comes with each suit's cards together.
+            OpenTable("d7 | h1 h2 h3 s8 s9 s10 h4 c9 c10 cj d2 d3 d4 | ck dk sk hk cq dq sq hq c5 d5 s5 h5 c2 | s1 | h6");
             TakeSeat();
             string screen = app.Until("#12 ImageView");
             Assert.Equal("h1 h2 h3 h4 s8 s9 s10 c9 c10 cj d2 d3 d4".Split(' '), Hand(screen));
@@ -208,6 +209,8 @@ namespace Tests
             // Three turns left alone: the server drops the player with the first-drop points.
             string screen = app.Until("txt_winloststatus TextView \"dropped\"");
             Assert.Contains("txt_points TextView \"20\"", screen);
+            // Only dropped: the next deal deals her in.
+            app.Until(s => s.Contains("txtGameStatus TextView \"PICK CARD\"") && !s.Contains("dropped"), "the next deal");
         }
 
         [Fact]
@@ -326,7 +329,9 @@ namespace Tests
             OpenPool(Winning);
             DrawAndDeclare();
             Assert.Contains("has conceded!Accept the rematch challenge ?", app.Until("btn_yesrematch"));
-            app.Run("wait 300");
+            // The offer waits for its answer.
+            app.Run("wait 3000");
+            Assert.Contains("btn_no Button \"NO\"", app.Run("screen"));
             app.Run("tap btn_no");
             Assert.Contains("txt_rm_message TextView \"You have won this game.\"", app.Until("txt_rm_message"));
             app.Until("LobbyView");
@@ -338,10 +343,22 @@ namespace Tests
             OpenPool(Winning);
             DrawAndDeclare();
             app.Until("btn_yesrematch");
-            app.Run("wait 300");
+            app.Run("wait 3000");
             app.Run("tap btn_yesrematch");
             Assert.Contains("New game will restart in few second...", app.Until("txt_cn_message1"));
             app.Until(s => Hand(s).Length == 13 && s.Contains("txtGameStatus"), "a new deal");
+        }
+
+        [Fact]
+        public void ANewOpponentAfterAConcededPoolGameOpensAnotherTable()
+        {
+            OpenPool(Winning);
+            DrawAndDeclare();
+            string table = Regex.Match(app.Until("btn_yesnewop"), "btn_openroom1 Button \"[^\"]*\" tag \"([^\"]+)\"").Groups[1].Value;
+            app.Run("wait 3000");
+            app.Run("tap btn_yesnewop");
+            Assert.Contains("We are searching a new opponent for you...", app.Until("txt_cn_message1"));
+            app.Until(s => s.Contains("tag \"Pool101#") && !s.Contains(table) && s.Contains("txtSeatStatus1"), "another table");
         }
 
         [Fact]

@@ -180,10 +180,13 @@ namespace Tests
         public void BackFromAScreenReturnsThenAsksToExitAndLogoutWithATableAsksFirst()
         {
             Lobby("alice", "alice123");
+            app.Run("tap btnPool201");
+            app.Until(s => Rows(s).SequenceEqual(new[] { "100" }), "the pool 201 table");
             app.Run("tap Settings");
             app.Until("tglsound");
             app.Run("back");
-            app.Until("LobbyList");
+            // The list comes back on its points tab, with the points tables.
+            app.Until(s => s.Contains("txtpointvalue TextView \"Points Value\"") && Rows(s).SequenceEqual(new[] { "1", "5" }), "the points tables");
             app.Run("back");
             Assert.Contains("Are you sure you want to exit?", app.Until("dialog over LobbyView"));
             app.Run("tap button2");

@@ -124,7 +124,9 @@ namespace GameServers
                 s.Groups = null;
                 if (s.InDeal)
                 {
-                    s.Hand.AddRange(deck.Take(13));
+                    // Sent with each suit's cards together, in the order the suits come: the app
+                    // reads a hand group by group.
+                    s.Hand.AddRange(deck.Take(13).GroupBy(c => c[0]).SelectMany(g => g));
                     deck.RemoveRange(0, 13);
                 }
             }
@@ -299,7 +301,8 @@ namespace GameServers
             }
             else if (seat.Timeouts >= 3 && !IsDeals && Tourney == null)
             {
-                seat.SittingOut = true;
+                // A points table has no sit-out in the app: there the player is only dropped.
+                seat.SittingOut = !IsPoints;
                 Drop(seat, DropPoints(seat));
                 return;
             }
@@ -618,16 +621,21 @@ namespace GameServers
             data.PutBool("showPopup", IsDeals && !conceded && !split);
             data.PutUtfString("WinnerInfo", string.Join(",", winners.Select(w => w.seat.Player.Id + "," + (int)w.amount)));
             Broadcast(Constants.WINNER, data);
-            Broadcast(Constants.ENDEDRESPONSE, Data());
+            bool rematch = (IsDeals && !split || conceded || again) && Seats.Count(s => s.Occupied && !s.Leaving) >= 2;
+            // A conceded game ends when its winner answers the rematch offer (CloseRematch).
+            endPending = conceded && rematch;
+            if (!endPending)
+                Broadcast(Constants.ENDEDRESPONSE, Data());
             foreach (var s in Seats.Where(s => s.Occupied))
             {
                 s.InDeal = false;
                 s.Rematch = s.Player.Robot || again;
             }
-            if ((IsDeals && !split || conceded || again) && Seats.Count(s => s.Occupied && !s.Leaving) >= 2)
+            if (rematch)
             {
                 awaitingRematch = true;
-                cancelRematch = zone.Clock.After(20, () => CloseRematch(false));
+                // A concede offer counts its 15 seconds in the app's real time, then the app answers it.
+                cancelRematch = zone.Clock.After(endPending ? 20 / zone.Clock.Scale : 20, () => CloseRematch(false));
                 if (again)
                     CloseRematch(true);
                 return;
@@ -672,6 +680,11 @@ namespace GameServers
                 return;
             cancelRematch?.Invoke();
             awaitingRematch = false;
+            if (endPending)
+            {
+                endPending = false;
+                Broadcast(Constants.ENDEDRESPONSE, Data());
+            }
             var players = Seats.Where(s => s.Occupied).ToList();
             if (!again || players.Count < 2 || players.Any(s => s.Player.Balance(Config.ChipType) < Config.BuyInLow))
             {

@@ -59,7 +59,7 @@ namespace GameServers
         private int declarer;
         private int dealNo;
         private bool gameRunning;
-        private bool awaitingRematch;
+        private bool awaitingRematch, endPending;
         private double pot;
         private string lastPoints;
         private DateTime turnEnds, meldEnds, startAt;

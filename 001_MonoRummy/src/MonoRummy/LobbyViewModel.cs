@@ -98,13 +98,13 @@ namespace MonoRummy
         #region Game list
 
         /// <summary>
-        /// Loads the rows of the variant last chosen, and asks the game server for the balances
-        /// shown beside them.
+        /// Loads the rows of the points tab, the one a new lobby list shows, and asks the game
+        /// server for the balances shown beside them.
         /// </summary>
         public void LoadGameList()
         {
             SendAccountInfoRequest();
-            LoadGames(_gameVariant);
+            LoadGames("POINTS");
         }
 
         public IMvxCommand LoadVariantGames
