@@ -39,6 +39,9 @@ namespace Tests
             app.Until(s => app.Transcript.ToString().Contains("notification: Come back: Away"), "the notification");
             app.Run("tap notification");
             app.Until("LobbyView");
+            // Tapped, it went away; with none left a tap changes nothing.
+            Assert.Contains("error: no notification", app.Run("tap notification"));
+            app.Until("LobbyView");
         }
 
         [Fact]

@@ -401,16 +401,20 @@ namespace Device
         /// <summary>The status bar's latest notification is tapped: what it opens starts, an auto-cancel one goes.</summary>
         private void TapNotification()
         {
+            bool none = false;
             OnUiOrFail(() =>
             {
                 var manager = (NotificationManager)Application.Context.GetSystemService(Context.NotificationService);
                 var last = manager.Active.LastOrDefault();
-                if (last.Value == null)
-                    throw new DeviceException("no notification");
+                none = last.Value == null;
+                if (none)
+                    return;
                 if (last.Value.Flags.HasFlag(NotificationFlags.AutoCancel))
                     manager.Cancel(last.Key);
                 last.Value.ContentIntent?.Send();
             });
+            if (none)
+                throw new DeviceException("no notification");
             Settle();
         }
 
