@@ -17,6 +17,9 @@ namespace Tests
     public sealed class AppSession : IDisposable
     {
         public static readonly TimeSpan Bound = TimeSpan.FromSeconds(30);
+
+        /// <summary>A lobby whose balance has not come yet: choosing a table then ends the app.</summary>
+        public const string NoBalance = "txtChipAmount TextView \"\"";
         private readonly bool ownData;
 
         /// <summary>seed: changes to the game server's seed; data: a folder kept between runs;
@@ -72,7 +75,8 @@ namespace Tests
             throw new Xunit.Sdk.XunitException("The screen never showed " + what + ":\n" + seen);
         }
 
-        /// <summary>From the launch, logs the player in (remember me ticked if asked) and waits for the lobby.</summary>
+        /// <summary>From the launch, logs the player in (remember me ticked if asked) and waits for the
+        /// lobby with her balance, as a person does before choosing a table.</summary>
         public string LogIn(string user, string password, bool rememberMe = false)
         {
             Until("btnlogin Button");
@@ -83,7 +87,7 @@ namespace Tests
             if (rememberMe)
                 Run("check chbrememberme");
             Run("tap btnlogin");
-            return Until("LobbyView");
+            return Until(s => s.Contains("LobbyView") && !s.Contains(NoBalance), "the lobby and its balance");
         }
 
         /// <summary>Chooses a lobby menu item as its menu does; the free-roll build

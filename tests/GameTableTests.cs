@@ -307,6 +307,8 @@ namespace Tests
             app.Run("tap imgdeckCard");
             app.Until("tag \"h6\"\n");
             Assert.True(app.Phone.Server.DropConnection("alice"));
+            // The table comes back once the app has reconnected, not before it has noticed the drop.
+            app.Until("Reconnecting...");
             string screen = app.Until(s => s.Contains("txtGameStatus TextView \"DISCARD CARD\"") && Hand(s).Length == 14 && !s.Contains("Reconnecting"), "the table back");
             Assert.Contains("txtplayername2 TextView \"Robo", screen);
             Assert.Equal("s1", OpenCard(screen));

@@ -39,7 +39,7 @@ namespace Tests
             app.Run("tap messagepopup_yes");
             app.Until("GameView");
             app.Run("tap LLbtnLobby");
-            app.Until(s => s.StartsWith("LobbyView") && s.Contains("txttablestatus"), "the lobby's tables");
+            app.Until(s => s.StartsWith("LobbyView") && s.Contains("txttablestatus") && !s.Contains(AppSession.NoBalance), "the lobby's tables and balance");
         }
 
         [Fact]

@@ -110,7 +110,11 @@ namespace Tests
             using (var app = new AppSession())
             {
                 OpenLobby(app, "alice", "alice123", 501);
+                app.Until("txtClose1");
                 app.Run("tap txtClose1");
+                // The claim goes to the web API in the background: she registers once it has landed.
+                var store = app.Phone.Server.Store;
+                app.Until(s => { lock (store.Sync) return store.Tickets.Any(t => t.PlayerId == store.FindPlayer("alice").Id && t.Claimed); }, "the claimed ticket");
                 string registered = Register(app, "100 Practice", 0, "You are registered for Practice Cup.");
                 Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);
                 app.Until("txtChipAmount TextView \"9900\"");
@@ -164,7 +168,11 @@ namespace Tests
             using (var app = new AppSession())
             {
                 OpenLobby(app, "alice", "alice123", 501);
+                app.Until("txtClose1");
                 app.Run("tap txtClose1");
+                // The claim goes to the web API in the background: she registers once it has landed.
+                var store = app.Phone.Server.Store;
+                app.Until(s => { lock (store.Sync) return store.Tickets.Any(t => t.PlayerId == store.FindPlayer("alice").Id && t.Claimed); }, "the claimed ticket");
                 string registered = Register(app, "1 Practice Cup Ticket", 2, "You are registered for Practice Cup.");
                 Assert.Contains("txtChipAmount TextView \"10000\"", app.Run("screen"));
                 Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);

@@ -178,14 +178,14 @@ namespace Velvolor.Android
                         // This flag is set before MMDBValidation runs so that the activity can
                         // tell this validation came from a login click.
                         mActivity.IsForLoginClick = true;
+                        // The view model's IsRememberMe is written only when both fields are
+                        // non-blank, and before validation starts the login: its success stores
+                        // the choice, which a failed or offline attempt leaves unchanged.
+                        _LoginViewModel.IsRememberMe = chbrememberme.Checked;
                         _LoginViewModel.MMDBValidation.Execute(null);
                         // The game loader is shown only when the current session is not a
                         // free-roll session.
                         if (!GlobalApp.Current.IsFreeRoll) mActivity.llgameloader.Visibility = ViewStates.Visible;
-                        // The view model's IsRememberMe is written only after validation has been
-                        // started, and only when both fields are non-blank. A failed or offline
-                        // attempt leaves the stored choice unchanged.
-                        _LoginViewModel.IsRememberMe = chbrememberme.Checked;
                     }
                     else if (string.IsNullOrEmpty(edtTextUserName.Text.Trim()))
                     {

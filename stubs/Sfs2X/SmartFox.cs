@@ -1,6 +1,7 @@
 // Stand-in for the SmartFox client API (Sfs2X): the client. It keeps one TCP connection to
 // Host:Port and speaks newline-delimited JSON with the stand-in game server (stubs/GameServer).
-// Events are raised on the client's own reader thread, as ThreadSafeMode = false asks.
+// Events are raised on the client's own reader thread, as ThreadSafeMode = false asks. Once the
+// app process a client runs in has ended, it is disconnected: it connects nowhere and tells nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +10,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
+using Android.OS;
 using Newtonsoft.Json.Linq;
 using Sfs2X.Core;
 using Sfs2X.Entities;
@@ -28,6 +30,7 @@ namespace Sfs2X
         private TcpClient client;
         private StreamWriter writer;
         private string disconnectReason;
+        private bool connected;
 
         public SmartFox() : this(false)
         {
@@ -43,7 +46,11 @@ namespace Sfs2X
         public bool Debug { get; }
         public bool ThreadSafeMode { get; set; } = true;
         public Logger Logger { get; }
-        public bool IsConnected { get; private set; }
+        public bool IsConnected
+        {
+            get { return connected && !Looper.InEndedProcess; }
+            private set { connected = value; }
+        }
         public User MySelf { get; private set; }
         public List<Room> JoinedRooms { get; private set; }
         public List<Room> RoomList { get { return roomList; } }
@@ -76,6 +83,8 @@ namespace Sfs2X
         /// <summary>Connects in the background; CONNECTION tells the result.</summary>
         public void Connect(ConfigData config)
         {
+            if (Looper.InEndedProcess)
+                return;
             new Thread(() =>
             {
                 TcpClient tcp = new TcpClient();
@@ -230,6 +239,11 @@ namespace Sfs2X
 
         private void Dispatch(string type, Dictionary<string, object> args)
         {
+            if (Looper.InEndedProcess)
+            {
+                client?.Close();
+                return;
+            }
             EventListenerDelegate listener;
             lock (listeners)
                 listeners.TryGetValue(type, out listener);

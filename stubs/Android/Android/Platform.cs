@@ -26,7 +26,7 @@ namespace Android.Util
         Sp = 2,
     }
 
-    /// <summary>The device log goes to the standard error stream.</summary>
+    /// <summary>The device log goes to the standard error stream; an ended process logs nothing.</summary>
     public static class Log
     {
         public static int Verbose(string tag, string msg) { return Write("V", tag, msg); }
@@ -38,6 +38,8 @@ namespace Android.Util
 
         private static int Write(string level, string tag, string msg)
         {
+            if (Android.OS.Looper.InEndedProcess)
+                return 0;
             Console.Error.WriteLine(level + "/" + tag + ": " + msg);
             return 0;
         }

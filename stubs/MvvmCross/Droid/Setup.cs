@@ -118,14 +118,14 @@ namespace MvvmCross.Droid.Views
         }
     }
 
-    /// <summary>Runs main-thread actions on the UI thread of the app's process (at once when already on it); masked exceptions are traced.</summary>
+    /// <summary>Runs main-thread actions on the UI thread of the caller's app process (at once when
+    /// already on it; never when that process has ended); masked exceptions are traced.</summary>
     internal sealed class MvxAndroidViewDispatcher : IMvxViewDispatcher
     {
-        private readonly Looper looper = Looper.MainLooper;
-
         public bool RequestMainThreadAction(Action action, bool maskExceptions = true)
         {
             Action run = maskExceptions ? () => Masked(action) : action;
+            Looper looper = Looper.MainLooper;
             if (looper.IsCurrentThread)
                 run();
             else

@@ -22,7 +22,6 @@ namespace Android.App
         private static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
         private static readonly List<(string Name, Type Type, string[] Actions)> declaredReceivers = new List<(string, Type, string[])>();
         private static readonly List<(string Name, Type Type, string[] Actions)> declaredServices = new List<(string, Type, string[])>();
-        private static Handler handler;
 
         /// <summary>The app's package name and version, set by the host from the manifest.</summary>
         public static string PackageName { get; set; } = "app";
@@ -70,13 +69,13 @@ namespace Android.App
         /// <summary>The activity in front: the top one that is not finishing.</summary>
         public static Activity Front { get { lock (stack) return stack.LastOrDefault(a => !a.IsFinishing); } }
 
-        private static Handler Main { get { return handler ?? (handler = new Handler(Looper.MainLooper)); } }
+        /// <summary>The UI thread of the caller's process: what an ended process posts is dropped.</summary>
+        private static Handler Main { get { return new Handler(Looper.MainLooper); } }
 
         /// <summary>Forgets every activity, window, service and installed package and restarts the UI thread.</summary>
         public static void Reset()
         {
             Looper.Restart();
-            handler = null;
             lock (stack)
                 stack.Clear();
             lock (dialogs)

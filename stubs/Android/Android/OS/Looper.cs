@@ -1,6 +1,8 @@
 // Stand-in for Android's Looper and Handler: the UI thread and its message queue. Messages run
 // one at a time, in time order, on the single UI thread; await on the UI thread comes back to it
-// (its synchronization context posts here), as in Xamarin.Android.
+// (its synchronization context posts here), as in Xamarin.Android. The threads, timers and tasks
+// an app process starts belong to it: they keep its UI thread as their main looper after the
+// process has ended.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -21,6 +23,7 @@ namespace Android.OS
         }
 
         private static readonly object gate = new object();
+        private static readonly AsyncLocal<Looper> process = new AsyncLocal<Looper>();
         private static Looper main;
         private readonly List<Message> queue = new List<Message>();
         private readonly System.Threading.Thread thread;
@@ -33,11 +36,15 @@ namespace Android.OS
             thread = new System.Threading.Thread(Loop) { IsBackground = true, Name = "main" };
         }
 
-        /// <summary>The UI thread's looper, started on first use.</summary>
+        /// <summary>The UI thread's looper of the app process the caller runs in, else the current
+        /// one, started on first use.</summary>
         public static Looper MainLooper
         {
             get
             {
+                Looper own = process.Value;
+                if (own != null)
+                    return own;
                 lock (gate)
                 {
                     if (main == null)
@@ -57,6 +64,20 @@ namespace Android.OS
         }
 
         public bool IsCurrentThread { get { return System.Threading.Thread.CurrentThread == thread; } }
+
+        /// <summary>The caller runs in an app process that has ended (a thread, timer or task it
+        /// left): for the host and the stand-ins of the app's libraries, as such a process does nothing.</summary>
+        public static bool InEndedProcess
+        {
+            get
+            {
+                Looper own = process.Value;
+                if (own == null)
+                    return false;
+                lock (own.queue)
+                    return own.quit;
+            }
+        }
 
         /// <summary>No message is running or due now (delayed ones may wait), for a host to let the app settle.</summary>
         public bool IsIdle
@@ -112,6 +133,7 @@ namespace Android.OS
 
         private void Loop()
         {
+            process.Value = this;
             SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext(this));
             while (true)
             {
