@@ -128,12 +128,12 @@ namespace GameServers
             var request = context.Request;
             string path = request.Url.AbsolutePath.Trim('/');
             var values = HttpUtility.ParseQueryString(request.Url.Query);
-            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
-                values.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
             int status = 200;
             object reply = null;
             try
             {
+                using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                    values.Add(HttpUtility.ParseQueryString(reader.ReadToEnd()));
                 Func<WebForm, object> answer;
                 if (routes.TryGetValue(path, out answer) || routes.TryGetValue(path.Split('/')[0] + "/*", out answer))
                     lock (Store.Sync)
@@ -171,9 +171,9 @@ namespace GameServers
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }
-            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException)
+            catch (Exception e) when (e is HttpListenerException || e is IOException || e is ObjectDisposedException || e is InvalidOperationException)
             {
-                // The caller went away (a cancelled request).
+                // The caller went away (a cancelled request), or the server stopped while answering.
             }
         }
 
