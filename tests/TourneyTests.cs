@@ -35,6 +35,16 @@ namespace Tests
             return app.Until("txtCustomPopupMsg TextView \"" + message + "\"");
         }
 
+        /// <summary>Claims the tickets the lobby's popup offers; the claim goes to the web API in
+        /// the background, so this waits until it has landed, as registering with them needs.</summary>
+        private static void ClaimTickets(AppSession app, string user)
+        {
+            app.Until("txtClose1");
+            app.Run("tap txtClose1");
+            var store = app.Phone.Server.Store;
+            app.Until(s => { lock (store.Sync) return store.Tickets.Any(t => t.PlayerId == store.FindPlayer(user).Id && t.Claimed); }, "the claimed ticket");
+        }
+
         private static JObject Tourney(JObject seed, int id)
         {
             return seed["tourneys"].Cast<JObject>().First(t => (int)t["configId"] == id);
@@ -110,11 +120,7 @@ namespace Tests
             using (var app = new AppSession())
             {
                 OpenLobby(app, "alice", "alice123", 501);
-                app.Until("txtClose1");
-                app.Run("tap txtClose1");
-                // The claim goes to the web API in the background: she registers once it has landed.
-                var store = app.Phone.Server.Store;
-                app.Until(s => { lock (store.Sync) return store.Tickets.Any(t => t.PlayerId == store.FindPlayer("alice").Id && t.Claimed); }, "the claimed ticket");
+                ClaimTickets(app, "alice");
                 string registered = Register(app, "100 Practice", 0, "You are registered for Practice Cup.");
                 Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);
                 app.Until("txtChipAmount TextView \"9900\"");
@@ -168,11 +174,7 @@ namespace Tests
             using (var app = new AppSession())
             {
                 OpenLobby(app, "alice", "alice123", 501);
-                app.Until("txtClose1");
-                app.Run("tap txtClose1");
-                // The claim goes to the web API in the background: she registers once it has landed.
-                var store = app.Phone.Server.Store;
-                app.Until(s => { lock (store.Sync) return store.Tickets.Any(t => t.PlayerId == store.FindPlayer("alice").Id && t.Claimed); }, "the claimed ticket");
+                ClaimTickets(app, "alice");
                 string registered = Register(app, "1 Practice Cup Ticket", 2, "You are registered for Practice Cup.");
                 Assert.Contains("txtChipAmount TextView \"10000\"", app.Run("screen"));
                 Assert.Contains("btnTourneyRegister Button \"UNREGISTER NOW\"", registered);
