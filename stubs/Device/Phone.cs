@@ -736,7 +736,11 @@ namespace Device
                         done.Set();
                     }
                 }))
+                {
+                    // Refused: the process is being killed, and the host is told of it just after.
+                    dead.Wait(Bound);
                     return false;
+                }
                 // An action that ends the app's process never comes back.
                 return WaitHandle.WaitAny(new[] { done.WaitHandle, dead.WaitHandle }, Bound) == 0;
             }
