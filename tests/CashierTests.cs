@@ -122,7 +122,8 @@ namespace Tests
             LogIn("carol", "carol123", store => VerifiedMobileFor(store, 103));
             OpenCashier();
             app.Run("tap llBankingBuyChips");
-            app.Until("payContinue");
+            // As a person would, lets the default code's check end (the loader goes) before typing another.
+            app.Until(s => s.Contains("payContinue") && !s.Contains("LoaderAmount"), "the amounts");
             app.Run("type promoCode NOSUCH");
             app.Run("tap btnApply");
             app.Until("PromoCodeInfo TextView \"The bonus code NOSUCH is not valid.\"");
