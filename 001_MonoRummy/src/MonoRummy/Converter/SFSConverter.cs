@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 using rummy;
 using System.Numerics;
 using System.Dynamic;
@@ -39,7 +40,7 @@ namespace MonoRummy.Converter
                 RecvdSeat.setoccupied(
                     Convert.ToBoolean(sUserInfo.ElementAt(i++) == "1" ? true : false));
                 RecvdSeat.setavatar(Convert.ToString(sUserInfo.ElementAt(i++)));
-                RecvdSeat.setchips(Convert.ToDouble(sUserInfo.ElementAt(i++)));
+                RecvdSeat.setchips(Convert.ToDouble(sUserInfo.ElementAt(i++), CultureInfo.InvariantCulture));
                 RecvdSeat.setisRebuy(Convert.ToBoolean(sUserInfo.ElementAt(i++) == "1" ? true : false));
                 RecvdSeat.setisRebuyAllowed(Convert.ToBoolean(sUserInfo.ElementAt(i++) == "1" ? true : false));
                 RecvdSeat.setisRebuyOffered(Convert.ToBoolean(sUserInfo.ElementAt(i++) == "1" ? true : false));
@@ -272,7 +273,7 @@ namespace MonoRummy.Converter
                     plPoints.MeldedCards = SFSConverter.StringToHandCards(point.ElementAt(5), "stringToPoints ");
                 }
 
-                plPoints.totPoints = Convert.ToDouble(point.ElementAt(6));
+                plPoints.totPoints = Convert.ToDouble(point.ElementAt(6), CultureInfo.InvariantCulture);
                 plPoints.valuesCr = Convert.ToInt32(point.ElementAt(7));
                 plPoints.valueDr = Convert.ToInt32(point.ElementAt(8));
                 // Marriage and upper limit compare against the word TRUE in any case, unlike the
