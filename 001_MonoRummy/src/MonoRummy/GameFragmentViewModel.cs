@@ -420,19 +420,19 @@ namespace MonoRummy
         }
 		public Card NichluCard
 		{
-			get { return _JokerCard; }
+			get { return _NichluCard; }
 			set
 			{
-				SetProperty(ref _JokerCard, value);
+				SetProperty(ref _NichluCard, value);
 			}
 		}
 
 		public Card PapluCard
 		{
-			get { return _JokerCard; }
+			get { return _PapluCard; }
 			set
 			{
-				SetProperty(ref _JokerCard, value);
+				SetProperty(ref _PapluCard, value);
 			}
 		}
 
@@ -580,10 +580,10 @@ namespace MonoRummy
 
 		public bool IsJoinedFromReconnection
 		{
-			get { return _IsDropAndGetHandCard; }
+			get { return _isJoinedFromReconnection; }
 			set
 			{
-				SetProperty(ref _IsDropAndGetHandCard, value);
+				SetProperty(ref _isJoinedFromReconnection, value);
 			}
 		}
 

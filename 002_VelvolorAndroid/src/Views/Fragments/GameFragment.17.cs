@@ -69,7 +69,7 @@ namespace Velvolor.Android.Views.Fragments
             // value card.
             if (c._suit._value == GameFragmentViewModel.JokerCard._suit._value)
             {
-                if (c._face._value == GameFragmentViewModel.JokerCard._face._value || c._face._value == GameFragmentViewModel.NichluCard._face._value || c._face._value == GameFragmentViewModel.PapluCard._face._value)
+                if (c._face._value == GameFragmentViewModel.JokerCard._face._value || (GameFragmentViewModel.NichluCard != null && c._face._value == GameFragmentViewModel.NichluCard._face._value) || (GameFragmentViewModel.PapluCard != null && c._face._value == GameFragmentViewModel.PapluCard._face._value))
                 {
                     result = true;
                 }
