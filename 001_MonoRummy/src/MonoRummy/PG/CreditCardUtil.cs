@@ -275,7 +275,8 @@ namespace MonoRummy.PG
         public static bool validateCardExpiry(DateTime dtExpiry)
         {
             // The date is compared with the server time, not the device clock.
-            if (dtExpiry < GlobalApp.Current.ServerDateTime)
+            DateTime now = GlobalApp.Current.ServerDateTime;
+            if (dtExpiry < new DateTime(now.Year, now.Month, 1))
             {
                 return false;
             }
@@ -301,15 +302,15 @@ namespace MonoRummy.PG
             }
             foreach (CardTypeInfo _info in info)
             {
-                // Every row of the type must have the same CvcLength; Amex has rows with 3 and 4,
-                // so no Amex code can pass this check.
-                if (cvc.Length > _info.CvcLength || cvc.Length < _info.CvcLength)
+                // The code passes when its length matches the CvcLength of any row of the type;
+                // Amex has rows with 3 and 4, so either length is accepted.
+                if (cvc.Length == _info.CvcLength)
                 {
-                    return false;
+                    return true;
                 }
             }
 
-            return true;
+            return info.Count == 0;
         }
         public static bool validateCardCVC(string cvc, string cardNumber)
         {
@@ -327,13 +328,13 @@ namespace MonoRummy.PG
             }
             foreach (CardTypeInfo _info in info)
             {
-                if (cvc.Length > _info.CvcLength || cvc.Length < _info.CvcLength)
+                if (cvc.Length == _info.CvcLength)
                 {
-                    return false;
+                    return true;
                 }
             }
 
-            return true;
+            return info.Count == 0;
         }
 
         public static List<CardTypeInfo> cardFromType(string type)
