@@ -37,12 +37,14 @@ namespace MonoRummy.ViewModels
         }
 
         /// <summary>
-        /// Only the messenger is kept; the service and room name arguments are dropped, so commands
-        /// that use the service depend on the static field set elsewhere.
+        /// The service, messenger and room name arguments are kept; the service is stored in the
+        /// shared static field.
         /// </summary>
         public GameViewModel(ISmartfoxService smartfoxservice, IMvxMessenger Messanger, string _roomName)
         {
+            _smarfoxservice = smartfoxservice;
             _Messenger = Messanger;
+            roomToJoin = _roomName;
         }
 
         private void OnReconnectionFailure(CloseGameAreaOnReconnectionFailure obj)
