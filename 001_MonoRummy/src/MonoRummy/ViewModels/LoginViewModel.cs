@@ -347,8 +347,8 @@ namespace MonoRummy.ViewModels
                 obj.Password = Utility.sha256_hash(obj.Password);
                 //Wait for message from upper level
                 Registration result = await _phpService.RegisterNewUser(obj);
-                // A non-null message that is not "SUCCESS" does nothing here and shows no error.
-                if (result.Message != null)
+                // Any message other than "SUCCESS" falls through to the error branch below.
+                if (result.Message != null && result.Message.ToUpper() == "SUCCESS")
                 {
                     if (!string.IsNullOrEmpty(result.Message) && result.Message.ToUpper() == "SUCCESS")
                     {
