@@ -254,13 +254,12 @@ namespace MonoRummy.ViewModels
                 if (GlobalApp.Current.IsTourneyPlay)
                 {
                     
-                    // Here IsMePlaying must be greater than zero, whereas the table setter accepts
-                    // zero. A seat at the first table (index 0) therefore counts as not playing
-                    // and publishes an empty room name.
+                    // Here, as in the table setter, IsMePlaying of zero or more means a seat, so a
+                    // seat at the first table (index 0) counts as playing.
                     if (TourneyStatus=="COMPLETE")
                     {
                        
-                        if (IsMePlaying() > 0)
+                        if (IsMePlaying() >= 0)
                         {
                             if (!String.IsNullOrEmpty(MyplayingRoomName()))
                             {
