@@ -1894,7 +1894,7 @@ namespace VelvoLor.Services
             id.Add("User_Name",u.Name);
             id.Add("Room_Name",room.Name);
             SFSObject sfso = (SFSObject)evt.Params["params"];
-            GameFragmentViewModel gameFragmentViewModel = null;
+            GameFragmentViewModel gameFragmentViewModel = MonoRummy.Global.GlobalApp.Current.OpenGames.Exists(a => a.RoomName == room.Name) ? MonoRummy.Global.GlobalApp.Current.OpenGames.Find(a => a.RoomName == room.Name).Model : null;
             // Completes the lobby re-entry set up in JoinedRoom. The room is joined again after
             // the leave is confirmed, and the marker is then cleared.
             if (IsOpenAnyRoom)
@@ -2026,7 +2026,7 @@ namespace VelvoLor.Services
         {
             MonoRummy.App.Logger.WriteToFile(Global.GlobalApp.LogTags.SMARTFOXSERVICE.ToString(), "ONRoomJoinError");
             string message = (string)evt.Params["errorMessage"];
-            string code = (string)evt.Params["errorCode"];
+            string code = Convert.ToString(evt.Params["errorCode"]);
             MonoRummy.App.Logger.WriteToFile("OnRoomJoinError", "event comes from server error msg " + message + " code  " + code);
             // A join error is shown only when no saved rooms are left to try. A null list skips
             // the message. The next saved room is tried either way.
