@@ -170,23 +170,27 @@ namespace Velvolor.Android.Adapters
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
             var item = _otherBankList[position];
+            bool isNewRow = convertView == null;
             View row = convertView ?? this._activity.LayoutInflater.Inflate(Resource.Layout.other_payment_item, parent, false);
             CheckBox chkBank = row.FindViewById<CheckBox>(Resource.Id.cbOtherPayment);
             ImageView imgBank = row.FindViewById<ImageView>(Resource.Id.imgOtherPaymentIcon);
             TextView txtItemname = row.FindViewById<TextView>(Resource.Id.txtOtherPaymentName);
             var rl_other_payment_item = row.FindViewById<RelativeLayout>(Resource.Id.rl_other_payment_item);
             txtItemname.SetTypeface(typefaceRobotoM, TypefaceStyle.Normal);
-            // The handler captures this call's position. Any mode other than "wallet" goes to the
-            // bank handler.
-            rl_other_payment_item.Click += (sender, e) =>
-            {
-                chkBank.SetButtonDrawable(Resource.Drawable.round_blue);
+            rl_other_payment_item.Tag = position;
+            // The handler is attached once per row and reads the current position from the tag.
+            // Any mode other than "wallet" goes to the bank handler.
+            if (isNewRow)
+                rl_other_payment_item.Click += (sender, e) =>
+                {
+                    int tappedPosition = (int)rl_other_payment_item.Tag;
+                    chkBank.SetButtonDrawable(Resource.Drawable.round_blue);
 
-                if (_mode == "wallet")
-                    _paymentMethod.OtherWalletBtnList_ItemClick(position);
-                else
-                    _paymentMethod.OtherBankBtnList_ItemClick(position);
-            };
+                    if (_mode == "wallet")
+                        _paymentMethod.OtherWalletBtnList_ItemClick(tappedPosition);
+                    else
+                        _paymentMethod.OtherBankBtnList_ItemClick(tappedPosition);
+                };
             // No success or error callback here, unlike the logo adapters.
             GameApplication.Current.picasso.Load(item.image).Into(imgBank);
 
