@@ -57,11 +57,12 @@ namespace Velvolor.Android
             // from an earlier view do not stay attached when the view is inflated again.
             this.ClearAllBindings();
             RegisterMessages();
-            // This is only a check. Execution carries on after the restart call, and the later
-            // reads of _LoginViewModel assume it is not null.
+            // When there is no view model the app is restarted and no view is created, so the
+            // later reads of _LoginViewModel can assume it is not null.
             if (_LoginViewModel == null)
             {
                 AppManager.RestartApp(null, "LoginScreenFragmentView _LoginViewModel null");
+                return null;
             }
             view = this.BindingInflate(Resource.Layout.LoginScreenFragmentView, null);
 
@@ -254,8 +255,11 @@ namespace Velvolor.Android
             base.OnDestroyView();
             // Both error strings are cleared after the view is gone, so a recreated login view
             // starts without stale messages.
-            _LoginViewModel.SignUpError = string.Empty;
-            _LoginViewModel.LoginError = string.Empty;
+            if (_LoginViewModel != null)
+            {
+                _LoginViewModel.SignUpError = string.Empty;
+                _LoginViewModel.LoginError = string.Empty;
+            }
         }
         public override void OnDestroy()
         {
