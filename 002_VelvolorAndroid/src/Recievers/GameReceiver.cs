@@ -38,7 +38,7 @@ namespace Velvolor.Android.Recievers
 				{
 					room = bundle.GetString("ROOM_TO_BROADCAST");
 				}
-				gameView.GetType().GetMethod("Testfn").Invoke(null, new object[] { room });
+				gameView.GetType().GetMethod(methodName).Invoke(gameView, new object[] { room });
 			}
 		}
 		}
