@@ -46,6 +46,7 @@ namespace Velvolor.Android.Utilities
 							{
 								file.CreateNewFile();
 							}
+							System.IO.File.AppendAllText(file.AbsolutePath, tagName + ": " + text + System.Environment.NewLine);
 						}
 						else
 						{
