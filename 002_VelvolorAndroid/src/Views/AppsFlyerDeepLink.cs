@@ -101,7 +101,7 @@ namespace Velvolor.Android.Views
                     }
                     if (p0.ContainsKey("tourneyname"))
                     {
-                        name = p0.FirstOrDefault((p) => p.Key == "tourneyname").Value;
+                        tourneyname = p0.FirstOrDefault((p) => p.Key == "tourneyname").Value;
                     }
 
                     if (p0.ContainsKey("af_sub1"))
