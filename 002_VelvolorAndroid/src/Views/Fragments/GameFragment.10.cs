@@ -167,7 +167,7 @@ namespace Velvolor.Android.Views.Fragments
                 {
                     App.Logger.ReportException(ex, "GameFragment CreateHandCardGroup");
                     LLBottom.RemoveAllViews();
-                    CreateHandCardGroup();
+                    return;
                 }
             }
         }
