@@ -31,6 +31,8 @@ namespace Velvolor.Android.Views.Fragments
 		{
 			// All view changes run on the UI thread because seat info arrives from the network
 			// callback.
+			if (mActivity == null)
+				return;
 			mActivity.RunOnUiThread(() =>
 			{
 				try
