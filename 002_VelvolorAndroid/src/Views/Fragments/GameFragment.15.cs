@@ -252,11 +252,11 @@ namespace Velvolor.Android.Views.Fragments
                     {
                         // For a buy-in, the slider adds progress to BuyInLow. For example, with
                         // BuyInLow 100, BuyInHigh 1000 and 5000 in the account, Max is 900, so the
-                        // label runs from 100 to 1000. With only 500 in the account, Max is 500
-                        // and the label runs from 100 to 600.
+                        // label runs from 100 to 1000. With only 500 in the account, Max is 400
+                        // and the label runs from 100 to 500.
                         if (GameFragmentViewModel.ChipsInAccount < GameFragmentViewModel.GameRoomData.BuyInHigh)
                         {
-                            buyinSlider.Max = GameFragmentViewModel.ChipsInAccount;
+                            buyinSlider.Max = GameFragmentViewModel.ChipsInAccount - GameFragmentViewModel.GameRoomData.BuyInLow;
                         }
                         else
                         {
@@ -411,11 +411,11 @@ namespace Velvolor.Android.Views.Fragments
                 // In top-up mode the seat with _seatId 1 is used as the player's own seat.
                 var seatAmount = (int)GameFragmentViewModel.Seats.Find(a => a._seatId == 1)._chips;
                 int seatAmount_add_amount = 0;
-                // The offset is seat+1 only while the seat chips are in [BuyInLow, BuyInHigh).
+                // The offset is seat+1 while the seat chips are below BuyInHigh.
                 // Otherwise it is BuyInLow+1. For example, with BuyInLow 100, BuyInHigh 1000 and
                 // 400 on the seat, progress 0 shows 401. With 50 on the seat, progress 0 shows
-                // 101.
-                if (seatAmount >= GameFragmentViewModel.GameRoomData.BuyInLow && seatAmount < GameFragmentViewModel.GameRoomData.BuyInHigh)
+                // 51.
+                if (seatAmount < GameFragmentViewModel.GameRoomData.BuyInHigh)
                 {
                     seatAmount_add_amount = seatAmount + 1;
                 }
