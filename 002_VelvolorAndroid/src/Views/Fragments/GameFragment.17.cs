@@ -470,9 +470,11 @@ namespace Velvolor.Android.Views.Fragments
                     else
                     {
                         // The old player is reset, then replaced by the one MediaPlayer.Create
-                        // returns for the action. The error listener stays on the old player.
+                        // returns for the action and released. The error listener stays on the
+                        // old player.
                         mediaPlayer.SetOnErrorListener(new MediaPlayerErrorListner());
                         mediaPlayer.Reset();
+                        var oldPlayer = mediaPlayer;
 
                         switch (action)
                         {
@@ -538,7 +540,7 @@ namespace Velvolor.Android.Views.Fragments
                                 break;
                         }
 
-                        
+                        if (!ReferenceEquals(oldPlayer, mediaPlayer)) oldPlayer.Release();
 
                         mediaPlayer.Start();
 
@@ -554,7 +556,7 @@ namespace Velvolor.Android.Views.Fragments
                 // reusing one in an error state.
                 if (mediaPlayer != null)
                 {
-                    mediaPlayer.Stop();
+                    try { mediaPlayer.Stop(); } catch (Java.Lang.IllegalStateException) { }
                     mediaPlayer.Release();
                     mediaPlayer = null;
                 }
