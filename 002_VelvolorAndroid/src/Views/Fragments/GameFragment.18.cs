@@ -171,6 +171,8 @@ namespace Velvolor.Android.Views.Fragments
             {
                 mActivity.RunOnUiThread(() =>
                 {
+                    if (!ReferenceEquals(sender, rematchTimer))
+                        return;
                     // When the counter reaches zero with no button pressed, the offer is treated
                     // as refused. The pop-up closes, the timer stops and a quit request is sent,
                     // just as the No button does.
@@ -190,9 +192,9 @@ namespace Velvolor.Android.Views.Fragments
                             rLPlayAgainHolder.Visibility = ViewStates.Gone;
                             this.rLPlayAgainHolder.RemoveAllViews();
                         }
-                        // This branch can be reached again by a tick that was already queued on
-                        // the UI thread before the timer was disposed. The null check keeps that
-                        // late tick from disposing twice.
+                        // A tick that was already queued on the UI thread before the timer was
+                        // disposed returns early above. The null check still guards against
+                        // disposing twice.
                         if (rematchTimer != null)
                         {
                             rematchTimer.Enabled = false;
@@ -245,9 +247,8 @@ namespace Velvolor.Android.Views.Fragments
                        this.rLPlayAgainHolder.RemoveAllViews();
                    }
                    GameFragmentViewModel.IsConcedeTimerRunning = false;
-                   // The counter is set to zero so that any tick still queued on the UI thread
-                   // takes the expiry branch. The timer is already null by then, but the else
-                   // branch still sends a quit request.
+                   // The counter is set to zero. Any tick still queued on the UI thread finds
+                   // the timer already stopped and does nothing.
                    GameFragmentViewModel.ConcedeOptionTimer = 0;
                    if (GameFragmentViewModel.IsShowConcedeWinnerPopUp)
                    {
