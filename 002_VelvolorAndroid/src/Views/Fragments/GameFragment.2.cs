@@ -356,7 +356,7 @@ namespace Velvolor.Android.Views.Fragments
 							// asks for no cancellation, an unchecked box cancels.
 							if (chkrebuy.Checked == true)
 							{
-								preData = GetRequest(false, false);
+								preData = GetRequest(false, true, 0);
 
 								if (preData != null)
 								{
