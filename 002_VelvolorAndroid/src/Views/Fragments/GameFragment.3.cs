@@ -126,10 +126,9 @@ namespace Velvolor.Android.Views.Fragments
                                         popup1.LayoutParameters = linearparms1;
 
                                         TextView lblmsg = popup1.FindViewById<TextView>(Resource.Id.lblmsg);
-                                        // Trim() is called before the empty check, so a null
-                                        // Message throws here inside the click handler. An empty
-                                        // or all-space message shows the fixed default text.
-                                        if (string.IsNullOrEmpty(obj.meldResult.Message.Trim()) || obj.meldResult.Message.Trim() == "")
+                                        // A null, empty or all-space message shows the fixed
+                                        // default text.
+                                        if (string.IsNullOrWhiteSpace(obj.meldResult.Message))
                                             lblmsg.Text = "* Two sequence including one pure sequence is manadtory.";
                                         else
                                             lblmsg.Text = "*" + obj.meldResult.Message;
