@@ -96,9 +96,8 @@ namespace Velvolor.Android.Views.Fragments
                                 pointTimer = new Timer(1000);
                                 pointTimer.Enabled = true;
                                 // Each one-second tick reduces seconds_left by one and renders it
-                                // as mm:ss. Because seconds_left is reduced in place by the modulo
-                                // steps, the remaining-time value is folded to its part under one
-                                // hour. For example 125 seconds gives 02:05, then 02:04 on the
+                                // as mm:ss, where the minutes count includes any whole hours.
+                                // For example 125 seconds gives 02:05, then 02:04 on the
                                 // next tick.
                                 pointTimer.Elapsed += delegate
                                 {
@@ -117,14 +116,12 @@ namespace Velvolor.Android.Views.Fragments
                                         }
                                         if (seconds_left != 0)
                                         {
-                                            seconds_left = seconds_left % (24 * 3600);
-                                            int value = seconds_left / 3600;
+                                            int value = (seconds_left % (24 * 3600)) / 3600;
                                             hours_1 = value / 10;
                                             hours_2 = value % 10;
                                         }
                                         if (seconds_left != 0)
                                         {
-                                            seconds_left %= 3600;
                                             int value = seconds_left / 60;
                                             minutes_1 = value / 10;
                                             minutes_2 = value % 10;
