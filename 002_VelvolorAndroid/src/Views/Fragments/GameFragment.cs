@@ -135,6 +135,7 @@ namespace Velvolor.Android.Views.Fragments
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
+            view = null;
             // Without any open game no layout is inflated and the method returns null.
             if (MonoRummy.Global.GlobalApp.Current.OpenGames != null && MonoRummy.Global.GlobalApp.Current.OpenGames.Count > 0)
             {
