@@ -118,7 +118,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
                     ImageView imgloyalty = v.FindViewById<ImageView>(Resource.Id.imgloyalty);
 
 
-                    if (info.loyalty != null)
+                    if (info.loyalty != null && info.loyalty.level != null)
                     {
                         // The match ignores case and surrounding spaces, so " gold" shows the gold
                         // badge. Any unknown level falls back to bronze, as does a missing loyalty
