@@ -225,7 +225,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
                     new OnGoToBuyChipsScreenMessage(this, false));
                     }
                     else if ((response.status.ToLower().Equals("true") &&
-                        response.email_status.ToLower().Equals("inactive") || response.mobile_verification.Equals("0")))
+                        (response.email_status.ToLower().Equals("inactive") || response.mobile_verification.Equals("0"))))
                     {
                         ((LobbyView)mActivity).OnGoToBillingScreen(
                             new OnGoToBillingScreenMessage(this, response));
