@@ -218,10 +218,15 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             lb500value.SetText(Html.FromHtml("\u20B9 0"), TextView.BufferType.Spannable);
             lb1000value.SetText(Html.FromHtml("\u20B9 0"), TextView.BufferType.Spannable);
 
+            rlamount50.Click -= btnAmount50_Click;
             rlamount50.Click += btnAmount50_Click;
+            rlamount100.Click -= btnAmount100_Click;
             rlamount100.Click += btnAmount100_Click;
+            rlamount200.Click -= btnAmount200_Click;
             rlamount200.Click += btnAmount200_Click;
+            rlamount500.Click -= btnAmount500_Click;
             rlamount500.Click += btnAmount500_Click;
+            rlamount1000.Click -= btnAmount1000_Click;
             rlamount1000.Click += btnAmount1000_Click;
 
             // The default code is placed in the field without being validated; the first amount
@@ -240,21 +245,28 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
             // Clearing runs the empty-code path so every bonus and card goes back to zero before
             // the icon is hidden.
-            imgclearpromo.Click += (a, b) => {
+            imgclearpromo.Click -= Imgclearpromo_Click;
+            imgclearpromo.Click += Imgclearpromo_Click;
 
-                promoCode.Text = "";
-                BtnApply_Click(null, null);
-                imgclearpromo.Visibility = ViewStates.Gone;
-            };
-
+            btnApply.Click -= BtnApply_Click;
             btnApply.Click += BtnApply_Click;
+            promoList.Click -= PromoList_Click_PopUp;
             promoList.Click += PromoList_Click_PopUp;
             
+            termsConditions.Click -= txtBuyChipTermConditions_Click;
             termsConditions.Click += txtBuyChipTermConditions_Click;
+            payContinue.Click -= PayContinue_Click;
             payContinue.Click += PayContinue_Click;
 
             SetFonts();
         
+        }
+
+        void Imgclearpromo_Click(object sender, EventArgs e)
+        {
+            promoCode.Text = "";
+            BtnApply_Click(null, null);
+            imgclearpromo.Visibility = ViewStates.Gone;
         }
 
         /// <summary>
@@ -1061,7 +1073,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
         /// <summary>
         /// Loads the promo codes for the list popup and then selects 100 as the default amount. The
-        /// default and the loader hiding happen only when the list comes back non-null.
+        /// default and the loader hiding happen whether or not the list comes back.
         /// </summary>
         async void GetPromoCodeList()
         {
@@ -1084,14 +1096,17 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                             _promoCodeList.Add(new PromoCode(promoCodeLabel, msg, expiryInfo));
                         }
                     }
-                    rlLoaderAmount.Visibility = ViewStates.Gone;
-                    btnAmount100_Click(null, null);
                 }
             }
             catch (Exception)
             {
-                
+                if (_promoCodeList == null)
+                {
+                    _promoCodeList = new List<PromoCode>();
+                }
             }
+            rlLoaderAmount.Visibility = ViewStates.Gone;
+            btnAmount100_Click(null, null);
         }
 
         /// <summary>
