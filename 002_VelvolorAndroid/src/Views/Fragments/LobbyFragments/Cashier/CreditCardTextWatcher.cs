@@ -207,9 +207,9 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             var formattedDate = s.ToString();
             if (formattedDate.Length == 2 && before == 0)
             {
-                // For example, "13" or "00" is flagged and no slash is added. ParseInt throws on
-                // non-digit input, and nothing here catches it.
-                if (Java.Lang.Integer.ParseInt(formattedDate) < 1 || Java.Lang.Integer.ParseInt(formattedDate) > 12)
+                // For example, "13" or "00" is flagged and no slash is added. Non-digit input is
+                // flagged the same way.
+                if (!int.TryParse(formattedDate, out int month) || month < 1 || month > 12)
                 {
                     editCard.Error = @"Enter a valid month";
                     editCard.RequestFocus();
@@ -224,20 +224,29 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     editCard.SetSelection(formattedDate.Length);
                 }
             }
-            else if (formattedDate.Length == 3 && before == 0)
+            else if (formattedDate.Length == 3 && before == 0 && formattedDate[2] != '/')
             {
-                // A third typed character with no slash yet is dropped, leaving only the two month
-                // digits.
-                editCard.Text = formattedDate.Substring(0, 2);
-                editCard.SetSelection(formattedDate.Length - 1);
-                editCard.Error = @"Enter a valid month";
-                editCard.RequestFocus();
+                // A year digit after a valid month gets the slash inserted before it. Any other
+                // third character with no slash yet is dropped, leaving only the two month digits.
+                if (char.IsDigit(formattedDate[2]) && int.TryParse(formattedDate.Substring(0, 2), out int typedMonth) && typedMonth >= 1 && typedMonth <= 12)
+                {
+                    formattedDate = formattedDate.Insert(2, "/");
+                    editCard.Text = formattedDate;
+                    editCard.SetSelection(formattedDate.Length);
+                }
+                else
+                {
+                    editCard.Text = formattedDate.Substring(0, 2);
+                    editCard.SetSelection(formattedDate.Length - 1);
+                    editCard.Error = @"Enter a valid month";
+                    editCard.RequestFocus();
+                }
             }
             else if ((formattedDate.Length == 4 && before == 1) || (formattedDate.Length == 5 && before == 0))
             {
                 // The text after index 3 is passed through formatExpiryDate and compared with the
-                // four-digit current year.
-                if (Java.Lang.Integer.ParseInt(MonoRummy.PG.CreditCardUtil.formatExpiryDate(formattedDate.Substring(3))) < DateTime.Now.Year)
+                // four-digit current year; a year that is not a number is flagged the same way.
+                if (!int.TryParse(MonoRummy.PG.CreditCardUtil.formatExpiryDate(formattedDate.Substring(3)), out int year) || year < DateTime.Now.Year)
                 {
                     editCard.Error = @"Enter a valid year";
                     editCard.RequestFocus();
