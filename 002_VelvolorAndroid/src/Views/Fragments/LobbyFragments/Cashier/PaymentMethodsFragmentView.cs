@@ -391,7 +391,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         /// <summary>
         /// Collapses every panel and then opens exactly one, chosen by
         /// GlobalApp.Current.PaymentMode. This sets visibility directly, with no animation, and
-        /// does not refresh the bonus rows.
+        /// then refreshes the bonus rows for the open panel when a buy-chip model exists.
         /// </summary>
         private void SetDefaultTabToOpen()
 		{
@@ -439,6 +439,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 						break;
 					}
 			}
+			if (GlobalApp.Current.CashierModel.currentBuyChipModel != null)
+			{
+				BonusCodeDetails(pnlDebitCard.Visibility == ViewStates.Visible ? "debit_card" : pnlNetBanking.Visibility == ViewStates.Visible ? "net_banking" : pnlOnlineWallet.Visibility == ViewStates.Visible ? "wallet" : "credit_card");
+			}
 		}
         /// <summary>
         /// Accordion toggle: the other three panels are closed first, so at most one panel is open.
@@ -477,7 +481,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         private void btnOnlineWalletContinue_Click(object sender, EventArgs e)
         {
             string walletType = string.Empty;
-            if (spOnlineWallet.SelectedItemPosition == 0)
+            if (spOnlineWallet.SelectedItemPosition <= 0)
             {
                 ((LobbyView)mActivity).OnBankingAlertMessage(new BankingAlertMessages(this, "INFO", "Please select one online wallet.", "ok"));
                 return;
@@ -511,11 +515,14 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         }
         /// <summary>
         /// A different wallet can change the wallet offer in CalculateValue, so the bonus rows are
-        /// recalculated on each selection.
+        /// recalculated on each selection while the wallet panel is open.
         /// </summary>
         private void spOnlineWallet_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            BonusCodeDetails("wallet");
+            if (pnlOnlineWallet.Visibility == ViewStates.Visible && GlobalApp.Current.CashierModel.currentBuyChipModel != null)
+            {
+                BonusCodeDetails("wallet");
+            }
             ImmersiveMode();
         }
 
