@@ -387,6 +387,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             }
             this.currentPage = 0;
             this.p = new Paginator(bankListTemp);
+            this.bankList = bankListTemp;
             // The extra true argument is passed only after a popup pick, when cell 0 is the chosen
             // item.
             gvNetBanking.Adapter = new ImageAdapter(mActivity, p.generatePage(currentPage), true);
@@ -484,6 +485,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             }
             this.walletCurrentPage = 0;
             this.p1 = new Paginator(walletListTemp);
+            this.walletList = walletListTemp;
             gvWallet.Adapter = new WalletImageAdapter(mActivity, p1.generatePage(walletCurrentPage),true);
             gvWallet.ItemClick += gvWallet_ItemClick;
             toggleButtons("wallet", false);
@@ -555,8 +557,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         }
 
         /// <summary>
-        /// Shows the clear-or-keep choice. For UPI, "no" clears the UPI address and "yes" switches
-        /// to UPI and clears the card fields. For cards, "no" clears the card fields and "yes"
+        /// Shows the clear-or-keep choice. For UPI, "yes" clears the UPI address and "no" switches
+        /// to UPI and clears the card fields. For cards, "yes" clears the card fields and "no"
         /// switches to card and clears the UPI address and any bank or wallet choice.
         /// </summary>
         private void ErrorPopup(string msg, bool isUPI = false)
@@ -580,14 +582,14 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             headingText.Text = msg;
             if (isUPI)
             {
-                noButton.Click += (a, b) =>
+                yesButton.Click += (a, b) =>
                 {
                     edtvpa.Text = "";
                     edtvpa.Error = null;
                     ((LobbyView)this.mActivity).ClearPopup();
                 };
 
-                yesButton.Click += (a, b) =>
+                noButton.Click += (a, b) =>
                 {
                     this.llUpiVpa_Click();
                     ((LobbyView)this.mActivity).ClearPopup();
@@ -595,7 +597,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             }
             else
             {
-                noButton.Click += (a, b) =>
+                yesButton.Click += (a, b) =>
                 {
                     editCvv.Text = "";
                     editCvv.Error = null;
@@ -608,7 +610,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     ((LobbyView)this.mActivity).ClearPopup();
                 };
 
-                yesButton.Click += (a, b) =>
+                noButton.Click += (a, b) =>
                 {
                     this.llCreditDebit_Click();
                     ((LobbyView)this.mActivity).ClearPopup();
@@ -700,8 +702,14 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 {
                     // The expiry text is read as MM/YY by position: the first two characters are
                     // the month and everything from index 3 on is the year. For example, "07/26"
-                    // gives month "07" and formatExpiryDate("26") for the year. Shorter text makes
-                    // Substring throw.
+                    // gives month "07" and formatExpiryDate("26") for the year. Shorter text is
+                    // reported as an invalid expiry date.
+                    if (monthyear.Length < 3)
+                    {
+                        this.editMonthYear.Error = "Please enter valid expiry date.";
+                        this.editMonthYear.RequestFocus();
+                        return;
+                    }
                     month = monthyear.Substring(0, 2);
                     year = CreditCardUtil.formatExpiryDate(monthyear.Substring(3));
                 }
