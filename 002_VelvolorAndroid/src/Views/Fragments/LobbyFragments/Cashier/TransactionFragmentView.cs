@@ -156,7 +156,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
             if ((int)global::Android.OS.Build.VERSION.SdkInt >= 21)
             {
-                mPaymentWebview.Settings.MixedContentMode = MixedContentHandling.AlwaysAllow;
+                mPaymentWebview.Settings.MixedContentMode = MixedContentHandling.NeverAllow;
                 if (currentPaymentSDK.Equals(PaymentSDK.TechProcess) || currentPaymentSDK.Equals(PaymentSDK.PayTm) 
                     || currentPaymentSDK.Equals(PaymentSDK.Freecharge) || currentPaymentSDK.Equals(PaymentSDK.Mobikwik))
                 {
