@@ -76,6 +76,9 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 		TextView lblTickets;
 		TextView txtTickets;
 
+		public TransactionResponseFragmentView () {
+		}
+
 		public TransactionResponseFragmentView (TransactionResponseEntity response) {
 			pgResponse = response;
 		}
