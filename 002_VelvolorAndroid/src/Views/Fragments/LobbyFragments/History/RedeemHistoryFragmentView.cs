@@ -76,6 +76,9 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
         {
             isFromRedeemScreen = IsFromRedeemScreen;
         }
+        public RedeemHistoryFragmentView()
+        {
+        }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
