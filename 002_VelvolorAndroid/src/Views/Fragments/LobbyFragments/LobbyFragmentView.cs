@@ -758,35 +758,42 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
             App.Logger.WriteToFile(GlobalApp.LogTags.lobby.ToString(), "GetTourneyStatus");
             MonoRummy.GameConfigStatus _tourneyStatus = new MonoRummy.GameConfigStatus();
 
-            _tourneyStatus = await ((IPhpService)new PHPService()).TourneyStatus(game.Id);
-
-            if (_tourneyStatus != null)
+            try
             {
-                // GameConfigId is trimmed without a null check, so a status object with a null
-                // GameConfigId throws here.
-                if (_tourneyStatus.GameConfigId.Trim().Equals("Active") || _tourneyStatus.GameConfigId.Trim().Equals("Started"))
+                _tourneyStatus = await ((IPhpService)new PHPService()).TourneyStatus(game.Id);
+
+                if (_tourneyStatus != null)
                 {
-                    GlobalApp.Current.IsTourneyPlay = true;
-                    _LobbyViewModel.TournySelectedItem(game);
+                    // GameConfigId is trimmed without a null check, so a status object with a null
+                    // GameConfigId throws here; the catch below reports it.
+                    if (_tourneyStatus.GameConfigId.Trim().Equals("Active") || _tourneyStatus.GameConfigId.Trim().Equals("Started"))
+                    {
+                        GlobalApp.Current.IsTourneyPlay = true;
+                        _LobbyViewModel.TournySelectedItem(game);
+                    }
+                }
+
+                if (_tourneyStatus != null && _tourneyStatus.GameConfigId.Trim().Equals("Completed"))
+                {
+                    _holder.status = "ENDED";
+
+                    // Removing the holder stops the timer tick from overwriting the "Ended at" text.
+                    if (lstHolders.Contains(_holder))
+                    {
+                        lstHolders.Remove(_holder);
+                    }
+
+                    _holder.txtTourneyStatus.Text = "Ended at";
+                    _holder.txtTourneyStartDate.Text = _tourneyStatus.MttEnd;
+                    _holder.btnPlay.SetBackgroundResource(Resource.Drawable.RoundedOffWhiteButton);
+                    _holder.btnPlay.Text = "RESULTS";
+
+                    ((LobbyView)mActivity).OnShowAlertBox(new ShowAlertBox(this, "OK", "This Tourney has ended.", "tourneyended"));
                 }
             }
-
-            if (_tourneyStatus != null && _tourneyStatus.GameConfigId.Trim().Equals("Completed"))
+            catch (Exception ex)
             {
-                _holder.status = "ENDED";
-
-                // Removing the holder stops the timer tick from overwriting the "Ended at" text.
-                if (lstHolders.Contains(_holder))
-                {
-                    lstHolders.Remove(_holder);
-                }
-
-                _holder.txtTourneyStatus.Text = "Ended at";
-                _holder.txtTourneyStartDate.Text = _tourneyStatus.MttEnd;
-                _holder.btnPlay.SetBackgroundResource(Resource.Drawable.RoundedOffWhiteButton);
-                _holder.btnPlay.Text = "RESULTS";
-
-                ((LobbyView)mActivity).OnShowAlertBox(new ShowAlertBox(this, "OK", "This Tourney has ended.", "tourneyended"));
+                App.Logger.ReportException(ex, "LobbyFragmentView GetTourneyStatus");
             }
 
         }
@@ -1064,9 +1071,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
 
                 llGridView.Visibility = ViewStates.Visible;
 
-                // DateTime.Parse uses the current culture, so a StartDate in another format throws
-                // here, before the try block, and that exception is not caught in this method.
-                txtFlagShipTourneyName.Text = _game.Remarks + " @ " + DateTime.Parse(_game.StartDate).ToString("HH:mm:ss tt");
+                // DateTime.TryParse uses the current culture, so a StartDate in another format
+                // leaves the time out of the title.
+                DateTime _startTime;
+                txtFlagShipTourneyName.Text = _game.Remarks + (DateTime.TryParse(_game.StartDate, out _startTime) ? " @ " + _startTime.ToString("HH:mm:ss tt") : string.Empty);
 
 
                 txtWinnerDetailHeader.Text = "NAME";
