@@ -921,6 +921,11 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
             catch (System.Exception ex)
             {
                 App.Logger.ReportException(ex,"MttFragmentView LoadContentScreen");
+                RemoveClickEvents();
+                btnHeader1.Click += BtnHeader1_Click;
+                btnHeader2.Click += BtnHeader2_Click;
+                btnHeader3.Click += BtnHeader3_Click;
+                btnHeader4.Click += BtnHeader4_Click;
             }
         }
 
@@ -1539,9 +1544,9 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
                 case "Game Room List":
                     View viewGameRoomList = mActivity.LayoutInflater.Inflate(Resource.Layout.view_mtt_game_room_list, null);
                     llTourneyContainer.AddView(viewGameRoomList);
-                    // This dereferences mttTableinto before the null check a few lines below. The
-                    // list must be present by the time this screen opens.
-                    List<MttTable> gameRoomsList = _TourneyViewModel.MttTableInfo.mttTableinto.mttTables.Cast<MttTable>().ToList();
+                    // An empty list is used when mttTableinto has not arrived yet; the null check
+                    // a few lines below then hides the listing.
+                    List<MttTable> gameRoomsList = _TourneyViewModel.MttTableInfo.mttTableinto != null ? _TourneyViewModel.MttTableInfo.mttTableinto.mttTables.Cast<MttTable>().ToList() : new List<MttTable>();
                     string myRoomId = GetMyRoomId(gameRoomsList);
                     TableLayout tableLayoutGameRoom = viewGameRoomList.FindViewById<TableLayout>(Resource.Id.gameRoomTable);
                     TextView tvTotalTables = viewGameRoomList.FindViewById<TextView>(Resource.Id.tvTablesValue);
@@ -1716,9 +1721,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.MTT
                             llCurrentRankingCr.Visibility = ViewStates.Invisible;
                         }
                         // Players left over total. For example, 10 ranked entries with 3 holding
-                        // "0" chips shows "7/10". This line does not check mttRankinfo for null,
-                        // unlike the loop above it.
-                        tvCurrentRankingMlt.Text = _TourneyViewModel.MttRankInfo.mttRankinfo.mttRanks.Cast<MttRank>().ToList().Count(a => a.ch.ToString().Trim()!="0") + "/" + _TourneyViewModel.MttRankInfo.mttRankinfo.mttRanks.Cast<MttRank>().ToList().Count();
+                        // "0" chips shows "7/10". Like the loop above it, this skips a null
+                        // mttRankinfo.
+                        if (_TourneyViewModel.MttRankInfo.mttRankinfo != null)
+                            tvCurrentRankingMlt.Text = _TourneyViewModel.MttRankInfo.mttRankinfo.mttRanks.Cast<MttRank>().ToList().Count(a => a.ch.ToString().Trim()!="0") + "/" + _TourneyViewModel.MttRankInfo.mttRankinfo.mttRanks.Cast<MttRank>().ToList().Count();
                        }
                     else
                         llCurrentRankingCr.Visibility = ViewStates.Invisible;
