@@ -98,7 +98,7 @@ namespace Android.Webkit
         public WebSettings Settings { get; } = new WebSettings();
         public string Url { get; private set; }
 
-        /// <summary>The HTML given to LoadData, or null for a URL.</summary>
+        /// <summary>The HTML given to LoadData or LoadDataWithBaseURL, or null for a URL.</summary>
         public string Data { get; private set; }
 
         public IReadOnlyDictionary<string, Java.Lang.Object> JavascriptInterfaces { get { return interfaces; } }
@@ -110,6 +110,8 @@ namespace Android.Webkit
         public void LoadUrl(string url) { Load(url, null); }
 
         public void LoadData(string data, string mimeType, string encoding) { Load("data:" + mimeType + "," , data); }
+
+        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Load(baseUrl ?? "about:blank", data); }
 
         public void StopLoading() { }
 

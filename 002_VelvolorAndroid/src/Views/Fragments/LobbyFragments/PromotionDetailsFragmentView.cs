@@ -31,6 +31,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
 
 		Promotion promos = null;
 
+		public PromotionDetailsFragmentView()
+		{
+		}
+
 		public PromotionDetailsFragmentView( Promotion promo )
 		{
 			promos = promo;
@@ -65,8 +69,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
 
 					// The CSS is wrapped in a style tag and appended after the body, so it applies
 					// to the whole page.
-					webView.LoadData( promos.fields.app_content.text + "<style>"
-						+ promos.fields.app_css.text + "</style>", "text/html", "UTF-8");
+					webView.LoadDataWithBaseURL( null, promos.fields.app_content.text + "<style>"
+						+ promos.fields.app_css.text + "</style>", "text/html", "UTF-8", null);
 				}
 
 			}
