@@ -65,6 +65,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 			currentRedeemUserEntity = RedeemUserEntity;
         }
 
+		public RedeemChequeFragmentView()
+		{
+		}
+
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			base.OnCreateView(inflater, container, savedInstanceState);
