@@ -469,7 +469,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 				// The list is rebuilt in the same order so that the selected position maps back to
 				// a bank name. The name is lowercased and compared with each trimmed, lowercased
 				// bank_name to find its bank_id.
-				var bank = GetNetBankingList()[spOnlineBankName.SelectedItemPosition].ToLower();
+				var bank = GetNetBankingList()[spOnlineBankName.SelectedItemPosition].Trim().ToLower();
 
 				bankId = currentRedeemUserEntity.bank_list.Where(s => s.bank_name.Trim().ToLower().Equals(bank)).FirstOrDefault().bank_id;
 			}
