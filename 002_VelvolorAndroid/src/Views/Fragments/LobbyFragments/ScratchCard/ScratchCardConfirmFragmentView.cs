@@ -131,6 +131,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
 
         private void btnScratchCardCodeContinue_Click(object sender, EventArgs e)
         {
+            if (currentScratchCardEntity == null)
+                return;
             (mActivity as LobbyView).OnShowLoader(new MonoRummy.Messenger.LobbyLoaderMessage(this, true, "Please Wait..."));
             (mActivity as LobbyView).ConfirmScratchCardDetails(currentScratchCardEntity.bonus_code);
         }
