@@ -387,9 +387,12 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
                         txttourneyjoin.Text = lblMttStatus;
 
                         var viewHolder = new ViewHolder();
-                        // Unlike the display parse above, a bad date here throws and skips the
-                        // countdown setup for the row.
-                        DateTime t = Convert.ToDateTime(item.StartDate);
+                        ViewHolder oldHolder;
+                        if (holdersByPosition.TryGetValue(position, out oldHolder))
+                            lstHolder.Remove(oldHolder);
+                        holdersByPosition[position] = viewHolder;
+                        // The countdown uses the same parsed start date as the display above.
+                        DateTime t = OutParam;
                         // A blank late-registration period means 0 minutes; any other text that is
                         // not a number throws.
                         double Lateregtimenew = string.IsNullOrEmpty(item.LateRegPeriod.Trim()) ? 0 : Convert.ToDouble(item.LateRegPeriod);
@@ -405,8 +408,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
                                
                                 viewHolder.setData(Lateregtimenew, t, txttourneyjoin);
                                 // Every ViewHolder is newly created and uses reference equality,
-                                // so Contains is always false. Each redraw of a row adds another
-                                // holder.
+                                // so Contains is always false. The row's previous holder was
+                                // removed above, so each row keeps one holder.
                                 if (!lstHolder.Contains(viewHolder))
                                     lstHolder.Add(viewHolder);
                             }
@@ -491,6 +494,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
             return view;
         }
         private List<ViewHolder> lstHolder;
+        private Dictionary<int, ViewHolder> holdersByPosition = new Dictionary<int, ViewHolder>();
 
         /// <summary>
         /// Shows the badge whose name matches; unknown names are ignored. Names arrive lower-cased
