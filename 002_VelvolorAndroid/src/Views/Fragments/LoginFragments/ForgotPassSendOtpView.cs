@@ -72,7 +72,7 @@ namespace Velvolor.Android.Views.Fragments.LoginFragments
                     lblusernameotp.Text = "Username: " + _LoginViewModel.UserRecoverInfo.UserName;
                 }
                 // When UserRecoverInfo is null both boxes stay visible with their layout text, and
-                // the send button later reads UserName from that null object.
+                // the send button shows an error instead of sending.
                 if (_LoginViewModel.UserRecoverInfo != null)
                 {
                     if (!string.IsNullOrEmpty(_LoginViewModel.UserRecoverInfo.Email))
@@ -135,10 +135,9 @@ namespace Velvolor.Android.Views.Fragments.LoginFragments
             {
                 chkotpmobile.Checked = !chkotpemail.Checked;
             }
-            // Images follow the box last touched, not its checked state, so unchecking email still
-            // shows email as selected.
-            chkotpmobile.SetButtonDrawable(Resource.Drawable.checkbox);
-            chkotpemail.SetButtonDrawable(Resource.Drawable.checkbox_selected);
+            // Images follow each box's checked state.
+            chkotpmobile.SetButtonDrawable(chkotpmobile.Checked ? Resource.Drawable.checkbox_selected : Resource.Drawable.checkbox);
+            chkotpemail.SetButtonDrawable(chkotpemail.Checked ? Resource.Drawable.checkbox_selected : Resource.Drawable.checkbox);
         }
 
         private void chkotpmobile_CheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
@@ -147,8 +146,8 @@ namespace Velvolor.Android.Views.Fragments.LoginFragments
             {
                 chkotpemail.Checked = !chkotpmobile.Checked;
             }
-            chkotpemail.SetButtonDrawable(Resource.Drawable.checkbox);
-            chkotpmobile.SetButtonDrawable(Resource.Drawable.checkbox_selected);
+            chkotpemail.SetButtonDrawable(chkotpemail.Checked ? Resource.Drawable.checkbox_selected : Resource.Drawable.checkbox);
+            chkotpmobile.SetButtonDrawable(chkotpmobile.Checked ? Resource.Drawable.checkbox_selected : Resource.Drawable.checkbox);
         }
 
         void Btnbackotp_Click(object sender, EventArgs e)
@@ -176,6 +175,12 @@ namespace Velvolor.Android.Views.Fragments.LoginFragments
             if (!chkotpemail.Checked && !chkotpmobile.Checked)
             {
                 txtotperror.Text = "Please select any checkboxes .";
+                txtotperror.Visibility = ViewStates.Visible;
+                return;
+            }
+            if (_LoginViewModel.UserRecoverInfo == null)
+            {
+                txtotperror.Text = "Unable to send OTP. Please try again.";
                 txtotperror.Visibility = ViewStates.Visible;
                 return;
             }
