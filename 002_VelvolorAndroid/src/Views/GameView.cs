@@ -1361,7 +1361,7 @@ namespace Velvolor.Android.Views
             {
                 // The screen name, the error flag and the data are written to the Firebase Crash
                 // log at verbose level.
-                FirebaseCrash.Logcat(LogPriority.Verbose, obj.ScreenName + " " + obj.IsError, obj.Data + obj.ex.Message);
+                FirebaseCrash.Logcat(LogPriority.Verbose, obj.ScreenName + " " + obj.IsError, obj.Data + (obj.ex != null ? obj.ex.Message : string.Empty));
             }
         }
 
@@ -2350,7 +2350,7 @@ namespace Velvolor.Android.Views
                 // Each open game is marked as rejoined from reconnection. Any game that has no
                 // page here is turned into a room-exit message, which then removes it from
                 // OpenGames through OnRoomExit.
-                foreach (var item in GlobalApp.Current.OpenGames)
+                foreach (var item in new List<GameViews>(GlobalApp.Current.OpenGames))
                 {
                     item.Model.IsJoinedFromReconnection = true;
                     var current = this.GetCurrentGameFragment(item.RoomName);
@@ -2361,9 +2361,8 @@ namespace Velvolor.Android.Views
 
                     if (current == null)
                     {
-                        // Publishing the message instead of removing the room directly keeps this
-                        // foreach from changing OpenGames while it is being enumerated, as long as
-                        // the subscriber runs later on the main thread.
+                        // The loop runs over a copy, so the subscriber may remove the room from
+                        // OpenGames at once without disturbing this foreach.
                         this._Messenger.Publish(new OnRoomExitExecute(this, item.RoomName));
                     }
                 }
@@ -2406,6 +2405,7 @@ namespace Velvolor.Android.Views
             // callback reaches a destroyed activity.
             this.ClearAllBindings();
             this.UnSubsCribeMessage();
+            AndroidEnvironment.UnhandledExceptionRaiser -= this.AndroidEnvironmentUnhandledExceptionRaiser;
             // The shared activity reference is cleared so that other code does not use this
             // instance after it is destroyed.
             GameApplication.Current.GameActivity = null;
