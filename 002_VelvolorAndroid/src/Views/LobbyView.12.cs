@@ -65,7 +65,7 @@ namespace Velvolor.Android.Views
                             // matches the requested one.
                             TourneyLobbyViewModel tourneyViewModel =
                                 GlobalApp.Current.TourneyGames.Find(a => a.configId == obj.ConfigId)
-                                    .TourneyViewModel;
+                                    ?.TourneyViewModel;
                             // The loader is hidden before the fragment is shown, so it does not
                             // stay over the tournament lobby.
                             this.OnShowLoader(new LobbyLoaderMessage(this, false, ""));
@@ -217,7 +217,7 @@ namespace Velvolor.Android.Views
                 });
             // The "OK" label makes EnableLocationPopUp wire its button to exit the app and hide
             // the close button.
-            alert.SetButton("Cancel", (c, ev) => this.EnableLocationPopUp(string.Empty, "OK"));
+            alert.SetButton2("Cancel", (c, ev) => this.EnableLocationPopUp(string.Empty, "OK"));
             alert.Show();
         }
 
