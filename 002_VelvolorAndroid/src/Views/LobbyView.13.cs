@@ -493,6 +493,10 @@ namespace Velvolor.Android.Views
 	{
 		public View OnCreateView(string name, global::Android.Content.Context context, global::Android.Util.IAttributeSet attrs)
 		{
+			if (!name.Contains("."))
+			{
+				return null;
+			}
 			return LayoutInflater.From(context).CreateView(name, null, attrs);
 		}
 	}
