@@ -197,7 +197,7 @@ namespace Velvolor.Android.Views
                     // it before use.
                     if (GlobalApp.Current.TourneyGames.Count > 0)
                     {
-                        vmTt = GlobalApp.Current.TourneyGames.Find(a => a.TourneyViewModel.RoomName == obj.roomName).TourneyViewModel;
+                        vmTt = GlobalApp.Current.TourneyGames.Find(a => a.TourneyViewModel.RoomName == obj.roomName)?.TourneyViewModel;
                     }
 
                     // IsTourneyWithdraw is set by the confirm button in ShowConfirmAlertBox. That
