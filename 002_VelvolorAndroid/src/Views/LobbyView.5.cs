@@ -104,6 +104,7 @@ namespace Velvolor.Android.Views
                         // room.
                         openroom.Tag = GlobalApp.Current.OpenGames[i].RoomName;
 
+                        openroom.Click -= txtopenroom_Click;
                         openroom.Click += txtopenroom_Click;
 
                         openroom.Enabled = true;
