@@ -397,6 +397,7 @@ namespace Velvolor.Android.Views
             messenger.Unsubscribe<OnGoToTdsHistoryScreenMessage>(OnGoToTdsHistoryScreenToken);
             messenger.Unsubscribe<OnGoToRedeemHistoryScreenMessage>(OnGoToRedeemHistoryScreenToken);
             messenger.Unsubscribe<OnGoToBonusHistoryScreenMessage>(OnGoToBonusHistoryScreenToken);
+            messenger.Unsubscribe<OnGoToBuyChipsScreenMessage>(OnGoToBuyChipsScreenToken);
             messenger.Unsubscribe<OnGoToPaymentMethodsScreenMessage>(OnGoToPaymentMethodsScreenToken);
             messenger.Unsubscribe<OnBuyChipsErrorMessage>(OnBuyChipsErrorToken);
             messenger.Unsubscribe<OnGoToBillingScreenMessage>(OnGoToBillingScreenToken);
