@@ -225,8 +225,7 @@ namespace Velvolor.Android.Views
 
                 // Two unhandled-exception handlers are attached in OnCreate: this one restarts the
                 // app with a null context, and the one added further down reports the exception
-                // and restarts with this activity. Neither is ever detached, so each recreation of
-                // the activity adds two more handlers to the process-wide event.
+                // and restarts with this activity. Both are detached again in OnDestroy.
                 AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironment_UnhandledExceptionRaiser;
 
                 _LobbyViewModel.LoadGameList();
@@ -567,6 +566,8 @@ namespace Velvolor.Android.Views
             this.ClearAllBindings();// not calling this causes memory leak.
 
             UnRegisterMessages();
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironmentUnhandledExceptionRaiser;
             base.OnDestroy();
         }
         protected override void OnPause()
