@@ -7,6 +7,7 @@ using Android.Widget;
 using Android.Runtime;
 using MonoRummy;
 using System;
+using System.Globalization;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Plugins.Messenger;
@@ -202,7 +203,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
                     // The string is parsed as a double, then rounded to an int. Convert.ToInt32
                     // rounds halves to even, so "2.5" shows as 2 and "3.5" as 4. The parse follows
                     // the current culture.
-                    string myFormattedUs = Convert.ToInt32(Convert.ToDouble(info.acc_info.dummy_chips)).ToString();
+                    string myFormattedUs = Convert.ToInt32(Convert.ToDouble(info.acc_info.dummy_chips, CultureInfo.InvariantCulture)).ToString();
                      txt_chips.Text = myFormattedUs.ToString();
 
 
@@ -226,8 +227,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
                         // Deposit and real chips are summed for display. For example, 100 + 25.5
                         // shows "125.5" and 10 + 0 shows "10", because "0.##" drops trailing
                         // zeros.
-                        double d = Convert.ToDouble(info.acc_info.deposite);
-                        double r = Convert.ToDouble(info.acc_info.real_chips);
+                        double d = Convert.ToDouble(info.acc_info.deposite, CultureInfo.InvariantCulture);
+                        double r = Convert.ToDouble(info.acc_info.real_chips, CultureInfo.InvariantCulture);
                         var temp = d + r;
                         txt_realchips.Text = temp.ToString("0.##");
                     }

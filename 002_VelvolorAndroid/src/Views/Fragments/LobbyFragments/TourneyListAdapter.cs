@@ -395,7 +395,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments
                         DateTime t = OutParam;
                         // A blank late-registration period means 0 minutes; any other text that is
                         // not a number throws.
-                        double Lateregtimenew = string.IsNullOrEmpty(item.LateRegPeriod.Trim()) ? 0 : Convert.ToDouble(item.LateRegPeriod);
+                        double Lateregtimenew = string.IsNullOrEmpty(item.LateRegPeriod.Trim()) ? 0 : Convert.ToDouble(item.LateRegPeriod, CultureInfo.InvariantCulture);
 
                         if (lblMttStatus == "JOIN")
                         {

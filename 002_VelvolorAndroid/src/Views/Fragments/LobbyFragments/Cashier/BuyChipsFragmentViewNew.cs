@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
@@ -583,7 +584,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 {
                     // Locked and instant offers count only when the amount reaches the offer's
                     // deposit_start; freeroll and ticket offers have no such check.
-                    if (double.Parse(bonus.deposit_start) <= amt)
+                    if (double.Parse(bonus.deposit_start, CultureInfo.InvariantCulture) <= amt)
                     {
                         if (bonus.offer_type == "discount")
                         {
@@ -592,14 +593,14 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                         }
                         else if (bonus.offer_type == "flat")
                         {
-                            _lockedBonus += double.Parse(bonus.chips);
+                            _lockedBonus += double.Parse(bonus.chips, CultureInfo.InvariantCulture);
                             _isAppliedPromo = true;
                         }
                     }
                 }
                 else if (bonus.chip_type.Equals("promo"))
                 {
-                    if (double.Parse(bonus.deposit_start) <= amt)
+                    if (double.Parse(bonus.deposit_start, CultureInfo.InvariantCulture) <= amt)
                     {
                         if (bonus.offer_type == "discount")
                         {
@@ -608,7 +609,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                         }
                         else if (bonus.offer_type == "flat")
                         {
-                            _instantBonus += double.Parse(bonus.chips);
+                            _instantBonus += double.Parse(bonus.chips, CultureInfo.InvariantCulture);
                             _isAppliedPromo = true;
                         }
                     }
@@ -619,7 +620,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     // of "flat" accepted here unlike the exact match used above.
                     if (bonus.offer_type.ToLower().Equals("flat"))
                     {
-                        _freeroll += double.Parse(bonus.chips);
+                        _freeroll += double.Parse(bonus.chips, CultureInfo.InvariantCulture);
                         _isAppliedPromo = true;
                     }
                     else
@@ -717,8 +718,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             try
             {
                 // TryParse leaves 0 when a field does not parse.
-                double.TryParse(bonus.max_chips, out _maxCap);
-                double.TryParse(bonus.cc_offer, out percentage);
+                double.TryParse(bonus.max_chips, NumberStyles.Float, CultureInfo.InvariantCulture, out _maxCap);
+                double.TryParse(bonus.cc_offer, NumberStyles.Float, CultureInfo.InvariantCulture, out percentage);
                 retVal = ((amount * percentage) / 100);
 
                 if (Math.Ceiling(retVal) >= _maxCap)

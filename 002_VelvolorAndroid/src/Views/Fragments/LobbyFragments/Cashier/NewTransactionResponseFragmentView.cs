@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -280,7 +281,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     // The amount string is parsed and shown with two decimals. For example, "500"
                     // is shown as "500.00" under an English culture. A non-numeric amount throws
                     // into the catch below.
-                    txtamountdeposited.Text = System.Convert.ToDouble(pgResponse.amount).ToString("N2");
+                    txtamountdeposited.Text = System.Convert.ToDouble(pgResponse.amount, CultureInfo.InvariantCulture).ToString("N2");
 
                     txttransactionid.Text = pgResponse.txnid;
                     txttransactiondate.Text = pgResponse.txndate;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
@@ -500,8 +501,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                         double amount = 0, noncard_limit = 0;
                         // TryParse leaves 0 on text that does not parse. An unparsable amount is
                         // therefore 0 and passes the limit check.
-                        double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, out amount);
-                        double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.noncard_limit, out noncard_limit);
+                        double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out amount);
+                        double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.noncard_limit, NumberStyles.Float, CultureInfo.InvariantCulture, out noncard_limit);
                         if (amount > noncard_limit)
                         {
                             ((LobbyView)mActivity).OnBankingAlertMessage(new BankingAlertMessages(this, "INFO", "Amount should be less than or equal to " + noncard_limit + ".", "ok"));
@@ -591,7 +592,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 					{
 						if (item.offer_type.ToLower().Equals("flat"))
 						{
-							freerollBonus += Convert.ToDouble(item.chips);
+							freerollBonus += Convert.ToDouble(item.chips, CultureInfo.InvariantCulture);
 						}
 						else
 						{
@@ -602,7 +603,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 					{
 						if (item.offer_type.ToLower().Equals("flat"))
 						{
-							unclaimedBonus += Convert.ToDouble(item.chips);
+							unclaimedBonus += Convert.ToDouble(item.chips, CultureInfo.InvariantCulture);
 						}
 						else
 						{
@@ -615,7 +616,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 					{
 						if (item.offer_type.ToLower().Equals("flat"))
 						{
-							realCashBonus += Convert.ToDouble(item.chips);
+							realCashBonus += Convert.ToDouble(item.chips, CultureInfo.InvariantCulture);
 						}
 						else
 						{
@@ -644,8 +645,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 {
                     double ucb = 0, bonusinperc = 0;
 
-                    double.TryParse(item.amount, out bonusinperc);
-                    double.TryParse(item.ucb_awarded, out ucb);
+                    double.TryParse(item.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out bonusinperc);
+                    double.TryParse(item.ucb_awarded, NumberStyles.Float, CultureInfo.InvariantCulture, out ucb);
 
                     if (ucb > 0)
                     {
@@ -698,28 +699,28 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 			OnlineWalletType onlineWalletType = default(OnlineWalletType);
 			try
 			{
-				double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, out amount);
-				double.TryParse(bonus.max_chips, out maxchips);
+				double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out amount);
+				double.TryParse(bonus.max_chips, NumberStyles.Float, CultureInfo.InvariantCulture, out maxchips);
 
 				// Only these three modes read a card or net banking offer. Any other mode leaves
 				// perncase at 0.
 				if (payment_mode.Equals("credit_card"))
 				{
-					double.TryParse(bonus.cc_offer, out perncase);
+					double.TryParse(bonus.cc_offer, NumberStyles.Float, CultureInfo.InvariantCulture, out perncase);
 				}
 				else if (payment_mode.Equals("debit_card"))
 				{
-					double.TryParse(bonus.dc_offer, out perncase);
+					double.TryParse(bonus.dc_offer, NumberStyles.Float, CultureInfo.InvariantCulture, out perncase);
 				}
 				else if (payment_mode.Equals("net_banking"))
 				{
-					double.TryParse(bonus.net_offer, out perncase);
+					double.TryParse(bonus.net_offer, NumberStyles.Float, CultureInfo.InvariantCulture, out perncase);
 
 				}
 
                 if (payment_mode.Equals("wallet"))
                 {
-                    double.TryParse(bonus.wallet_offer, out wallet_offer);
+                    double.TryParse(bonus.wallet_offer, NumberStyles.Float, CultureInfo.InvariantCulture, out wallet_offer);
                     int.TryParse(bonus.wallet_id, out wallet_id);
                     // The wallet type is chosen by matching substrings of the selected spinner
                     // name. When neither name matches, the type stays at the enum default.
@@ -817,8 +818,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 {
 
                     double amount = 0, noncard_limit = 0;
-                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, out amount);
-                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.noncard_limit, out noncard_limit);
+                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out amount);
+                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.noncard_limit, NumberStyles.Float, CultureInfo.InvariantCulture, out noncard_limit);
                     if (amount > noncard_limit)
                     {
                         ((LobbyView)mActivity).OnBankingAlertMessage(new BankingAlertMessages(this, "INFO", "Amount should be less than or equal to " + noncard_limit + ".", "ok"));
@@ -877,8 +878,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 if (!string.IsNullOrEmpty(GlobalApp.Current.CashierModel.currentBuyChipModel.amount))
                 {
                     double amount = 0, card_limit = 0;
-                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, out amount);
-                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.card_limit, out card_limit);
+                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out amount);
+                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.card_limit, NumberStyles.Float, CultureInfo.InvariantCulture, out card_limit);
                     if (amount > card_limit)
                     {
                         ((LobbyView)mActivity).OnBankingAlertMessage(new BankingAlertMessages(this, "INFO", "Amount should be less than or equal to " + card_limit + ".", "ok"));
@@ -907,8 +908,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                 if (!string.IsNullOrEmpty(GlobalApp.Current.CashierModel.currentBuyChipModel.amount))
                 {
                     double amount = 0, card_limit = 0;
-                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, out amount);
-                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.card_limit, out card_limit);
+                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out amount);
+                    double.TryParse(GlobalApp.Current.CashierModel.currentBuyChipModel.card_limit, NumberStyles.Float, CultureInfo.InvariantCulture, out card_limit);
                     if (amount > card_limit)
                     {
                         string strMsg = "Amount should be less than or equal to " + card_limit + ".";

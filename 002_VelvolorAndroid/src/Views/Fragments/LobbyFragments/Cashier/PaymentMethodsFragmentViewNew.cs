@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Android.App;
 using Android.Graphics;
 using Android.OS;
@@ -846,8 +847,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                             double buyChipModelnoncardLimit = 0;
                             // An unparseable amount or limit is read as 0. For example, a limit of
                             // "abc" becomes 0, so any positive amount is refused.
-                            bool cond1 = double.TryParse(buyChipModel.amount, out buyChipModelamount);
-                            bool cond2 = double.TryParse(buyChipModel.noncard_limit, out buyChipModelnoncardLimit);
+                            bool cond1 = double.TryParse(buyChipModel.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out buyChipModelamount);
+                            bool cond2 = double.TryParse(buyChipModel.noncard_limit, NumberStyles.Float, CultureInfo.InvariantCulture, out buyChipModelnoncardLimit);
                             // Only a strictly greater amount is refused. For example, with a limit
                             // of 5000, 5000 passes and 5000.01 does not.
                             if (buyChipModelamount > buyChipModelnoncardLimit)
@@ -887,8 +888,8 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
                     {
                         double buyChipModelamount = 0;
                         double buyChipModelnoncardLimit = 0;
-                        bool cond1 = double.TryParse(buyChipModel.amount, out buyChipModelamount);
-                        bool cond2 = double.TryParse(buyChipModel.noncard_limit, out buyChipModelnoncardLimit);
+                        bool cond1 = double.TryParse(buyChipModel.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out buyChipModelamount);
+                        bool cond2 = double.TryParse(buyChipModel.noncard_limit, NumberStyles.Float, CultureInfo.InvariantCulture, out buyChipModelnoncardLimit);
                         if (buyChipModelamount > buyChipModelnoncardLimit)
                         {
                             ((LobbyView)this.mActivity).OnBankingAlertMessage(new BankingAlertMessages(this, "INFO", string.Concat("Amount should be less than or equal to ", buyChipModelnoncardLimit, "."), "ok"));

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using Android.App;
 using Android.Graphics;
@@ -220,7 +221,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier {
 					// amount must parse as a number; if it does not, Convert throws and the rest
 					// of this block is skipped. For example, "500" is shown as "500.00" under an
 					// en culture.
-					vw.FindViewById<TextView> (Resource.Id.txtTransactionAmt).Text = Convert.ToDouble (pgResponse.amount).ToString ("N2");
+					vw.FindViewById<TextView> (Resource.Id.txtTransactionAmt).Text = Convert.ToDouble (pgResponse.amount, CultureInfo.InvariantCulture).ToString ("N2");
 					vw.FindViewById<TextView> (Resource.Id.txtTransactionDate).Text = pgResponse.txndate;
 					vw.FindViewById<TextView> (Resource.Id.txtTransactionTime).Text = pgResponse.txntime;
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Droid.Support.V4;
@@ -232,7 +233,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 				double amount = 0;
 				// An amount that fails to parse shows as 0, but the raw string, not this parsed
 				// value, is what gets sent.
-				double.TryParse(currentRedeemUserEntity.amount, out amount);
+				double.TryParse(currentRedeemUserEntity.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out amount);
 				txtRedeemableAmount.SetText(Html.FromHtml(string.Format("Total Redeemable Amount : <b>₹ {0}</b>",amount)),TextView.BufferType.Spannable);
 				// user_banking_info is assumed non-null whenever the entity is; a null would throw
 				// here.

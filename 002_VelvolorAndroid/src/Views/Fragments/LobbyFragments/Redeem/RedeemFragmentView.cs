@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Http;
 
 using Android.App;
@@ -252,9 +253,9 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
                 // A value that fails to parse leaves the field at 0 rather than throwing. For
                 // example, deposite "500", real_chips "250.5" and promo_chips "abc" give a balance
                 // of 750.5 and a bonus of 0.
-                double.TryParse(currentBillingEntity.user_acc_info.deposite, out deposit);
-                double.TryParse(currentBillingEntity.user_acc_info.real_chips, out realChips);
-                double.TryParse(currentBillingEntity.user_acc_info.promo_chips, out rcb);
+                double.TryParse(currentBillingEntity.user_acc_info.deposite, NumberStyles.Float, CultureInfo.InvariantCulture, out deposit);
+                double.TryParse(currentBillingEntity.user_acc_info.real_chips, NumberStyles.Float, CultureInfo.InvariantCulture, out realChips);
+                double.TryParse(currentBillingEntity.user_acc_info.promo_chips, NumberStyles.Float, CultureInfo.InvariantCulture, out rcb);
 
                 // Only deposit and real chips can be withdrawn. The promo (rcb) chips are shown
                 // separately but are not counted here, which is why the total line shows the same

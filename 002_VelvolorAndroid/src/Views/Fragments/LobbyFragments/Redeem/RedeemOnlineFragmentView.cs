@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -170,7 +171,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 				double cashTransAmt = 0;
 				// If the amount cannot be parsed, cashTransAmt stays 0 and "₹ 0" is shown. The raw
 				// amount string is still what gets sent in the request.
-				double.TryParse(currentRedeemUserEntity.amount, out cashTransAmt);
+				double.TryParse(currentRedeemUserEntity.amount, NumberStyles.Float, CultureInfo.InvariantCulture, out cashTransAmt);
 
 				txtRedeemableAmount.SetText(Html.FromHtml(string.Format("Total Redeemable Amount : <b>₹ {0}</b>", cashTransAmt)), TextView.BufferType.Spannable);
 				txtOnlineAccountName.Text = currentRedeemUserEntity.user_banking_info.first_name + " " + currentRedeemUserEntity.user_banking_info.last_name;

@@ -129,7 +129,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
                 txtUserName.Text = GlobalApp.Current.Username;
                 // Shown with two decimals in the current culture, e.g. "50" becomes "50.00"; a
                 // non-numeric amount throws here.
-                txtTransAmount.Text = System.Convert.ToDouble(currentScratchCardEntity.bonus_amount).ToString("N2");
+                txtTransAmount.Text = System.Convert.ToDouble(currentScratchCardEntity.bonus_amount, CultureInfo.InvariantCulture).ToString("N2");
                 // Server time is the fallback when modified_on is missing or not in the expected
                 // format.
                 var time = GlobalApp.Current.ServerDateTime;
