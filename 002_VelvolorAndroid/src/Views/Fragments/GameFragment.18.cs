@@ -461,6 +461,8 @@ namespace Velvolor.Android.Views.Fragments
                         {
                             mActivity.RunOnUiThread(() =>
                             {
+                                if (!ReferenceEquals(sender, concedeTimer))
+                                    return;
                                 if (GameFragmentViewModel.ConcedePopUpVisibleTimer > 0)
                                 {
                                     var sec = GameFragmentViewModel.ConcedePopUpVisibleTimer;
@@ -483,7 +485,8 @@ namespace Velvolor.Android.Views.Fragments
 
                                     // The wait ran out with no answer, so the player leaves the
                                     // room. ShowDeclinedOpponent zeroes this counter and stops the
-                                    // timer, so after a refusal this exit does not fire.
+                                    // timer, and a tick already queued returns early above, so
+                                    // after a refusal this exit does not fire.
                                     GameFragmentViewModel.ExitRoomCommand.Execute(null);
                                 }
 
