@@ -373,7 +373,7 @@ namespace Velvolor.Android.Views
             // reporter.
             if (!obj.IsError)
             {
-                Firebase.Crash.FirebaseCrash.Logcat(LogPriority.Verbose, obj.ScreenName + " " + obj.IsError.ToString(), obj.Data + obj.ex.Message);
+                Firebase.Crash.FirebaseCrash.Logcat(LogPriority.Verbose, obj.ScreenName + " " + obj.IsError.ToString(), obj.Data + (obj.ex != null ? obj.ex.Message : string.Empty));
             }
             else
             {

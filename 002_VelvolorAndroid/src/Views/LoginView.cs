@@ -1028,7 +1028,7 @@ namespace Velvolor.Android.Views
                 Logger.ReportException(obj.ex, "Logger Exception");
                 return;
             }
-            FirebaseCrash.Logcat(global::Android.Util.LogPriority.Verbose, obj.ScreenName + " " + obj.IsError, obj.Data + obj.ex.Message);
+            FirebaseCrash.Logcat(global::Android.Util.LogPriority.Verbose, obj.ScreenName + " " + obj.IsError, obj.Data + (obj.ex != null ? obj.ex.Message : string.Empty));
 
         }
 
