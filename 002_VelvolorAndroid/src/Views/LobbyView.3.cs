@@ -156,6 +156,7 @@ namespace Velvolor.Android.Views
             messenger.Unsubscribe<ShowTourneyLobbyFromGame>(ShowTourneyLobbyFromGameToken);
             messenger.Unsubscribe<OnTourneyLobbyExit>(OnTourneyLobbyExitToken);
             messenger.Unsubscribe<OnRoomJoinAccountRequest>(OnRoomJoinAccountRequestToken);
+            messenger.Unsubscribe<OnRoomJoinError>(OnRoomJoinErrorToken);
             messenger.Unsubscribe<ShowAlertBox>(ShowAlertBoxToken);
             messenger.Unsubscribe<OnAccountApiResponse>(OnAccountApiResponseToken);
             messenger.Unsubscribe<ShowDisconnectionMessage>(ShowDisconnectionMessageToken);
