@@ -62,6 +62,11 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         {
             currentProfileEntity = profileEntity;
         }
+
+        public BankingProfileFragmentView()
+        {
+        }
+
         private BankingProfileViewModel _BankingProfileViewModel
         {
             get { return ViewModel; }

@@ -69,6 +69,11 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 		{
 			this.currentBillingEntity = billingEntity;
 		}
+
+		public BillingFragmentView()
+		{
+		}
+
 		BillingViewModel _BillingViewModel
 		{
 			get

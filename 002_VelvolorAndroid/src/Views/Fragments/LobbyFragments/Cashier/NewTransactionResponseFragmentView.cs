@@ -115,6 +115,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
             this.pgResponse = response;
         }
 
+        public NewTransactionResponseFragmentView()
+        {
+        }
+
         public override global::Android.Views.View OnCreateView(global::Android.Views.LayoutInflater inflater, global::Android.Views.ViewGroup container, global::Android.OS.Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

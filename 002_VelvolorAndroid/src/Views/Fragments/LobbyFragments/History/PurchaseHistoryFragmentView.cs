@@ -42,6 +42,11 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.History
         {
             this.historyEntity = historyEntity;
         }
+
+        public PurchaseHistoryFragmentView()
+        {
+        }
+
         /// <summary>
         /// Needs mActivity from OnAttach, which runs before OnCreateView; the fonts are loaded
         /// before BindInfo because SetFonts and the adapter use them.

@@ -91,6 +91,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
             currentBillingEntity = billingEntity;
         }
 
+        public RedeemBillingFragmentView()
+        {
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

@@ -84,6 +84,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 
         }
 
+        public RedeemFragmentView()
+        {
+        }
+
         public new RedeemViewModel vm
         {
             get { return base.ViewModel; }

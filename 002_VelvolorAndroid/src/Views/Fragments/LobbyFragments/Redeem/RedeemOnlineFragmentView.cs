@@ -52,6 +52,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
 			currentRedeemUserEntity = redeemUserEntity;
 		}
 
+		public RedeemOnlineFragmentView()
+		{
+		}
+
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			base.OnCreateView(inflater, container, savedInstanceState);

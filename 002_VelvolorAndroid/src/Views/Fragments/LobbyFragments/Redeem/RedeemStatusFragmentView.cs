@@ -70,6 +70,11 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Redeem
             this.redeemAmount = amount;
             this.redeem_id = redeem_id;
         }
+
+        public RedeemStatusFragmentView()
+        {
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

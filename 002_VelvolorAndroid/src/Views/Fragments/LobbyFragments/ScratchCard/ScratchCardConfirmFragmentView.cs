@@ -47,6 +47,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
             currentScratchCardEntity = ScratchCardEntity;
         }
 
+        public ScratchCardConfirmFragmentView()
+        {
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);

@@ -49,6 +49,10 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.ScratchCard
             currentScratchCardEntity = ScratchCardEntity;
         }
 
+        public ScratchCardSuccessFragmentView()
+        {
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             base.OnCreateView(inflater, container, savedInstanceState);
