@@ -199,7 +199,7 @@ namespace Tests
         {
             LogIn("alice", "alice123");
             OpenCashier();
-            BuyHundred();
+            BuyHundredAndLook();
             app.Run("item gvNetBanking 1");
             app.Run("tap paymentPayNow");
             Assert.Contains("RETRY PAYMENT", app.Until("lblohsnap TextView \"Oh snap!\""));
