@@ -77,6 +77,7 @@ namespace Tests
             {
                 sent += app.Run("wait 250");
             }
+            app.Until("edtBankingOTPCode");
             app.Run("type edtBankingOTPCode " + Regex.Match(sent, @"sms: to 9000000103: Your OTP is (\d+)").Groups[1].Value);
             Tap("btnBankingOTPOk", "Your mobile number has been verified successfully.");
             Tap("btnpopup_ok", "imgmobileverifiedicon");
