@@ -29,8 +29,17 @@ namespace Tests
             GlobalApp.Current.ServerDateTime = new DateTime(2031, 6, 15, 10, 0, 0);
 
             Assert.False(CreditCardUtil.validateCardExpiry(CreditCardUtil.cardExpiryVal("05/2031")));
+            Assert.True(CreditCardUtil.validateCardExpiry(CreditCardUtil.cardExpiryVal("06/2031")));
             Assert.True(CreditCardUtil.validateCardExpiry(CreditCardUtil.cardExpiryVal("07/2031")));
             Assert.False(CreditCardUtil.validateCardExpiry(CreditCardUtil.cardExpiryVal("13/2031")));
+        }
+
+        [Fact]
+        public void CardCodeLengthIsTheBrandsOwn()
+        {
+            Assert.True(CreditCardUtil.validateCardCVC("1234", CardType.Amex));
+            Assert.True(CreditCardUtil.validateCardCVC("123", CardType.VISA));
+            Assert.False(CreditCardUtil.validateCardCVC("1234", CardType.VISA));
         }
 
         [Fact]
