@@ -182,6 +182,45 @@ namespace Tests
             Assert.Equal("upi alice@okbank", purchase.PaymentMode + " " + purchase.BankCode);
         }
 
+        [Fact]
+        public void TheBankShownInTheGridAndTheAnswerToClearTheCardDecideThePayment()
+        {
+            LogIn("alice", "alice123");
+            OpenCashier();
+            BuyHundredAndLook();
+            app.Run("tap rlOtherBankBtn");
+            app.Until("lvOtherBankBtn");
+            // Punjab National Bank, the fifth row of the other banks, goes first in the grid.
+            app.Run("tap lvOtherBankBtn/16");
+            app.Run("item gvNetBanking 1");
+            app.Run("type cardNumber 4111111111111111");
+            app.Run("tap paymentPayNow");
+            app.Until("Do you want to clear the card details because you have selected one bank.");
+            app.Run("tap btnYes");
+            Assert.Contains("cardNumber EditText \"\"", app.Run("screen"));
+            app.Run("tap paymentPayNow");
+            app.Until("lblohsnap");
+            Purchase purchase = LastPurchase(101);
+            Assert.Equal("net_banking SBI", purchase.PaymentMode + " " + purchase.BankCode);
+        }
+
+        [Fact]
+        public void AnExpiryWithASlashTooSoonOrTooShortIsRefused()
+        {
+            LogIn("alice", "alice123");
+            OpenCashier();
+            BuyHundredAndLook();
+            app.Run("type cardNumber 4111111111111111");
+            app.Run("type cardName Alice Rao");
+            app.Run("type editCvv 123");
+            Assert.Contains("error \"Enter a valid month\"", app.Run("type editMonthYear 1/") + app.Run("screen"));
+            app.Run("type editMonthYear 1");
+            app.Run("tap paymentPayNow");
+            string refused = app.Run("screen");
+            Assert.Contains("error \"Please enter valid expiry date.\"", refused);
+            Assert.DoesNotContain("crash:", app.Transcript.ToString());
+        }
+
         private string BuyHundredAndLook()
         {
             BuyHundred();
