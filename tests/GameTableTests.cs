@@ -299,6 +299,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ATopUpFromBelowTheBuyInRunsFromTheSeatsChipsToTheTableMaximum()
+        {
+            OpenTable(Winning);
+            TakeSeat();
+            MyTurn();
+            app.Run("tap btnAction");
+            app.Until("txtplayermoney1 TextView \"180\"");
+            app.Run("tap LLbtnMenu");
+            app.Run("tap btnGetTopUp");
+            app.Until("txtPopUpTitle TextView \"TOP UP\"");
+            app.Run("slide seekBarForBuyinOptions 5000");
+            Assert.Contains("txtBuyInChipsAfterSliderMove TextView \"₹ 1600\"", app.Run("screen"));
+            app.Run("tap btnbuyinok");
+            app.Until("txtplayermoney1 TextView \"1600\"");
+        }
+
+        [Fact]
         public void AfterTheConnectionDropsTheTableComesBackWithItsState()
         {
             OpenTable(Winning);
