@@ -199,6 +199,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LogoutWithTwoTablesOpenLeavesBothAndLogsOut()
+        {
+            Lobby("alice", "alice123");
+            OpenTable(0);
+            OpenTable(1);
+            app.Run("tap Logout");
+            app.Until("confirm Button");
+            app.Run("tap confirm");
+            app.Until("btnlogin Button");
+        }
+
+        [Fact]
         public void WhatsNewShowsTheReleaseNoteOfTheUpdateTakenLast()
         {
             string data = Path.Combine(Path.GetTempPath(), "app-" + Guid.NewGuid().ToString("N"));
