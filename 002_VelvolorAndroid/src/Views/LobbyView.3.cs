@@ -47,7 +47,7 @@ namespace Velvolor.Android.Views
                 OnShowLoader(new LobbyLoaderMessage(this, false, ""));
                 // -1 by -1 is MATCH_PARENT in both directions, so the popup covers the whole
                 // holder.
-                var param1 = new RelativeLayout.LayoutParams(-1, -1);
+                var param1 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                 View loadPopUp = null;
                 loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonPopUp, null);
                 loadPopUp.LayoutParameters = param1;
@@ -335,7 +335,7 @@ namespace Velvolor.Android.Views
                 {
                     MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowMessage");
                     OnShowLoader(new LobbyLoaderMessage(this, false, string.Empty));
-                    var param1 = new RelativeLayout.LayoutParams(-1, -1);
+                    var param1 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                     View loadPopUp = null;
                     loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonAlertPopUp, null);
                     loadPopUp.LayoutParameters = param1;
@@ -391,7 +391,7 @@ namespace Velvolor.Android.Views
                 RunOnUiThread(() =>
                 {
                     MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "OnMaxRoomJoinPopUp");
-                    var param1 = new RelativeLayout.LayoutParams(-1, -1);
+                    var param1 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                     View loadPopUp = null;
                     loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonAlertPopUp, null);
                     loadPopUp.LayoutParameters = param1;
@@ -483,7 +483,7 @@ namespace Velvolor.Android.Views
             RunOnUiThread(() =>
             {
                 MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowRoomJOinConfirmPopUp");
-                var param1 = new RelativeLayout.LayoutParams(-1, -1);
+                var param1 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                 View loadPopUp = null;
                 loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonPopUp, null);
                 loadPopUp.LayoutParameters = param1;
@@ -557,7 +557,7 @@ namespace Velvolor.Android.Views
             RunOnUiThread(() =>
             {
                 MonoRummy.App.Logger.WriteToFile(GlobalApp.LogTags.LOBBYVIEW.ToString(), "ShowBankingPopUp");
-                var param1 = new RelativeLayout.LayoutParams(-1, -1);
+                var param1 = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                 View loadPopUp = null;
                 loadPopUp = LayoutInflater.Inflate(Resource.Layout.CommonPopUp, null);
                 loadPopUp.LayoutParameters = param1;

@@ -1305,7 +1305,7 @@ namespace Velvolor.Android.Views
                     Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "ShowMMDBValidation PopUp");
                     IsLocationPopVisible = true;
                     llgameloader.Visibility = ViewStates.Gone;
-                    RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(-1, -1);
+                    RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                     View v = null;
                     v = LayoutInflater.Inflate(Resource.Layout.popLocationPlayerRestricyted, null);
                     v.LayoutParameters = layoutParms;
@@ -1354,7 +1354,7 @@ namespace Velvolor.Android.Views
                     Console.WriteLine(" location restriction api response time " + DateTime.Now.ToString());
                     IsLocationPopVisible = true;
                     llgameloader.Visibility = ViewStates.Gone;
-                    RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(-1, -1);
+                    RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                     View v = null;
                     v = LayoutInflater.Inflate(Resource.Layout.popLocationPlayerRestricyted, null);
                     v.LayoutParameters = layoutParms;
@@ -1396,7 +1396,7 @@ namespace Velvolor.Android.Views
                     Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "EnableLocationPopUp");
                     IsLocationPopVisible = true;
                     llgameloader.Visibility = ViewStates.Gone;
-                    RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(-1, -1);
+                    RelativeLayout.LayoutParams layoutParms = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
                     View v = null;
                     v = LayoutInflater.Inflate(Resource.Layout.popLocationPlayerRestricyted, null);
                     v.LayoutParameters = layoutParms;

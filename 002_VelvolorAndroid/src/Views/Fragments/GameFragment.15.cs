@@ -43,7 +43,7 @@ namespace Velvolor.Android.Views.Fragments
             {
                 if (rlMenuPopUpHolder.Visibility != ViewStates.Visible)
                 {
-                    LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(-1, -1);
+                    LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
                     View popupSource = mActivity.LayoutInflater.Inflate(Resource.Layout.menu_pop_up, null);
                     rlMenuPopUpHolder.RemoveAllViews();
 
@@ -198,7 +198,7 @@ namespace Velvolor.Android.Views.Fragments
                     }
                     else
                     { mySeatAmount = 0; }
-                    LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(-1, -1);
+                    LinearLayout.LayoutParams layout = new LinearLayout.LayoutParams(LinearLayout.LayoutParams.MatchParent, LinearLayout.LayoutParams.MatchParent);
                     View popupSource = mActivity.LayoutInflater.Inflate(Resource.Layout.buyinpopup, null);
                     Button txtDone = popupSource.FindViewById<Button>(Resource.Id.btnbuyinok);
                     Button txtCancel = popupSource.FindViewById<Button>(Resource.Id.btnbuyincancel);

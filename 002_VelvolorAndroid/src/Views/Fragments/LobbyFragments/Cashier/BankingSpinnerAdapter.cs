@@ -51,7 +51,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 			// A recycled convertView is reused as it is; text and typeface are set every time so
 			// it never shows an old item.
 			if (view == null) view = _context.LayoutInflater.Inflate(_resource, null);
-			TextView textView = (TextView)view.FindViewById(2131427847);
+			TextView textView = (TextView)view.FindViewById(Resource.Id.txtitem);
 
 			textView.Text = name;
 			textView.SetTypeface(_font, TypefaceStyle.Normal);
@@ -66,7 +66,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 			string name = _listitems[position];
 			View view = convertView;
 			if (view == null) view = _context.LayoutInflater.Inflate(_resource, null);
-			TextView textView = (TextView)view.FindViewById(2131427847);
+			TextView textView = (TextView)view.FindViewById(Resource.Id.txtitem);
 
 			textView.Text = name;
 			textView.SetTypeface(_font, TypefaceStyle.Normal);
