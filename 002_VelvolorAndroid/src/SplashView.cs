@@ -25,7 +25,6 @@ using MonoRummy.Helpers;
 using Newtonsoft.Json;
 using Velvolor.Android.Utility;
 using Velvolor.Android.Views;
-using GCM = Firebase.Iid.FirebaseInstanceId;
 using Timer = System.Timers.Timer;
 
 namespace Velvolor.Android
@@ -355,7 +354,7 @@ namespace Velvolor.Android
 				}
 				if(IsPlayServicesAvailable())
 				{
-					GlobalApp.Current.GCMTOKEN=  GCM.Instance.Token;
+					GlobalApp.Current.GCMTOKEN=  Firebase.Iid.FirebaseInstanceId.Instance.Token;
 				}
 				StrictMode.SetVmPolicy(new StrictMode.VmPolicy.Builder().Build());
 				listPermissionsNeeded = new List<string>();
