@@ -588,8 +588,8 @@ namespace Velvolor.Android.Views.Fragments
 			}
 			if (!IsCutJokerPickable)
 			{
-				// A blocked joker shows a warning and sends nothing. Both handlers are already
-				// removed, so the deck can no longer be tapped this turn either.
+				// A blocked joker shows a warning and sends nothing. The warning's alert adds both
+				// handlers back, so the deck can still be tapped this turn.
 				if ((GameFragmentViewModel.IsPointValueGame && IsValueCard(GameFragmentViewModel.DiscardCardString)) || IsCutJoker(conVal))
 				{
 					ShowAlertBox("INFO", AlertType.OK, "You are not allowed to pick a discarded joker. Please pick card from the deck", "CUTJOKER", 0);
