@@ -20,8 +20,7 @@ namespace Velvolor.Android.Recievers
             {
                 prefs = context.GetSharedPreferences(MYPREFERENCES, FileCreationMode.Private);
                 string credentialsJsonString = intent.GetStringExtra("USERCREDENTIALS");
-                UserCredentials credentialsJsonObj = new UserCredentials();
-                credentialsJsonObj = String.IsNullOrEmpty(credentialsJsonString) ? null : JsonConvert.DeserializeObject<UserCredentials>(credentialsJsonString);
+                UserCredentials credentialsJsonObj = String.IsNullOrEmpty(credentialsJsonString) ? null : JsonConvert.DeserializeObject<UserCredentials>(credentialsJsonString);
                 if (credentialsJsonObj != null && !String.IsNullOrEmpty(credentialsJsonObj.userName) && !String.IsNullOrEmpty(credentialsJsonObj.password) && !String.IsNullOrEmpty(credentialsJsonObj.timeStamp))
                 {
                     ISharedPreferencesEditor editor = prefs.Edit();

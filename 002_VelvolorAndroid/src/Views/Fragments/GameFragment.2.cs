@@ -49,9 +49,7 @@ namespace Velvolor.Android.Views.Fragments
 						if (obj.rebuyAddOn.IsPopUpOpen)
 						{
 							RelativeLayout.LayoutParams AddParam = new RelativeLayout.LayoutParams(RelativeLayout.LayoutParams.MatchParent, RelativeLayout.LayoutParams.MatchParent);
-							View rebuyView = null;
-
-							rebuyView = mActivity.LayoutInflater.Inflate(Resource.Layout.ReBuyPopUpLayout, null);
+							View rebuyView = mActivity.LayoutInflater.Inflate(Resource.Layout.ReBuyPopUpLayout, null);
 							rebuyView.LayoutParameters = AddParam;
 
 							// Clears any earlier popup so only one rebuy view is ever hosted.
@@ -445,7 +443,7 @@ namespace Velvolor.Android.Views.Fragments
 					// whose only copied value is initAmt.
 					if (IsChipSelected && chipindex >= 0)
 					{
-						entryJoinType = (EntryChip)GameFragmentViewModel.RebuyAddOnChipInfo.rebuyChipInfo.entryChips.ElementAt((int)chipindex);
+						entryJoinType = (EntryChip)GameFragmentViewModel.RebuyAddOnChipInfo.rebuyChipInfo.entryChips.ElementAt(chipindex);
 					}
 
 					entryJoinType.initAmt = entryOrgChipData.initAmt;
@@ -689,7 +687,7 @@ namespace Velvolor.Android.Views.Fragments
 								txttopcard.Text = string.Empty;
 								// The tag keeps the plain card code, even when a joker image is
 								// shown.
-								txttopcard.Tag = System.Convert.ToString(card._suit._text + card._face._text);
+								txttopcard.Tag = card._suit._text + card._face._text;
 							}
 						}
 					}

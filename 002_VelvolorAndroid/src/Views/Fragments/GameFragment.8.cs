@@ -137,7 +137,7 @@ namespace Velvolor.Android.Views.Fragments
                                 // pick; that is the card the player took. It is read before the
                                 // top card view is overwritten below. If no Tag was ever set,
                                 // ToString throws and the whole action is abandoned in the catch.
-                                string old_discardCard = ((TextView)txttopcard).Tag.ToString();
+                                string old_discardCard = txttopcard.Tag.ToString();
                                
 
                                 // An empty DiscardedCard means nothing is left to show on the
@@ -152,7 +152,7 @@ namespace Velvolor.Android.Views.Fragments
                                         OtherPlayerGlowAnimation(false);
                                     }
                                     Card discardCard = obj.userAction.CardPicked;
-                                     ((TextView)txttopcard).Visibility = ViewStates.Visible;
+                                     txttopcard.Visibility = ViewStates.Visible;
                                     txttopcard.Text = string.Empty;
                                     string discardcardname = string.Empty;
                                     // The card code is suit text followed by face text, and "c0"
@@ -182,17 +182,17 @@ namespace Velvolor.Android.Views.Fragments
                                     // the top card stays as it was.
                                     int resID6 = (int)typeof(Resource.Drawable).GetField(discardcardname)
                                            .GetValue(null);
-                                    ((TextView)txttopcard).SetBackgroundResource(resID6);
-                                    ((TextView)txttopcard).Tag = System.Convert.ToString(discardCard._suit._text + discardCard._face._text);
+                                    txttopcard.SetBackgroundResource(resID6);
+                                    txttopcard.Tag = discardCard._suit._text + discardCard._face._text;
                                     txttopcard.Text = string.Empty;
-                                    ((TextView)txttopcard).Visibility = ViewStates.Visible;
+                                    txttopcard.Visibility = ViewStates.Visible;
                                 }
                                 else
                                 {
                                     txttopcard.Text = string.Empty;
-                                    ((TextView)txttopcard).Visibility = ViewStates.Invisible;
-                                    ((TextView)txttopcard).SetBackgroundResource(0);
-                                    ((TextView)txttopcard).SetBackgroundDrawable(null);
+                                    txttopcard.Visibility = ViewStates.Invisible;
+                                    txttopcard.SetBackgroundResource(0);
+                                    txttopcard.SetBackgroundDrawable(null);
                                 }
                                 // The list is reversed so that the forward search below finds the
                                 // most recently added copy of the old top card. With two decks the
@@ -264,9 +264,9 @@ namespace Velvolor.Android.Views.Fragments
                                     // card and the history to agree.
                                     int resID4 = (int)typeof(Resource.Drawable).GetField(cardname)
                                            .GetValue(null);
-                                    ((TextView)txttopcard).SetBackgroundResource(resID4);
-                                    ((TextView)txttopcard).Tag = System.Convert.ToString(obj.userAction.CardPicked._suit._text + obj.userAction.CardPicked._face._text);
-                                    ((TextView)txttopcard).Visibility = ViewStates.Visible;
+                                    txttopcard.SetBackgroundResource(resID4);
+                                    txttopcard.Tag = obj.userAction.CardPicked._suit._text + obj.userAction.CardPicked._face._text;
+                                    txttopcard.Visibility = ViewStates.Visible;
                                     // Same reverse, search and reverse pattern as for a pile pick:
                                     // only the newest matching entry is removed. The card just
                                     // discarded is then appended, so it ends up as the last,

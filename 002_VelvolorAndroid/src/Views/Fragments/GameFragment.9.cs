@@ -656,7 +656,7 @@ namespace Velvolor.Android.Views.Fragments
 								// the catch below logs it.
 								int cardid = (int)typeof(Resource.Drawable).GetField(strcardname).GetValue(null);
 								txttopcard.SetBackgroundResource(cardid);
-								txttopcard.Tag = (Java.Lang.Object)Convert.ToString(obj.discardedCard._suit._text + obj.discardedCard._face._text);
+								txttopcard.Tag = obj.discardedCard._suit._text + obj.discardedCard._face._text;
 								txttopcard.Text = string.Empty;
 							}
 
