@@ -96,15 +96,15 @@ namespace Velvolor.Android.PushWoosh {
             try {
                 Logger.WriteToFile(GlobalApp.LogTags.PUSHWOOSH.ToString(), "NotificationServiceExtension HandlePush");
                 var title = string.Empty;
-                PushwooshJsonEntity test22 = null;
+                PushwooshJsonEntity pushData = null;
 
                 // CustomData is parsed only for a title, which is then not used below; the display
                 // copies message fields instead.
                 if (!string.IsNullOrEmpty(message.CustomData)) {
                     // Malformed CustomData throws here and is reported by the catch, which then
                     // returns false.
-                    test22 = JsonConvert.DeserializeObject<PushwooshJsonEntity>(message.CustomData);
-                    title = test22.title;
+                    pushData = JsonConvert.DeserializeObject<PushwooshJsonEntity>(message.CustomData);
+                    title = pushData.title;
                 } else {
                     title = message.Message;
                 }

@@ -48,9 +48,8 @@ namespace Velvolor.Android.PushWooshh
             {
                 var title = message.Header;
                 var text = message.Message;
-                PushwooshJsonEntity test22 = null;
                 // The whole message is serialised and read back only to get the link field l.
-                test22 = JsonConvert.DeserializeObject<PushwooshJsonEntity>(message.ToJson().ToString());
+                PushwooshJsonEntity pushData = JsonConvert.DeserializeObject<PushwooshJsonEntity>(message.ToJson().ToString());
 
 
                 sNotificationManager = (global::Android.App.NotificationManager)applicationContext.GetSystemService(global::Android.Content.Context.NotificationService);
@@ -64,12 +63,12 @@ namespace Velvolor.Android.PushWooshh
 
                 // With a link the intent gets that URI as data and browsable categories, while
                 // still targeting SplashView explicitly.
-                if (!string.IsNullOrEmpty(test22.l))
+                if (!string.IsNullOrEmpty(pushData.l))
                 {
-                    Uri uri1 = Uri.Parse(test22.l);
+                    Uri uri = Uri.Parse(pushData.l);
                     intent.AddCategory(global::Android.Content.Intent.CategoryDefault);
                     intent.AddCategory(global::Android.Content.Intent.CategoryBrowsable);
-                    intent.SetData(uri1);
+                    intent.SetData(uri);
                 }
 
                 // OneShot with request code 100 (base 100); the action intent below uses 101.

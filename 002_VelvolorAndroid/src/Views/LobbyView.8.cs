@@ -689,35 +689,35 @@ namespace Velvolor.Android.Views
                     // GameType/GameVariant are set to match.
                     if (btnText != "TOURNEY")
                     {
-                        string abcd = string.Empty;
+                        string gameVariant = string.Empty;
                         string gameVar = btnText;
                         // Both the one-line and the two-line "13 CARDS" captions map to the same
-                        // variant. Any caption not listed leaves abcd empty and keeps the current
-                        // GameType and GameVariant.
+                        // variant. Any caption not listed leaves gameVariant empty and keeps the
+                        // current GameType and GameVariant.
                         switch (gameVar.ToUpper())
                         {
                             case "POOL 101":
-                                abcd = "101";
+                                gameVariant = "101";
                                 GlobalApp.Current.GameVariant = string.Empty;
                                 GlobalApp.Current.GameType = "POOL";
                                 break;
                             case "POOL 201":
-                                abcd = "201";
+                                gameVariant = "201";
                                 GlobalApp.Current.GameVariant = string.Empty;
                                 GlobalApp.Current.GameType = "POOL";
                                 break;
                             case "13 CARDS POINTS":
-                                abcd = "POINTS";
+                                gameVariant = "POINTS";
                                 GlobalApp.Current.GameVariant = "13card";
                                 GlobalApp.Current.GameType = "POINTS";
                                 break;
                             case "13 CARDS \n POINTS":
-                                abcd = "POINTS";
+                                gameVariant = "POINTS";
                                 GlobalApp.Current.GameVariant = "13card";
                                 GlobalApp.Current.GameType = "POINTS";
                                 break;
                             case "DEALS \n RUMMY":
-                                abcd = "DEALSRUMMY";
+                                gameVariant = "DEALSRUMMY";
                                 GlobalApp.Current.GameVariant = "DEALSRUMMY";
                                 GlobalApp.Current.GameType = "DEALSRUMMY";
                                 break;
@@ -767,7 +767,7 @@ namespace Velvolor.Android.Views
                                 GlobalApp.Current.GameRoomListFilters.Add(c.Key, c.Value);
                             }
                         }
-                        this._LobbyViewModel.LoadVariantGames.Execute(abcd);
+                        this._LobbyViewModel.LoadVariantGames.Execute(gameVariant);
                     }
                     else
                     {

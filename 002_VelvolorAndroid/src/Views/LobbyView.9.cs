@@ -113,7 +113,7 @@ namespace Velvolor.Android.Views
             {
                 // Parsed before the activity check so that every branch below can use the same
                 // object; a malformed payload throws here and nothing after it runs.
-                var pushoosh = JsonConvert.DeserializeObject<PushwooshJsonEntity>(message);
+                var pushData = JsonConvert.DeserializeObject<PushwooshJsonEntity>(message);
               
                 if (Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity != null)
                 {
@@ -122,7 +122,7 @@ namespace Velvolor.Android.Views
                     // renaming LobbyView or GameView silently changes which branch runs.
                     if (Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Class.SimpleName == "LobbyView")
                     {
-                        ShowNotification(pushoosh);
+                        ShowNotification(pushData);
                     }
 
                     else if (Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Class.SimpleName == "GameView")
@@ -130,7 +130,7 @@ namespace Velvolor.Android.Views
                         // While a game is in the foreground the banner is not shown; the payload
                         // is parked here and ShowNotification clears it once a banner is
                         // displayed.
-                        GlobalApp.Current.pendingPushwooshData = pushoosh;
+                        GlobalApp.Current.pendingPushwooshData = pushData;
                     }
                 }
 
@@ -139,9 +139,9 @@ namespace Velvolor.Android.Views
                     // With no foreground activity the banner is shown only when the payload
                     // carries a title; an activity that is neither LobbyView nor GameView gets
                     // nothing at all.
-                    if (!string.IsNullOrEmpty(pushoosh.title))
+                    if (!string.IsNullOrEmpty(pushData.title))
                     {                        
-                        ShowNotification(pushoosh);
+                        ShowNotification(pushData);
                     }
 
                 }

@@ -546,7 +546,7 @@ namespace VelvoLor.Services
 
 
                     case Constants.ROOMDATARESPONSE:
-                        Dictionary<string, string> id3 = new Dictionary<string, string>();
+                        Dictionary<string, string> gameRoomDataParams = new Dictionary<string, string>();
                         // A room left over from an opponent change is left as soon as new room
                         // data arrives. Both globals are cleared after the request is sent, so the
                         // telemetry records the cleared values.
@@ -556,12 +556,12 @@ namespace VelvoLor.Services
                             SendSfsRequest(Constants.LEAVEROOM, _Params, null,null);
                             Global.GlobalApp.Current.RoomToLeave = string.Empty;
                             Global.GlobalApp.Current.IsOpponent = false;
-                            id3.Add("Is_Opponent",Global.GlobalApp.Current.IsOpponent.ToString());
-                            id3.Add("Leave_Room",Global.GlobalApp.Current.RoomToLeave);
+                            gameRoomDataParams.Add("Is_Opponent",Global.GlobalApp.Current.IsOpponent.ToString());
+                            gameRoomDataParams.Add("Leave_Room",Global.GlobalApp.Current.RoomToLeave);
                         }
                         SFSObject roomDataResponse = (SFSObject)evt.Params["params"];
                         String roomName = roomDataResponse.GetUtfString("roomName");
-                        id3.Add("Room_Name",roomName);
+                        gameRoomDataParams.Add("Room_Name",roomName);
                         // Entering a table leaves every joined tourney lobby.
                         if (Global.GlobalApp.Current.TourneyGames != null && Global.GlobalApp.Current.TourneyGames.Count > 0)
                         {
@@ -597,21 +597,21 @@ namespace VelvoLor.Services
                         // ROOMDATARESPONSE.
                         if (Global.GlobalApp.Current.OpenGames.Exists(a=>a.RoomName==roomName))
                         {
-                            id3.Add("Is_Exists","True");
+                            gameRoomDataParams.Add("Is_Exists","True");
                             Global.GlobalApp.Current.OpenGames.Find(a => a.RoomName == roomName).Model.IsJoinedFromReconnection = true;
                             Global.GlobalApp.Current.OpenGames.Find(a => a.RoomName == roomName).Model.SendClientReady.Execute(null);
                             RestoreJoinedRooms();
                         }
                         else if (Global.GlobalApp.Current != null && Global.GlobalApp.Current.OpenGames != null && Global.GlobalApp.Current.OpenGames.Count >=3)
                         {
-                            id3.Add("Max_Join","True");
+                            gameRoomDataParams.Add("Max_Join","True");
                             var _params = new List<string>();
                             _params.Add(roomName);
                             SendSfsRequest(Constants.LEAVEROOM, _params, null, null);
                         }
                         else
                         {
-                            id3.Add("Is_Exists","FALSE");
+                            gameRoomDataParams.Add("Is_Exists","FALSE");
                             // A new table gets its own view model and response handler, keyed by
                             // room name. Every per-room handler in this switch looks tables up by
                             // that key.
@@ -626,7 +626,7 @@ namespace VelvoLor.Services
                             MonoRummy.Global.GlobalApp.Current.RoomToJoin = roomName;
                             _messenger.Publish<MonoRummy.AddNewGameRoomFromLobby>(new MonoRummy.AddNewGameRoomFromLobby(this, roomName));
                         }
-                        App.Logger.RegisterFirebaseEvent("GAMEROOM_DATA",id3);
+                        App.Logger.RegisterFirebaseEvent("GAMEROOM_DATA",gameRoomDataParams);
                         break;
 
                     case Constants.ACCOUNT:
@@ -759,14 +759,14 @@ namespace VelvoLor.Services
                                     // position i-1 holds server seat i.
                                     for (int i = 1; i <= seatSfs.Count; i++)
                                     {
-                                        int res2 = i + skipcount;
+                                        int rotatedSeatId = i + skipcount;
                                         // Numbers below 1 wrap around by the seat count, keeping
                                         // every seat in the range 1 to the count.
-                                        if (res2 < 1)
+                                        if (rotatedSeatId < 1)
                                         {
-                                            res2 += seatSfs1.Count;
+                                            rotatedSeatId += seatSfs1.Count;
                                         }
-                                        seatSfs1[i - 1]._seatId = res2;
+                                        seatSfs1[i - 1]._seatId = rotatedSeatId;
                                         seatSfs2.Add(seatSfs1[i - 1]);
                                     }
                                 }
@@ -1835,17 +1835,17 @@ namespace VelvoLor.Services
             Dictionary<string, string> id = new Dictionary<string, string>();
             id.Add("To_Join",roomName);
             MonoRummy.App.Logger.WriteToFile(Global.GlobalApp.LogTags.SMARTFOXSERVICE.ToString(), "JoinRoom " + roomName);
-            List<Room> jr = smartfox.JoinedRooms;
-            if (jr.Count > 0)
+            List<Room> joinedRooms = smartfox.JoinedRooms;
+            if (joinedRooms.Count > 0)
             {
-                foreach (var room in jr)
+                foreach (var room in joinedRooms)
                 {
-                    MonoRummy.App.Logger.WriteToFile("smartfox.JoinedRooms count ", jr.Count() + " room name " + room.Name);
+                    MonoRummy.App.Logger.WriteToFile("smartfox.JoinedRooms count ", joinedRooms.Count() + " room name " + room.Name);
                 }
             }
             bool isRoomAlreadyJoined = false;
             int roomJoinLimit = MonoRummy.Global.GlobalApp.Current.RoomJoinLimit;
-            foreach (var room in jr)
+            foreach (var room in joinedRooms)
             {
                 if (room.Name.Equals(roomName))
                 {

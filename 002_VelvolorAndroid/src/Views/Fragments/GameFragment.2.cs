@@ -706,24 +706,24 @@ namespace Velvolor.Android.Views.Fragments
 			try
 			{
 				App.Logger.WriteToFile(GlobalApp.LogTags.REBUY.ToString(), "GetBimap pass card id " + cardId + "roomname" + roomName);
-				BitmapFactory.Options paramOptions = new BitmapFactory.Options();
+				BitmapFactory.Options options = new BitmapFactory.Options();
 				// This first decode fills in only OutWidth and OutHeight. No bitmap is returned,
 				// and the sizes feed the sample-size calculation.
-				paramOptions.InJustDecodeBounds = true;
-				BitmapFactory.DecodeResource(mActivity.Resources, cardId, paramOptions);
+				options.InJustDecodeBounds = true;
+				BitmapFactory.DecodeResource(mActivity.Resources, cardId, options);
 
 				// 160 dpi devices use a target twice as large (144x180) as the 72x90 used
 				// elsewhere.
 				if ((int)AppManager.DeviceDensityDpi == 160 || (int)AppManager.DeviceDensityDpi == 160)
 				{
-					paramOptions.InSampleSize = BitmapSampleSize(paramOptions, 144, 180);
+					options.InSampleSize = BitmapSampleSize(options, 144, 180);
 				}
 				else
 				{
-					paramOptions.InSampleSize = BitmapSampleSize(paramOptions, 72, 90);
+					options.InSampleSize = BitmapSampleSize(options, 72, 90);
 				}
-				paramOptions.InJustDecodeBounds = false;
-				src = BitmapFactory.DecodeResource(mActivity.Resources, cardId, paramOptions);
+				options.InJustDecodeBounds = false;
+				src = BitmapFactory.DecodeResource(mActivity.Resources, cardId, options);
 
 				// If the sampled decode returns null, the resource is decoded again without
 				// options, at full size.
@@ -750,20 +750,20 @@ namespace Velvolor.Android.Views.Fragments
 				// throws, is logged, and the method returns null.
 				using (Stream fileStream = mActivity.Assets.Open("cards/" + card + ".png"))
 				{
-					BitmapFactory.Options paramOptions = new BitmapFactory.Options();
-					paramOptions.InJustDecodeBounds = true;
+					BitmapFactory.Options options = new BitmapFactory.Options();
+					options.InJustDecodeBounds = true;
 
 					if ((int)AppManager.DeviceDensityDpi == 160 || (int)AppManager.DeviceDensityDpi == 160)
 					{
-						paramOptions.InSampleSize = BitmapSampleSize(paramOptions, 144, 180);
+						options.InSampleSize = BitmapSampleSize(options, 144, 180);
 					}
 					else
 					{
-						paramOptions.InSampleSize = BitmapSampleSize(paramOptions, 72, 90);
+						options.InSampleSize = BitmapSampleSize(options, 72, 90);
 					}
 
-					paramOptions.InJustDecodeBounds = false;
-					src = BitmapFactory.DecodeStream(fileStream, null, paramOptions);
+					options.InJustDecodeBounds = false;
+					src = BitmapFactory.DecodeStream(fileStream, null, options);
 					if (src == null)
 					{
 						src = BitmapFactory.DecodeStream(fileStream);
@@ -780,29 +780,30 @@ namespace Velvolor.Android.Views.Fragments
 
 
 		/// <summary>
-		/// paramInt1 is the target width and paramInt2 the target height, both in pixels.
+		/// reqWidth and reqHeight are the target width and height, in pixels.
 		/// </summary>
-		static int BitmapSampleSize(BitmapFactory.Options paramOptions, int paramInt1, int paramInt2)
+		static int BitmapSampleSize(BitmapFactory.Options options, int reqWidth, int reqHeight)
 		{
 			App.Logger.WriteToFile(GlobalApp.LogTags.REBUY.ToString(), "Bitmap samplesize ");
-			int i = paramOptions.OutHeight;
-			int j = paramOptions.OutWidth;
-			int k = 1;
-			// Images already within the target size keep k=1 and decode at full size.
-			if ((i > paramInt2) || (j > paramInt1))
+			int height = options.OutHeight;
+			int width = options.OutWidth;
+			int sampleSize = 1;
+			// Images already within the target size keep a sample size of 1 and decode at full
+			// size.
+			if ((height > reqHeight) || (width > reqWidth))
 			{
-				int m = i / 2;
-				int n = j / 2;
+				int halfHeight = height / 2;
+				int halfWidth = width / 2;
 				// The sample size doubles while both halved dimensions still reach the target, so
 				// it is always a power of two and the decoded image stays at least the target
-				// size. Example: a 576x720 (w x h) image with a 72x90 target gives m=360, n=288,
-				// then k=2, 4, 8; at k=8 the image decodes to 72x90.
-				while ((m / k >= paramInt2) && (n / k >= paramInt1))
+				// size. Example: a 576x720 (w x h) image with a 72x90 target gives halfHeight=360
+				// and halfWidth=288, then a sample size of 2, 4, 8; at 8 the image decodes to 72x90.
+				while ((halfHeight / sampleSize >= reqHeight) && (halfWidth / sampleSize >= reqWidth))
 				{
-					k *= 2;
+					sampleSize *= 2;
 				}
 			}
-			return k;
+			return sampleSize;
 		}
 
 

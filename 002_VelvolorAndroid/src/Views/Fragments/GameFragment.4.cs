@@ -65,7 +65,7 @@ namespace Velvolor.Android.Views.Fragments
                             // This fourth field is a number of seconds on the TIME_BASED path but
                             // the total hand count on the other path. Non-numeric text throws
                             // FormatException.
-                            var secondScondonds = Convert.ToInt32(ar[3]);
+                            var secondsOrHands = Convert.ToInt32(ar[3]);
 
                             if (GameFragmentViewModel.TourneyFormat == "TIME_BASED")
                             {
@@ -74,8 +74,8 @@ namespace Velvolor.Android.Views.Fragments
                                 // multiplierDate does not affect the countdown below.
                                 var currentDate = new DateTime();
                                 var multiplierDate = new DateTime(currentDate.Year, currentDate.Month, currentDate.Day, currentDate.Hour, currentDate.Minute, currentDate.Second, currentDate.Millisecond);
-                                int seconds_left = secondScondonds;
-                                multiplierDate.AddSeconds(multiplierDate.Second + secondScondonds);
+                                int seconds_left = secondsOrHands;
+                                multiplierDate.AddSeconds(multiplierDate.Second + secondsOrHands);
 
                                 int day_1 = 0;
                                 int day_2 = 0;
@@ -156,7 +156,7 @@ namespace Velvolor.Android.Views.Fragments
                                 // In a hand-based format, ar[4] is the current hand and ar[3] is
                                 // the total, shown as "current/total", e.g. "7/45".
                                 GameFragmentViewModel.CurrentHand = ar[4];
-                                GameFragmentViewModel.TotalHands = secondScondonds.ToString();
+                                GameFragmentViewModel.TotalHands = secondsOrHands.ToString();
                                 GameFragmentViewModel.TourneyLevel = ar[0];
 
                                 view.FindViewById<TextView>(Resource.Id.txtLvl).SetTypeface(calibari, TypefaceStyle.Bold);

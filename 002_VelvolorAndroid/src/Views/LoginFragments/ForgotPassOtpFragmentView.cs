@@ -212,13 +212,13 @@ namespace Velvolor.Android.Views.LoginFragments
         }
         private void OtpTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            var srvr = GlobalApp.Current.ServerDateTime;
+            var serverTime = GlobalApp.Current.ServerDateTime;
             // Still inside the window, including the exact deadline, so the display shows the time
             // that is left.
             if (DateTime.Compare(GlobalApp.Current.ServerDateTime, otpTimeoutTime) <= 0)
             {
                 TimeSpan ts = otpTimeoutTime - GlobalApp.Current.ServerDateTime;
-                Console.WriteLine("server date time " + srvr.ToLongDateString() + srvr.ToLongTimeString() + " timeout value " + otpTimeoutTime + " time span " + ts.ToString());
+                Console.WriteLine("server date time " + serverTime.ToLongDateString() + serverTime.ToLongTimeString() + " timeout value " + otpTimeoutTime + " time span " + ts.ToString());
                 // Labels may only be changed on the UI thread; this tick runs on a timer thread.
                 mActivity.RunOnUiThread(() =>
                 {
