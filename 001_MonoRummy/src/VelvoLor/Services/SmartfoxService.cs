@@ -2469,7 +2469,7 @@ namespace VelvoLor.Services
                     errorMessage += "manual";
                     forcedLoggedOut = true;
                     break;
-                case Constants.UNKWWN:
+                case Constants.UNKNOWN:
                     errorMessage += "due to unknown reason";
                     forcedLoggedOut = false;
                     break;

@@ -634,7 +634,7 @@ namespace Velvolor.Android.Views.Fragments
         /// The timers are disposed without first setting Enabled to false. Any tick already queued
         /// on the UI thread can still run, and it will find the timer reference set to null.
         /// </summary>
-        public void ResetTableOnRematch(bool isFRomWinner = false)
+        public void ResetTableOnRematch(bool isFromWinner = false)
         {
             mActivity.RunOnUiThread(() =>
                 {

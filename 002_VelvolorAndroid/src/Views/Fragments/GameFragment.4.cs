@@ -588,12 +588,12 @@ namespace Velvolor.Android.Views.Fragments
         /// accepted and a waiting popup is shown. Otherwise every popup layer is cleared and an
         /// insufficient-balance alert is shown.
         /// </summary>
-        public void SendAcceptSplitRequest(bool IsAccoutnSuffiecient)
+        public void SendAcceptSplitRequest(bool isAccountSufficient)
         {
             mActivity.RunOnUiThread(() =>
             {
                 App.Logger.WriteToFile(GlobalApp.LogTags.REMATCH.ToString(), "SendAcceptSplitRequest " + roomName);
-                if (IsAccoutnSuffiecient)
+                if (isAccountSufficient)
                 {
                     GameFragmentViewModel.IsRematchAccept = true;
                     GameFragmentViewModel.SendRematchCommand.Execute(null);

@@ -648,18 +648,18 @@ namespace Velvolor.Android.Views.Fragments
             }
         }
         /// <summary>
-        /// isFROmm is used only for logging and for one check: when it is "gameinfo", the timers,
+        /// calledFrom is used only for logging and for one check: when it is "gameinfo", the timers,
         /// cards, turn state and discard pile are kept and only the shared flags and labels are
         /// reset.
         /// </summary>
-        public void RoundEnd( string isFROmm = "")
+        public void RoundEnd( string calledFrom = "")
         {
             try
             {
-				App.Logger.WriteToFile(GlobalApp.LogTags.RoomChatQueue.ToString(), "roundEnd  " + roomName + " from " + isFROmm);
+				App.Logger.WriteToFile(GlobalApp.LogTags.RoomChatQueue.ToString(), "roundEnd  " + roomName + " from " + calledFrom);
 
 
-                System.Console.WriteLine("round end called" + isFROmm);
+                System.Console.WriteLine("round end called" + calledFrom);
 
                 GameFragmentViewModel.IsForConcede = false;
 
@@ -703,7 +703,7 @@ namespace Velvolor.Android.Views.Fragments
                 lblexitroom.SetTextColor(Color.ParseColor("#000000"));
                 LLbtnExit.Enabled = true;
 
-				if (isFROmm != "gameinfo")
+				if (calledFrom != "gameinfo")
 				{
                     GameFragmentViewModel.TurnTime = 0;
                     
@@ -746,7 +746,7 @@ namespace Velvolor.Android.Views.Fragments
             }
 			catch (Exception e)
 			{
-				App.Logger.ReportException(e, "GameFragment RoundEnd  Called from " + isFROmm);
+				App.Logger.ReportException(e, "GameFragment RoundEnd  Called from " + calledFrom);
 			}
         }
 

@@ -102,6 +102,6 @@ namespace MonoRummy.Model.common
         public const string KICK = "KICK";
         public const string BAN = "BAN";
         public const string MANUAL = "MANUAL";
-        public const string UNKWWN = "UNKNOWN";
+        public const string UNKNOWN = "UNKNOWN";
     }
 }

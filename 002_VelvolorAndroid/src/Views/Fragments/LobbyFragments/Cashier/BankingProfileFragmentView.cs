@@ -1147,7 +1147,7 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
         {
             CloseKeyboard();
             string errMsg = string.Empty;
-            #region Validate Required Fieldstxtp
+            #region Validate Required Fields
             // Only editable fields are checked. Locked values are never sent, so they are not
             // checked either.
             if (!string.IsNullOrEmpty(txtBillingFirstName.Text.Trim()) && txtBillingFirstName.Enabled)
