@@ -714,7 +714,7 @@ namespace Velvolor.Android.Views.Fragments
 
 				// 160 dpi devices use a target twice as large (144x180) as the 72x90 used
 				// elsewhere.
-				if ((int)AppManager.DeviceDensityDpi == 160 || (int)AppManager.DeviceDensityDpi == 160)
+				if (AppManager.DeviceDensityDpi == 160)
 				{
 					options.InSampleSize = BitmapSampleSize(options, 144, 180);
 				}
@@ -753,7 +753,7 @@ namespace Velvolor.Android.Views.Fragments
 					BitmapFactory.Options options = new BitmapFactory.Options();
 					options.InJustDecodeBounds = true;
 
-					if ((int)AppManager.DeviceDensityDpi == 160 || (int)AppManager.DeviceDensityDpi == 160)
+					if (AppManager.DeviceDensityDpi == 160)
 					{
 						options.InSampleSize = BitmapSampleSize(options, 144, 180);
 					}
