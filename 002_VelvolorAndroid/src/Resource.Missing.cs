@@ -1,7 +1,7 @@
 #pragma warning disable 1591
 
 // Resource ids the code uses that none of the generated pieces (Resource.cs,
-// Resource.Designer.cs, Resource.2.designer.cs, Resource_designer.cs) holds. Each class takes
+// Resource.Designer.cs, Resource.Ids.cs, Resource_designer.cs) holds. Each class takes
 // its values from a range the other pieces leave free, so every id stays distinct:
 // Animation from 0x7F050000 (4).
 // Dimension from 0x7F0C0800 (72).
