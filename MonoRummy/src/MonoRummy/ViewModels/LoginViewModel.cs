@@ -350,18 +350,15 @@ namespace MonoRummy.ViewModels
                 // Any message other than "SUCCESS" falls through to the error branch below.
                 if (result.Message != null && result.Message.ToUpper() == "SUCCESS")
                 {
-                    if (!string.IsNullOrEmpty(result.Message) && result.Message.ToUpper() == "SUCCESS")
-                    {
-                        App.Logger.WriteToFile($"UserSignUp ", $"UserSignUp message {result.Message.ToUpper()}");
-                        GlobalApp.Current.Username = obj.UserName;
-                        GlobalApp.Current.Password = obj.Password;
+                    App.Logger.WriteToFile($"UserSignUp ", $"UserSignUp message {result.Message.ToUpper()}");
+                    GlobalApp.Current.Username = obj.UserName;
+                    GlobalApp.Current.Password = obj.Password;
 
-                        IsRememberMeRemoved=true;
-                        _messenger.Publish(new Messanger.HideViewLoader(this, "REGISTRATION"));
-                        // Re-runs login with UserName and Pass set above, so the new account signs
-                        // in directly.
-                        LoginCommand.Execute(null);
-                    }
+                    IsRememberMeRemoved=true;
+                    _messenger.Publish(new Messanger.HideViewLoader(this, "REGISTRATION"));
+                    // Re-runs login with UserName and Pass set above, so the new account signs
+                    // in directly.
+                    LoginCommand.Execute(null);
                 }
                 else
                 {
