@@ -286,7 +286,8 @@ namespace Tests
             MyTurn();
             app.Run("tap LLbtnMenu");
             app.Run("tap btnGetTopUp");
-            app.Until("txtPopUpTitle TextView \"TOP UP\"");
+            // Before the slider moves, the amount is the least top-up: the seat's 200 and one.
+            Assert.Contains("txtBuyInChipsAfterSliderMove TextView \"₹ 201\"", app.Until("txtPopUpTitle TextView \"TOP UP\""));
             app.Run("slide seekBarForBuyinOptions 99");
             Assert.Contains("txtBuyInChipsAfterSliderMove TextView \"₹ 300\"", app.Run("screen"));
             app.Run("tap btnbuyinok");

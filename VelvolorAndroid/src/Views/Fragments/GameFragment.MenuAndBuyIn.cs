@@ -246,7 +246,10 @@ namespace Velvolor.Android.Views.Fragments
                         // The top-up slider covers the room between the current seat chips and the
                         // table maximum. For example, with BuyInHigh 1000 and 400 on the seat, Max
                         // is 599. The slider handler adds 401, so the label runs from 401 to 1000.
+                        // Before the slider moves, the label shows seat+1, or BuyInLow when the
+                        // seat holds less.
                         buyinSlider.Max = GameFragmentViewModel.GameRoomData.BuyInHigh - (mySeatAmount + 1);
+                        txtChips.Text = "₹ " + Math.Max(GameFragmentViewModel.GameRoomData.BuyInLow, mySeatAmount + 1);
                     }
                     else
                     {
