@@ -281,6 +281,7 @@ namespace Velvolor.Android.Views.Fragments
                                             break;
                                         }
                                     }
+                                    GameFragmentViewModel.DiscardedCards.Reverse();
                                     GameFragmentViewModel.DiscardedCards.Add(obj.userAction.CardPicked);
                                     if (!string.IsNullOrEmpty(currentsidemenutab) && currentsidemenutab.Equals("DISCARD_TAB"))
                                     {
