@@ -566,6 +566,7 @@ namespace Velvolor.Android.Views
             this.ClearAllBindings();// not calling this causes memory leak.
 
             UnRegisterMessages();
+            _locationManager?.RemoveUpdates(this);
             AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
             AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironmentUnhandledExceptionRaiser;
             base.OnDestroy();

@@ -1231,6 +1231,7 @@ namespace Velvolor.Android.Views
         protected override void OnDestroy()
         {
             Logger.WriteToFile(GlobalApp.LogTags.LOGINVIEW.ToString(), "OnDestroy");
+            _locationManager?.RemoveUpdates(this);
             UnregisterMessages();
             // A login screen that is gone (a link opens a new one) no longer answers the login.
             _LoginViewModel.CloseLoginViewModel.Execute(null);
