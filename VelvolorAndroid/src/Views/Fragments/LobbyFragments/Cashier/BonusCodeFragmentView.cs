@@ -20,8 +20,8 @@ using MonoRummy.Model.Cashier;
 namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 {
 	/// <summary>
-	/// Lists the bonus-code offers from an HTML list. currentBonusCodeInfo is never assigned in
-	/// this class, so BindInfo leaves the list empty unless it is set before the view is created.
+	/// Lists the bonus-code offers from an HTML list, the page description of the BonusCodeInfo it
+	/// is made with. Made without one, BindInfo leaves the list empty.
 	/// </summary>
 	public class BonusCodeFragmentView : MvxFragment<BonusCodeViewModel>
 	{
@@ -42,6 +42,11 @@ namespace Velvolor.Android.Views.Fragments.LobbyFragments.Cashier
 
 		public BonusCodeFragmentView()
 		{
+		}
+
+		public BonusCodeFragmentView(BonusCodeInfo bonusCodeInfo)
+		{
+			currentBonusCodeInfo = bonusCodeInfo;
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
